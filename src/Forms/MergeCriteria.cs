@@ -1,0 +1,173 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Act.Framework.Contacts;
+using AutoMapper;
+
+namespace EVLEVAN.DataBoss.Forms
+{
+    public partial class MergeCriteria : DevExpress.XtraEditors.XtraForm
+    {
+        /// <summary>
+        /// Builds list1 from the contact field descriptors, skipping unnamed and excluded fields,
+        /// then sorts it by display name and fills list2 and list3 as separate mapped copies of the
+        /// sorted result.
+        /// </summary>
+        private void GetContactFields()
+        {
+            ContactFieldDescriptor[] fields = ACTFM.Contacts.GetContactFieldDescriptors();
+            for (int i = 0; i < fields.Length; i++)
+            {
+                ContactFieldDescriptor f = fields[i];
+
+                string n = f.AliasName;
+                // A descriptor without an alias name cannot be stored or matched as a criterion,
+                // so it is skipped before the exclusion checks.
+                if (n == null)
+                {
+                    continue;
+                }
+
+                // Each of the following comparisons drops one excluded alias name; the comparison
+                // is ordinal and case-sensitive, so an alias differing only in case is kept.
+                if (n == Module.u<string>(1733361090))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(1576721215))
+                {
+                    continue;
+                }
+                if (n == Module.v<string>(-834149734))
+                {
+                    continue;
+                }
+                if (n == Module.y<string>(-1204671604))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(-1383559085))
+                {
+                    continue;
+                }
+                if (n == Module.v<string>(-103305350))
+                {
+                    continue;
+                }
+                if (n == Module.w<string>(-960645804))
+                {
+                    continue;
+                }
+                if (n == Module.y<string>(-1715883996))
+                {
+                    continue;
+                }
+                if (n == Module.v<string>(-2135023888))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(-1209249088))
+                {
+                    continue;
+                }
+                if (n == Module.v<string>(-286016446))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(2090682259))
+                {
+                    continue;
+                }
+                if (n == Module.w<string>(547685077))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(-1858654692))
+                {
+                    continue;
+                }
+                if (n == Module.u<string>(2059330087))
+                {
+                    continue;
+                }
+                if (n == Module.u<string>(-323753602))
+                {
+                    continue;
+                }
+                if (n == Module.v<string>(-651438638))
+                {
+                    continue;
+                }
+                if (n == Module.w<string>(-1332565626))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(-486488455))
+                {
+                    continue;
+                }
+                if (n == Module.w<string>(1280714656))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(1978461793))
+                {
+                    continue;
+                }
+                if (n == Module.w<string>(-324620088))
+                {
+                    continue;
+                }
+                if (n == Module.y<string>(-488191052))
+                {
+                    continue;
+                }
+                if (n == Module.y<string>(175993456))
+                {
+                    continue;
+                }
+                if (n == Module.u<string>(50849756))
+                {
+                    continue;
+                }
+                if (n == Module.u<string>(-601760236))
+                {
+                    continue;
+                }
+                if (n == Module.y<string>(1199112158))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(-827742955))
+                {
+                    continue;
+                }
+                if (n == Module.t<string>(1422645663))
+                {
+                    continue;
+                }
+
+                // Items are appended to whatever list1 already holds, so calling this method twice
+                // without clearing list1 yields duplicate entries.
+                list1.Add(new FieldDescriptorEx()
+                {
+                    AliasName = f.AliasName,
+                    DisplayName = f.DisplayName
+                });
+            }
+            // OrderBy is a stable sort, so fields sharing a display name keep the order in which
+            // the descriptors were returned.
+            list1 = list1.OrderBy(x => x.DisplayName).ToList();
+            // A self-map of FieldDescriptorEx lets AutoMapper build new lists of new objects
+            // rather than sharing the instances in list1, so editing an item in list2 or list3
+            // leaves the other lists untouched.
+            IMapper mapper = new MapperConfiguration(cfg => cfg.CreateMap<FieldDescriptorEx, FieldDescriptorEx>()).CreateMapper();
+            // Both copies are made after sorting, so list2 and list3 start in the same
+            // display-name order as list1.
+            list2 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(list1);
+            list3 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(list1);
+        }
+    }
+}
