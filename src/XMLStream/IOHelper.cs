@@ -49,9 +49,7 @@ namespace XMLStream
         }
         public static void SaveData(MergeData _data, string dataFile)
         {
-            // OpenOrCreate does not truncate, so a shorter payload leaves old bytes after the new
-            // data.
-            FileStream fs = new FileStream(dataFile, FileMode.OpenOrCreate);
+            FileStream fs = new FileStream(dataFile, FileMode.Create);
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
