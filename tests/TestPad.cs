@@ -1,0 +1,21 @@
+using System.IO;
+
+namespace DataBoss.Tests
+{
+    /// <summary>
+    /// Writes a CRM database file (.pad) for the CRM stand-in. Its SQL server is a port on this
+    /// machine where nothing listens, so SQL paths reach their own error handling.
+    /// </summary>
+    internal static class TestPad
+    {
+        public const string NoServer = "127.0.0.1,1";
+
+        public static string Make(string folder, string database = null, string server = NoServer)
+        {
+            database = database ?? "DB" + System.Guid.NewGuid().ToString("N");
+            string pad = Path.Combine(folder, database + ".pad");
+            File.WriteAllText(pad, "Server=" + server + "\r\nDatabase=" + database + "\r\n");
+            return pad;
+        }
+    }
+}
