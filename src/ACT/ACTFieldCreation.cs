@@ -66,14 +66,14 @@ namespace EVLEVAN.DataBoss.ACT
 
             // create an array of destination fields.
             listDestinationFieldnames = new List<string>();
-            // Names are built as prefix plus display name, e.g. prefix "imp_" and "Region" give
-            // "imp_Region". AddField compares the stripped display name against this list.
+            // The existing names are listed as they are; the new fields' display names already
+            // carry the prefix, so AddField compares the stripped display name against this list.
             IDictionaryEnumerator id1 = htDestinationFields.GetEnumerator();
             id1.Reset();
             while (id1.MoveNext())
             {
                 ACTField af = (ACTField)id1.Value;
-                listDestinationFieldnames.Add(string.Format("{0}{1}", prefix, af.DisplayName));
+                listDestinationFieldnames.Add(af.DisplayName);
             }
         }
 
@@ -106,12 +106,13 @@ namespace EVLEVAN.DataBoss.ACT
             progressForm.SetProgressMaximum(databaseLockInformation.NumberOfMinutes);
             progressForm.Show();
 
-            // The loop only ends when NumberOfMinutes on this lock information object reaches
-            // zero; DoEvents keeps the form repainting and lets other messages run while it waits.
+            // The loop ends when the lock information, read again on each pass, has no minutes
+            // left; DoEvents keeps the form repainting and lets other messages run while it waits.
             while (databaseLockInformation.NumberOfMinutes > 0)
             {
                 progressForm.UpdateProgressBar(databaseLockInformation.NumberOfMinutes, false);
                 Application.DoEvents();
+                databaseLockInformation = ACTFM.ActDatabase.RetrieveDatabaseLockInfo();
             }
 
             progressForm.Hide();
@@ -370,12 +371,12 @@ namespace EVLEVAN.DataBoss.ACT
         }
 
         /// <summary>
-        /// Unlocks only when the current lock type is MultiUserLock, matching the condition LockACT
-        /// skips on.
+        /// Unlocks only when the current lock type is not MultiUserLock, the same condition LockACT
+        /// locks on.
         /// </summary>
         internal void UnLockACT()
         {
-            if (ACTFM.ActDatabase.RetrieveDatabaseLockInfo().LockType == DatabaseLockType.MultiUserLock)
+            if (ACTFM.ActDatabase.RetrieveDatabaseLockInfo().LockType != DatabaseLockType.MultiUserLock)
             {
                 ACTFM.Database.UnlockDatabase();
             }
@@ -429,13 +430,13 @@ namespace EVLEVAN.DataBoss.ACT
                     if (fieldlength != null)
                     {
                         // A length like "10_prcn_2" splits into length and precision. The
-                        // precision substring starts one character after "_prcn_" begins, so
-                        // GetIntValue receives "prcn_2". A marker at index 0 fails the "> 0" test
-                        // and the whole string goes to GetIntValue.
+                        // precision substring starts after "_prcn_", so GetIntValue receives
+                        // "2". A marker at index 0 fails the "> 0" test and the whole string goes
+                        // to GetIntValue.
                         if (fieldlength.IndexOf("_prcn_") > 0)
                         {
                             fieldlength_as_int = parser.GetIntValue(fieldlength.Substring(0, fieldlength.IndexOf("_prcn_")));
-                            fieldprecision_as_int = parser.GetIntValue(fieldlength.Substring(fieldlength.IndexOf("_prcn_") + 1));
+                            fieldprecision_as_int = parser.GetIntValue(fieldlength.Substring(fieldlength.IndexOf("_prcn_") + 6));
                         }
                         else
                         {

@@ -23,8 +23,8 @@ namespace EVLEVAN.DataBoss.ACT
         private RecordedData recordedData = new RecordedData();
 
         /// <summary>
-        /// Reads only type and length from the given CSV, which is resolved relative to the
-        /// package's CSV location; ACTFM and isSource are not read in this overload.
+        /// Lists the columns of the given data CSV, which is resolved relative to the package's
+        /// CSV location; ACTFM and isSource are not read in this overload.
         /// </summary>
         internal Hashtable GetAllACTColumns(ActFramework ACTFM, ImportPackage importPackage, bool isSource, string mapfile)
         {
@@ -43,17 +43,17 @@ namespace EVLEVAN.DataBoss.ACT
 
             ACTField fieldInformation;
 
-            foreach (DataRow row in resultsTable.Rows)
+            // The file is an entity's data file, so each of its columns is one source field.
+            foreach (DataColumn column in resultsTable.Columns)
             {
 
-                string keyName = parser.GetCorrectedString(row[Constants.TableNameColumn]);
-                string keyColumnName = parser.GetCorrectedString(row[Constants.ColumnColumn]);
+                string keyName = mapfile;
+                string keyColumnName = parser.GetCorrectedString(column.ColumnName);
                 string key = string.Format("[{0}].[{1}]", keyName, keyColumnName);
 
                 fieldInformation = new ACTField();
 
-                fieldInformation.FieldType = parser.GetCorrectedString(row["FieldType"]);
-                fieldInformation.FieldLength = parser.GetCorrectedString(row["Length"]);
+                fieldInformation.DisplayName = fieldInformation.Column = keyColumnName;
                 fieldInformation.SourceColumn = keyColumnName;                        
 
                 // On a duplicate key the first row stays and later rows with the same table and

@@ -550,33 +550,16 @@ namespace EVLEVAN.DataBoss.Forms
                 break;
              }
 
-            // The source file holds one record per exported field, not data rows. Its header must
-            // include every column read below.
-            using(CsvReader csvReader = new CsvReader(importPackage.CSVFileLocation + importPackage.SourceFileName))
+            // The source rows are the columns of the entity's data file, unless the caller has
+            // listed them already.
+            if(importPackage.SourceColumns == null)
             {
-                csvReader.ReadHeaders();
+                importPackage.SourceColumns = new GetAllColumns().GetAllACTColumns(ACTFM, importPackage, true, importPackage.SourceFileName);
+            }
 
-                while(csvReader.ReadRecord() == true)
-                {
-                    ACTField field = new ACTField()
-                    {
-                        ColumnID        = parser.GetGuidFromObject(csvReader["ColumnID"]),
-                        DisplayName     = csvReader["DisplayName"],
-                        AliasName       = csvReader["AliasName"],
-                        Table           = csvReader["Table"],
-                        TableDisplay    = csvReader["TableDisplay"],
-                        Column          = csvReader["Column"],
-                        FieldType       = csvReader["FieldType"],
-                        FieldLength     = csvReader["FieldLength"]
-                    };
-
-                    field.Ref_TypeName = csvReader["Ref_TypeName"];
-                    field.Ref_TypeColumn = csvReader["Ref_TypeColumn"];
-                    field.Ref_TypeID = parser.GetGuidFromObject(csvReader["Ref_TypeID"]);
-                    field.Ref_RealColumn = csvReader["Ref_RealColumn"];
-
-                    listSourceFields.Add(field);
-                }
+            foreach(ACTField field in importPackage.SourceColumns.Values)
+            {
+                listSourceFields.Add(field);
             }
 
             listSourceFields.Sort();
@@ -1624,9 +1607,9 @@ namespace EVLEVAN.DataBoss.Forms
             this.repositoryComboBoxCase.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
             this.repositoryComboBoxCase.Items.AddRange(new object[] {
-            "Title Case",
-            "UPPER CASE",
-            "lower case",
+            "Proper Case",
+            "Upper Case",
+            "Lower Case",
             "Sentence case"});
             this.repositoryComboBoxCase.Name = "repositoryComboBoxCase";
             this.repositoryComboBoxCase.Closed += new DevExpress.XtraEditors.Controls.ClosedEventHandler(this.repositoryComboBoxCase_Closed);
@@ -1718,7 +1701,7 @@ namespace EVLEVAN.DataBoss.Forms
             this.labelImportType.Name = "labelImportType";
             this.labelImportType.Size = new System.Drawing.Size(128, 19);
             this.labelImportType.TabIndex = 25;
-            this.labelImportType.Text = "Data Division Type: ";
+            this.labelImportType.Text = "Data Division Type: {0}";
             // 
             // buttonSaveMap
             // 
@@ -1781,7 +1764,7 @@ namespace EVLEVAN.DataBoss.Forms
             this.Controls.Add(this.labelControl1);
             this.Controls.Add(this.textFieldPrefix);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$Icon")));
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
             this.Name = "FieldMapping";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;

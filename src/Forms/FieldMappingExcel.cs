@@ -97,7 +97,7 @@ namespace EVLEVAN.DataBoss.Forms
 				DestroyProgressForm();
 			}
 
-			// The button stays off until a focus change lands on a row whose $ActField is empty. A
+			// The button stays off until a focus change lands on a row whose $DestinationField is empty. A
 			// negative row handle leaves its state as it was.
 			buttonCreateNewField.Enabled = false;
 		}
@@ -119,6 +119,10 @@ namespace EVLEVAN.DataBoss.Forms
 			columnsCollection.Add("$ColumnName");
 			columnsCollection.Add("$DestinationField");
 			columnsCollection.Add("$ActField");
+			// The field type, length and address/phone column that CreateNewACTField reads.
+			columnsCollection.Add("$FieldType");
+			columnsCollection.Add("$FieldLength");
+			columnsCollection.Add("$Ident");
 			dtMappings.AcceptChanges();
 
 			// Rows are added in header order, so row j is spreadsheet column j. Duplicate headers
@@ -428,6 +432,8 @@ namespace EVLEVAN.DataBoss.Forms
 					dtMappings.Columns.Add("$FieldLength");
 					dtMappings.AcceptChanges();
 				}
+				if (!dtMappings.Columns.Contains("$Ident"))
+					dtMappings.Columns.Add("$Ident");
 
 				// rowCount is set only here, so it stays 0 when no map file was loaded.
 				rowCount = dtMappings.Rows.Count;
@@ -468,16 +474,15 @@ namespace EVLEVAN.DataBoss.Forms
 				destTableName = checkrow["$DestinationField"].ToString();
 				if (destTableName != String.Empty)//We have a mapping
 				{
-					//Is the mapping a known ACT! field?
+					//Is the mapping a known ACT! field? Unknown ones are collected
 					if (lstActHeaders.Contains(destTableName.ToLower()))
-					{
-						lstCheck.Add(destTableName);
 						checkrow["$ActField"] = ((ACTField)htDestinationFields[destTableName]).AliasName;
-					}
+					else
+						lstCheck.Add(destTableName);
 				}
 			}
 
-			//If the user had any field mappings, mark them in the grid
+			//If any mapping is not a known field, mark it in the grid
 			if (lstCheck.Count > 0)
 			{
 				gc = gridView_Mapping.Columns["$DestinationField"];
@@ -655,8 +660,7 @@ namespace EVLEVAN.DataBoss.Forms
 
 			//Address key in the type_column format
 			addressType = dtMappings.Rows[rowHandle]["$FieldType"].ToString().Replace("Address_", "");
-			// Reads a $Ident column. DataRow's string indexer throws ArgumentException if
-			// dtMappings has no column with that name.
+			// Reads the $Ident column, which LoadSourceFields and LoadMapFile give the table.
 			addressKey = dtMappings.Rows[rowHandle]["$Ident"].ToString();
 			if (addressKey != "")
 				addressKey = string.Format("{0}_{1}", addressType, addressKey);
@@ -747,16 +751,7 @@ namespace EVLEVAN.DataBoss.Forms
 
 			prefix = "";
 
-			// This path returns right after CreateNewACTField. Only an existing address or phone
-			// field can get mapped here, prefix stays empty, and the map file is not saved.
-			if (bCreateSingleField)
-			{
-				CreateNewACTField(gridView_Mapping.FocusedRowHandle, true);
-				return;
-			}
-
-			// The prefix is read only after the single-field path has returned. Both
-			// CreateNewACTField and the final MateFields use it.
+			// Both CreateNewACTField and the final MateFields use the prefix.
 			if (textFieldPrefix.Text != "")
 			{
 				prefix = textFieldPrefix.Text + "_";
@@ -764,11 +759,11 @@ namespace EVLEVAN.DataBoss.Forms
 
 			for (i = 0; i < dtMappings.Rows.Count; i++)
 			{
-				//Only unmapped rows get new fields
-				if (dtMappings.Rows[i]["$DestinationField"].ToString() != string.Empty)
+				//Only unmapped rows get new fields; a single field is the focused row only
+				if (dtMappings.Rows[i]["$DestinationField"].ToString() != string.Empty || (bCreateSingleField && i != gridView_Mapping.FocusedRowHandle))
 					continue;
 
-				af = CreateNewACTField(i, false);
+				af = CreateNewACTField(i, bCreateSingleField);
 
 				dataType = af.FieldType;
 				// Only Address_ and Phone_ types are grouped by type name. Email_ types, like
@@ -867,7 +862,7 @@ namespace EVLEVAN.DataBoss.Forms
 		private void buttonCreateNewField_Click(object sender, EventArgs e)
 		{
 			// Needs a focused row, because a negative handle is not a valid index into Rows.
-			string s = dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["$ActField"].ToString();
+			string s = dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["$ColumnName"].ToString();
 			if (listDestinationFields.Contains(s))
 			{
 				MessageBox.Show(string.Format("\"{0}\"", s), AppInfo.ShortAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -897,7 +892,7 @@ namespace EVLEVAN.DataBoss.Forms
 		{
 			//If a row is focused, we only want the create new field button enabled if the row is a non mapped column (its value will be empty)
 			if (e.FocusedRowHandle >= 0)
-				if (dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["$ActField"].ToString() == string.Empty)
+				if (dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["$DestinationField"].ToString() == string.Empty)
 					buttonCreateNewField.Enabled = true;
 				else
 					buttonCreateNewField.Enabled = false;

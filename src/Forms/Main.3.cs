@@ -139,9 +139,9 @@ namespace EVLEVAN.DataBoss.Forms
 			// The source tag is passed on only for the entity imports handled by MutableEntity;
 			// the other steps leave SourceDBTag unset.
 			importPackage.SourceDBTag = textSourceDBTag.Text;
-			// IsMatchID takes the raw state of checkDontIDMatch, with no inversion, so whatever
-			// the importer does with IsMatchID is tied directly to that check box.
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			// IsMatchID is the inverse of checkDontIDMatch: a ticked "don't match" box turns ID
+			// matching off.
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			// Manual runs ask for the contact field mapping before importing; automatic runs skip
@@ -171,7 +171,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
 			importPackage.SourceDBTag = textSourceDBTag.Text;
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			if (!isAuto)
@@ -195,7 +195,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
 			importPackage.SourceDBTag = textSourceDBTag.Text;
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			if (!isAuto)
@@ -219,7 +219,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
 			importPackage.SourceDBTag = textSourceDBTag.Text;
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			if (!isAuto)
@@ -246,7 +246,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestDatabase = textDestDatabase.Text;
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			// The cleared-activities check box is passed as a separate argument rather than on the
@@ -283,7 +283,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestDatabase = textDestDatabase.Text;
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			importPackage.IsStripRTFHTML = checkStripRtfHtml.Checked;
@@ -299,7 +299,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
 			importPackage.IsStripRTFHTML = checkStripRtfHtml.Checked;
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			new Notes().Import(importPackage, isAuto);
@@ -313,7 +313,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestDatabase = textDestDatabase.Text;
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			new Products().Import(importPackage, isAuto);
@@ -331,7 +331,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestDatabase = textDestDatabase.Text;
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
-			importPackage.IsMatchID = checkDontIDMatch.Checked;
+			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;
 			if (!isAuto)

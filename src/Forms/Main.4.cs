@@ -270,7 +270,7 @@ namespace EVLEVAN.DataBoss.Forms
         private void buttonImportFromExcel_Click(object sender, EventArgs e)
         {
             OpenFileDialog f = new OpenFileDialog();
-            f.Filter = "Excel files (*.xlsx)|*.xlsx";
+            f.Filter = "Excel files (*.xlsx;*.xls)|*.xlsx;*.xls";
 
             // Only Cancel ends here; the dialog is disposed on this path only.
             if (DialogResult.Cancel == f.ShowDialog())
@@ -294,7 +294,7 @@ namespace EVLEVAN.DataBoss.Forms
                 ImportDataExcel(reader, fileName);
             }
 
-            MessageBox.Show("Import Code", AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            MessageBox.Show("Import complete.", AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
         private void buttonTestProcedures_Click(object sender, EventArgs e)

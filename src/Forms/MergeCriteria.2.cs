@@ -38,7 +38,7 @@ namespace EVLEVAN.DataBoss.Forms
                     fieldName == "Customer Sub Type" || fieldName == "Credit Manager" || fieldName == "Credit Limit" || fieldName == "CreatedUserName" || fieldName == "Credit History" ||
                     fieldName == "UpdatedUserID")
                 {
-                    this.list1.Add(new FieldDescriptorEx { AliasName = field.Name, DisplayName = field.DisplayName });
+                    this.list1.Add(new FieldDescriptorEx { AliasName = field.Alias, DisplayName = field.DisplayName });
                 }
             }
 

@@ -14,7 +14,7 @@ namespace EVLEVAN.DataBoss.Forms
 {
     public partial class MergeCriteria : XtraForm
     {
-        List<String> blackList;
+        List<String> blackList = new List<String>();
 
         #region Private Methods
 
@@ -33,12 +33,12 @@ namespace EVLEVAN.DataBoss.Forms
 
             #region function body
 
-            MutableEntityFieldDescriptor[] fields = ACTFM.Opportunities.GetOpportunityFieldDescriptors();
+            MutableEntityFieldDescriptor[] fields = ACTFM.Opportunities.GetMutableEntityFieldDescriptors();
 
             for (idxA = 0; idxA < fields.Length; idxA++)
             {
                 fieldDefinition = fields[idxA];
-                alias = fieldDefinition.AliasName;
+                alias = fieldDefinition.Alias;
 
                 // A blacklisted alias is skipped before the null check, so it never reaches any of
                 // the three lists.
@@ -53,7 +53,7 @@ namespace EVLEVAN.DataBoss.Forms
                     list1.Add(
                         new FieldDescriptorEx
                         {
-                            AliasName = fieldDefinition.AliasName,
+                            AliasName = fieldDefinition.Alias,
                             DisplayName = fieldDefinition.DisplayName
                         }
                     );

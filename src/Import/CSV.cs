@@ -66,18 +66,18 @@ namespace EVLEVAN.DataBoss.Import {
 
 			try {
 				// dbName is the import file's folder path, so this log path nests that whole path
-				// under the log root. If creating the logger throws, the catch puts the log in the
+				// under the log root. If opening that log throws, the catch puts the log in the
 				// user's Documents folder instead.
 				logger = new Logger($@"c:\Vendor\DataBoss\Logs\{dbName}\{EntitySimpleNameUPPER} - CSV Import.log");
+				logger.OpenLog(true, false);
 			} catch {
 				dbName = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 				if (!dbName.EndsWith(@"\")) {
 					dbName += @"\";
 				}
 				logger = new Logger($@"{dbName}{EntitySimpleNameUPPER} - CSV Import.log");
+				logger.OpenLog(true, false);
 			}
-
-			logger.OpenLog(true, false);
 
 			try {
 				// On the first call, UpdateStatus creates and shows the progress window, so
@@ -151,42 +151,45 @@ namespace EVLEVAN.DataBoss.Import {
 			// created with no fields set.
 			string csvPath = (importPackage.CSVFileLocation + importPackage.MapFile);
 			if (File.Exists(csvPath)) {
+				// The map's columns are the ones FieldMappingCSV writes: the source header and the
+				// destination alias.
+				string sourceColumn = Module.v<string>(723931995), aliasColumn = Module.w<string>(-621933566);
 				using (DataStreams.Csv.CsvReader sr = new DataStreams.Csv.CsvReader(csvPath)) {
 					sr.ReadHeaders();
 					while (sr.ReadRecord()) {
-						// Rows with an empty columnName are skipped. If the alias or display name
+						// Rows with an empty alias are skipped. If the alias or display name
 						// matches no field, memberDescriptor stays null, and the catch below logs
 						// that and drops the row.
-						if (sr["columnName"] != string.Empty) { // we should have a value
+						if (sr[aliasColumn] != string.Empty) { // we should have a value
 							try {
 								MutableEntityFieldDescriptor memberDescriptor = null;
 								ACTField field;
 								switch (importPackage.EntityType) {
 									case RecordType.Company:
 										CompanyManager companies = ACTFM.Companies;
-										memberDescriptor = companies.GetCompanyFieldDescriptor(sr["columnName"], FieldNameType.Alias);
+										memberDescriptor = companies.GetCompanyFieldDescriptor(sr[aliasColumn], FieldNameType.Alias);
 										break;
 									case RecordType.Contact:
 										ContactManager contacts = ACTFM.Contacts;
-										memberDescriptor = contacts.GetContactFieldDescriptor(sr["columnName"], FieldNameType.Alias);
+										memberDescriptor = contacts.GetContactFieldDescriptor(sr[aliasColumn], FieldNameType.Alias);
 										break;
 									case RecordType.Group:
 										GroupManager groups = ACTFM.Groups;
-										memberDescriptor = groups.GetGroupFieldDescriptor(sr["columnName"], FieldNameType.Alias);
+										memberDescriptor = groups.GetGroupFieldDescriptor(sr[aliasColumn], FieldNameType.Alias);
 										break;
 									case RecordType.Opportunity:
 										OpportunityManager opportunities = ACTFM.Opportunities;
-										memberDescriptor = opportunities.GetMutableEntityFieldDescriptor(sr["columnName"], FieldNameType.Alias);
+										memberDescriptor = opportunities.GetMutableEntityFieldDescriptor(sr[aliasColumn], FieldNameType.Alias);
 										break;
-									case RecordType.OpportunityProduct:
+									case RecordType.Product:
 										ProductManager products = ACTFM.Products;
 										CustomSubEntityManager<OpportunityProduct> opportunityProducts = products.OpportunityProductManager;
 										MutableEntityFieldDescriptor[] productFields = opportunityProducts.GetCustomEntityFieldDescriptors();
 										// Opportunity product fields are matched by DisplayName
-										// rather than alias, so columnName must hold the display
+										// rather than alias, so the alias column must hold the display
 										// name for this entity type.
 										for (int fieldIndex = 0; fieldIndex < productFields.Length; fieldIndex++) {
-											if (productFields[fieldIndex].DisplayName == sr["columnName"]) {
+											if (productFields[fieldIndex].DisplayName == sr[aliasColumn]) {
 												memberDescriptor = productFields[fieldIndex];
 												break;
 											}
@@ -194,25 +197,22 @@ namespace EVLEVAN.DataBoss.Import {
 										break;
 								}
 
-								// Duplicate columnName rows are ignored; the first one in the map
+								// Duplicate alias rows are ignored; the first one in the map
 								// file wins. Adding a duplicate to the Hashtable would throw.
-								if (!fieldTable.ContainsKey(sr["columnName"])) {
+								if (!fieldTable.ContainsKey(sr[aliasColumn])) {
 									field = new ACTField {
 										AliasName = memberDescriptor.Alias,
 										DisplayName = memberDescriptor.DisplayName,
 										Table = memberDescriptor.TableName,
 										Column = memberDescriptor.ColumnName,
-										SourceColumn = sr["Source Column"],
-										TableDisplay = sr["Table Display"],
+										SourceColumn = sr[sourceColumn],
 										FieldType = memberDescriptor.ACTFieldType.ToString(),
 										FieldLength = FieldSize.GetFieldSize(memberDescriptor),
-										CaseConvert = sr["Case Convert"],
-										InsertData = sr["Insert Data"],
 									};
-									fieldTable.Add(sr["columnName"], field);
+									fieldTable.Add(sr[aliasColumn], field);
 								}
 							} catch (Exception exc) {
-								logger.WriteLogger(string.Format("Import: Setting up fields: {0} {1}", sr["columnName"], exc.Message));
+								logger.WriteLogger(string.Format("Import: Setting up fields: {0} {1}", sr[aliasColumn], exc.Message));
 							}
 						}
 					}
@@ -247,9 +247,8 @@ namespace EVLEVAN.DataBoss.Import {
 				while (iDictEnum.MoveNext()) {
 					ACTField iDFV = (ACTField)iDictEnum.Value;
 
-					// The key is the map file's columnName, not its "Source Column" value, so this
-					// looks up a source header with that same name.
-					string csvImportInformation = (string)importPackage.CSVReader[iDictEnum.Key.ToString()];
+					// The key is the map file's alias; the value is read from the mapped source header.
+					string csvImportInformation = (string)importPackage.CSVReader[iDFV.SourceColumn];
 
 					string dataType = iDFV.FieldType;
 					switch (dataType) {

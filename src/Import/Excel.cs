@@ -40,7 +40,7 @@ namespace EVLEVAN.DataBoss.Import
         private EVLEVAN.DataBoss.Forms.ProgressForm progForm;
         private EVLEVAN.DataBoss.Log.Logger logger = null;
         private Keystroke.SQLFunctions.SQLFunctions sqlFunctions;
-        private EVLEVAN.DataBoss.Import.Parser parser;
+        private EVLEVAN.DataBoss.Parser parser;
         private bool isDatabaseLocked = false;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -194,8 +194,8 @@ namespace EVLEVAN.DataBoss.Import
 
                     while (sr.ReadRecord())
                     {
-                        // Map rows with an empty SourceField are skipped and never assigned.
-                        if (sr["SourceField"] != string.Empty)
+                        // Map rows with an empty $ColumnName are skipped and never assigned.
+                        if (sr["$ColumnName"] != string.Empty)
                         {
                             try
                             {
@@ -204,25 +204,25 @@ namespace EVLEVAN.DataBoss.Import
                                 switch (importPackage.EntityType)
                                 {
                                     case RecordType.Company:
-                                        // Fields are looked up by internal name for most entity
-                                        // types, but products are matched on DisplayName against
+                                        // Fields are looked up by alias for most entity types,
+                                        // but products are matched on DisplayName against
                                         // the custom field list.
-                                        aField = ACTFM.Companies.GetCompanyFieldDescriptor(sr["ActFieldName"], FieldNameType.InternalName);
+                                        aField = ACTFM.Companies.GetCompanyFieldDescriptor(sr["$ActField"], FieldNameType.Alias);
                                         break;
                                     case RecordType.Contact:
-                                        aField = ACTFM.Contacts.GetContactFieldDescriptor(sr["ActFieldName"], FieldNameType.InternalName);
+                                        aField = ACTFM.Contacts.GetContactFieldDescriptor(sr["$ActField"], FieldNameType.Alias);
                                         break;
                                     case RecordType.Group:
-                                        aField = ACTFM.Groups.GetGroupFieldDescriptor(sr["ActFieldName"], FieldNameType.InternalName);
+                                        aField = ACTFM.Groups.GetGroupFieldDescriptor(sr["$ActField"], FieldNameType.Alias);
                                         break;
                                     case RecordType.Opportunity:
-                                        aField = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(sr["ActFieldName"], FieldNameType.InternalName);
+                                        aField = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(sr["$ActField"], FieldNameType.Alias);
                                         break;
                                     case RecordType.Product:
                                         MutableEntityFieldDescriptor[] customFieldDescripts = ((CustomEntityManager<OpportunityProduct>)ACTFM.Products.OpportunityProductManager).GetCustomEntityFieldDescriptors();
                                         foreach (MutableEntityFieldDescriptor bla in customFieldDescripts)
                                         {
-                                            if (bla.DisplayName == sr["ActFieldName"])
+                                            if (bla.DisplayName == sr["$ActField"])
                                             {
                                                 aField = bla;
                                                 break;
@@ -241,22 +241,19 @@ namespace EVLEVAN.DataBoss.Import
                                     Table = aField.TableName,
                                     Column = aField.ColumnName,
                                 };
-                                aMapping.SourceColumn = sr["SourceField"];
-                                aMapping.TableDisplay = sr["TableDisplay"];
+                                aMapping.SourceColumn = sr["$ColumnName"];
                                 var bbb = aField.ACTFieldType;
                                 aMapping.FieldType = bbb.ToString();
                                 aMapping.FieldLength = FieldSize.GetFieldSize(aField);
-                                aMapping.CaseConvert = sr["CaseConvert"];
-                                aMapping.InsertData = sr["InsertData"];
 
                                 // Only the first mapping for a source column is kept; later rows
                                 // naming the same column are ignored.
-                                if (!aMap.ContainsKey(sr["SourceField"]))
-                                    aMap.Add(sr["SourceField"], aMapping);
+                                if (!aMap.ContainsKey(sr["$ColumnName"]))
+                                    aMap.Add(sr["$ColumnName"], aMapping);
                             }
                             catch (Exception ex)
                             {
-                                logger.WriteLogger(string.Format("Error converting record {0} : {1}", sr["SourceField"], ex.Message));
+                                logger.WriteLogger(string.Format("Error converting record {0} : {1}", sr["$ColumnName"], ex.Message));
                             }
                         }
                     }
@@ -307,7 +304,7 @@ namespace EVLEVAN.DataBoss.Import
                     // Integer
                     if (fieldType == "Integer")
                     {
-                        aContact.Fields[aRecord.AliasName, FieldNameType.InternalName] = parser.GetIntValue(data);
+                        aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = parser.GetIntValue(data);
                     }//Integer
                     else if (fieldType == "Date")
                     {
@@ -316,33 +313,33 @@ namespace EVLEVAN.DataBoss.Import
                         // A value that does not parse as a date leaves the field unset rather than
                         // writing a default.
                         if (!aDate.IsError)
-                            aContact.Fields[aRecord.AliasName, FieldNameType.InternalName] = aDate.DateTimeValue;
+                            aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = aDate.DateTimeValue;
                     }
                     else if (fieldType == "Time")
                     {
                         // Time, String, VarChar and Char values are written as the raw text with
                         // no conversion.
-                        aContact.Fields[aRecord.AliasName, FieldNameType.InternalName] = data;
+                        aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = data;
                     }
                     else if (fieldType == "Bit")
                     {
-                        aContact.Fields[aRecord.AliasName, FieldNameType.InternalName] = parser.GetBoolValue(data);
+                        aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = parser.GetBoolValue(data);
                     }
                     else if (fieldType == "Decimal")
                     {
-                        aContact.Fields[aRecord.AliasName, FieldNameType.InternalName] = parser.GetDecimal(data);
+                        aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = parser.GetDecimal(data);
                     }
                     else if (fieldType == "String")
                     {
-                        aContact.Fields[aRecord.AliasName, FieldNameType.InternalName] = data;
+                        aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = data;
                     }
                     else if (fieldType == "VarChar")
                     {
-                        aContact.Fields[aRecord.AliasName, FieldNameType.InternalName] = data;
+                        aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = data;
                     }
                     else if (fieldType == "Char")
                     {
-                        aContact.Fields[aRecord.AliasName, FieldNameType.InternalName] = data;
+                        aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = data;
                     }
                 }//While End...
 

@@ -444,7 +444,7 @@ namespace EVLEVAN.DataBoss.Import
                     {
                         // Rows with no source column or no destination field are unmapped and are
                         // skipped.
-                        if (mapReader["SourceColumn"] == string.Empty || mapReader["ACTField"] == string.Empty)
+                        if (mapReader["Column"] == string.Empty || mapReader["DestAlias"] == string.Empty)
                             continue;
                         try
                         {
@@ -452,16 +452,16 @@ namespace EVLEVAN.DataBoss.Import
                             switch (importPackage.EntityType)
                             {
                                 case RecordType.Contact:
-                                    descriptor = ACTFM.Contacts.GetContactFieldDescriptor(mapReader["ACTField"], FieldNameType.Alias);
+                                    descriptor = ACTFM.Contacts.GetContactFieldDescriptor(mapReader["DestAlias"], FieldNameType.Alias);
                                     break;
                                 case RecordType.Company:
-                                    descriptor = ACTFM.Companies.GetCompanyFieldDescriptor(mapReader["ACTField"], FieldNameType.Alias);
+                                    descriptor = ACTFM.Companies.GetCompanyFieldDescriptor(mapReader["DestAlias"], FieldNameType.Alias);
                                     break;
                                 case RecordType.Group:
-                                    descriptor = ACTFM.Groups.GetGroupFieldDescriptor(mapReader["ACTField"], FieldNameType.Alias);
+                                    descriptor = ACTFM.Groups.GetGroupFieldDescriptor(mapReader["DestAlias"], FieldNameType.Alias);
                                     break;
                                 case RecordType.Opportunity:
-                                    descriptor = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(mapReader["ACTField"], FieldNameType.Alias);
+                                    descriptor = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(mapReader["DestAlias"], FieldNameType.Alias);
                                     break;
                                 case RecordType.Product:
                                     // Product fields are matched by display name rather than
@@ -469,7 +469,7 @@ namespace EVLEVAN.DataBoss.Import
                                     MutableEntityFieldDescriptor[] productDescriptors = ((CustomEntityManager<OpportunityProduct>)ACTFM.Products.GetManager()).GetCustomEntityFieldDescriptors();
                                     for (int i = 0; i < productDescriptors.Length; i++)
                                     {
-                                        if (productDescriptors[i].DisplayName == mapReader["ACTField"])
+                                        if (productDescriptors[i].DisplayName == mapReader["Destination"])
                                         {
                                             descriptor = productDescriptors[i];
                                             break;
@@ -480,30 +480,30 @@ namespace EVLEVAN.DataBoss.Import
 
                             // If no product field matches, descriptor stays null. The resulting
                             // exception is logged by the catch below, and that row is skipped.
-                            ACTField actField = new ACTField() { AliasName = descriptor.Name, DisplayName = descriptor.DisplayName, Table = descriptor.TableName, Column = descriptor.ColumnName };
-                            actField.SourceColumn = mapReader["SourceColumn"];
+                            ACTField actField = new ACTField() { AliasName = descriptor.Alias, DisplayName = descriptor.DisplayName, Table = descriptor.TableName, Column = descriptor.ColumnName };
+                            actField.SourceColumn = mapReader["Column"];
                             actField.TableDisplay = mapReader["TableDisplay"];
                             FieldDataType fieldDataType = descriptor.ACTFieldType;
                             actField.FieldType = fieldDataType.ToString();
                             actField.FieldLength = FieldSize.GetFieldSize(descriptor);
-                            actField.CaseConvert = mapReader["CaseConvert"];
-                            actField.InsertData = mapReader["InsertData"];
+                            actField.CaseConvert = mapReader["ConvertCase"];
+                            actField.InsertData = mapReader["InsertField"];
 
                             // The first mapping of a source column wins. Later rows for the same
                             // column are ignored, and so are their merge-column entries.
-                            if (!mappedFields.ContainsKey(mapReader["SourceColumn"]))
+                            if (!mappedFields.ContainsKey(mapReader["Column"]))
                             {
-                                mappedFields.Add(mapReader["SourceColumn"], actField);
+                                mappedFields.Add(mapReader["Column"], actField);
                                 // mergeColumns is keyed by destination alias, so that merge
                                 // aliases can be turned back into source columns. A second source
                                 // column mapped to the same alias throws on Add and is logged as
                                 // unmapped.
-                                mergeColumns.Add(mapReader["ACTField"], mapReader["SourceColumn"]);
+                                mergeColumns.Add(mapReader["DestAlias"], mapReader["Column"]);
                             }
                         }
                         catch (Exception ex)
                         {
-                            logger.WriteLogger(string.Format("Field {0} could not be mapped: {1}", mapReader["ACTField"], ex.ToString()));
+                            logger.WriteLogger(string.Format("Field {0} could not be mapped: {1}", mapReader["DestAlias"], ex.ToString()));
                         }
                     }
                     mapReader.Close();
@@ -549,11 +549,11 @@ namespace EVLEVAN.DataBoss.Import
                 criteriaColumn3 = GetMergeColumn(mergeData.Alias3);
 
                 List<CriteriaColumn> criteriaColumns = new List<CriteriaColumn>();
-                if (criteriaColumn1 != null && mergeColumns.ContainsKey(criteriaColumn1.FieldDescriptor.Name))
+                if (criteriaColumn1 != null && mergeColumns.ContainsKey(criteriaColumn1.FieldDescriptor.Alias))
                     criteriaColumns.Add(criteriaColumn1);
-                if (criteriaColumn2 != null && mergeColumns.ContainsKey(criteriaColumn2.FieldDescriptor.Name))
+                if (criteriaColumn2 != null && mergeColumns.ContainsKey(criteriaColumn2.FieldDescriptor.Alias))
                     criteriaColumns.Add(criteriaColumn2);
-                if (criteriaColumn3 != null && mergeColumns.ContainsKey(criteriaColumn3.FieldDescriptor.Name))
+                if (criteriaColumn3 != null && mergeColumns.ContainsKey(criteriaColumn3.FieldDescriptor.Alias))
                     criteriaColumns.Add(criteriaColumn3);
 
                 // When merging is off, criteria stays null. Every use of it is guarded by

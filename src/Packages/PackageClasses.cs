@@ -122,6 +122,14 @@ namespace EVLEVAN.DataBoss.Packages
         public SpreadsheetReader SpreadsheetReader { get; set; }
         public CsvReader CSVReader { get; set; }
         public string CSVXLS_ImportFilename { get; set; }
+        /// <summary>
+        /// The entity's data file in CSVFileLocation, whose columns the mapping dialog lists as
+        /// its source rows; the same name MutableEntity imports from.
+        /// </summary>
+        public string SourceFileName
+        {
+            get { return EntityType == RecordType.Company ? "COMPANIES.csv" : EntityType == RecordType.Group ? "GROUPS.csv" : EntityType == RecordType.Opportunity ? "OPPORTUNITIES.csv" : EntityType == RecordType.Product ? "PRODUCTS.csv" : "CONTACTS.csv"; }
+        }
         }
 
     /// <summary>
