@@ -1,10 +1,11 @@
-namespace EVLEVAN.DataBoss.ACT
+namespace EVLEVAN.DataBoss
 {
     /// <summary>
     /// Column names of a field-description table (one row per field), as GetAllColumns reads
-    /// them; the names are the headers the mapping dialog's field list uses.
+    /// them; the names are the headers the mapping dialog's field list uses. Other parts of
+    /// Constants stand in files of their own.
     /// </summary>
-    static partial class Constants
+    partial class Constants
     {
         internal const string TableNameColumn = "Table";
         internal const string ColumnColumn = "Column";
@@ -17,7 +18,10 @@ namespace EVLEVAN.DataBoss.ACT
         internal const string Ref_TypeColumnColumn = "Ref_TypeColumn";
         internal const string Ref_RealColumnColumn = "Ref_RealColumn";
     }
+}
 
+namespace EVLEVAN.DataBoss.ACT
+{
     /// <summary>
     /// Column names of the parts of an address, as ACTFieldCreation names them (Ref_TypeColumn).
     /// </summary>

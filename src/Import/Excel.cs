@@ -321,7 +321,7 @@ namespace EVLEVAN.DataBoss.Import
                         // no conversion.
                         aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = data;
                     }
-                    else if (fieldType == "Bit")
+                    else if (fieldType == "YesNo")
                     {
                         aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = parser.GetBoolValue(data);
                     }
@@ -329,7 +329,7 @@ namespace EVLEVAN.DataBoss.Import
                     {
                         aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = parser.GetDecimal(data);
                     }
-                    else if (fieldType == "String")
+                    else if (fieldType == "Character")
                     {
                         aContact.Fields[aRecord.AliasName, FieldNameType.Alias] = data;
                     }
