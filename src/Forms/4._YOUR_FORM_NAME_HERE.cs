@@ -304,15 +304,16 @@ namespace EVLEVAN.DataBoss.Forms
 				// reopened, because the count reads through the file and the second reader has to
 				// start again at the header.
 				CsvReader CR = new CsvReader(string.Format(@"{0}\ImportEmails.csv", this.buttonCSVTempLocation.Text));
-				CR.SafetySwitch = false;
+				CR.Settings.SafetySwitch = false;
 				// The count includes every record the reader sees, so the bar maximum can differ
 				// from the number of data rows by the header; the loop counter still stays within
 				// range for ordinary files.
-				ulong sequencecount = CR.RecordCount;
+				CR.ReadToEnd(false);
+				ulong sequencecount = CR.CurrentRecord;
 				CR.Close();
 
 				CsvReader csvFile = new CsvReader(string.Format(@"{0}\ImportEmails.csv", this.buttonCSVTempLocation.Text));
-				csvFile.ReadHeaderRecord();
+				csvFile.ReadHeaders();
 
 				int i = 0;
 				progressform.SetProgressMaximum((int)sequencecount);

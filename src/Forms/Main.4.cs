@@ -86,7 +86,7 @@ namespace EVLEVAN.DataBoss.Forms
             // A first full pass over temp.csv only counts records for the progress bar; the file
             // is then reopened because this reader cannot rewind.
             countReader.ReadToEnd(false);
-            ulong numColumnsCSV = countReader.RecordsRead;
+            ulong numColumnsCSV = countReader.CurrentRecord;
             countReader.Close();
 
             CsvReader csvReader = new CsvReader(string.Format("{0}\\temp.csv", buttonCSVTempLocation.Text));

@@ -495,10 +495,10 @@ namespace EVLEVAN.DataBoss.Forms
 					// The header row must be read first so that columns can be looked up by name.
 					// The label then shows the OriginalDatabase value from the first data row
 					// only.
-					csvr.ReadHeaderRecord();
+					csvr.ReadHeaders();
 					csvr.ReadRecord();
 
-					labelDatabaseInLocation.Text = csvr.GetColumnByName("OriginalDatabase");
+					labelDatabaseInLocation.Text = csvr["OriginalDatabase"];
 
 					csvr.Close();
 				}

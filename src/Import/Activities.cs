@@ -215,8 +215,8 @@ namespace EVLEVAN.DataBoss.Import
 			this.progForm.SetProgressMaximum(numRecords);
 			using(CsvReader csv = new CsvReader(accessorsFile))
 			{
-				csv.Settings.Delimiter = Delimiter.GetDelimiter("COMMA");
-				CSVSettings.TextQualifierData textQualifer = CSVSettings.TextQualifier.GetTextQualifer("DOUBLE_QUOTE");
+				csv.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
+				CSVSettings.TextQualifierData textQualifer = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
 				csv.Settings.TextQualifier = textQualifer.TextQualifier;
 				csv.Settings.UseTextQualifier = textQualifer.UseTextQualifier;
 				csv.Settings.SafetySwitch = false;
@@ -274,8 +274,8 @@ namespace EVLEVAN.DataBoss.Import
 
 				using(CsvReader csv = new CsvReader(dataFile))
 				{
-					csv.Settings.Delimiter = Delimiter.GetDelimiter("COMMA");
-					CSVSettings.TextQualifierData textQualifer = CSVSettings.TextQualifier.GetTextQualifer("DOUBLE_QUOTE");
+					csv.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
+					CSVSettings.TextQualifierData textQualifer = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
 					csv.Settings.TextQualifier = textQualifer.TextQualifier;
 					csv.Settings.UseTextQualifier = textQualifer.UseTextQualifier;
 					csv.Settings.SafetySwitch = false;

@@ -98,8 +98,8 @@ namespace EVLEVAN.DataBoss.Import
             Hashtable iconImages = new Hashtable();
             using (var reader = new CsvReader(iconPath))
             {
-                reader.Settings.TextQualifier = CSVSettings.Delimiter.GetDelimiter("COMMA");
-                CSVSettings.TextQualifierData iconTextQualifierData = CSVSettings.TextQualifier.GetTextQualifer("DOUBLE");
+                reader.Settings.Delimiter = CSVSettings.Delimiter.GetDelimiter("Comma");
+                CSVSettings.TextQualifierData iconTextQualifierData = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
                 reader.Settings.TextQualifier = iconTextQualifierData.TextQualifier;
                 reader.Settings.UseTextQualifier = iconTextQualifierData.UseTextQualifier;
                 reader.Settings.SafetySwitch = false;
@@ -159,8 +159,8 @@ namespace EVLEVAN.DataBoss.Import
 
             using (var reader = new CsvReader(importPackage.CSVFileLocation + "ActivityPriorities.CSV"))
             {
-                reader.Settings.TextQualifier = CSVSettings.Delimiter.GetDelimiter("COMMA");
-                CSVSettings.TextQualifierData textQualifierData = CSVSettings.TextQualifier.GetTextQualifer("DOUBLE");
+                reader.Settings.Delimiter = CSVSettings.Delimiter.GetDelimiter("Comma");
+                CSVSettings.TextQualifierData textQualifierData = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
                 reader.Settings.TextQualifier = textQualifierData.TextQualifier;
                 reader.Settings.UseTextQualifier = textQualifierData.UseTextQualifier;
                 reader.Settings.SafetySwitch = false;
@@ -226,8 +226,8 @@ namespace EVLEVAN.DataBoss.Import
             Hashtable associatedHistoryTypes = new Hashtable();
             using (var reader = new CsvReader(importPackage.CSVFileLocation + "ActivityTypes.CSV"))
             {
-                reader.Settings.TextQualifier = CSVSettings.Delimiter.GetDelimiter("COMMA");
-                CSVSettings.TextQualifierData textQualifierData = CSVSettings.TextQualifier.GetTextQualifer("DOUBLE");
+                reader.Settings.Delimiter = CSVSettings.Delimiter.GetDelimiter("Comma");
+                CSVSettings.TextQualifierData textQualifierData = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
                 reader.Settings.TextQualifier = textQualifierData.TextQualifier;
                 reader.Settings.UseTextQualifier = textQualifierData.UseTextQualifier;
                 reader.Settings.SafetySwitch = false;

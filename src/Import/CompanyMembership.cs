@@ -212,9 +212,9 @@ namespace EVLEVAN.DataBoss.Import
 
             try
             {
-                reader.Settings.TextQualifier = CSVSettings.Delimiter.GetDelimiter("Comma");
+                reader.Settings.Delimiter = CSVSettings.Delimiter.GetDelimiter("Comma");
 
-                TextQualifierData textQualifierData = CSVSettings.TextQualifier.GetTextQualifer("Double Quotes");
+                TextQualifierData textQualifierData = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
 
                 reader.Settings.TextQualifier = textQualifierData.TextQualifier;
                 reader.Settings.UseTextQualifier = textQualifierData.UseTextQualifier;
@@ -325,8 +325,8 @@ namespace EVLEVAN.DataBoss.Import
 
             try
             {
-                queryReader.Settings.TextQualifier = CSVSettings.Delimiter.GetDelimiter("Comma");
-                TextQualifierData textQualifierData = CSVSettings.TextQualifier.GetTextQualifer("Double Quotes");
+                queryReader.Settings.Delimiter = CSVSettings.Delimiter.GetDelimiter("Comma");
+                TextQualifierData textQualifierData = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
                 queryReader.Settings.TextQualifier = textQualifierData.TextQualifier;
                 queryReader.Settings.UseTextQualifier = textQualifierData.UseTextQualifier;
                 queryReader.Settings.SafetySwitch = false;

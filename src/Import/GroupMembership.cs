@@ -197,7 +197,7 @@ namespace EVLEVAN.DataBoss.Import
             try
             {
                 DataStreams.Csv.CsvReader.UserSettings csvReadSettings = ((DataStreams.Csv.CsvReader)csvRead).Settings;
-                csvReadSettings.TextQualifier = EVLEVAN.DataBoss.CSVSettings.Delimiter.GetDelimiter("TAB");
+                csvReadSettings.Delimiter = EVLEVAN.DataBoss.CSVSettings.Delimiter.GetDelimiter("TAB");
                 EVLEVAN.DataBoss.CSVSettings.TextQualifierData delimiterSettings =
                     EVLEVAN.DataBoss.CSVSettings.TextQualifier.GetTextQualifer("TAB");
                 csvReadSettings.TextQualifier = delimiterSettings.TextQualifier;

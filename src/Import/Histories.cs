@@ -254,7 +254,7 @@ namespace EVLEVAN.DataBoss.Import
 				using (DataStreams.Csv.CsvReader readerHistoryFile = new DataStreams.Csv.CsvReader(patternCounter))
 				{
 					//Get the delimiter and text qualifier
-					readerHistoryFile.Settings.TextQualifier = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
+					readerHistoryFile.Settings.Delimiter = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
 					TextQualifierData txtQualifierData = TextQualifier.GetTextQualifer(Properties.Messages.Default.DoubleQuote);
 						readerHistoryFile.Settings.TextQualifier = txtQualifierData.TextQualifier;
 						readerHistoryFile.Settings.UseTextQualifier = txtQualifierData.UseTextQualifier;
@@ -373,7 +373,7 @@ namespace EVLEVAN.DataBoss.Import
 				using (DataStreams.Csv.CsvReader readerHistoryFile = new DataStreams.Csv.CsvReader(patternCounter))
 				{
 					//Get the delimiter and text qualifier
-					readerHistoryFile.Settings.TextQualifier = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
+					readerHistoryFile.Settings.Delimiter = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
 					TextQualifierData txtQualifierData = TextQualifier.GetTextQualifer(Properties.Messages.Default.DoubleQuote);
 					readerHistoryFile.Settings.TextQualifier = txtQualifierData.TextQualifier;
 					readerHistoryFile.Settings.UseTextQualifier = txtQualifierData.UseTextQualifier;

@@ -579,8 +579,8 @@ namespace EVLEVAN.DataBoss.Import
                 {
                     // The delimiter and text qualifier come from user settings and apply only to
                     // the main entity file. The map, address and phone files use reader defaults.
-                    csvData.Settings.Delimiter = Delimiter.GetDelimiter("Delimiter");
-                    TextQualifierData textQualifier = TextQualifier.GetTextQualifer("TextQualifier");
+                    csvData.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
+                    TextQualifierData textQualifier = TextQualifier.GetTextQualifer("Double Quote");
                     csvData.Settings.TextQualifier = textQualifier.TextQualifier;
                     csvData.Settings.UseTextQualifier = textQualifier.UseTextQualifier;
                     // With the safety switch off, very long fields or records are read instead of

@@ -180,9 +180,9 @@ namespace EVLEVAN.DataBoss.Import
 
                 using (CsvReader csv = new CsvReader(s))
                 {
-                    csv.Settings.Delimiter = Delimiter.GetDelimiter("dBm");
+                    csv.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
 
-                    TextQualifierData objTextQualifierData = TextQualifier.GetTextQualifer("dBm");
+                    TextQualifierData objTextQualifierData = TextQualifier.GetTextQualifer("Double Quote");
 
                     csv.Settings.TextQualifier = objTextQualifierData.TextQualifier;
                     csv.Settings.UseTextQualifier = objTextQualifierData.UseTextQualifier;

@@ -97,7 +97,7 @@ namespace EVLEVAN.DataBoss.Import
 			using (CsvReader reader = new CsvReader(filePath))
 			{
 				reader.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
-				EVLEVAN.DataBoss.CSVSettings.TextQualifierData tq = TextQualifier.GetTextQualifer("Yes");
+				EVLEVAN.DataBoss.CSVSettings.TextQualifierData tq = TextQualifier.GetTextQualifer("Double Quote");
 				reader.Settings.TextQualifier = tq.TextQualifier;
 				reader.Settings.UseTextQualifier = tq.UseTextQualifier;
 				reader.Settings.SafetySwitch = false;
@@ -159,7 +159,7 @@ namespace EVLEVAN.DataBoss.Import
 			using (CsvReader reader = new CsvReader(filePath))
 			{
 				reader.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
-				TextQualifierData tq = TextQualifier.GetTextQualifer("Yes");
+				TextQualifierData tq = TextQualifier.GetTextQualifer("Double Quote");
 				reader.Settings.TextQualifier = tq.TextQualifier;
 				reader.Settings.UseTextQualifier = tq.UseTextQualifier;
 				reader.Settings.SafetySwitch = false;

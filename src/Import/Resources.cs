@@ -82,10 +82,8 @@ namespace EVLEVAN.DataBoss.Import
 
                 using (CsvReader reader = new CsvReader(path))
                 {
-                    reader.Settings.TextQualifier = CSVSettings.Delimiter.GetDelimiter("Comma [.csv]");
+                    reader.Settings.Delimiter = CSVSettings.Delimiter.GetDelimiter("Comma");
                     CSVSettings.TextQualifierData obj = CSVSettings.TextQualifier.GetTextQualifer("None");
-                    // This overwrites the value set two lines above, so the text qualifier from
-                    // "None" is the one used.
                     reader.Settings.TextQualifier = obj.TextQualifier;
                     reader.Settings.UseTextQualifier = obj.UseTextQualifier;
                     reader.Settings.SafetySwitch = false;

@@ -78,10 +78,8 @@ namespace EVLEVAN.DataBoss.Import
             using (CsvWriter writer = new CsvWriter(strTranslationFileName)){
                 writer.WriteRecord(new string[] { "oldId", "newId" });
                 using (CsvReader csv = new CsvReader(strFileName)){
-                    // The comma delimiter is assigned to TextQualifier and then overwritten two
-                    // lines below, so the reader's delimiter stays at its default.
-                    csv.Settings.TextQualifier = EVLEVAN.DataBoss.CSVSettings.Delimiter.GetDelimiter("Comma");
-                    CSVSettings.TextQualifierData txtQual = CSVSettings.TextQualifier.GetTextQualifer("Double quote");
+                    csv.Settings.Delimiter = EVLEVAN.DataBoss.CSVSettings.Delimiter.GetDelimiter("Comma");
+                    CSVSettings.TextQualifierData txtQual = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
                     csv.Settings.TextQualifier = txtQual.TextQualifier;
                     csv.Settings.UseTextQualifier = txtQual.UseTextQualifier;
                     csv.Settings.SafetySwitch = false;

@@ -85,8 +85,8 @@ namespace EVLEVAN.DataBoss.Import {
                 csvTempWriter.WriteRecord("NEW_ID", "OLD_ID");
                 CsvReader csvReaderT = new CsvReader(importPackage.CSVFileLocation + "\\TMP_USERS.csv");
                 try {
-                    csvReaderT.Settings.TextQualifier = Delimiter.GetDelimiter("Comma");
-                    CSVSettings.TextQualifierData tq = CSVSettings.TextQualifier.GetTextQualifer("Double-quote");
+                    csvReaderT.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
+                    CSVSettings.TextQualifierData tq = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
                     csvReaderT.Settings.TextQualifier = tq.TextQualifier;
                     csvReaderT.Settings.UseTextQualifier = tq.UseTextQualifier;
                     csvReaderT.Settings.SafetySwitch = false;
@@ -169,8 +169,8 @@ namespace EVLEVAN.DataBoss.Import {
             Hashtable ht = new Hashtable();
             CsvReader csvReader = new CsvReader(importPackage.CSVFileLocation + "\\TMP_USERS.csv");
             try {
-                csvReader.Settings.TextQualifier = Delimiter.GetDelimiter("Comma");
-                CSVSettings.TextQualifierData tq = CSVSettings.TextQualifier.GetTextQualifer("Double-quote");
+                csvReader.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
+                CSVSettings.TextQualifierData tq = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
                 csvReader.Settings.TextQualifier = tq.TextQualifier;
                 csvReader.Settings.UseTextQualifier = tq.UseTextQualifier;
                 csvReader.Settings.SafetySwitch = false;
@@ -235,8 +235,8 @@ namespace EVLEVAN.DataBoss.Import {
                 csvTempWriter2.WriteRecord("NEW_ID", "OLD_ID");
                 CsvReader csvReaderT = new CsvReader(importPackage.CSVFileLocation + "\\TMP_TEAMS.csv");
                 try {
-                    csvReaderT.Settings.TextQualifier = Delimiter.GetDelimiter("Comma");
-                    CSVSettings.TextQualifierData tq = CSVSettings.TextQualifier.GetTextQualifer("Double-quote");
+                    csvReaderT.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
+                    CSVSettings.TextQualifierData tq = CSVSettings.TextQualifier.GetTextQualifer("Double Quote");
                     csvReaderT.Settings.TextQualifier = tq.TextQualifier;
                     csvReaderT.Settings.UseTextQualifier = tq.UseTextQualifier;
                     csvReaderT.Settings.SafetySwitch = false;
