@@ -1,0 +1,33 @@
+// Stands in for DevExpress (DevExpress.LookAndFeel): skin settings kept as plain holders; the
+// controls draw in the plain Windows Forms style whatever skin is named.
+using System.ComponentModel;
+
+namespace DevExpress.LookAndFeel
+{
+	public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
+
+	public class UserLookAndFeel
+	{
+		public string SkinName { get; set; } = "";
+		public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
+		public bool UseDefaultLookAndFeel { get; set; } = true;
+	}
+
+	/// <summary>The application-wide skin, placed on a form's components container.</summary>
+	public class DefaultLookAndFeel : Component
+	{
+		public DefaultLookAndFeel() { }
+
+		public DefaultLookAndFeel(IContainer container)
+		{
+			container?.Add(this);
+		}
+
+		public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+	}
+}
+
+namespace DevExpress.LookAndFeel.Helpers
+{
+	public class ContainerUserLookAndFeel : UserLookAndFeel { }
+}
