@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Act.Framework.Histories;
 using Act.Framework.Logging;
 using EVLEVAN.DataBoss.Data;
-using EVLEVAN.DataBoss.Licensing;
 using EVLEVAN.DataBoss.Packages;
 using EVLEVAN.Utils;
 using System.Runtime.CompilerServices;

@@ -7,6 +7,7 @@ using Act.Framework;
 using DevExpress.XtraEditors;
 using Keystroke.SQLFunctions;
 using EVLEVAN.DataBoss.Packages;
+using EVLEVAN.DataBoss.Import;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using DevExpress.XtraEditors;
 using System.IO;
-using EVLEVAN.Data.Licensing;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using DevExpress.XtraEditors.Controls;

@@ -486,7 +486,7 @@ namespace EVLEVAN.DataBoss.Forms
 		/// </summary>
 		private void CheckDatabaseInLocation()
 		{
-			if (File.Exists(buttonCSVTempLocation.Text + "Datastreams.sqlDataPackage"))
+			if (File.Exists(buttonCSVTempLocation.Text + "Datastreams.sqlPackage"))
 			{
 				CsvReader csvr;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using Act.Framework.Groups;
 using AutoMapper;
 using DevExpress.XtraEditors;
+using EVLEVAN.DataBoss.Import;
 
 namespace EVLEVAN.DataBoss.Forms
 {

@@ -3,7 +3,6 @@ using Act.Framework.MutableEntities;
 using AutoMapper;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.DXErrorProvider;
-using EVLEVAN.MergeQueries;
 using System;
 using System.Collections.Generic;
 using System.Data;

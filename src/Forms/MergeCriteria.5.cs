@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.IO;
 using System.Windows.Forms;
-using EVLEVAN.SQLFunctions;
+using Keystroke.SQLFunctions;
 using Act.Framework;
 using Act.Shared;
 using Act.Shared.Collections;

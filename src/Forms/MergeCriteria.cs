@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Act.Framework.Contacts;
 using AutoMapper;
+using EVLEVAN.DataBoss.Import;
 
 namespace EVLEVAN.DataBoss.Forms
 {

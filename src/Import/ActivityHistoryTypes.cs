@@ -10,7 +10,6 @@ using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Log;
 using EVLEVAN.DataBoss.CSVUtils;
 using EVLEVAN.DataBoss.Packages;
-using EVLEVAN.DataBoss.Settings;
 using EVLEVAN.DataBoss.CSVSettings;
 
 using Act.Framework;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using EVLEVAN.DataBoss.Helpers;
 
 using Act.Framework;
 using Act.Framework.CustomEntities;

@@ -17,7 +17,6 @@ using DataStreams.Csv;
 using HtmlAgilityPack;
 using Keystroke.SQLFunctions;
 using EVLEVAN.DataBoss.ACT;
-using EVLEVAN.DataBoss.Database;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Log;
 using EVLEVAN.DataBoss.Packages;

@@ -17,8 +17,8 @@ using EVLEVAN.DataBoss.Packages;
 using EVLEVAN.DataBoss.CSVSettings;
 
 
-using Parser = EVLEVAN.DataBoss.RecordedDataParser.RecordedDataParser;
-using RecordedData = EVLEVAN.DataBoss.RecordedDataParser.RecordedData;
+using Parser = EVLEVAN.DataBoss.Parser;
+using RecordedData = EVLEVAN.DataBoss.Import.RecordedData;
 
 using System.Runtime.CompilerServices;
 

@@ -18,7 +18,6 @@ using Act.Framework.ComponentModel;
 using Act.Framework.Activities;
 using EVLEVAN.DataBoss.CSVSettings;
 using EVLEVAN.DataBoss.CSVUtils;
-using EVLEVAN.DataBoss.SecurityRole;
 using EVLEVAN.DataBoss.Packages;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Log;

@@ -17,7 +17,8 @@ using EVLEVAN.DataBoss.CSVSettings;
 using EVLEVAN.DataBoss.Culture;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.SQL;
-using Norreren.SQLFunctions;
+using Keystroke.SQLFunctions;
+using static EVLEVAN.DataBoss.Import.Module;
 
 using Act.Framework;
 using Act.Framework.ComponentModel;
@@ -1101,15 +1102,15 @@ namespace EVLEVAN.DataBoss.Import
                                 // GUIDs and are not deduplicated. Re-importing a matched record
                                 // adds its addresses again.
                                 foreach (DataRow addressRow in addressTable.Select("CONTACT_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuery(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "CONTACT" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "CONTACT" }));
                                 break;
                             case RecordType.Company:
                                 foreach (DataRow addressRow in addressTable.Select("COMPANY_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuery(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "COMPANY" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "COMPANY" }));
                                 break;
                             case RecordType.Group:
                                 foreach (DataRow addressRow in addressTable.Select("GROUP_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuery(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "GROUP" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "GROUP" }));
                                 break;
                         }
 
@@ -1120,15 +1121,15 @@ namespace EVLEVAN.DataBoss.Import
                                 // Contact phones get an empty description, while company and group
                                 // phones use the DESCRIPTION column.
                                 foreach (DataRow phoneRow in phoneTable.Select("CONTACT_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuery(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), "", SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "CONTACT" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), "", SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "CONTACT" }));
                                 break;
                             case RecordType.Company:
                                 foreach (DataRow phoneRow in phoneTable.Select("COMPANY_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuery(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), SqlText(phoneRow, "DESCRIPTION"), SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "COMPANY" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), SqlText(phoneRow, "DESCRIPTION"), SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "COMPANY" }));
                                 break;
                             case RecordType.Group:
                                 foreach (DataRow phoneRow in phoneTable.Select("GROUP_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuery(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), SqlText(phoneRow, "DESCRIPTION"), SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "GROUP" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), SqlText(phoneRow, "DESCRIPTION"), SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "GROUP" }));
                                 break;
                         }
 

@@ -1,4 +1,3 @@
-using ACT.ObjComparer;
 using Act.Framework;
 using Act.Framework.Companies;
 using Act.Framework.ComponentModel;

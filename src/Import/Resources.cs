@@ -8,14 +8,6 @@ using EVLEVAN.DataBoss.Packages;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.CSVUtils;
 using Act.Framework.ActivityAccessors;
-using EVLEVAN.DataBoss.CSVUtils.Converter;
-using EVLEVAN.DataBoss.Utils;
-using EVLEVAN.DataBoss.FunctionsFactory;
-using EVLEVAN.DataBoss.DLFinder;
-using EVLEVAN.DataBoss.DataNormalization;
-using EVLEVAN.DataBoss.DataNormalization.UniqueKeyGenerator.Minos.DBTSP2018;
-using EVLEVAN.DataBoss.Const.Minos;
-using MiNoS.DataBridge.Shard.Power.Minos.Classes;
 
 namespace EVLEVAN.DataBoss.Import
 {

@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+
+using Act.Framework;
+
+using DataStreams.Csv;
+
+using EVLEVAN.DataBoss.Log;
+using EVLEVAN.DataBoss.SQL;
+
+using Keystroke.SQLFunctions;
+
+namespace EVLEVAN.DataBoss.Export
+{
+    /// <summary>
+    /// Exports a CRM database through SQL into CSV files in the export folder: one file per export
+    /// query of SQLStrings, named as the importer that reads it expects, plus the package file
+    /// that the main form reads back (Datastreams.sqlPackage, column OriginalDatabase).
+    /// </summary>
+    class ExportData
+    {
+        /// <summary>
+        /// The export queries and the file each one is written to, relative to the export folder.
+        /// A file that an importer reads has the name that importer reads; the others keep the
+        /// query's name. AddressColumns, EmailColumns, PhoneColumns and CompanyLinkedContacts are
+        /// lookups of one record (@GUID) and are not part of the export.
+        /// </summary>
+        private static readonly string[,] ExportQueries =
+        {
+            { "CONTACTS.csv", SQLStrings.AllContactFields },
+            { "COMPANIES.csv", SQLStrings.AllCompanyFields },
+            { "GROUPS.csv", SQLStrings.AllGroupFields },
+            { "OPPORTUNITIES.csv", SQLStrings.AllOpportunityFields },
+            { "ADDRESSES.csv", SQLStrings.GetAddressData },
+            { "GetAddressTypes.csv", SQLStrings.GetAddressTypes },
+            { "PHONES.csv", SQLStrings.GetPhoneData },
+            { "GetPhoneTypes.csv", SQLStrings.GetPhoneTypes },
+            { "AddressBlocks.csv", SQLStrings.AddressBlocks },
+            { @"Input\Picklists.csv", SQLStrings.PickLists },
+            { "ActivityTypes.CSV", SQLStrings.ActivityHistoryTypes },
+            { @"ACTIVITIES\ACTIVITIES_DATA.csv", SQLStrings.Activities },
+            { @"ACTIVITIES\ACTIVITIES_ACTIVITYACCESSORS.csv", SQLStrings.AccessorActivity },
+            { "HistoryNormal.csv", SQLStrings.HistoryNormal },
+            { "ACTIVITYACCESSORSCLEARED.csv", SQLStrings.HistoryActivityCleared },
+            { @"ACTIVITIES\ACTIVITIES_ATTACHMENTDATA.csv", SQLStrings.AttachmentsActivities },
+            { "AttachmentsHistories.csv", SQLStrings.AttachmentsHistories },
+            { "ACT_ATTACHMENT_DATA.TXT", SQLStrings.AttachmentsNotes },
+            { "AttachmentsWorkflow.csv", SQLStrings.AttachmentsWorkflow },
+            { "CompanyQuery.csv", SQLStrings.CompanyQuery },
+            { "GroupQuery.csv", SQLStrings.GroupQuery },
+            { "secondaryContacts.csv", SQLStrings.SecondaryContacts },
+        };
+
+        /// <summary>
+        /// Logs on to the source database (unless noActLogin), runs every export query and writes
+        /// its rows to its file. A query that fails is recorded in its ExportInfo and the export
+        /// goes on; the failures are shown together at the end. Returns the ExportInfo of each
+        /// file, by file name.
+        /// </summary>
+        internal Dictionary<string, ExportInfo> ExportSQL(ExportPackage exportPackage, bool noActLogin)
+        {
+            Dictionary<string, ExportInfo> results = new Dictionary<string, ExportInfo>();
+            string folder = exportPackage.TempfileLocation;
+
+            Logger logger = new Logger(folder + "DataBoss-Export.log");
+            logger.OpenLog(true, false);
+            logger.WriteLogger("Export of " + exportPackage.SourceDatabase);
+
+            ActFramework ACTFM = new ActFramework();
+            SQLFunctions sqlFunctions;
+            try
+            {
+                if (!noActLogin)
+                    ACTFM.LogOn(exportPackage.SourceDatabase, exportPackage.SourceUsername, exportPackage.SourcePassword);
+                string applicationPass = SQLFunctions.GetKeystrokeApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
+                sqlFunctions = new SQLFunctions(ACTFM, ACTFM.CurrentDatabase, applicationPass);
+            }
+            catch (Exception ex)
+            {
+                logger.WriteLogger("Unable to open the source database: " + ex.Message);
+                logger.CloseLog();
+                ACTFM.Dispose();
+                MessageBox.Show("Unable to open the source database.\n\n" + ex.Message, AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return results;
+            }
+
+            int failed = 0;
+            string firstError = null;
+            for (int i = 0; i < ExportQueries.GetLength(0); i++)
+            {
+                string fileName = ExportQueries[i, 0];
+                ExportInfo exportInfo = ReadQuery(sqlFunctions, ExportQueries[i, 1]);
+                results[fileName] = exportInfo;
+
+                if (exportInfo.isError)
+                {
+                    failed++;
+                    firstError = firstError ?? fileName + ": " + exportInfo.ErrorMessage;
+                    logger.WriteLogger(fileName + " failed: " + exportInfo.ErrorMessage);
+                    continue;
+                }
+
+                WriteTable(folder + fileName, exportInfo.DataTable);
+                logger.WriteLogger(fileName + ": " + exportInfo.RowCount + " rows");
+            }
+
+            // The package file names the database the folder was exported from.
+            using (CsvWriter packageWriter = new CsvWriter(folder + "Datastreams.sqlPackage"))
+            {
+                packageWriter.WriteRecord(new string[] { "OriginalDatabase" });
+                packageWriter.WriteRecord(new string[] { exportPackage.SourceDatabase });
+            }
+
+            sqlFunctions.CloseSQLConnection();
+            if (!noActLogin)
+                ACTFM.LogOff();
+            ACTFM.Dispose();
+            logger.CloseLog();
+
+            if (failed > 0)
+                MessageBox.Show(string.Format("{0} of {1} export queries failed and their files were not written.\n\n{2}", failed, ExportQueries.GetLength(0), firstError),
+                    AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+
+            return results;
+        }
+
+        private static ExportInfo ReadQuery(SQLFunctions sqlFunctions, string sql)
+        {
+            ExportInfo exportInfo = new ExportInfo();
+            try
+            {
+                exportInfo.DataTable = sqlFunctions.GetTable(sql).DataTable;
+                exportInfo.RowCount = exportInfo.DataTable.Rows.Count;
+                exportInfo.bTableExists = true;
+            }
+            catch (Exception ex)
+            {
+                exportInfo.isError = true;
+                exportInfo.ErrorMessage = ex.Message;
+            }
+            return exportInfo;
+        }
+
+        /// <summary>
+        /// Writes the column names as the header, then one record per row.
+        /// </summary>
+        private static void WriteTable(string path, DataTable dataTable)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (CsvWriter writer = new CsvWriter(path))
+            {
+                string[] values = new string[dataTable.Columns.Count];
+                for (int i = 0; i < values.Length; i++)
+                    values[i] = dataTable.Columns[i].ColumnName;
+                writer.WriteRecord(values);
+
+                foreach (DataRow row in dataTable.Rows)
+                {
+                    for (int i = 0; i < values.Length; i++)
+                        values[i] = Convert.ToString(row[i]);
+                    writer.WriteRecord(values);
+                }
+            }
+        }
+    }
+}
