@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -145,12 +146,42 @@ namespace EVLEVAN.DataBoss.Import
                 return mergeCriteria;
             }
 
-            // Value of a row column prepared for use inside a quoted SQL text
+            // Value of a row column as text, bound as a parameter value, so quotes such as in
+            // O'Brien are kept as they are.
             string SqlText(DataRow row, string column)
             {
-                // Doubling single quotes keeps values such as O'Brien from ending the SQL literal
-                // early. For example, "O'Brien" becomes "O''Brien".
-                return Convert.ToString(row[column]).Replace("'", "''");
+                return Convert.ToString(row[column]);
+            }
+
+            // Insert of one address row of the record, with the row's values bound to the
+            // parameters that SQLStrings.InsertAddress names.
+            SqlCommand AddressInsert(DataRow row, Guid recordId)
+            {
+                SqlCommand command = new SqlCommand(SQLStrings.InsertAddress);
+                command.Parameters.AddWithValue("@AddressID", Guid.NewGuid());
+                command.Parameters.AddWithValue("@AddressName", SqlText(row, "ADDRESS_TYPE"));
+                command.Parameters.AddWithValue("@AddressAccessGuid", recordId);
+                command.Parameters.AddWithValue("@AddressBlock", string.Join("\r\n", SqlText(row, "LINE1"), SqlText(row, "LINE2"), SqlText(row, "LINE3")).Trim());
+                command.Parameters.AddWithValue("@STREET", SqlText(row, "LINE1"));
+                command.Parameters.AddWithValue("@CITY", SqlText(row, "CITY"));
+                command.Parameters.AddWithValue("@COUNTRY", SqlText(row, "COUNTRY"));
+                command.Parameters.AddWithValue("@POSTALCODE", SqlText(row, "POSTAL_CODE"));
+                command.Parameters.AddWithValue("@REGION", SqlText(row, "STATE"));
+                command.Parameters.AddWithValue("@COUNTRYCODE", DBNull.Value);
+                return command;
+            }
+
+            // Insert of one phone row of the record, bound to the parameters that
+            // SQLStrings.InsertPhone names.
+            SqlCommand PhoneInsert(DataRow row, Guid recordId)
+            {
+                SqlCommand command = new SqlCommand(SQLStrings.InsertPhone);
+                command.Parameters.AddWithValue("@PhoneSyncRecID", Guid.NewGuid());
+                command.Parameters.AddWithValue("@PhoneID", recordId);
+                command.Parameters.AddWithValue("@CountryCode", SqlText(row, "COUNTRY_CODE"));
+                command.Parameters.AddWithValue("@AreaCode", DBNull.Value);
+                command.Parameters.AddWithValue("@Number", SqlText(row, "NUMBER"));
+                return command;
             }
 
             // Frees memory left over from an earlier import before large tables are loaded.
@@ -759,7 +790,7 @@ namespace EVLEVAN.DataBoss.Import
                                         else
                                         {
                                             contact.FullName = contactName.ToString();
-                                            contact.Name.SetName(contactName.ToString(), contactName.FIRST_NAME, "", contactName.LAST_NAME);
+                                            contact.Name.SetName(contactName.ToString(), contactName.FIRST_NAME, contactName.MIDDLE_NAME, contactName.LAST_NAME);
                                         }
                                     }
                                     break;
@@ -1102,15 +1133,15 @@ namespace EVLEVAN.DataBoss.Import
                                 // GUIDs and are not deduplicated. Re-importing a matched record
                                 // adds its addresses again.
                                 foreach (DataRow addressRow in addressTable.Select("CONTACT_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "CONTACT" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(AddressInsert(addressRow, entity.ID));
                                 break;
                             case RecordType.Company:
                                 foreach (DataRow addressRow in addressTable.Select("COMPANY_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "COMPANY" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(AddressInsert(addressRow, entity.ID));
                                 break;
                             case RecordType.Group:
                                 foreach (DataRow addressRow in addressTable.Select("GROUP_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "GROUP" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(AddressInsert(addressRow, entity.ID));
                                 break;
                         }
 
@@ -1118,18 +1149,16 @@ namespace EVLEVAN.DataBoss.Import
                         switch (importPackage.EntityType)
                         {
                             case RecordType.Contact:
-                                // Contact phones get an empty description, while company and group
-                                // phones use the DESCRIPTION column.
                                 foreach (DataRow phoneRow in phoneTable.Select("CONTACT_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), "", SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "CONTACT" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(PhoneInsert(phoneRow, entity.ID));
                                 break;
                             case RecordType.Company:
                                 foreach (DataRow phoneRow in phoneTable.Select("COMPANY_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), SqlText(phoneRow, "DESCRIPTION"), SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "COMPANY" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(PhoneInsert(phoneRow, entity.ID));
                                 break;
                             case RecordType.Group:
                                 foreach (DataRow phoneRow in phoneTable.Select("GROUP_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), SqlText(phoneRow, "DESCRIPTION"), SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "GROUP" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(PhoneInsert(phoneRow, entity.ID));
                                 break;
                         }
 
