@@ -371,12 +371,12 @@ namespace EVLEVAN.DataBoss.ACT
         }
 
         /// <summary>
-        /// Unlocks only when the current lock type is not MultiUserLock, the same condition LockACT
-        /// locks on.
+        /// Unlocks only when the current lock type is MultiUserLock, matching the condition LockACT
+        /// skips on.
         /// </summary>
         internal void UnLockACT()
         {
-            if (ACTFM.ActDatabase.RetrieveDatabaseLockInfo().LockType != DatabaseLockType.MultiUserLock)
+            if (ACTFM.ActDatabase.RetrieveDatabaseLockInfo().LockType == DatabaseLockType.MultiUserLock)
             {
                 ACTFM.Database.UnlockDatabase();
             }

@@ -14,7 +14,6 @@ using Act.Framework.MutableEntities;
 using Act.Framework.Opportunities;
 using DataStreams.Common;
 using DataStreams.Csv;
-using HtmlAgilityPack;
 using Keystroke.SQLFunctions;
 using EVLEVAN.DataBoss.ACT;
 using EVLEVAN.DataBoss.Forms;

@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Act.Framework;
+using Act.Framework.Contacts;
+using Act.Framework.MutableEntities;
+using DevExpress.XtraEditors;
+using EVLEVAN.DataBoss.Forms;
+using EntityImporter = EVLEVAN.DataBoss.Import.MutableEntity;
+using EVLEVAN.DataBoss.Packages;
+using Xunit;
+
+namespace DataBoss.Tests
+{
+    /// <summary>
+    /// The contacts import of MutableEntity on an export folder made by the test, into the CRM
+    /// stand-in, with the package the Main form's builder (ImportDataContacts) makes.
+    /// </summary>
+    public class EntityImportTests
+    {
+        private static readonly Guid Ann = Guid.NewGuid(), Bob = Guid.NewGuid();
+
+        /// <summary>An export folder (ending with a separator, as the folder picker gives it) with two contacts.</summary>
+        private static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            File.WriteAllText(folder + "CONTACTS.csv",
+                "UID_CONTACTS,ACT_CONTACT_ID,RECORD_STATUS,IS_USER,FIRST_NAME,MIDDLE_NAME,LAST_NAME,NAME_PREFIX,NAME_SUFFIX,E-mail,CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID\r\n" +
+                Ann + ",,Active,0,Ann,B,Smith,,," + email1 + ",,2020-03-04 12:00:00,2021-05-06 12:00:00,\r\n" +
+                Bob + ",,Active,0,Bob,,O'Neil,,," + email2 + ",,2019-01-02 12:00:00,,\r\n");
+            File.WriteAllText(folder + "ADDRESSES.csv", "CONTACT_UID,COMPANY_UID,GROUP_UID,ADDRESS_TYPE,LINE1,LINE2,LINE3,CITY,STATE,POSTAL_CODE,COUNTRY\r\n");
+            File.WriteAllText(folder + "PHONES.csv", "CONTACT_UID,COMPANY_UID,GROUP_UID,PHONE_TYPE,NUMBER,EXTENSION,DESCRIPTION,COUNTRY_CODE,MASK\r\n");
+            foreach (string map in new[] { "UserTeamsSourceUIDs.csv", "AccountTeamsSourceID.csv", "OpprotunityProcessIDsSourceUIDs.csv", "OpprotunitySatgeIDsSource.csv" })
+                File.WriteAllText(folder + map, "MappingKey,DestIDValue\r\n");
+            File.WriteAllText(folder + "ContactsAccessLevelSourceIDs.csv", "CONTACT_ID,ACCESS_LEVEL\r\n");
+            File.WriteAllText(folder + "ContactsEntityAccessorsSourceUIDs.csv", "CONTACT_ID,ACCESSOR_ID\r\n");
+            return folder;
+        }
+
+        /// <summary>The package ImportDataContacts builds from the form, with "don't match IDs" unticked.</summary>
+        private static ImportPackage Package(string folder, string pad) => new ImportPackage
+        {
+            EntityType = RecordType.Contact,
+            CSVFileLocation = folder,
+            DestDatabase = pad,
+            DestUsername = "Chris",
+            DestPassword = "",
+            SourceDBTag = "",
+            IsMatchID = true,
+        };
+
+        private static ActFramework LogOn(string pad)
+        {
+            ActFramework act = new ActFramework();
+            act.LogOn(pad, "Chris", "");
+            return act;
+        }
+
+        private static Contact[] Imported(ActFramework act) =>
+            act.Contacts.GetContacts(null).Cast<Contact>().Where(c => (c.Fields["SOURCE_ID", FieldNameType.Alias] ?? "").ToString() != "").ToArray();
+
+        [Fact]
+        public void ContactsImportWithoutMappingCreatesTheContactsWithNamesDatesAndSourceId()
+        {
+            string folder = ExportFolder();
+            string pad = TestPad.Make(folder);
+
+            // An automatic run (no mapping dialog), as ImportDataContacts(true) runs it.
+            new EntityImporter().Import(Package(folder, pad), true, false);
+
+            Contact[] contacts = Imported(LogOn(pad));
+            Assert.Equal(2, contacts.Length);
+            Contact ann = contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString());
+            Assert.Equal("Ann", ann.Fields["First Name", FieldNameType.DisplayName]);
+            Assert.Equal("B", ann.Fields["Middle Name", FieldNameType.DisplayName]);
+            Assert.Equal("Smith", ann.Fields["Last Name", FieldNameType.DisplayName]);
+            Assert.Equal(new DateTime(2020, 3, 4), ann.Created.Date);
+            Contact bob = contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Bob.ToString());
+            Assert.Equal("O'Neil", bob.Fields["Last Name", FieldNameType.DisplayName]);
+            Assert.Equal(new DateTime(2019, 1, 2), bob.Created.Date);
+        }
+
+        [Fact]
+        public void SecondRunWithMergeSettingsFromTheDialogMatchesTheContactsOnTheirEmail()
+        {
+            string folder = ExportFolder();
+            string pad = TestPad.Make(folder);
+            ImportPackage package = Package(folder, pad);
+            LogOn(pad).LogOff();
+
+            // The mapping dialog maps the E-mail column by its name and saves the map the import
+            // reads; the merge dialog saves the merge settings: match on the e-mail alias.
+            ActFramework act = LogOn(pad);
+            package.MapFile = "ContactsMap.map";
+            using (new Dialogs(Dialogs.Click("Save")))
+            using (FieldMapping mapping = new FieldMapping(act, package))
+                Assert.Equal(DialogResult.OK, mapping.ShowDialog());
+            using (new Dialogs(Dialogs.Then(f =>
+                {
+                    Dialogs.AllControls(f).OfType<RadioGroup>().Single().SelectedIndex = 1;
+                    ComboBoxEdit match = (ComboBoxEdit)Dialogs.AllControls(f).Single(c => c.Name == "comboMatch1");
+                    match.SelectedItem = match.Properties.Items.Cast<object>().Single(i => i.ToString() == "email");
+                }, Dialogs.Click("OK"))))
+            using (MergeCriteria merge = new MergeCriteria(act, package))
+                Assert.Equal(DialogResult.OK, merge.ShowDialog());
+            act.LogOff();
+            new EntityImporter().Import(Package(folder, pad), true, false);
+
+            // The second run finds both contacts by their e-mail, with new names in the file.
+            File.WriteAllText(folder + "CONTACTS.csv", File.ReadAllText(folder + "CONTACTS.csv").Replace(Ann.ToString(), Guid.NewGuid().ToString()).Replace("Ann,B", "Anne,B"));
+            new EntityImporter().Import(Package(folder, pad), true, false);
+
+            Contact[] contacts = Imported(LogOn(pad));
+            Assert.Equal(2, contacts.Length);
+            Assert.Equal("ann@example.com", contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString()).Fields["email", FieldNameType.Alias]);
+        }
+    }
+}
