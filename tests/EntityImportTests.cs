@@ -87,8 +87,6 @@ namespace DataBoss.Tests
             string folder = ExportFolder();
             string pad = TestPad.Make(folder);
             ImportPackage package = Package(folder, pad);
-            LogOn(pad).LogOff();
-
             // The mapping dialog maps the E-mail column by its name and saves the map the import
             // reads; the merge dialog saves the merge settings: match on the e-mail alias.
             ActFramework act = LogOn(pad);
