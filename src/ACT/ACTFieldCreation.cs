@@ -213,7 +213,7 @@ namespace EVLEVAN.DataBoss.ACT
                     // Any type name not listed, including null, is created as a Text field.
                     case "String":
                     default:
-                        AddField(listNewRegularFields[i], FieldDataType.Text);
+                        AddField(listNewRegularFields[i], FieldDataType.Character);
                         break;
                 }
 
@@ -445,7 +445,7 @@ namespace EVLEVAN.DataBoss.ACT
 
                     // Length is only set for the text-like types, precision only for Decimal and
                     // Numeric; all other types keep the API defaults.
-                    if ((fieldDataType == FieldDataType.Text) ||
+                    if ((fieldDataType == FieldDataType.Character) ||
                         (fieldDataType == FieldDataType.Email) ||
                         (fieldDataType == FieldDataType.FixedPhone) ||
                         (fieldDataType == FieldDataType.URL))

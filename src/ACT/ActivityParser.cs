@@ -13,10 +13,10 @@ namespace EVLEVAN.DataBoss.ACT{
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static ActivityRecurPeriod GetRecurringPeriod(string valueIn){
-            if (valueIn == Constants.ACT.ActivityRecurTypes.Daily) return ActivityRecurPeriod.Day;
-            if (valueIn == Constants.ACT.ActivityRecurTypes.Weekly) return ActivityRecurPeriod.Week;
-            if (valueIn == Constants.ACT.ActivityRecurTypes.Monthly) return ActivityRecurPeriod.Month;
-            if (valueIn == Constants.ACT.ActivityRecurTypes.Yearly) return ActivityRecurPeriod.Year;
+            if (valueIn == Constants.ACT.ActivityRecurTypes.Daily) return ActivityRecurPeriod.Daily;
+            if (valueIn == Constants.ACT.ActivityRecurTypes.Weekly) return ActivityRecurPeriod.Weekly;
+            if (valueIn == Constants.ACT.ActivityRecurTypes.Monthly) return ActivityRecurPeriod.Monthly;
+            if (valueIn == Constants.ACT.ActivityRecurTypes.Yearly) return ActivityRecurPeriod.Yearly;
             // The explicit Undefined check returns the same value as the fallback below, so
             // removing it changes nothing.
             if (valueIn == Constants.ACT.ActivityRecurTypes.Undefined) return ActivityRecurPeriod.Undefined;

@@ -10,11 +10,11 @@ namespace EVLEVAN.DataBoss.ACT
     {
       if (operatorIn == "1")
       {
-        return LogicalOperator.AND;
+        return LogicalOperator.And;
       }
       if (operatorIn == "2")
       {
-        return LogicalOperator.OR;
+        return LogicalOperator.Or;
       }
       // Any code other than "1" or "2", including null, falls through to the enum's default value,
       // so an unknown code is not reported as an error.

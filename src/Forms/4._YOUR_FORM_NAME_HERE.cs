@@ -266,7 +266,7 @@ namespace EVLEVAN.DataBoss.Forms
                 return;
             }
             List<string> OtherOptions = new List<string>();
-            ContactFieldDescriptor[] cfd = CFramework.ContactManager.ContactFieldDescriptors;
+            ContactFieldDescriptor[] cfd = CFramework.Contacts.GetContactFieldDescriptors();
             // Fields with a null or empty name are left out so the picker only offers choices that
             // can be looked up by name.
             for (int i = 0; i < cfd.Length; i++)
@@ -286,7 +286,7 @@ namespace EVLEVAN.DataBoss.Forms
 				progressform.Show();
 				// The selected alias is resolved by display name, matching how the list was built
 				// from descriptor names.
-				ContactFieldDescriptor searchField = CFramework.ContactManager.LookupContactFieldDescriptor(fieldpicker.SelectedAlias, FieldNameType.DisplayName);
+				ContactFieldDescriptor searchField = CFramework.Contacts.GetContactFieldDescriptor(fieldpicker.SelectedAlias, FieldNameType.DisplayName);
 				fieldpicker.Close();
 
 				// The summary log is written next to the CSV in the chosen folder and overwrites
@@ -342,7 +342,7 @@ namespace EVLEVAN.DataBoss.Forms
 					email = email.Replace("mailto:", "").Replace(" ", "");
 					ComparisonFilterCriteria criteria = new ComparisonFilterCriteria(searchField, ComparisonFilterCriteria.Operation.Equal, email);
 
-					ContactManager cm = CFramework.ContactManager;
+					ContactManager cm = CFramework.Contacts;
 					IFilterCriteria[] filters = new ComparisonFilterCriteria[] { criteria };
 					// Passing null for the first argument lets the filter alone decide which
 					// contacts come back; a null or empty result is treated as "no match".

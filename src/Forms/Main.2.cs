@@ -140,7 +140,7 @@ namespace EVLEVAN.DataBoss.Forms
             // EntityType and MapFile are written into the shared package, so each mapping step
             // overwrites the values set by the one before. The FieldMapping form reads them when
             // it is built on the next line.
-            importPackage.EntityType = RecordType.rtContact;
+            importPackage.EntityType = RecordType.Contact;
             importPackage.MapFile = Module.t<string>(370113285);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
@@ -183,7 +183,7 @@ namespace EVLEVAN.DataBoss.Forms
                 }
             }
 
-            importPackage.EntityType = RecordType.rtGroup;
+            importPackage.EntityType = RecordType.Group;
             importPackage.MapFile = Module.y<string>(381955534);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
@@ -226,7 +226,7 @@ namespace EVLEVAN.DataBoss.Forms
                 }
             }
 
-            importPackage.EntityType = RecordType.rtCompany;
+            importPackage.EntityType = RecordType.Company;
             importPackage.MapFile = Module.y<string>(1213165173);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
@@ -269,7 +269,7 @@ namespace EVLEVAN.DataBoss.Forms
                 }
             }
 
-            importPackage.EntityType = RecordType.rtOpportunity;
+            importPackage.EntityType = RecordType.Opportunity;
             importPackage.MapFile = Module.t<string>(943174211);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
@@ -313,7 +313,7 @@ namespace EVLEVAN.DataBoss.Forms
                 }
             }
 
-            importPackage.EntityType = RecordType.rtProduct;
+            importPackage.EntityType = RecordType.Product;
             importPackage.MapFile = Module.y<string>(2030321797);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);

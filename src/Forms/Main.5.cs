@@ -31,8 +31,8 @@ namespace EVLEVAN.DataBoss.Forms
             DayOfWeek dayOfWeek;
             ArrayList arrayList;
             DateTime dateTime;
-            Act.Framework.Activities.ActivityRecurNamedDay recurNamedDay = (Act.Framework.Activities.ActivityRecurNamedDay)recurSpec.RecurPattern;
-            activityRecurModifier = recurSpec.RecurModifier;
+            Act.Framework.Activities.ActivityRecurNamedDay recurNamedDay = (Act.Framework.Activities.ActivityRecurNamedDay)recurSpec.Day.DayAsInt;
+            activityRecurModifier = recurSpec.Modifier;
             num = 0;
             // Rejects undefined weekday values and patterns with no modifier (first, second, ...,
             // last); these are logged and produce no dates.
@@ -50,24 +50,24 @@ namespace EVLEVAN.DataBoss.Forms
             if (dateTime == new DateTime(1, 12, 31))
             {
                 sw.WriteLine(string.Format("GUID:{0} on pos1({1}), pos2({2}) TYPE=3 OTHER=No-First-Occurrence Month({3}) Pattern({4})",
-                    new object[] { guidActivityID, pos1, pos2, recurSpec.RecurPeriodMonth, recurSpec.RecurPattern }));
+                    new object[] { guidActivityID, pos1, pos2, recurSpec.Month, recurSpec.Day.DayAsInt }));
                 return null;
             }
-            if (recurSpec.RecurPeriod != Act.Framework.Activities.ActivityRecurPeriod.Monthly)
+            if (recurSpec.Period != Act.Framework.Activities.ActivityRecurPeriod.Monthly)
             {
                 // Yearly patterns step in months, so the interval is scaled by 12; every 2 years
                 // becomes 24 months.
-                num = recurSpec.RecurLimitDaily * 12;
+                num = recurSpec.Frequency * 12;
             }
             else
             {
-                num = recurSpec.RecurLimitDaily;
+                num = recurSpec.Frequency;
             }
             // A zero or negative interval would never advance the loop below, so it falls back to
             // one period: 1 month or 12.
             if (num <= 0)
             {
-                if (recurSpec.RecurPeriod == Act.Framework.Activities.ActivityRecurPeriod.Monthly)
+                if (recurSpec.Period == Act.Framework.Activities.ActivityRecurPeriod.Monthly)
                 {
                     num = 1;
                 }
@@ -98,7 +98,7 @@ namespace EVLEVAN.DataBoss.Forms
 
         /// <summary>
         /// Finds the first occurrence on or after startRange. Monthly starts from the activity's
-        /// own month; yearly starts from RecurPeriodMonth in the activity's start year.
+        /// own month; yearly starts from the recurrence Month in the activity's start year.
         /// </summary>
         private DateTime YMNamedDayFirstOccurrence(DayOfWeek namedDOW, Act.Framework.Activities.ActivityRecurSpec aRS, DateTime aST, DateTime startRange)
         {
@@ -106,15 +106,15 @@ namespace EVLEVAN.DataBoss.Forms
             DateTime dateTime2;
             int num;
             int recurLimitDaily;
-            if (aRS.RecurPeriod != Act.Framework.Activities.ActivityRecurPeriod.Monthly)
+            if (aRS.Period != Act.Framework.Activities.ActivityRecurPeriod.Monthly)
             {
-                if (aRS.RecurPeriodMonth == 0)
+                if (aRS.Month == 0)
                 {
                     // A yearly pattern without a month cannot be placed; the caller tests for this
                     // exact value.
                     return new DateTime(1, 12, 31);
                 }
-                dateTime = new DateTime(aST.Year, aRS.RecurPeriodMonth, 1);
+                dateTime = new DateTime(aST.Year, aRS.Month, 1);
             }
             else
             {
@@ -124,8 +124,8 @@ namespace EVLEVAN.DataBoss.Forms
             // The first candidate must not precede the activity start itself.
             dateTime2 = this.YMNamedDayOccurrence(namedDOW, aRS, aST, dateTime2, aST);
             num = 0;
-            recurLimitDaily = aRS.RecurLimitDaily;
-            if (aRS.RecurPeriod != Act.Framework.Activities.ActivityRecurPeriod.Monthly)
+            recurLimitDaily = aRS.Frequency;
+            if (aRS.Period != Act.Framework.Activities.ActivityRecurPeriod.Monthly)
             {
                 num = recurLimitDaily * 12;
             }
@@ -135,7 +135,7 @@ namespace EVLEVAN.DataBoss.Forms
             }
             if (num <= 0)
             {
-                num = aRS.RecurPeriod == Act.Framework.Activities.ActivityRecurPeriod.Monthly ? 1 : 12;
+                num = aRS.Period == Act.Framework.Activities.ActivityRecurPeriod.Monthly ? 1 : 12;
             }
             // Later candidates use DateTime.MinValue as the floor, so only this loop's startRange
             // check moves them forward.
@@ -175,13 +175,13 @@ namespace EVLEVAN.DataBoss.Forms
             int num2;
             int num3;
             bool flag = false;
-            if (aRS.RecurModifier != Act.Framework.Activities.ActivityRecurModifier.Last)
+            if (aRS.Modifier != Act.Framework.Activities.ActivityRecurModifier.Last)
             {
                 occurDate = this.FirstDayOfMonth(occurDate);
                 num3 = 1;
-                if (aRS.RecurModifier != Act.Framework.Activities.ActivityRecurModifier.None)
+                if (aRS.Modifier != Act.Framework.Activities.ActivityRecurModifier.None)
                 {
-                    num = (int)aRS.RecurModifier - 1;
+                    num = (int)aRS.Modifier - 1;
                 }
                 else
                 {
@@ -211,7 +211,7 @@ namespace EVLEVAN.DataBoss.Forms
                 // month boundary.
                 if (occurDate.Date < minDate.Date)
                 {
-                    if (aRS.RecurPeriod == Act.Framework.Activities.ActivityRecurPeriod.Monthly)
+                    if (aRS.Period == Act.Framework.Activities.ActivityRecurPeriod.Monthly)
                     {
                         num2 = 1;
                     }
@@ -221,7 +221,7 @@ namespace EVLEVAN.DataBoss.Forms
                     }
                     occurDate = occurDate.AddMonths(num2);
                     DateTime d;
-                    if (aRS.RecurModifier != Act.Framework.Activities.ActivityRecurModifier.Last)
+                    if (aRS.Modifier != Act.Framework.Activities.ActivityRecurModifier.Last)
                     {
                         d = this.FirstDayOfMonth(occurDate);
                     }

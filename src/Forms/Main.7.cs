@@ -78,7 +78,7 @@ namespace EVLEVAN.DataBoss.Forms
 			ACTFM = new ActFramework();
 			try
 			{
-				ACTFM.OpenDatabase(newDatabase, newUsername, newPassword);
+				ACTFM.LogOn(newDatabase, newUsername, newPassword);
 			}
 			catch (Exception)
 			{
@@ -91,13 +91,13 @@ namespace EVLEVAN.DataBoss.Forms
 
 			progformBackup.SetProgressMinimum( 0 );
 			progformBackup.SetProgressMaximum( 100 );
-			progformBackup.UpdateStatusText( "Backup step: backing up " + ACTFM.CurrentACTDatabaseName );
+			progformBackup.UpdateStatusText( "Backup step: backing up " + ACTFM.CurrentDatabase );
 			progformBackup.Show();
 			Application.DoEvents();
 			// Progress is called back during the backup and pumps messages so the progress form
 			// keeps repainting.
-			ACTFM.BackupAllAndCreateFile(backupFile, "", CompressionType.Normal, Progress, default(DatabaseBackupType));
-            ACTFM.CloseDatabase();
+			ACTFM.BackupDatabase(backupFile, "", CompressionType.Normal, Progress, default(DatabaseBackupType));
+            ACTFM.LogOff();
 			ACTFM.Dispose();
 			ACTFM = null;
 			GC.Collect();
@@ -135,7 +135,7 @@ namespace EVLEVAN.DataBoss.Forms
 			ActFramework actFramework = new ActFramework();
 			try
 			{
-				actFramework.OpenDatabase(textDestDatabase.Text, textDestUsername.Text, textDestPassword.Text);
+				actFramework.LogOn(textDestDatabase.Text, textDestUsername.Text, textDestPassword.Text);
 			}
 			catch (Exception x)
 			{
@@ -176,7 +176,7 @@ namespace EVLEVAN.DataBoss.Forms
 			progform.Refresh();
 			progform.Close();
 			progform.Dispose();
-			actFramework.CloseDatabase();
+			actFramework.LogOff();
 			actFramework.Dispose();
 
 			MessageBox.Show( "Finished exporting original Online InfoCenter IDs.",AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Information);

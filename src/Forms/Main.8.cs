@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Diagnostics;
+using Process = System.Diagnostics.Process;
 using System.Drawing;
 using System.IO;
 using System.Text;

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
+using Process = System.Diagnostics.Process;
 using System.Text;
 using System.Data;
 using System.Drawing;

@@ -35,7 +35,7 @@ namespace EVLEVAN.DataBoss.Forms
 			for (int i = 0; i < groupFields.Length; i++)
 			{
 				GroupFieldDescriptor groupFieldDescriptor = groupFields[i];
-				string text = groupFieldDescriptor.AliasName;
+				string text = groupFieldDescriptor.Alias;
 				// A field with a null alias name is never excluded.
 				if (text != null && excludedNames.Contains(text))
 				{
@@ -43,7 +43,7 @@ namespace EVLEVAN.DataBoss.Forms
 				}
 				this.list1.Add(new FieldDescriptorEx
 				{
-					AliasName = groupFieldDescriptor.AliasName,
+					AliasName = groupFieldDescriptor.Alias,
 					DisplayName = groupFieldDescriptor.DisplayName
 				});
 			}

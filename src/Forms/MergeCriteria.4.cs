@@ -38,7 +38,7 @@ namespace EVLEVAN.DataBoss.Forms
             for (idxA = 0; idxA < fields.Length; idxA++)
             {
                 fieldDefinition = fields[idxA];
-                alias = fieldDefinition.AliasName;
+                alias = fieldDefinition.Alias;
 
                 // A blacklisted alias is skipped before the null check, so it never reaches any of
                 // the three lists.
@@ -53,7 +53,7 @@ namespace EVLEVAN.DataBoss.Forms
                     list1.Add(
                         new FieldDescriptorEx
                         {
-                            AliasName = fieldDefinition.AliasName,
+                            AliasName = fieldDefinition.Alias,
                             DisplayName = fieldDefinition.DisplayName
                         }
                     );

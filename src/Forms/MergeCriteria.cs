@@ -22,7 +22,7 @@ namespace EVLEVAN.DataBoss.Forms
             {
                 ContactFieldDescriptor f = fields[i];
 
-                string n = f.AliasName;
+                string n = f.Alias;
                 // A descriptor without an alias name cannot be stored or matched as a criterion,
                 // so it is skipped before the exclusion checks.
                 if (n == null)
@@ -153,7 +153,7 @@ namespace EVLEVAN.DataBoss.Forms
                 // without clearing list1 yields duplicate entries.
                 list1.Add(new FieldDescriptorEx()
                 {
-                    AliasName = f.AliasName,
+                    AliasName = f.Alias,
                     DisplayName = f.DisplayName
                 });
             }

@@ -79,7 +79,7 @@ namespace EVLEVAN.DataBoss.Import
         }
         public void SetNameParts(Contact contact)
         {
-            contact.ContactFields.SetNameParts(FirstMiddleLast(), FIRST_NAME, MIDDLE_NAME, LAST_NAME);
+            contact.Name.SetName(FirstMiddleLast(), FIRST_NAME, MIDDLE_NAME, LAST_NAME);
         }
 
     }

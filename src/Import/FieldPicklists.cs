@@ -95,11 +95,11 @@ namespace EVLEVAN.DataBoss.Import
         htDestPickLists.Add(currentList.ID, currentList);
       }
 
-      SetPickListToField(htUIDMap_CONTACTS, RecordType.Contacts);
-      SetPickListToField(htUIDMap_GROUPS, RecordType.Groups);
-      SetPickListToField(htUIDMap_COMPANIES, RecordType.Companies);
-      SetPickListToField(htUIDMap_OPPS, RecordType.Opportunities);
-      SetPickListToField(htUIDMap_PRODUCTSERVICES, RecordType.ProductsServices);
+      SetPickListToField(htUIDMap_CONTACTS, RecordType.Contact);
+      SetPickListToField(htUIDMap_GROUPS, RecordType.Group);
+      SetPickListToField(htUIDMap_COMPANIES, RecordType.Company);
+      SetPickListToField(htUIDMap_OPPS, RecordType.Opportunity);
+      SetPickListToField(htUIDMap_PRODUCTSERVICES, RecordType.Product);
 
       UpdateStatus(logger.WriteLogger("Done parsing PickPackages"));
       if (progForm != null)
@@ -160,19 +160,19 @@ namespace EVLEVAN.DataBoss.Import
           MutableEntityFieldDescriptor mEFD = null;
           switch (recType)
           {
-            case RecordType.Contacts:
+            case RecordType.Contact:
               mEFD = ACTFM.Contacts.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
-            case RecordType.Opportunities:
+            case RecordType.Opportunity:
               mEFD = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
-            case RecordType.Companies:
+            case RecordType.Company:
               mEFD = ACTFM.Companies.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
-            case RecordType.Groups:
+            case RecordType.Group:
               mEFD = ACTFM.Groups.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
-            case RecordType.ProductsServices:
+            case RecordType.Product:
               mEFD = ACTFM.Products.OpportunityProductManager.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
 

@@ -335,13 +335,13 @@ namespace EVLEVAN.DataBoss.Import
                     UpdateStatus(logger.WriteLogger("Adding Fields from CSV to Seed if not present."));
                     FieldDescriptor newField = null;
                     if (EntitySimpleNameUPPER == "CONTACTS")
-                        newField = getField("SOURCE_ID", "Source ID", RecordType.Contact, FieldDataType.String);
+                        newField = getField("SOURCE_ID", "Source ID", RecordType.Contact, FieldDataType.Character);
                     else if (EntitySimpleNameUPPER == "COMPANIES")
-                        newField = getField("SOURCE_ID", "Source ID", RecordType.Company, FieldDataType.String);
+                        newField = getField("SOURCE_ID", "Source ID", RecordType.Company, FieldDataType.Character);
                     else if (EntitySimpleNameUPPER == "GROUPS")
-                        newField = getField("SOURCE_ID", "Source ID", RecordType.Group, FieldDataType.String);
+                        newField = getField("SOURCE_ID", "Source ID", RecordType.Group, FieldDataType.Character);
                     else if (EntitySimpleNameUPPER == "OPPORTUNITIES")
-                        newField = getField("SOURCE_ID", "Source ID", RecordType.Opportunity, FieldDataType.String);
+                        newField = getField("SOURCE_ID", "Source ID", RecordType.Opportunity, FieldDataType.Character);
                     else
                         Application.DoEvents();
 

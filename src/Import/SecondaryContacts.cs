@@ -138,7 +138,7 @@ namespace EVLEVAN.DataBoss.Import
                                     if (htUIDMap_USERS.Contains(guidOldUserId))
                                     {
                                         Guid guidUserId = (Guid)htUIDMap_USERS[guidOldUserId];
-                                        if (users.ContainsKey(guidUserId)) con.SetRecordManager((Act.Framework.Users.User)users[guidUserId]);
+                                        if (users.ContainsKey(guidUserId)) con.RecordOwner = (Act.Framework.Users.User)users[guidUserId];
                                     }
 
                                     // A failed save is logged with the contact's name and the

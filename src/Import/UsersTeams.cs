@@ -113,7 +113,7 @@ namespace EVLEVAN.DataBoss.Import {
                                 // contact can be traced back to the source row. If the field does
                                 // not exist, the exception is swallowed and the contact is still
                                 // saved.
-                                con.Fields["CUST Job Start Date", FieldNameType.Internal] = csvReaderT["UserID"];
+                                con.Fields["CUST Job Start Date", FieldNameType.InternalName] = csvReaderT["UserID"];
                             } catch (Exception) { }
 
                             try {

@@ -1,0 +1,84 @@
+// Stand-in for the CRM's SDK (Act.Framework): the standard fields each record type of a new
+// database starts with (those the project reads or writes by name, or maps from import columns).
+using Act.Framework.Database;
+
+namespace Act.Framework
+{
+    internal static partial class StandardFields
+    {
+        private const FieldDataType Text = FieldDataType.Character;
+
+        internal static void AddTo(ActTable table)
+        {
+            switch (table.Name)
+            {
+                case "Contact":
+                    Add(table, Text, 64, "Contact", "First Name", "Middle Name", "Last Name", "Salutation", "Title", "Department", "Company", "ID/Status", "Referred By", "Source");
+                    Add(table, FieldDataType.Email, 128, "E-mail");
+                    Add(table, FieldDataType.URL, 255, "Web Site");
+                    Address(table, "Business");
+                    Address(table, "Home");
+                    Phone(table, "Phone", "Mobile", "Fax", "Home");
+                    Add(table, Text, 32, "Contact Type");
+                    Add(table, FieldDataType.Memo, 0, "Notes");
+                    Add(table, FieldDataType.Date, 0, "Birth Date", "Last Results Date");
+                    Add(table, FieldDataType.YesNo, 0, "Do Not Call");
+                    break;
+                case "Company":
+                    Add(table, Text, 128, "Company", "Division", "Industry", "Region", "Territory", "ID/Status", "Referred By");
+                    Add(table, FieldDataType.URL, 255, "Web Site");
+                    Address(table, "Business");
+                    Phone(table, "Phone", "Fax");
+                    Add(table, FieldDataType.Memo, 0, "Description", "Notes");
+                    break;
+                case "Group":
+                    Add(table, Text, 128, "Group", "Group Address 1", "Group Address 2", "City", "State", "ZIP Code", "Country");
+                    Add(table, FieldDataType.Memo, 0, "Description", "Notes");
+                    break;
+                case "Opportunity":
+                    Add(table, Text, 128, "Opportunity Name", "Stage", "Process", "Reason", "Competitor", "Status");
+                    Add(table, FieldDataType.Currency, 0, "Product Total", "Weighted Total", "Gross Margin");
+                    Add(table, FieldDataType.Integer, 0, "Probability");
+                    Add(table, FieldDataType.Date, 0, "Estimated Close Date", "Actual Close Date", "Open Date");
+                    Add(table, FieldDataType.Memo, 0, "Details");
+                    break;
+                case "Product":
+                    Add(table, Text, 128, "Name", "Item Number");
+                    Add(table, FieldDataType.Currency, 0, "Cost", "Price");
+                    break;
+                case "OpportunityProduct":
+                    Add(table, Text, 128, "Name", "Item Number");
+                    Add(table, FieldDataType.Currency, 0, "Cost", "Price", "Discount", "Adjusted Price", "Total");
+                    Add(table, FieldDataType.Decimal, 0, "Quantity");
+                    break;
+            }
+        }
+
+        private static void Add(ActTable table, FieldDataType type, int length, params string[] names)
+        {
+            foreach (string name in names)
+                if (table.Find(name, MutableEntities.FieldNameType.InternalName) == null)
+                    table.AddField(name, type, length);
+        }
+
+        private static void Address(ActTable table, string kind)
+        {
+            foreach (string part in TemplateManager.AddressParts)
+            {
+                FieldDef def = table.AddField(kind + " " + part, Text, 50);
+                def.TableName = "TBL_ADDRESS";
+            }
+        }
+
+        private static void Phone(ActTable table, params string[] kinds)
+        {
+            foreach (string kind in kinds)
+            {
+                string name = kind == "Phone" ? "Phone" : kind + " Phone";
+                FieldDef def = table.AddField(name, FieldDataType.Phone, 32);
+                def.TableName = "TBL_PHONE";
+                table.AddField(name + " Extension", Text, 16).TableName = "TBL_PHONE";
+            }
+        }
+    }
+}
