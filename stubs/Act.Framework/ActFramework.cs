@@ -266,6 +266,22 @@ namespace Act.Framework
         }
     }
 
+    /// <summary>A read-only list of SDK objects (templates, pick lists, field definitions).</summary>
+    public partial class ItemCollection<T> : IEnumerable<T>
+    {
+        private readonly List<T> items;
+
+        internal ItemCollection(IEnumerable<T> items)
+        {
+            this.items = items.ToList();
+        }
+
+        public int Count => items.Count;
+        public T this[int index] => items[index];
+        public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
+    }
+
     /// <summary>A list of records with a count, an indexer and enumeration.</summary>
     public abstract partial class DataList : IEnumerable
     {

@@ -241,18 +241,9 @@ namespace Act.Framework.Database
         }
     }
 
-    public partial class FieldDescriptorCollection : IEnumerable
+    public partial class FieldDescriptorCollection : ItemCollection<FieldDescriptor>
     {
-        private readonly List<FieldDescriptor> items;
-
-        internal FieldDescriptorCollection(IEnumerable<FieldDescriptor> items)
-        {
-            this.items = items.ToList();
-        }
-
-        public int Count => items.Count;
-        public FieldDescriptor this[int index] => items[index];
-        public IEnumerator GetEnumerator() => items.GetEnumerator();
+        internal FieldDescriptorCollection(IEnumerable<FieldDescriptor> items) : base(items) { }
     }
 
     /// <summary>Reads and saves field definitions. Creating or changing one needs the database lock.</summary>
@@ -337,22 +328,14 @@ namespace Act.Framework.Database
         public PhoneTemplate(string name, RecordType recordType) : base(name, recordType) { }
     }
 
-    public partial class AddressTemplateCollection : IEnumerable
+    public partial class AddressTemplateCollection : ItemCollection<AddressTemplate>
     {
-        private readonly List<AddressTemplate> items;
-        internal AddressTemplateCollection(IEnumerable<AddressTemplate> items) { this.items = items.ToList(); }
-        public int Count => items.Count;
-        public AddressTemplate this[int index] => items[index];
-        public IEnumerator GetEnumerator() => items.GetEnumerator();
+        internal AddressTemplateCollection(IEnumerable<AddressTemplate> items) : base(items) { }
     }
 
-    public partial class PhoneTemplateCollection : IEnumerable
+    public partial class PhoneTemplateCollection : ItemCollection<PhoneTemplate>
     {
-        private readonly List<PhoneTemplate> items;
-        internal PhoneTemplateCollection(IEnumerable<PhoneTemplate> items) { this.items = items.ToList(); }
-        public int Count => items.Count;
-        public PhoneTemplate this[int index] => items[index];
-        public IEnumerator GetEnumerator() => items.GetEnumerator();
+        internal PhoneTemplateCollection(IEnumerable<PhoneTemplate> items) : base(items) { }
     }
 
     /// <summary>The address and phone types. Saving one adds its columns as fields of the record type.</summary>

@@ -210,7 +210,7 @@ namespace Act.Framework.MutableEntities
     public partial class MutableEntityFieldDescriptor : Act.Framework.ComponentModel.DBFieldDescriptor
     {
         /// <summary>Where the column lives and which address or phone type it belongs to.</summary>
-        private sealed partial class ColumnData
+        internal sealed partial class ColumnData
         {
             internal Guid _columnID;
             internal Guid _associatedColumnValue;
@@ -218,7 +218,8 @@ namespace Act.Framework.MutableEntities
             internal string _columnName;
         }
 
-        private readonly ColumnData _s;
+        // Not private: read by name through the descriptor's own (derived) type.
+        internal readonly ColumnData _s;
 
         internal MutableEntityFieldDescriptor(FieldDef def) : base(def)
         {

@@ -117,12 +117,15 @@ namespace Act.Framework.Contacts
             return c;
         }
 
-        /// <summary>The contacts linked to a company, statically or through SetCompanyLink.</summary>
+        /// <summary>The contacts of a company: linked by SetCompanyLink, static members, or matching its criteria.</summary>
         public ContactList GetContactsOfCompany(Company company) =>
-            new ContactList(FetchAll<Contact>().Where(c => c.CompanyID == company.ID || company.Links("__Contacts").Contains(c.ID)));
+            new ContactList(FetchAll<Contact>().Where(c => c.CompanyID == company.ID || company.Links("__Contacts").Contains(c.ID)
+                || (company.Criteria != null && Criteria.Evaluate(company.Criteria, c, framework))));
 
-        /// <summary>The static members of a group.</summary>
-        public ContactList GetContactsOfGroup(Group group) => GetContactsByID(null, group.Links("__Contacts"));
+        /// <summary>The contacts of a group: static members or matching its criteria.</summary>
+        public ContactList GetContactsOfGroup(Group group) =>
+            new ContactList(FetchAll<Contact>().Where(c => group.Links("__Contacts").Contains(c.ID)
+                || (group.Criteria != null && Criteria.Evaluate(group.Criteria, c, framework))));
     }
 }
 

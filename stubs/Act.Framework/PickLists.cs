@@ -68,18 +68,9 @@ namespace Act.Framework.PickLists
         public override string ToString() => Name;
     }
 
-    public partial class PickListCollection : IEnumerable
+    public partial class PickListCollection : ItemCollection<PickList>
     {
-        private readonly List<PickList> items;
-
-        internal PickListCollection(IEnumerable<PickList> items)
-        {
-            this.items = items.ToList();
-        }
-
-        public int Count => items.Count;
-        public PickList this[int index] => items[index];
-        public IEnumerator GetEnumerator() => items.GetEnumerator();
+        internal PickListCollection(IEnumerable<PickList> items) : base(items) { }
     }
 
     /// <summary>Binds a pick list to a field (FieldDescriptor.Attributes[FieldProperty.PickList]).</summary>

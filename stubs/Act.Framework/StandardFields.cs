@@ -14,15 +14,24 @@ namespace Act.Framework
             {
                 case "Contact":
                     Add(table, Text, 64, "Contact", "First Name", "Middle Name", "Last Name", "Salutation", "Title", "Department", "Company", "ID/Status", "Referred By", "Source");
-                    Add(table, FieldDataType.Email, 128, "E-mail");
-                    Add(table, FieldDataType.URL, 255, "Web Site");
+                    Add(table, FieldDataType.Email, 128, "E-mail|email");
+                    Add(table, FieldDataType.URL, 255, "Web Site|website");
                     Address(table, "Business");
                     Address(table, "Home");
                     Phone(table, "Phone", "Mobile", "Fax", "Home");
                     Add(table, Text, 32, "Contact Type");
                     Add(table, FieldDataType.Memo, 0, "Notes");
-                    Add(table, FieldDataType.Date, 0, "Birth Date", "Last Results Date");
-                    Add(table, FieldDataType.YesNo, 0, "Do Not Call");
+                    Add(table, FieldDataType.Date, 0, "Birth Date", "Last Results Date", "CUST Job Start Date");
+                    Add(table, FieldDataType.YesNo, 0, "Do Not Call|DNC|DNC");
+                    Add(table, Text, 38, "GUID");
+                    Alias(table, "Business Address 1", "address1");
+                    Alias(table, "Business Address 2", "address2");
+                    Alias(table, "Business City", "city");
+                    Alias(table, "Business State", "state");
+                    Alias(table, "Business ZIP Code", "zip");
+                    Alias(table, "Business Country", "country");
+                    Alias(table, "Mobile Phone", "mobile");
+                    Alias(table, "Fax Phone", "fax");
                     break;
                 case "Company":
                     Add(table, Text, 128, "Company", "Division", "Industry", "Region", "Territory", "ID/Status", "Referred By");
@@ -54,12 +63,20 @@ namespace Act.Framework
             }
         }
 
+        /// <summary>Adds fields named "Name", "Name|alias" or "Name|alias|display name".</summary>
         private static void Add(ActTable table, FieldDataType type, int length, params string[] names)
         {
-            foreach (string name in names)
-                if (table.Find(name, MutableEntities.FieldNameType.InternalName) == null)
-                    table.AddField(name, type, length);
+            foreach (string spec in names)
+            {
+                string[] parts = spec.Split('|');
+                FieldDef def = table.AddField(parts[0], type, length);
+                if (parts.Length > 1) def.Alias = parts[1];
+                if (parts.Length > 2) def.DisplayName = parts[2];
+            }
         }
+
+        private static void Alias(ActTable table, string name, string alias) =>
+            table.Find(name, MutableEntities.FieldNameType.InternalName).Alias = alias;
 
         private static void Address(ActTable table, string kind)
         {
