@@ -197,6 +197,12 @@ namespace Act.Framework.Database
             DataType = dataType;
         }
 
+        /// <summary>A field with a display name other than its name.</summary>
+        public FieldDescriptor(string name, string displayName, RecordType recordType, FieldDataType dataType) : this(name, recordType, dataType)
+        {
+            DisplayName = displayName;
+        }
+
         internal FieldDescriptor(FieldDef def) : this(def.Name, RecordTypes.Of(def.Table.Name), def.DataType)
         {
             this.def = def;
