@@ -354,7 +354,12 @@ namespace Act.Framework.Database
             this.framework = framework;
         }
 
-        internal static readonly string[] AddressParts = { "Address 1", "Address 2", "Address 3", "City", "State", "ZIP Code", "Country" };
+        /// <summary>The columns of an address: display suffix and column name.</summary>
+        internal static readonly string[,] AddressParts =
+        {
+            { "Address 1", "ADDRESS1" }, { "Address 2", "ADDRESS2" }, { "Address 3", "ADDRESS3" }, { "City", "CITY" },
+            { "State", "STATE" }, { "Postal Code", "ZIPPOSTAL" }, { "Country", "COUNTRY" }
+        };
 
         public AddressTemplateCollection GetAddressTemplates(RecordType recordType) =>
             new AddressTemplateCollection(framework.Store.Templates(recordType).OfType<AddressTemplate>());
@@ -362,46 +367,23 @@ namespace Act.Framework.Database
         public PhoneTemplateCollection GetPhoneTemplates(RecordType recordType) =>
             new PhoneTemplateCollection(framework.Store.Templates(recordType).OfType<PhoneTemplate>());
 
-        public void Save(AddressTemplate template)
-        {
-            if (Add(template))
-                foreach (string part in AddressParts)
-                    AddColumn(template, template.Name + " " + part, FieldDataType.Character, 50);
-        }
+        /// <summary>Adds an address type; its columns become fields when they are saved as fields.</summary>
+        public void Save(AddressTemplate template) => Add(template);
 
-        public void Save(PhoneTemplate template)
-        {
-            if (Add(template))
-            {
-                AddColumn(template, template.Name + " Phone", FieldDataType.Phone, 32);
-                AddColumn(template, template.Name + " Extension", FieldDataType.Character, 16);
-            }
-        }
+        /// <summary>Adds a phone type; its columns become fields when they are saved as fields.</summary>
+        public void Save(PhoneTemplate template) => Add(template);
 
-        private bool Add(Template template)
+        private void Add(Template template)
         {
             ActStore store = framework.Store;
             List<Template> list = store.Templates(template.RecordType);
             lock (store.Sync)
             {
-                if (list.Contains(template)) return false;
+                if (list.Contains(template)) return;
                 if (list.Any(t => t.GetType() == template.GetType() && string.Equals(t.Name, template.Name, StringComparison.OrdinalIgnoreCase)))
                     throw new ActException("A " + (template is PhoneTemplate ? "phone" : "address") + " type named \"" + template.Name + "\" already exists.");
                 template.TableName = (template is PhoneTemplate ? "TBL_PHONE" : "TBL_ADDRESS");
                 list.Add(template);
-                return true;
-            }
-        }
-
-        private void AddColumn(Template template, string name, FieldDataType type, int length)
-        {
-            ActTable table = framework.Store.Table(FieldManager.TableOf(template.RecordType));
-            lock (table.Store.Sync)
-            {
-                if (table.Find(name, FieldNameType.InternalName) != null) return;
-                FieldDef def = table.AddField(name, type, length, true);
-                def.TableName = template.TableName;
-                def.AssociatedValue = template.ID;
             }
         }
     }

@@ -28,7 +28,7 @@ namespace Act.Framework
                     Alias(table, "Business Address 2", "address2");
                     Alias(table, "Business City", "city");
                     Alias(table, "Business State", "state");
-                    Alias(table, "Business ZIP Code", "zip");
+                    Alias(table, "Business Postal Code", "zip");
                     Alias(table, "Business Country", "country");
                     Alias(table, "Mobile Phone", "mobile");
                     Alias(table, "Fax Phone", "fax");
@@ -78,24 +78,34 @@ namespace Act.Framework
         private static void Alias(ActTable table, string name, string alias) =>
             table.Find(name, MutableEntities.FieldNameType.InternalName).Alias = alias;
 
+        /// <summary>The columns of an address type (e.g. "Business City"), tied to its template.</summary>
         private static void Address(ActTable table, string kind)
         {
-            foreach (string part in TemplateManager.AddressParts)
-            {
-                FieldDef def = table.AddField(kind + " " + part, Text, 50);
-                def.TableName = "TBL_ADDRESS";
-            }
+            Template template = Find(table, kind, typeof(AddressTemplate));
+            for (int i = 0; i < TemplateManager.AddressParts.GetLength(0); i++)
+                Column(table.AddField(kind + " " + TemplateManager.AddressParts[i, 0], Text, 50), template, TemplateManager.AddressParts[i, 1]);
         }
 
+        /// <summary>The number and extension columns of phone types (e.g. "Mobile Phone").</summary>
         private static void Phone(ActTable table, params string[] kinds)
         {
             foreach (string kind in kinds)
             {
+                Template template = Find(table, kind, typeof(PhoneTemplate));
                 string name = kind == "Phone" ? "Phone" : kind + " Phone";
-                FieldDef def = table.AddField(name, FieldDataType.Phone, 32);
-                def.TableName = "TBL_PHONE";
-                table.AddField(name + " Extension", Text, 16).TableName = "TBL_PHONE";
+                Column(table.AddField(name, FieldDataType.Phone, 32), template, "PHONENUMBER");
+                Column(table.AddField(name + " Extension", Text, 16), template, "EXTENSION");
             }
+        }
+
+        private static Template Find(ActTable table, string name, System.Type kind) =>
+            System.Linq.Enumerable.First(table.Store.Templates(RecordTypes.Of(table.Name)), t => t.GetType() == kind && t.Name == name);
+
+        private static void Column(FieldDef def, Template template, string column)
+        {
+            def.TableName = template.TableName;
+            def.ColumnName = column;
+            def.AssociatedValue = template.ID;
         }
     }
 }
