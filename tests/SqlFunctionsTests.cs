@@ -1,0 +1,30 @@
+using System.Data.SqlClient;
+using Act.Framework;
+using EVLEVAN.DataBoss;
+using Keystroke.SQLFunctions;
+using Xunit;
+
+namespace DataBoss.Tests
+{
+    public class SqlFunctionsTests
+    {
+        [Fact]
+        public void StatementsReachTheServerTheCrmNamesAndEndInTheirErrorPath()
+        {
+            var fm = new ActFramework();
+            fm.LogOn(TestPad.Make(TestFolder.Make()), "Chris", "");
+            string connection = SQLFunctions.GetKeystrokeApplicationPass(fm, AppInfo.Seed, AppInfo.Shared);
+            var sql = new SQLFunctions(fm, fm.CurrentDatabase, connection);
+
+            Assert.Contains(TestPad.NoServer, connection);
+            var command = new SqlCommand("UPDATE TBL_CONTACT SET NAME = @name");
+            command.Parameters.AddWithValue("@name", "x");
+            string result = sql.ExecuteNonQuerySQLStatement(command);
+            Assert.False(int.TryParse(result, out _), result);
+            Assert.NotEmpty(result);
+            Assert.NotEmpty(sql.ReindexDatabase(fm.CurrentDatabase));
+            Assert.Throws<SqlException>(() => sql.GetTable("SELECT 1"));
+            sql.CloseSQLConnection();
+        }
+    }
+}
