@@ -28,16 +28,6 @@ namespace EVLEVAN.DataBoss.Forms
 {
     public partial class Main : DevExpress.XtraEditors.XtraForm
     {
-        #region Fields
-        private Act.Framework.ActFramework ACTFM;
-        private TextEdit textDestPassword;
-        private TextEdit textDestUsername;
-        private ButtonEdit textDestDatabase;
-        private LabelControl labelTempFileData;
-        internal ButtonEdit buttonCSVTempLocation;
-        private Parser parser;
-        #endregion //end: Fields
-
         #region Private Record Processor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProcessPrivateRecords ( ) {

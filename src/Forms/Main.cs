@@ -141,7 +141,11 @@ namespace EVLEVAN.DataBoss.Forms
 		private SimpleButton buttonDeactivate;
 		private SimpleButton buttonHelpManual;
 		private SimpleButton buttonOnlineSupport;
-		private SimpleButton buttonContactUs;
+		private SimpleButton buttonContactSupport;
+		private SimpleButton buttonAbout;
+		private HyperlinkLabelControl linkSupport;
+		private HyperlinkLabelControl linkService;
+		private PictureEdit pictureDatabases;
 
 		#endregion
 
@@ -168,6 +172,15 @@ namespace EVLEVAN.DataBoss.Forms
 			GetRegInfo();
 		}
 
+		/// <summary>
+		/// Reads the command-line argument in its plainest form: the text upper-cased, so a
+		/// deactivation request may be given in any case.
+		/// </summary>
+		private static string SNDecrypt(string argument)
+		{
+			return ToUpperText(argument);
+		}
+
 		private void Main_Load(object sender, EventArgs e)
 		{
 			// The deactivation path starts from its own validation request and never calls
@@ -176,17 +189,17 @@ namespace EVLEVAN.DataBoss.Forms
 			{
 				try
 				{
-					LicenseValidationRequestInfo DataLicInfo = LicenseValidationRequestInfo.Initialize("YOUR_LICENSE_KEY", Properties.Resources.dataBoss4Act);
+					LicenseValidationRequestInfo DataLicInfo = GetLicenseRequestInfo("YOUR_LICENSE_KEY", Properties.Resources.dataBoss4Act);
 
-					// Asks the validation to clear the licence from this computer as well, before
-					// Deactivate runs on the licence it returns.
-					DataLicInfo.ClearLicenseFromComputer = true;
+					// Asks the validation to show no window of its own: its refusal reaches the user
+					// through the message below.
+					SetDontShowForms(DataLicInfo, true);
 
-					SecureLicense license = LicenseManager.ValidateLicense(this, null, DataLicInfo);
+					SecureLicense license = ValidateLicense(this, null, DataLicInfo);
 
 					if (license != null)
 					{
-						LicenseManager.Deactivate(license, this, typeof(Main), null);
+						DeactivateLicense(license, this, typeof(Main), null);
 					}
 					else
 					{
@@ -198,15 +211,17 @@ namespace EVLEVAN.DataBoss.Forms
 					MessageBox.Show("Deactivation Error: " + eex.Message);
 				}
 
-				// Application.Exit does not stop this method, so GetAboutInfo below still runs
-				// before the form closes.
+				// Application.Exit does not stop this method, so it returns before GetAboutInfo,
+				// which needs a licence.
 				Application.Exit();
+				return;
 			}
 			else
 			{
 				if (LicenseError())
 				{
 					Application.Exit();
+					return;
 				}
 				else if (DateTime.Now > dateExpiration)
 				{
@@ -214,12 +229,13 @@ namespace EVLEVAN.DataBoss.Forms
 
 					LicenseValidationRequestInfo DataLicInfo = new LicenseValidationRequestInfo();
 
-					DataLicInfo.ClearLicenseFromComputer = true;
+					SetDontShowForms(DataLicInfo, true);
 
 					// _license is the licence that LicenseCheck validated in this same run.
-					LicenseManager.Deactivate(_license, this, typeof(Main), DataLicInfo);
+					DeactivateLicense(_license, this, typeof(Main), DataLicInfo);
 
 					Application.Exit();
+					return;
 				}
 			}
 
@@ -269,21 +285,21 @@ namespace EVLEVAN.DataBoss.Forms
 
 			try
 			{
-				LicenseValidationRequestInfo DataLicInfo = LicenseValidationRequestInfo.Initialize("YOUR_LICENSE_KEY", Properties.Resources.dataBoss4Act);
+				LicenseValidationRequestInfo DataLicInfo = GetLicenseRequestInfo("YOUR_LICENSE_KEY", Properties.Resources.dataBoss4Act);
 
-				_license = LicenseManager.ValidateLicense(this, typeof(Main), DataLicInfo);
+				_license = ValidateLicense(this, typeof(Main), DataLicInfo);
 
 				// Runs after ValidateLicense because it needs the validated licence. Any failure
 				// here counts as no licence, just like a failed validation.
-				LicenseManager.GetActivation(_license, typeof(ActivationLimit), false);
+				FindLimitByType(GetLicenseLimits(_license), typeof(ActivationLimit), false);
 
-				SID = LicenseManager.GetSerialCache(_license);
+				SID = GetSerialInfoNoUser(GetSerialNumber(_license));
 
 				// A licence without a fixed end date gets DateTime.MaxValue, so the expiry test in
 				// Main_Load can never pass for it.
-				dateExpiration = SID.ExpirationType == ExpirationType.FixedEndDate ? SID.ExpirationDate : DateTime.MaxValue;
+				dateExpiration = GetLicenseType(SID) == ExpirationType.FixedEndDate ? GetExpirationDate(SID) : DateTime.MaxValue;
 
-				_IsTrial = LicenseManager.IsTrialSerial(_license);
+				_IsTrial = IsTrialLicense(_license);
 			}
 			catch
 			{
