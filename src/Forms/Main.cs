@@ -502,7 +502,7 @@ namespace EVLEVAN.DataBoss.Forms
 		/// </summary>
 		private void CheckDatabaseInLocation()
 		{
-			if (File.Exists(buttonCSVTempLocation.Text + "Datastreams.sqlDataPackage"))
+			if (File.Exists(buttonCSVTempLocation.Text + "Datastreams.sqlPackage"))
 			{
 				CsvReader csvr;
 
@@ -511,10 +511,10 @@ namespace EVLEVAN.DataBoss.Forms
 					// The header row must be read first so that columns can be looked up by name.
 					// The label then shows the OriginalDatabase value from the first data row
 					// only.
-					csvr.ReadHeaderRecord();
+					csvr.ReadHeaders();
 					csvr.ReadRecord();
 
-					labelDatabaseInLocation.Text = csvr.GetColumnByName("OriginalDatabase");
+					labelDatabaseInLocation.Text = csvr["OriginalDatabase"];
 
 					csvr.Close();
 				}

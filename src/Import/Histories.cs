@@ -18,7 +18,6 @@ using Act.Framework.ComponentModel;
 using Act.Framework.Activities;
 using EVLEVAN.DataBoss.CSVSettings;
 using EVLEVAN.DataBoss.CSVUtils;
-using EVLEVAN.DataBoss.SecurityRole;
 using EVLEVAN.DataBoss.Packages;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Log;
@@ -254,7 +253,7 @@ namespace EVLEVAN.DataBoss.Import
 				using (DataStreams.Csv.CsvReader readerHistoryFile = new DataStreams.Csv.CsvReader(patternCounter))
 				{
 					//Get the delimiter and text qualifier
-					readerHistoryFile.Settings.TextQualifier = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
+					readerHistoryFile.Settings.Delimiter = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
 					TextQualifierData txtQualifierData = TextQualifier.GetTextQualifer(Properties.Messages.Default.DoubleQuote);
 						readerHistoryFile.Settings.TextQualifier = txtQualifierData.TextQualifier;
 						readerHistoryFile.Settings.UseTextQualifier = txtQualifierData.UseTextQualifier;
@@ -373,7 +372,7 @@ namespace EVLEVAN.DataBoss.Import
 				using (DataStreams.Csv.CsvReader readerHistoryFile = new DataStreams.Csv.CsvReader(patternCounter))
 				{
 					//Get the delimiter and text qualifier
-					readerHistoryFile.Settings.TextQualifier = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
+					readerHistoryFile.Settings.Delimiter = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
 					TextQualifierData txtQualifierData = TextQualifier.GetTextQualifer(Properties.Messages.Default.DoubleQuote);
 					readerHistoryFile.Settings.TextQualifier = txtQualifierData.TextQualifier;
 					readerHistoryFile.Settings.UseTextQualifier = txtQualifierData.UseTextQualifier;
