@@ -516,7 +516,7 @@ namespace EVLEVAN.DataBoss.Forms
 			this.buttonExportData.Enabled = false;
 			this.buttonExportData.Location = new System.Drawing.Point(150, 300);
 			this.buttonExportData.Name = "buttonExportData";
-			this.buttonExportData.Size = new System.Drawing.Size(180, 30);
+			this.buttonExportData.Size = new System.Drawing.Size(150, 30);
 			this.buttonExportData.TabIndex = 6;
 			this.buttonExportData.Text = "&Export Data";
 			this.buttonExportData.Click += new System.EventHandler(this.buttonExportData_Click);
@@ -526,7 +526,7 @@ namespace EVLEVAN.DataBoss.Forms
 			this.buttonImportAll.Enabled = false;
 			this.buttonImportAll.Location = new System.Drawing.Point(150, 360);
 			this.buttonImportAll.Name = "buttonImportAll";
-			this.buttonImportAll.Size = new System.Drawing.Size(180, 30);
+			this.buttonImportAll.Size = new System.Drawing.Size(150, 30);
 			this.buttonImportAll.TabIndex = 7;
 			this.buttonImportAll.Text = "&Import All";
 			this.buttonImportAll.Click += new System.EventHandler(this.buttonImportAll_Click);
@@ -534,9 +534,9 @@ namespace EVLEVAN.DataBoss.Forms
 			// buttonImportFromExcel
 			// 
 			this.buttonImportFromExcel.Enabled = false;
-			this.buttonImportFromExcel.Location = new System.Drawing.Point(340, 360);
+			this.buttonImportFromExcel.Location = new System.Drawing.Point(310, 360);
 			this.buttonImportFromExcel.Name = "buttonImportFromExcel";
-			this.buttonImportFromExcel.Size = new System.Drawing.Size(180, 30);
+			this.buttonImportFromExcel.Size = new System.Drawing.Size(150, 30);
 			this.buttonImportFromExcel.TabIndex = 8;
 			this.buttonImportFromExcel.Text = "Import from E&xcel";
 			this.buttonImportFromExcel.Click += new System.EventHandler(this.buttonImportFromExcel_Click);
@@ -544,27 +544,27 @@ namespace EVLEVAN.DataBoss.Forms
 			// buttonImportFromCSV
 			// 
 			this.buttonImportFromCSV.Enabled = false;
-			this.buttonImportFromCSV.Location = new System.Drawing.Point(530, 360);
+			this.buttonImportFromCSV.Location = new System.Drawing.Point(470, 360);
 			this.buttonImportFromCSV.Name = "buttonImportFromCSV";
-			this.buttonImportFromCSV.Size = new System.Drawing.Size(180, 30);
+			this.buttonImportFromCSV.Size = new System.Drawing.Size(150, 30);
 			this.buttonImportFromCSV.TabIndex = 9;
 			this.buttonImportFromCSV.Text = "Import from &CSV";
 			this.buttonImportFromCSV.Click += new System.EventHandler(this.buttonImportFromCSV_Click);
 			// 
 			// buttonSaveSetup
 			// 
-			this.buttonSaveSetup.Location = new System.Drawing.Point(586, 300);
+			this.buttonSaveSetup.Location = new System.Drawing.Point(626, 300);
 			this.buttonSaveSetup.Name = "buttonSaveSetup";
-			this.buttonSaveSetup.Size = new System.Drawing.Size(180, 30);
+			this.buttonSaveSetup.Size = new System.Drawing.Size(140, 30);
 			this.buttonSaveSetup.TabIndex = 10;
 			this.buttonSaveSetup.Text = "&Save Setup";
 			this.buttonSaveSetup.Click += new System.EventHandler(this.buttonSaveSetup_Click);
 			// 
 			// buttonBackup
 			// 
-			this.buttonBackup.Location = new System.Drawing.Point(586, 360);
+			this.buttonBackup.Location = new System.Drawing.Point(626, 360);
 			this.buttonBackup.Name = "buttonBackup";
-			this.buttonBackup.Size = new System.Drawing.Size(180, 30);
+			this.buttonBackup.Size = new System.Drawing.Size(140, 30);
 			this.buttonBackup.TabIndex = 11;
 			this.buttonBackup.Text = "&Backup Destination";
 			this.buttonBackup.Click += new System.EventHandler(this.buttonBackup_Click);
