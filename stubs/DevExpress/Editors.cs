@@ -168,7 +168,7 @@ namespace DevExpress.XtraEditors
 	/// <summary>A text box with a small button at its right end that raises ButtonClick.</summary>
 	public class ButtonEdit : TextEdit
 	{
-		private readonly Button button = new Button { Dock = DockStyle.Right, Width = 22, Text = "...", Cursor = Cursors.Default, TabStop = false };
+		private readonly Button button = new Button { Dock = DockStyle.Right, Width = 22, Text = "...", Cursor = Cursors.Default, TabStop = false, FlatStyle = FlatStyle.Flat, BackColor = SystemColors.Control };
 
 		public ButtonEdit() : base(new RepositoryItemButtonEdit())
 		{
