@@ -46,8 +46,8 @@ namespace EVLEVAN.DataBoss
             }
 
             Str_EXT = string.Empty;
-            // 1 is the extension used when none is parsed.
-            Phone_Ext = 1;
+            // 0 is the extension used when none is parsed.
+            Phone_Ext = 0;
 
             if (Temp_Act_Phone.Contains(";"))
             {
@@ -85,9 +85,14 @@ namespace EVLEVAN.DataBoss
             }
             else
             {
-                // Removes "ext" and every lowercase 'x'; an uppercase "EXT" or "X" survives into
-                // the number.
-                Temp_Act_Phone = Temp_Act_Phone.Replace("ext", "").Replace("x", "").Replace("Ext.", "");
+                // "ext" or "x" in any case starts the extension, which is cut off the number.
+                indexof_ext = Temp_Act_Phone.ToLower().IndexOf("ext") > -1 ? Temp_Act_Phone.ToLower().IndexOf("ext") : Temp_Act_Phone.ToLower().IndexOf("x");
+                if (indexof_ext > -1)
+                {
+                    Str_EXT = Temp_Act_Phone.Substring(indexof_ext).ToLower().Replace("ext", "").Replace("x", "");
+                    int.TryParse(Str_EXT, out Phone_Ext);
+                    Temp_Act_Phone = Temp_Act_Phone.Substring(0, indexof_ext);
+                }
             }
 
             try

@@ -19,13 +19,11 @@ namespace EVLEVAN.DataBoss
             // The key is opened writable so that the same handle could take new values, which
             // needs write access to the HKCU branch.
             Microsoft.Win32.RegistryKey relativeKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true);
-            // On first run the key does not exist yet, so the path is built step by step; each
-            // CreateSubKey opens the key if it already exists.
+            // On first run the key does not exist yet, so it is created here, where SetRegistry
+            // writes.
             if (relativeKey == null)
                 {
-                relativeKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE", true);
-                relativeKey = relativeKey.CreateSubKey("Act! Data Management");
-                relativeKey = relativeKey.CreateSubKey(AppInfo.RegPathShort);
+                relativeKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(AppInfo.RegPath);
                 }
             try
                 {

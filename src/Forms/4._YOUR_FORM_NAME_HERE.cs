@@ -266,15 +266,15 @@ namespace EVLEVAN.DataBoss.Forms
                 return;
             }
             List<string> OtherOptions = new List<string>();
-            ContactFieldDescriptor[] cfd = CFramework.ContactManager.ContactFieldDescriptors;
-            // Fields with a null or empty name are left out so the picker only offers choices that
-            // can be looked up by name.
+            ContactFieldDescriptor[] cfd = CFramework.Contacts.GetContactFieldDescriptors();
+            // Fields with a null or empty display name are left out so the picker only offers
+            // choices that can be looked up by display name.
             for (int i = 0; i < cfd.Length; i++)
             {
                 ContactFieldDescriptor f = cfd[i];
-                if (f.Name != null && f.Name != "")
+                if (f.DisplayName != null && f.DisplayName != "")
                 {
-                    OtherOptions.Add(f.Name);
+                    OtherOptions.Add(f.DisplayName);
                 }
             }
             // The progress form is hidden while the modal picker is open so it does not sit over
@@ -284,9 +284,8 @@ namespace EVLEVAN.DataBoss.Forms
             if (DialogResult.OK == fieldpicker.ShowDialog())
 			{
 				progressform.Show();
-				// The selected alias is resolved by display name, matching how the list was built
-				// from descriptor names.
-				ContactFieldDescriptor searchField = CFramework.ContactManager.LookupContactFieldDescriptor(fieldpicker.SelectedAlias, FieldNameType.DisplayName);
+				// The selected alias is resolved by display name, matching how the list was built.
+				ContactFieldDescriptor searchField = CFramework.Contacts.GetContactFieldDescriptor(fieldpicker.SelectedAlias, FieldNameType.DisplayName);
 				fieldpicker.Close();
 
 				// The summary log is written next to the CSV in the chosen folder and overwrites
@@ -294,7 +293,7 @@ namespace EVLEVAN.DataBoss.Forms
 				StreamWriter fileLog = new StreamWriter(this.buttonCSVTempLocation.Text + @"\ImportEmailsSummary.txt");
 				fileLog.WriteLine("This is the summary for the import process completed on " + System.DateTime.Now.ToString());
 				string columnInfo = searchField.TableName + "." + searchField.ColumnName;
-				fileLog.WriteLine("Matching on field " + searchField.Name + " (" + columnInfo + ") of type " + searchField.ValueType.ToString());
+				fileLog.WriteLine("Matching on field " + searchField.Name + " (" + columnInfo + ") of type " + searchField.ACTFieldType.ToString());
 				fileLog.WriteLine("___________________________________________________");
 				// Flushing after the header means the log already shows which field was matched
 				// even if the import stops part way.
@@ -304,15 +303,16 @@ namespace EVLEVAN.DataBoss.Forms
 				// reopened, because the count reads through the file and the second reader has to
 				// start again at the header.
 				CsvReader CR = new CsvReader(string.Format(@"{0}\ImportEmails.csv", this.buttonCSVTempLocation.Text));
-				CR.SafetySwitch = false;
+				CR.Settings.SafetySwitch = false;
 				// The count includes every record the reader sees, so the bar maximum can differ
 				// from the number of data rows by the header; the loop counter still stays within
 				// range for ordinary files.
-				ulong sequencecount = CR.RecordCount;
+				CR.ReadToEnd(false);
+				ulong sequencecount = CR.CurrentRecord;
 				CR.Close();
 
 				CsvReader csvFile = new CsvReader(string.Format(@"{0}\ImportEmails.csv", this.buttonCSVTempLocation.Text));
-				csvFile.ReadHeaderRecord();
+				csvFile.ReadHeaders();
 
 				int i = 0;
 				progressform.SetProgressMaximum((int)sequencecount);
@@ -342,7 +342,7 @@ namespace EVLEVAN.DataBoss.Forms
 					email = email.Replace("mailto:", "").Replace(" ", "");
 					ComparisonFilterCriteria criteria = new ComparisonFilterCriteria(searchField, ComparisonFilterCriteria.Operation.Equal, email);
 
-					ContactManager cm = CFramework.ContactManager;
+					ContactManager cm = CFramework.Contacts;
 					IFilterCriteria[] filters = new ComparisonFilterCriteria[] { criteria };
 					// Passing null for the first argument lets the filter alone decide which
 					// contacts come back; a null or empty result is treated as "no match".

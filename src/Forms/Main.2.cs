@@ -27,7 +27,7 @@ namespace EVLEVAN.DataBoss.Forms
             if (!GetEntityMappings())
                 return;
 
-            vResult = ShowMessage(new ImportReady(this));
+            vResult = ShowFormDialog(new ImportReady(this));
 
             if (vResult == DialogResult.Cancel)
                 return;
@@ -72,66 +72,66 @@ namespace EVLEVAN.DataBoss.Forms
 
             // The database changes further down only happen when the user answers Yes. Any other
             // answer ends the method with the imports already done.
-            if (ShowMessage(Module.w<string>(-995694888), AppInfo.ShortAppName, MessageBoxButtons.YesNo,
+            if (ShowMessageBox(Module.w<string>(-995694888), AppInfo.ShortAppName, MessageBoxButtons.YesNo,
                     MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) != DialogResult.Yes)
                 return;
 
             // ACTFM is made fresh here because every import step before this point may have left
             // it disconnected or null.
-            ACTFM = GetActFramework();
+            ACTFM = CreateActFramework();
 
             // When the connection fails, the user sees a message and the method returns before the
             // progress form is shown. That leaves nothing to hide or restore.
             try
             {
-                ConnectToACT(ACTFM, textDestDatabase.Text, textDestUsername.Text, textDestPassword.Text);
+                LogOnAct(ACTFM, textDestDatabase.Text, textDestUsername.Text, textDestPassword.Text);
             }
             catch (Exception)
             {
-                ShowMessage(Module.u<string>(1976480824), AppInfo.FullAppName, MessageBoxButtons.OK,
+                ShowMessageBox(Module.u<string>(1976480824), AppInfo.FullAppName, MessageBoxButtons.OK,
                     MessageBoxIcon.Hand);
 
                 return;
             }
 
             var vProgressForm = new ProgressForm();
-            vProgressForm.UpdateStatusText(Module.t<string>(-1990416505) + GetACTDatabaseName(ACTFM));
-            ShowProgress(vProgressForm);
+            vProgressForm.UpdateStatusText(Module.t<string>(-1990416505) + GetCurrentDatabase(ACTFM));
+            ShowControl(vProgressForm);
             // Progress mode is turned off while the progress form is up. The end of the method
             // turns it back on with the same form.
-            DisableProgressMode();
+            ProcessEvents();
 
             // The connection string, the SQL helper and the database name all come from the ACTFM
             // connected just above. They have to be worked out before the disconnect that follows.
-            string vConnectionString = GetConnectionString(ACTFM, AppInfo.Seed, AppInfo.Shared);
-            SQLFunctions vSQLFunctions = GetSQLFunctions(ACTFM, GetACTDatabaseName(ACTFM), vConnectionString);
-            SetDateFormats(vSQLFunctions, GetACTDatabaseName(ACTFM));
-            EnableAllActivityTypes(vSQLFunctions);
-            // The disconnect goes before CloseSQLFunctions, and ACTFM is cleared last, which is
+            string vConnectionString = GetApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
+            SQLFunctions vSQLFunctions = CreateSqlFunctions(ACTFM, GetCurrentDatabase(ACTFM), vConnectionString);
+            ReindexDatabase(vSQLFunctions, GetCurrentDatabase(ACTFM));
+            CloseSqlConnection(vSQLFunctions);
+            // The disconnect goes before DisposeActFramework, and ACTFM is cleared last, which is
             // the same order DisconnectACT uses.
-            DisconnectFromACT(ACTFM);
-            CloseSQLFunctions(ACTFM);
+            LogOffAct(ACTFM);
+            DisposeActFramework(ACTFM);
             ACTFM = null;
 
-            HideProgress(vProgressForm);
-            EnableProgressMode(vProgressForm);
+            CloseForm(vProgressForm);
+            DisposeComponent(vProgressForm);
 
-            DisableExitProgressMode();
+            CollectGarbage();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool GetEntityMappingContact(ImportPackage importPackage)
         {
-            if (ACTFM == null || !IsConnectedToACT(ACTFM))
+            if (ACTFM == null || !IsActLoggedOn(ACTFM))
             {
                 try
                 {
-                    ACTFM = GetActFramework();
-                    ConnectToACT(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
+                    ACTFM = CreateActFramework();
+                    LogOnAct(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
                 }
                 catch (Exception ex)
                 {
-                    ShowMessage(GetEntityMapFailedMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
+                    ShowMessageBox(GetExceptionMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
                         MessageBoxIcon.Hand);
                     return false;
                 }
@@ -140,20 +140,20 @@ namespace EVLEVAN.DataBoss.Forms
             // EntityType and MapFile are written into the shared package, so each mapping step
             // overwrites the values set by the one before. The FieldMapping form reads them when
             // it is built on the next line.
-            importPackage.EntityType = RecordType.rtContact;
+            importPackage.EntityType = RecordType.Contact;
             importPackage.MapFile = Module.t<string>(370113285);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
 
             try
             {
-                if (ShowMessage(vFieldMapping) == DialogResult.Cancel)
+                if (ShowFormDialog(vFieldMapping) == DialogResult.Cancel)
                 {
                     DisconnectACT();
                     return false;
                 }
 
-                HideProgress(vFieldMapping);
+                CloseForm(vFieldMapping);
             }
             finally
             {
@@ -168,35 +168,35 @@ namespace EVLEVAN.DataBoss.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool GetEntityMappingGroup(ImportPackage importPackage)
         {
-            if (ACTFM == null || !IsConnectedToACT(ACTFM))
+            if (ACTFM == null || !IsActLoggedOn(ACTFM))
             {
                 try
                 {
-                    ACTFM = GetActFramework();
-                    ConnectToACT(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
+                    ACTFM = CreateActFramework();
+                    LogOnAct(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
                 }
                 catch (Exception ex)
                 {
-                    ShowMessage(GetEntityMapFailedMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
+                    ShowMessageBox(GetExceptionMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
                         MessageBoxIcon.Hand);
                     return false;
                 }
             }
 
-            importPackage.EntityType = RecordType.rtGroup;
+            importPackage.EntityType = RecordType.Group;
             importPackage.MapFile = Module.y<string>(381955534);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
 
             try
             {
-                if (ShowMessage(vFieldMapping) == DialogResult.Cancel)
+                if (ShowFormDialog(vFieldMapping) == DialogResult.Cancel)
                 {
                     DisconnectACT();
                     return false;
                 }
 
-                HideProgress(vFieldMapping);
+                CloseForm(vFieldMapping);
             }
             finally
             {
@@ -211,35 +211,35 @@ namespace EVLEVAN.DataBoss.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool GetEntityMappingCompany(ImportPackage importPackage)
         {
-            if (ACTFM == null || !IsConnectedToACT(ACTFM))
+            if (ACTFM == null || !IsActLoggedOn(ACTFM))
             {
                 try
                 {
-                    ACTFM = GetActFramework();
-                    ConnectToACT(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
+                    ACTFM = CreateActFramework();
+                    LogOnAct(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
                 }
                 catch (Exception ex)
                 {
-                    ShowMessage(GetEntityMapFailedMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
+                    ShowMessageBox(GetExceptionMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
                         MessageBoxIcon.Hand);
                     return false;
                 }
             }
 
-            importPackage.EntityType = RecordType.rtCompany;
+            importPackage.EntityType = RecordType.Company;
             importPackage.MapFile = Module.y<string>(1213165173);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
 
             try
             {
-                if (ShowMessage(vFieldMapping) == DialogResult.Cancel)
+                if (ShowFormDialog(vFieldMapping) == DialogResult.Cancel)
                 {
                     DisconnectACT();
                     return false;
                 }
 
-                HideProgress(vFieldMapping);
+                CloseForm(vFieldMapping);
             }
             finally
             {
@@ -254,35 +254,35 @@ namespace EVLEVAN.DataBoss.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool GetEntityMappingOpp(ImportPackage importPackage)
         {
-            if (ACTFM == null || !IsConnectedToACT(ACTFM))
+            if (ACTFM == null || !IsActLoggedOn(ACTFM))
             {
                 try
                 {
-                    ACTFM = GetActFramework();
-                    ConnectToACT(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
+                    ACTFM = CreateActFramework();
+                    LogOnAct(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
                 }
                 catch (Exception ex)
                 {
-                    ShowMessage(GetEntityMapFailedMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
+                    ShowMessageBox(GetExceptionMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
                         MessageBoxIcon.Hand);
                     return false;
                 }
             }
 
-            importPackage.EntityType = RecordType.rtOpportunity;
+            importPackage.EntityType = RecordType.Opportunity;
             importPackage.MapFile = Module.t<string>(943174211);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
 
             try
             {
-                if (ShowMessage(vFieldMapping) == DialogResult.Cancel)
+                if (ShowFormDialog(vFieldMapping) == DialogResult.Cancel)
                 {
                     DisconnectACT();
                     return false;
                 }
 
-                HideProgress(vFieldMapping);
+                CloseForm(vFieldMapping);
             }
             finally
             {
@@ -297,36 +297,36 @@ namespace EVLEVAN.DataBoss.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool GetEntityMappingProduct(ImportPackage importPackage)
         {
-            if (ACTFM == null || !IsConnectedToACT(ACTFM))
+            if (ACTFM == null || !IsActLoggedOn(ACTFM))
             {
                 try
                 {
-                    ACTFM = GetActFramework();
-                    ConnectToACT(ACTFM, importPackage.DestDatabase, importPackage.DestUsername,
+                    ACTFM = CreateActFramework();
+                    LogOnAct(ACTFM, importPackage.DestDatabase, importPackage.DestUsername,
                         importPackage.DestPassword);
                 }
                 catch (Exception ex)
                 {
-                    ShowMessage(GetEntityMapFailedMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
+                    ShowMessageBox(GetExceptionMessage(ex), AppInfo.FullAppName, MessageBoxButtons.OK,
                         MessageBoxIcon.Hand);
                     return false;
                 }
             }
 
-            importPackage.EntityType = RecordType.rtProduct;
+            importPackage.EntityType = RecordType.Product;
             importPackage.MapFile = Module.y<string>(2030321797);
 
             var vFieldMapping = new FieldMapping(ACTFM, importPackage);
 
             try
             {
-                if (ShowMessage(vFieldMapping) == DialogResult.Cancel)
+                if (ShowFormDialog(vFieldMapping) == DialogResult.Cancel)
                 {
                     DisconnectACT();
                     return false;
                 }
 
-                HideProgress(vFieldMapping);
+                CloseForm(vFieldMapping);
             }
             finally
             {
@@ -354,12 +354,12 @@ namespace EVLEVAN.DataBoss.Forms
             {
                 // A locked database gets its own message. Every other connection failure shows the
                 // general mapping-failed text after the prefix.
-                ACTFM = GetActFramework();
-                ConnectToACT(ACTFM, vImportPackage.DestDatabase, vImportPackage.DestUsername, vImportPackage.DestPassword);
+                ACTFM = CreateActFramework();
+                LogOnAct(ACTFM, vImportPackage.DestDatabase, vImportPackage.DestUsername, vImportPackage.DestPassword);
             }
             catch (LockedDatabaseException)
             {
-                ShowMessage(Module.u<string>(-1197260248), Module.w<string>(1937439752), MessageBoxButtons.OK,
+                ShowMessageBox(Module.u<string>(-1197260248), Module.w<string>(1937439752), MessageBoxButtons.OK,
                     MessageBoxIcon.Hand);
                 vReturn = false;
                 DisconnectACT();
@@ -368,7 +368,7 @@ namespace EVLEVAN.DataBoss.Forms
             }
             catch (Exception ex)
             {
-                ShowMessage(Module.y<string>(1455536018) + GetEntityMapFailedMessage(ex), Module.w<string>(1937439752),
+                ShowMessageBox(Module.y<string>(1455536018) + GetExceptionMessage(ex), Module.w<string>(1937439752),
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 DisconnectACT();
                 return false;
@@ -376,11 +376,10 @@ namespace EVLEVAN.DataBoss.Forms
 
             // Each mapping step disconnects before it returns. Because of that, every later step
             // sees ACTFM as null or disconnected and opens its own connection.
-            GetEntityMappingContact(vImportPackage);
-            GetEntityMappingGroup(vImportPackage);
-            GetEntityMappingCompany(vImportPackage);
-            GetEntityMappingOpp(vImportPackage);
-            vReturn = GetEntityMappingProduct(vImportPackage);
+            // A step that is cancelled or fails ends the run, and the steps after it are not shown.
+            vReturn = GetEntityMappingContact(vImportPackage) && GetEntityMappingGroup(vImportPackage) &&
+                GetEntityMappingCompany(vImportPackage) && GetEntityMappingOpp(vImportPackage) &&
+                GetEntityMappingProduct(vImportPackage);
 
             // Runs even when the product step already disconnected, because DisconnectACT does
             // nothing when ACTFM is null or not connected.
@@ -391,14 +390,14 @@ namespace EVLEVAN.DataBoss.Forms
 
         private void DisconnectACT()
         {
-            if (ACTFM != null && IsConnectedToACT(ACTFM))
+            if (ACTFM != null && IsActLoggedOn(ACTFM))
             {
-                DisconnectFromACT(ACTFM);
-                CloseSQLFunctions(ACTFM);
+                LogOffAct(ACTFM);
+                DisposeActFramework(ACTFM);
                 ACTFM = null;
             }
 
-            DisableExitProgressMode();
+            CollectGarbage();
         }
 
         private void buttonImportUsers_Click(object sender, EventArgs e)

@@ -86,7 +86,7 @@ namespace EVLEVAN.DataBoss.Forms
             // A first full pass over temp.csv only counts records for the progress bar; the file
             // is then reopened because this reader cannot rewind.
             countReader.ReadToEnd(false);
-            ulong numColumnsCSV = countReader.RecordsRead;
+            ulong numColumnsCSV = countReader.CurrentRecord;
             countReader.Close();
 
             CsvReader csvReader = new CsvReader(string.Format("{0}\\temp.csv", buttonCSVTempLocation.Text));
@@ -304,18 +304,18 @@ namespace EVLEVAN.DataBoss.Forms
 
             // The seed is built from the logged-on framework, so it can only be created after
             // LogOn succeeds.
-            string seed = Seed.CreateSeed(ACTFM, AppInfo.Seed, AppInfo.Shared);
-            SQLFunctions save = new SQLFunctions(ACTFM, ACTFM.Database, seed);
+            string seed = GetApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
+            SQLFunctions save = new SQLFunctions(ACTFM, GetCurrentDatabase(ACTFM), seed);
 
             string GUID = Guid.NewGuid().ToString();
             string contactType = "Person";
             string query = "\texec dbo.dataBossInsertOrUpdateContacts @primaryKeyFieldValueString = '" + GUID + "', @contactTypeString = " + contactType + ", @emailAddressString = 'jane.doe@example.com', @firstNameString = NULL, @lastNameString = NULL, @addressLine1String = '100 Example Street', @addressLine2String = 'Suite 200', @cityString = 'Springfield', @provinceString = 'ST', @postalCodeString = '00000', @storySequence = 1, @storyBodyString = 'Mon Jan 09 08:51:11 PST 2012 BoxLoader.max', @phoneMainNumberString = '5550100000', @phoneDescriptionString = Main\t";
-            save.ExecuteNonQuery(query);
+            ExecuteNonQuery(save, query);
 
             // A test value is written, and then a different key is read back; a null result ends
             // the handler quietly.
-            ACTFM.Database.Preferences.SetValue("TestSetting", "TestValue");
-            object result = ACTFM.Database.Preferences.GetValue("TestResult");
+            SetGlobalPreference(GetUserPreferencesDB(GetPreferencesManager(ACTFM)), "TestSetting", "TestValue");
+            object result = GetDBPreference(GetUserPreferencesDB(GetPreferencesManager(ACTFM)), "TestResult");
             if (result == null)
                 return;
             Console.WriteLine(result);

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using DevExpress.XtraEditors;
 using System.IO;
-using EVLEVAN.Data.Licensing;
+using EVLEVAN.Licensing;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using DevExpress.XtraEditors.Controls;
@@ -57,18 +57,18 @@ namespace EVLEVAN.DataBoss.Forms
             try {
                 actfm.LogOn(textDestDatabase.Text, textDestUsername.Text, textDestPassword.Text);
             } catch (Exception e) {
-                EVLEVAN_ErrorWriteToLog ( EVLEVAN_ErrorFormat ( e ) );
-                Error_Message ();
+                WriteEvent ( GetExceptionMessage ( e ), System.Diagnostics.EventLogEntryType.Error, 0 );
+                ShowMessageBox ( DXMSG_DatabaseErrMsg );
                 progress.Close();
                 return;
             }
             // This value is needed to open the SQL connection used for the activity, history and
             // note updates below.
-            String enString = ACTFM_DBSelect(actfm, AppInfo.Seed, AppInfo.Shared);
+            String enString = GetApplicationPass(actfm, AppInfo.Seed, AppInfo.Shared);
             #endregion //: Sets DB
 
             #region Private Record Files
-            Keystroke.SQLFunctions.SQLFunctions sqlFunctions = ACTFM_DBIndexGet(actfm, ACTFM_DBGet(actfm), enString);
+            Keystroke.SQLFunctions.SQLFunctions sqlFunctions = CreateSqlFunctions(actfm, GetCurrentDatabase(actfm), enString);
             // Walks the seven export files in a fixed order: activities, companies, contacts,
             // groups, histories, notes, opportunities. Each index sets both the file name and its
             // status text, so a new file type needs a new case here and a higher loop bound.
@@ -125,14 +125,14 @@ namespace EVLEVAN.DataBoss.Forms
 
                     // Rows whose id column matches the null marker, compared in upper case so any
                     // casing matches, have no record to change and are skipped.
-                    if (reader[PrivateRecordFiles.IdColumn].ToString().ToUpper() == PrivateRecordFiles.NullValue)
+                    if (reader.Values[PrivateRecordFiles.IdColumn].ToString().ToUpper() == PrivateRecordFiles.NullValue)
                         continue;
                     // Only rows with a non-empty private column are processed, and any such value
                     // counts. Rows with an empty private column are left untouched.
-                    if (reader[PrivateRecordFiles.PrivateColumn].ToString() == "")
+                    if (reader.Values[PrivateRecordFiles.PrivateColumn].ToString() == "")
                         continue;
 
-                    Guid recordId = parser.GetGuidFromObject(reader[PrivateRecordFiles.IdColumn]);
+                    Guid recordId = parser.GetGuidFromObject(reader.Values[PrivateRecordFiles.IdColumn]);
                     // This switch compares the file name against the same constants assigned in
                     // the loop above, so each file maps to exactly one branch. Activities,
                     // histories and notes are changed through SQL; the other four go through
@@ -187,13 +187,13 @@ namespace EVLEVAN.DataBoss.Forms
                             // The record id is formatted into the SQL text for the activity,
                             // history and note updates, which all use the same connection created
                             // before the loop.
-                            SQLFUNC_Execute(sqlFunctions, String.Format(PrivateRecordFiles.ActivitiesSql, recordId));
+                            ExecuteNonQuery(sqlFunctions, PrivateRecordFiles.Command(PrivateRecordFiles.ActivitiesSql, recordId));
                             break;
                         case PrivateRecordFiles.Histories:
-                            SQLFUNC_Execute(sqlFunctions, String.Format(PrivateRecordFiles.HistoriesSql, recordId));
+                            ExecuteNonQuery(sqlFunctions, PrivateRecordFiles.Command(PrivateRecordFiles.HistoriesSql, recordId));
                             break;
                         case PrivateRecordFiles.Notes:
-                            SQLFUNC_Execute(sqlFunctions, String.Format(PrivateRecordFiles.NotesSql, recordId));
+                            ExecuteNonQuery(sqlFunctions, PrivateRecordFiles.Command(PrivateRecordFiles.NotesSql, recordId));
                             break;
                         #endregion //end: SQL Records
                     }
@@ -230,7 +230,7 @@ namespace EVLEVAN.DataBoss.Forms
             #region Login for Processing
             OpenFileDialog open = new OpenFileDialog();
             {
-                open.Filter = "Text|*.txt";
+                open.Filter = "SQL ACT! Databases (*.pad)|*.pad";
                 // Cancelling either the file picker or the login form ends the handler before any
                 // logon is attempted.
                 if ( open.ShowDialog() == DialogResult.Cancel ) return;
@@ -258,19 +258,19 @@ namespace EVLEVAN.DataBoss.Forms
             }
             ProgressForm progress = new ProgressForm();
             progress.UpdateStatusText( DXMSG_IndexingDatabase +
-                ACTFM_DBGet(ACTFM) );
+                GetCurrentDatabase(ACTFM) );
             progress.Show ( );
             Application.DoEvents ( );
             // This value is needed to open the SQL connection used for the reindex.
-            enString = ACTFM_DBSelect(ACTFM, AppInfo.Seed, AppInfo.Shared);
+            enString = GetApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
             #endregion
 
             #region Reindex Processing
-            Keystroke.SQLFunctions.SQLFunctions function = ACTFM_DBIndexGet ( ACTFM, ACTFM_DBGet(ACTFM), enString );
+            Keystroke.SQLFunctions.SQLFunctions function = CreateSqlFunctions ( ACTFM, GetCurrentDatabase(ACTFM), enString );
             // The results text is read before the connection is disposed and is shown to the user
             // once the progress form has closed.
-            String reindexResults = SQLFUNC_ResultsStreamGet (function, ACTFM_DBGet(ACTFM) );
-            SQLFUNC_Dispose (function);
+            String reindexResults = ReindexDatabase (function, GetCurrentDatabase(ACTFM) );
+            CloseSqlConnection (function);
             #endregion
 
             #region Cleanup
@@ -321,7 +321,7 @@ namespace EVLEVAN.DataBoss.Forms
             String name = e.Page.Name;
             // Only the temp files page refreshes its count, so the label is current whenever that
             // page is opened.
-            if ( name == "xtraPageTempFiles" ) 
+            if ( e.Page.Contains(labelTempFileData) ) 
             { /*indication to reset the temp file panels*/
                 SetTempFileLabel();
             }
@@ -342,7 +342,7 @@ namespace EVLEVAN.DataBoss.Forms
             } catch (Exception ex) {   
                 // Errors here are shown to the user rather than thrown, so a missing directory
                 // does not break the tab change.
-                Error_Message (EVLEVAN_ErrorFormat(ex));
+                ShowMessageBox (GetExceptionMessage(ex));
             }
         }
         private void buttonBackupDatabase_Click ( object sender, EventArgs e ) {

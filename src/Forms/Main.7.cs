@@ -78,7 +78,7 @@ namespace EVLEVAN.DataBoss.Forms
 			ACTFM = new ActFramework();
 			try
 			{
-				ACTFM.OpenDatabase(newDatabase, newUsername, newPassword);
+				ACTFM.LogOn(newDatabase, newUsername, newPassword);
 			}
 			catch (Exception)
 			{
@@ -91,13 +91,13 @@ namespace EVLEVAN.DataBoss.Forms
 
 			progformBackup.SetProgressMinimum( 0 );
 			progformBackup.SetProgressMaximum( 100 );
-			progformBackup.UpdateStatusText( "Backup step: backing up " + ACTFM.CurrentACTDatabaseName );
+			progformBackup.UpdateStatusText( "Backup step: backing up " + ACTFM.CurrentDatabase );
 			progformBackup.Show();
 			Application.DoEvents();
 			// Progress is called back during the backup and pumps messages so the progress form
 			// keeps repainting.
-			ACTFM.BackupAllAndCreateFile(backupFile, "", CompressionType.Normal, Progress, default(DatabaseBackupType));
-            ACTFM.CloseDatabase();
+			BackupDatabase(ACTFM, backupFile, "", CompressionType.Normal, Progress, default(DatabaseBackupType));
+            ACTFM.LogOff();
 			ACTFM.Dispose();
 			ACTFM = null;
 			GC.Collect();
@@ -135,12 +135,13 @@ namespace EVLEVAN.DataBoss.Forms
 			ActFramework actFramework = new ActFramework();
 			try
 			{
-				actFramework.OpenDatabase(textDestDatabase.Text, textDestUsername.Text, textDestPassword.Text);
+				actFramework.LogOn(textDestDatabase.Text, textDestUsername.Text, textDestPassword.Text);
 			}
 			catch (Exception x)
 			{
                 MessageBox.Show(x.Message);
                 Application.Exit();
+                return;
 			}
 
 			string originalIdField = "Original ID from Online InfoCenter";
@@ -176,7 +177,7 @@ namespace EVLEVAN.DataBoss.Forms
 			progform.Refresh();
 			progform.Close();
 			progform.Dispose();
-			actFramework.CloseDatabase();
+			actFramework.LogOff();
 			actFramework.Dispose();
 
 			MessageBox.Show( "Finished exporting original Online InfoCenter IDs.",AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -308,10 +309,10 @@ namespace EVLEVAN.DataBoss.Forms
 					 string HTMLCode)
 		{
 			// Remove new lines since they are not visible in HTML
-			HTMLCode = HTMLCode.Replace(@"\n", " ");
+			HTMLCode = HTMLCode.Replace("\n", " ");
 
 			// Remove tab spaces
-			HTMLCode = HTMLCode.Replace(@"\t", " ");
+			HTMLCode = HTMLCode.Replace("\t", " ");
 
 			// Remove multiple white spaces from HTML
 			HTMLCode = Regex.Replace(HTMLCode, @"\s+", " ");
@@ -324,9 +325,11 @@ namespace EVLEVAN.DataBoss.Forms
 			HTMLCode = Regex.Replace(HTMLCode, @"<script.*?</script>",
 				   "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-			// Replace special characters like &, <, >, " etc.
-			StringBuilder sbHTML = new StringBuilder(HTMLCode);
+			// Remove all HTML tags before the entities are decoded, so escaped text such as
+			// "&lt;b&gt;" stays as text
+			StringBuilder sbHTML = new StringBuilder(Regex.Replace(HTMLCode, @"<[^>]*>", ""));
 
+			// Replace special characters like &, <, >, " etc.
 			// OldWords and NewWords are paired by index and must keep the same length and order.
 			string[] OldWords = {
 					"&nbsp;", "&amp;", "&quot;", "&lt;","&bull;",
@@ -340,12 +343,9 @@ namespace EVLEVAN.DataBoss.Forms
 			}
 
 			sbHTML.Replace("{\\rtf1", " ");
-			sbHTML.Replace("<.*?>", " ");
 			sbHTML.Replace("\\par", " ");
 
-			// Finally, remove all HTML tags and return plain text
-			return Regex.Replace(
-			  sbHTML.ToString(), @"<[^>]*>", "");
+			return sbHTML.ToString();
 		}
 
         private void buttonImages_Click(object sender, EventArgs e)

@@ -50,14 +50,15 @@ namespace EVLEVAN.DataBoss.Forms
                         // Application.Exit only asks the message loop to close down. It does not
                         // return from this method.
                         Application.Exit();
+                        return;
                     }
                 }
 
                 // The connection string and SQL helpers are built from the logged-on framework, so
                 // this step has to come after LogOn.
-                var connectionString = GetConnectionString(framework, AppInfo.Seed, AppInfo.Shared);
+                var connectionString = GetApplicationPass(framework, AppInfo.Seed, AppInfo.Shared);
 
-                CreateSqlFunctions(framework, GetDatabaseServer(framework), connectionString);
+                CreateSqlFunctions(framework, GetCurrentDatabase(framework), connectionString);
 
                 Dictionary<string, string> companyUIDS = null;
                 Dictionary<string, string> contactUIDS = null;
@@ -75,11 +76,6 @@ namespace EVLEVAN.DataBoss.Forms
                     contactUIDS = dr.GetSourceREAL_DestALIAS(buttonCSVTempLocation.Text + "contacttemplateheaders", "Contact ID", "Image", "Import ID");
                     groupUIDS = dr.GetSourceREAL_DestALIAS(buttonCSVTempLocation.Text + "grouptemplateheaders", "Group ID", "Image", "Import ID");
                     opportunityUIDS = dr.GetSourceREAL_DestALIAS(buttonCSVTempLocation.Text + "opportunitytemplateheaders", "Opportunity ID", "Image", "Import ID");
-
-                    companyConvertedUIDS = new Hashtable();
-                    contactConvertedUIDS = new Hashtable();
-                    groupConvertedUIDS = new Hashtable();
-                    opportunityConvertedUIDS = new Hashtable();
 
                     // These tables map each staged id (Guid) to the destination record's uid
                     // (Guid), so the lookups below can cast both the key and the value to Guid.
@@ -137,7 +133,7 @@ namespace EVLEVAN.DataBoss.Forms
                     // The file pattern only matches on the prefix. A file that starts with the
                     // code but has a different first segment still gets through, and it is checked
                     // again against the split name below.
-                    var imageFiles = Directory.GetFiles(buttonCSVTempLocation.Text, sectorCode + "*");
+                    var imageFiles = Directory.GetFiles(buttonCSVTempLocation.Text, sectorCode + "_*");
 
                     for (int imageFileIterator = 0; imageFileIterator < imageFiles.Length; imageFileIterator++)
                     {
@@ -148,9 +144,13 @@ namespace EVLEVAN.DataBoss.Forms
                         // "Co__x" splits the same way as "Co_x".
                         string[] nameParts = Path.GetFileName(file).Split(separator, StringSplitOptions.RemoveEmptyEntries);
 
+                        // A name without a staged id and a field name is not an image file.
+                        if (nameParts.Length < 3)
+                        {
+                            continue;
+                        }
+
                         string findSectorCode = nameParts[0].Trim();
-                        // A name with fewer than two segments has no second part, so this index
-                        // fails for it.
                         string uidText = nameParts[1];
 
                         var fieldNameBuilder = new StringBuilder();
@@ -365,20 +365,21 @@ namespace EVLEVAN.DataBoss.Forms
                     //this is the part that fires a message box back at the user, if they're attachments can't be imported.
                     MessageBox.Show(ex.Message);
                     Application.Exit();
+                    return;
                 }
                 
-                var connectionString = GetConnectionString(framework, AppInfo.Seed, AppInfo.Shared);
-                var db = CreateSqlFunctions(framework, GetDatabaseServer(framework), connectionString);
+                var connectionString = GetApplicationPass(framework, AppInfo.Seed, AppInfo.Shared);
+                var db = CreateSqlFunctions(framework, GetCurrentDatabase(framework), connectionString);
 
                 {
                     var dr = new RecordedData();
 
-                    var attachmentFileUIDS = new Hashtable();
+                    Hashtable attachmentFileUIDS = null;
                     // Both tables are read from the same "attachmentfs" file. This one maps a
                     // staged key to the destination item uid.
                     attachmentFileUIDS = dr.GetUIDs(attachmentFileUIDS, buttonCSVTempLocation.Text + "attachmentfs", "fieldvalue", "itemuid");
 
-                    var attachmentFileData = new Hashtable();
+                    Hashtable attachmentFileData = null;
                     // The attachment data is keyed by Guid, and each key is looked up in the uid
                     // map above. Entries without a match are counted but no row is written for
                     // them.
@@ -408,21 +409,21 @@ namespace EVLEVAN.DataBoss.Forms
 
                             var c = new SqlCommand();
 
-                            c.CommandText = "Attachment fs";
+                            c.CommandText = "INSERT INTO Attachment (itemuid, highuid, attachmentfilename, attachmentfiletype) VALUES (@itemuid, @highuid, @attachmentfilename, @attachmentfiletype)";
 
                             {
                                 // Each row gets a new uid, so running this twice inserts duplicate
                                 // rows rather than updating the existing ones.
-                                c.Parameters.AddWithValue("itemuid", (Guid.NewGuid()));
+                                c.Parameters.AddWithValue("@itemuid", (Guid.NewGuid()));
                                 // "highuid" links the new row to the destination item that was
                                 // resolved from the staged key.
-                                c.Parameters.AddWithValue("highuid", (itemUID));
-                                c.Parameters.AddWithValue("attachmentfilename", (data.Filename));
+                                c.Parameters.AddWithValue("@highuid", (itemUID));
+                                c.Parameters.AddWithValue("@attachmentfilename", (data.Filename));
                                 // The display name is written into the file-type column.
-                                c.Parameters.AddWithValue("attachmentfiletype", (data.DisplayName));
+                                c.Parameters.AddWithValue("@attachmentfiletype", (data.DisplayName));
                             }
 
-                            db.ExecuteNonQuery(c);
+                            ExecuteNonQuery(db, c);
                         }
                         // The counter goes up for every entry, whether or not a row was written.
                         i++;
