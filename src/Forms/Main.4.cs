@@ -69,7 +69,7 @@ namespace EVLEVAN.DataBoss.Forms
             pf.Show();
 
             // The lookup is by display name, matching the list the picker was filled from.
-            ContactFieldDescriptor aliasField = actfm.Contacts.GetContactFieldDescriptor(aliaspicker.SelectedAlias, FieldNameType.Display);
+            ContactFieldDescriptor aliasField = actfm.Contacts.GetContactFieldDescriptor(aliaspicker.SelectedAlias, FieldNameType.DisplayName);
             // This table and column pair is only written to the log header.
             string aliasColumn = aliasField.TableName + "." + aliasField.ColumnName;
 
@@ -314,8 +314,8 @@ namespace EVLEVAN.DataBoss.Forms
 
             // A test value is written, and then a different key is read back; a null result ends
             // the handler quietly.
-            SetGlobalPreference(GetUserPreferencesDB(GetPreferencesManager(ACTFM)), "TestSetting", "TestValue");
-            object result = GetDBPreference(GetUserPreferencesDB(GetPreferencesManager(ACTFM)), "TestResult");
+            ACTFM.Preferences.UserPreferencesDB.SetUpdateGlobalPreferences("TestSetting", "TestValue");
+            object result = ACTFM.Preferences.UserPreferencesDB.GetDBPreference("TestResult");
             if (result == null)
                 return;
             Console.WriteLine(result);

@@ -96,7 +96,7 @@ namespace EVLEVAN.DataBoss.Forms
 			Application.DoEvents();
 			// Progress is called back during the backup and pumps messages so the progress form
 			// keeps repainting.
-			BackupDatabase(ACTFM, backupFile, "", CompressionType.Normal, Progress, default(DatabaseBackupType));
+			ACTFM.BackupDatabase(backupFile, "", CompressionType.Normal, Progress, default(DatabaseBackupType));
             ACTFM.LogOff();
 			ACTFM.Dispose();
 			ACTFM = null;
