@@ -145,7 +145,7 @@ namespace EVLEVAN.DataBoss.Forms
 			}
 
 			string originalIdField = "Original ID from Online InfoCenter";
-			actFramework.Contacts.GetContactFieldDescriptor(originalIdField, FieldNameType.Database);
+			actFramework.Contacts.GetContactFieldDescriptor(originalIdField, FieldNameType.DisplayName);
 
 			StreamWriter sw = new StreamWriter(buttonCSVTempLocation.Text + @"\OriginalIDs.txt");
 			sw.WriteLine("Contact ID\tOriginal ID");
@@ -169,7 +169,7 @@ namespace EVLEVAN.DataBoss.Forms
 				count++;
 				// Braces are stripped and the ID is upper-cased, so "{ab12-...}" is written as
 				// "AB12-...". The columns are tab-separated to match the header line.
-				sw.WriteLine(string.Format("{0}\t{1}", contact.ID.ToString().Replace(@"{", @"").Replace(@"}", "").ToUpper(), contact.Fields[originalIdField, FieldNameType.Database]));
+				sw.WriteLine(string.Format("{0}\t{1}", contact.ID.ToString().Replace(@"{", @"").Replace(@"}", "").ToUpper(), contact.Fields[originalIdField, FieldNameType.DisplayName]));
 			}
 			sw.Close();
 			progform.UpdateSubStatusText("Finished!");
