@@ -267,14 +267,14 @@ namespace EVLEVAN.DataBoss.Forms
             }
             List<string> OtherOptions = new List<string>();
             ContactFieldDescriptor[] cfd = CFramework.Contacts.GetContactFieldDescriptors();
-            // Fields with a null or empty name are left out so the picker only offers choices that
-            // can be looked up by name.
+            // Fields with a null or empty display name are left out so the picker only offers
+            // choices that can be looked up by display name.
             for (int i = 0; i < cfd.Length; i++)
             {
                 ContactFieldDescriptor f = cfd[i];
-                if (f.Name != null && f.Name != "")
+                if (f.DisplayName != null && f.DisplayName != "")
                 {
-                    OtherOptions.Add(f.Name);
+                    OtherOptions.Add(f.DisplayName);
                 }
             }
             // The progress form is hidden while the modal picker is open so it does not sit over
@@ -284,8 +284,7 @@ namespace EVLEVAN.DataBoss.Forms
             if (DialogResult.OK == fieldpicker.ShowDialog())
 			{
 				progressform.Show();
-				// The selected alias is resolved by display name, matching how the list was built
-				// from descriptor names.
+				// The selected alias is resolved by display name, matching how the list was built.
 				ContactFieldDescriptor searchField = CFramework.Contacts.GetContactFieldDescriptor(fieldpicker.SelectedAlias, FieldNameType.DisplayName);
 				fieldpicker.Close();
 
@@ -294,7 +293,7 @@ namespace EVLEVAN.DataBoss.Forms
 				StreamWriter fileLog = new StreamWriter(this.buttonCSVTempLocation.Text + @"\ImportEmailsSummary.txt");
 				fileLog.WriteLine("This is the summary for the import process completed on " + System.DateTime.Now.ToString());
 				string columnInfo = searchField.TableName + "." + searchField.ColumnName;
-				fileLog.WriteLine("Matching on field " + searchField.Name + " (" + columnInfo + ") of type " + searchField.ValueType.ToString());
+				fileLog.WriteLine("Matching on field " + searchField.Name + " (" + columnInfo + ") of type " + searchField.ACTFieldType.ToString());
 				fileLog.WriteLine("___________________________________________________");
 				// Flushing after the header means the log already shows which field was matched
 				// even if the import stops part way.

@@ -141,10 +141,11 @@ namespace EVLEVAN.DataBoss.Forms
 			{
                 MessageBox.Show(x.Message);
                 Application.Exit();
+                return;
 			}
 
 			string originalIdField = "Original ID from Online InfoCenter";
-			actFramework.Contacts.GetContactFieldDescriptor(originalIdField, FieldNameType.Database);
+			actFramework.Contacts.GetContactFieldDescriptor(originalIdField, FieldNameType.DisplayName);
 
 			StreamWriter sw = new StreamWriter(buttonCSVTempLocation.Text + @"\OriginalIDs.txt");
 			sw.WriteLine("Contact ID\tOriginal ID");
@@ -168,7 +169,7 @@ namespace EVLEVAN.DataBoss.Forms
 				count++;
 				// Braces are stripped and the ID is upper-cased, so "{ab12-...}" is written as
 				// "AB12-...". The columns are tab-separated to match the header line.
-				sw.WriteLine(string.Format("{0}\t{1}", contact.ID.ToString().Replace(@"{", @"").Replace(@"}", "").ToUpper(), contact.Fields[originalIdField, FieldNameType.Database]));
+				sw.WriteLine(string.Format("{0}\t{1}", contact.ID.ToString().Replace(@"{", @"").Replace(@"}", "").ToUpper(), contact.Fields[originalIdField, FieldNameType.DisplayName]));
 			}
 			sw.Close();
 			progform.UpdateSubStatusText("Finished!");
@@ -308,10 +309,10 @@ namespace EVLEVAN.DataBoss.Forms
 					 string HTMLCode)
 		{
 			// Remove new lines since they are not visible in HTML
-			HTMLCode = HTMLCode.Replace(@"\n", " ");
+			HTMLCode = HTMLCode.Replace("\n", " ");
 
 			// Remove tab spaces
-			HTMLCode = HTMLCode.Replace(@"\t", " ");
+			HTMLCode = HTMLCode.Replace("\t", " ");
 
 			// Remove multiple white spaces from HTML
 			HTMLCode = Regex.Replace(HTMLCode, @"\s+", " ");
@@ -324,9 +325,11 @@ namespace EVLEVAN.DataBoss.Forms
 			HTMLCode = Regex.Replace(HTMLCode, @"<script.*?</script>",
 				   "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-			// Replace special characters like &, <, >, " etc.
-			StringBuilder sbHTML = new StringBuilder(HTMLCode);
+			// Remove all HTML tags before the entities are decoded, so escaped text such as
+			// "&lt;b&gt;" stays as text
+			StringBuilder sbHTML = new StringBuilder(Regex.Replace(HTMLCode, @"<[^>]*>", ""));
 
+			// Replace special characters like &, <, >, " etc.
 			// OldWords and NewWords are paired by index and must keep the same length and order.
 			string[] OldWords = {
 					"&nbsp;", "&amp;", "&quot;", "&lt;","&bull;",
@@ -340,12 +343,9 @@ namespace EVLEVAN.DataBoss.Forms
 			}
 
 			sbHTML.Replace("{\\rtf1", " ");
-			sbHTML.Replace("<.*?>", " ");
 			sbHTML.Replace("\\par", " ");
 
-			// Finally, remove all HTML tags and return plain text
-			return Regex.Replace(
-			  sbHTML.ToString(), @"<[^>]*>", "");
+			return sbHTML.ToString();
 		}
 
         private void buttonImages_Click(object sender, EventArgs e)
