@@ -81,7 +81,7 @@ namespace EVLEVAN.DataBoss.Import
             htUIDMap_CompanyMembership = recordedData.GetMutableEntityUIDs(htUIDMap_CompanyMembership
                                                                           , importPackage.CSVFileLocation + @"ProjectMember_CompanyContact" + @".xml"
                                                                           , "COMPANY_ID"
-                                                                          , "DB_UID");
+                                                                          , "CONTACT_ID");
 
             UpdateStatus(logger.WriteLogger("Proccess Company's Static Contacts"));
 

@@ -158,7 +158,7 @@ namespace EVLEVAN.DataBoss.Import
 			
 			// Process the custom field tables
 
-			string[]		listFiles = Directory.GetFiles(importPackage.CSVFileLocation, "TBL_USER_*.csv");
+			string[]		listFiles = Directory.GetFiles(importPackage.CSVFileLocation, "TBL_USER_* COPY.csv");
 			Keystroke.SQLFunctions.SQLFunctions	sqlF;
 
 			string decoded = Keystroke.SQLFunctions.SQLFunctions.GetKeystrokeApplicationPass(
@@ -184,9 +184,9 @@ namespace EVLEVAN.DataBoss.Import
 
 					string custCaption = Path.GetFileNameWithoutExtension(custTable).Replace(" COPY", "");
 
-					// The table name comes from the file name with " COPY" removed. For example,
-					// "TBL_USER_X COPY.csv" and "TBL_USER_X.csv" both map to TBL_USER_X, so a copy
-					// reuses the existing table.
+					// The table name comes from the field list's file name with " COPY" removed. For
+					// example, the field list "TBL_USER_X COPY.csv" gives TBL_USER_X, whose rows are
+					// read from the data file "TBL_USER_X.csv".
 					CustomEntityDescriptor		tableDescriptor = ACTFM.CustomEntities.GetCustomEntityDescriptor(custCaption);
 
 					Act.Framework.CustomEntities.CustomEntityManager<CSE_Class> cEM = null;
@@ -201,6 +201,7 @@ namespace EVLEVAN.DataBoss.Import
 						//		fields are "Most Recent" fields (no history entries)
 
 						ACTFM.Database.AfterDatabaseLock += new DatabaseLockHandler(Database_AfterDatabaseLock);
+						isDatabaseLocked = false;
 						ACTFM.Database.LockDatabase(DatabaseLockReason.Maintenance);
 
 						// Spins until Database_AfterDatabaseLock sets isDatabaseLocked. The
@@ -246,7 +247,8 @@ namespace EVLEVAN.DataBoss.Import
 								Dec_Prefix		= fieldPrefix,
 								Dec_Suffix		= fieldSuffix,
 								FieldLength		= fieldPrefix,
-								FieldType		= fieldDataType
+								FieldType		= fieldDataType,
+								IsCustom		= true
 							};
 
 							// Dictionary.Add throws if a physical name repeats in the field list.

@@ -172,9 +172,8 @@ namespace EVLEVAN.DataBoss.Import
                                 // that indentation.
                                 string cur = originalLine.Replace(newLine2, string.Empty);
                                 // The decoded name is looked up directly as a key in htSource.
-                                // Keys there are built as a statement field plus "<Binary>" plus a
-                                // field name, so a match depends on the decoded text taking that
-                                // form.
+                                // Keys there are the source "Table.Column" (read reversed), and
+                                // each value is the "<Binary>" name that htDest is keyed by.
                                 string name = Decode(newLine1);
 
                                 if (this.htSource.ContainsKey(name))
@@ -272,9 +271,9 @@ namespace EVLEVAN.DataBoss.Import
                 var key = cfd[i].Alias;
                 if (key == null || key == "")
                     key = cfd[i].DisplayName;
-                // The check tests the bare key, but entries are stored with a "<Binary>" prefix.
-                // For a repeated name, Hashtable.Add then throws ArgumentException.
-                if (!htDest.Contains(key))
+                // Entries are stored with a "<Binary>" prefix, so the check tests that key and
+                // the first descriptor of a repeated name wins.
+                if (!htDest.Contains("<Binary>" + key))
                     htDest.Add("<Binary>" + key, string.Format("{0}.{1}", cfd[i].TableName, cfd[i].ColumnName));
             }
 
@@ -285,7 +284,7 @@ namespace EVLEVAN.DataBoss.Import
                 var key = dfd[i].Alias;
                 if (key == null || key == "")
                     key = dfd[i].DisplayName;
-                if (!htDest.Contains(key))
+                if (!htDest.Contains("<Binary>" + key))
                     htDest.Add("<Binary>" + key, string.Format("{0}.{1}", dfd[i].TableName, dfd[i].ColumnName));
             }
 
@@ -296,7 +295,7 @@ namespace EVLEVAN.DataBoss.Import
                 var key = gfd[i].Alias;
                 if (key == null || key == "")
                     key = gfd[i].DisplayName;
-                if (!htDest.Contains(key))
+                if (!htDest.Contains("<Binary>" + key))
                     htDest.Add("<Binary>" + key, string.Format("{0}.{1}", gfd[i].TableName, gfd[i].ColumnName));
             }
 
@@ -307,7 +306,7 @@ namespace EVLEVAN.DataBoss.Import
                 var key = mfd[i].Alias;
                 if (key == null || key == "")
                     key = mfd[i].DisplayName;
-                if (!htDest.Contains(key))
+                if (!htDest.Contains("<Binary>" + key))
                     htDest.Add("<Binary>" + key, string.Format("{0}.{1}", mfd[i].TableName, mfd[i].ColumnName));
             }
 
@@ -358,8 +357,13 @@ namespace EVLEVAN.DataBoss.Import
                   )
                 {
                     // The key joins the statement field, "<Binary>" and FIELDNAME, and the value
-                    // is "MNTTABLE.COLUMNNAME". A repeated key makes Add throw.
-                    ht.Add(csv[MY_Constants.s_CSVSTATEMENT_FIELDNAME] + "<Binary>" + csv["FIELDNAME"], csv["MNTTABLE"] + "." + csv["COLUMNNAME"]);
+                    // is "MNTTABLE.COLUMNNAME"; bReverse swaps them, so a layout's "Table.Column"
+                    // finds the "<Binary>" name that the destination fields are keyed by. A
+                    // repeated key makes Add throw.
+                    if (bReverse)
+                        ht.Add(csv["MNTTABLE"] + "." + csv["COLUMNNAME"], csv[MY_Constants.s_CSVSTATEMENT_FIELDNAME] + "<Binary>" + csv["FIELDNAME"]);
+                    else
+                        ht.Add(csv[MY_Constants.s_CSVSTATEMENT_FIELDNAME] + "<Binary>" + csv["FIELDNAME"], csv["MNTTABLE"] + "." + csv["COLUMNNAME"]);
                 }
             }
             csv.Close();

@@ -98,7 +98,7 @@ namespace EVLEVAN.DataBoss.Import
             htUIDMap_USERS = recordedData.GetUIDs(htUIDMap_USERS, importPackage.CSVFileLocation + "\\UsersExport.CSV", "ACT!UID", "USERID");
 
             //Read in Data from CSV File(s)
-            htUIDMap_CONTACTS = recordedData.GetUIDs(htUIDMap_CONTACTS, importPackage.CSVFileLocation + "\\ContactsExport.CSV", "ACT!UID", "USERID");
+            htUIDMap_CONTACTS = recordedData.GetUIDs(htUIDMap_CONTACTS, importPackage.CSVFileLocation + "\\ContactsExport.CSV", "ACT!UID", "CONTACTID");
             htUIDMap_COMPANIES = recordedData.GetUIDs(htUIDMap_COMPANIES, importPackage.CSVFileLocation + "\\CompaniesExport.CSV", "ACT!UID", "COMPANYID");
             htUIDMap_GROUPS = recordedData.GetUIDs(htUIDMap_GROUPS, importPackage.CSVFileLocation + "\\GroupsExport.CSV", "ACT!UID", "GROUPID");
             htUIDMap_OPPS = recordedData.GetUIDs(htUIDMap_OPPS, importPackage.CSVFileLocation + "\\OpportunitiesExport.CSV", "ACT!UID", "OPPORTUNITYID");
@@ -168,7 +168,7 @@ namespace EVLEVAN.DataBoss.Import
 
                     try
                     {
-                        SQLFxn.ExecuteNonQuerySQLStatement(string.Format("UPDATE OPPTOPSERVICES SET MASTERID=" + '\u0027' + "{1}" + '\u0027' + " WHERE OPPTOPSERVICEID='{0}'", sOPPTOPSERVICEID, strProdServID));
+                        SQLFxn.ExecuteNonQuerySQLStatement(string.Format("UPDATE OPPTOPSERVICES SET MASTERID=" + '\u0027' + "{1}" + '\u0027' + " WHERE OPPTOPSERVICEID='{0}'", strProdServID, sOPPTOPSERVICEID));
                         // Counts only statements that did not throw, so the summary can show fewer
                         // updated than processed.
                         updatedCount++;

@@ -84,7 +84,7 @@ namespace EVLEVAN.DataBoss.Import
             }
 
             // Load all of the ID's with the same unique value from the CSV file.
-            htUIDMap_OPPS = recordedData.GetUIDs(htUIDMap_OPPS, importPackage.CSVFileLocation + "Opportunity Status.csv", "Contact ID", "Opportunity Number");
+            htUIDMap_OPPS = recordedData.GetUIDs(htUIDMap_OPPS, importPackage.CSVFileLocation + "Opportunity Status.csv", "Opportunity ID", "Opportunity Number");
             // These lookups are keyed by Opportunity ID. The stage-name map further down is keyed
             // by Stage ID and read from OppStages.csv.
             htOPPSTATUS = recordedData.GetUIDData(htOPPSTATUS, importPackage.CSVFileLocation + "Opportunity Status.csv", "Opportunity ID", "Status");
@@ -92,7 +92,7 @@ namespace EVLEVAN.DataBoss.Import
             htOPPESTCLOSEDATE = recordedData.GetUIDData(htOPPESTCLOSEDATE, importPackage.CSVFileLocation + "Opportunity Status.csv", "Opportunity ID", "Est Close Date");
             htOPPACTUALCLOSEDATE = recordedData.GetUIDData(htOPPACTUALCLOSEDATE, importPackage.CSVFileLocation + "Opportunity Status.csv", "Opportunity ID", "Close Date");
             htUIDMap_STAGEVALUES = recordedData.GetUIDs(htUIDMap_STAGEVALUES, importPackage.CSVFileLocation + "Opportunity Status.csv", "Opportunity ID", "Process Stage");
-            htUIDMap_STAGEIDS = recordedData.GetUIDs(htUIDMap_STAGEIDS, importPackage.CSVFileLocation + "OppStages.csv", "Stage ID", "Stage Full Name");
+            htUIDMap_STAGEIDS = recordedData.GetUIDData(htUIDMap_STAGEIDS, importPackage.CSVFileLocation + "OppStages.csv", "Stage ID", "Stage Full Name");
 
 
             // Set up progress form.
@@ -144,21 +144,21 @@ namespace EVLEVAN.DataBoss.Import
                 // For each OPP ID found in ACT! Update the Opps.
                 foreach (Opportunity opp in oppList)
                 {
-                    if (htUIDMap_OPPS.ContainsKey(opp.ID))
-                        // Check for empty records. The record is a Guid to the oppID.
+                    if (htUIDMap_OPPS.ContainsKey(oppGuid))
+                        // Check for empty records. The data lookups use the source opportunity ID.
                         try
                         {
                             Guid oppGUID;
-                            oppGUID = (Guid)htUIDMap_OPPS[opp.ID];
+                            oppGUID = oppGuid;
 
                             // A status that is null or not one of the known labels becomes Open.
                             opp.Status = SetOppStatus((string)htOPPSTATUS[oppGUID]);
 
                             // Each date column goes through the parser, so one parsing rule covers
-                            // all three dates.
-                            opp.OpenDate = parser.GetDateValue(htOPPOPENDATE[oppGUID]).DateTimeValue;
-                            opp.EstimatedCloseDate = parser.GetDateValue(htOPPESTCLOSEDATE[oppGUID]).DateTimeValue;
-                            opp.ActualCloseDate = parser.GetDateValue(htOPPACTUALCLOSEDATE[oppGUID]).DateTimeValue;
+                            // all three dates; a blank or bad date leaves that date unchanged.
+                            if (!parser.GetDateValue(htOPPOPENDATE[oppGUID]).IsError) opp.OpenDate = parser.GetDateValue(htOPPOPENDATE[oppGUID]).DateTimeValue;
+                            if (!parser.GetDateValue(htOPPESTCLOSEDATE[oppGUID]).IsError) opp.EstimatedCloseDate = parser.GetDateValue(htOPPESTCLOSEDATE[oppGUID]).DateTimeValue;
+                            if (!parser.GetDateValue(htOPPACTUALCLOSEDATE[oppGUID]).IsError) opp.ActualCloseDate = parser.GetDateValue(htOPPACTUALCLOSEDATE[oppGUID]).DateTimeValue;
 
                             // Set Stage!
                             SetOpportunityProcessStage(opp, htUIDMap_STAGEVALUES[oppGUID].ToString());
@@ -204,9 +204,9 @@ namespace EVLEVAN.DataBoss.Import
 
             if (htUIDMap_STAGEIDS.ContainsKey(stageGuid))
             {
-                Stage stage = ACTFM.StageManager.GetStage((Guid)htUIDMap_STAGEIDS[stageGuid]);
-                if (stage != null)
-                    opportunity.Stage = stage;
+                Stage[] stages = ACTFM.StageManager.GetStages((string)htUIDMap_STAGEIDS[stageGuid]);
+                if (stages.Length != 0)
+                    opportunity.Stage = stages[0];
             }
 
             return;

@@ -96,7 +96,7 @@ namespace EVLEVAN.DataBoss.Import
                         // long imports without paying the cost on every row.
                         if (index % 500 == 0) Application.DoEvents();
 
-                        Guid guidOldSecondaryID = parser.GetGuidFromObject(csv["contact_id"]);
+                        Guid guidOldSecondaryID = parser.GetGuidFromObject(csv["secondary_id"]);
                         // Each failed lookup writes a log line naming which stage of the mapping
                         // chain broke, and the loop continues with the next row.
                         if (htUIDMap_SECONDARY.ContainsKey(guidOldSecondaryID)){
@@ -111,6 +111,9 @@ namespace EVLEVAN.DataBoss.Import
                                     // is logged and no contact is created.
                                     Contact con = ACTFM.Contacts.CreateSecondaryContact(contacts[0]);
 
+                                    // A failed field or save is logged with the contact's name and
+                                    // the import carries on, so one bad row does not stop the rest.
+                                    try {
                                     con.FullName = csv["fullName"];
                                     con.Company = csv["company"];
                                     con.Fields["website", FieldNameType.Alias] = csv["website"];
@@ -139,9 +142,6 @@ namespace EVLEVAN.DataBoss.Import
                                         if (users.ContainsKey(guidUserId)) con.SetRecordManager((Act.Framework.Users.User)users[guidUserId]);
                                     }
 
-                                    // A failed save is logged with the contact's name and the
-                                    // import carries on, so one bad row does not stop the rest.
-                                    try {
                                         con.Update();
                                     } catch (Exception ex) {
                                         logger.WriteLogger("An exception occured while trying to save contact: " + csv["fullName"] + "\t" +  ex.Message);

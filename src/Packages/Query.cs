@@ -53,14 +53,13 @@ namespace EVLEVAN.DataBoss.Packages
             }
 
         /// <summary>
-        /// Compares by the text of ORDINAL, so sorting is by string order: 10 comes before 2, which
-        /// matters once there are ten or more lines. Casting obj to Query throws if obj is any
-        /// other type.
+        /// Compares by ORDINAL as a number, so 2 comes before 10. Casting obj to Query throws if
+        /// obj is any other type.
         /// </summary>
         public int CompareTo(object obj)
             {
             Query temp = (Query)obj;
-            return this.ORDINAL.ToString().CompareTo(temp.ORDINAL.ToString());
+            return this.ORDINAL.CompareTo(temp.ORDINAL);
             }
 
         /// <summary>
