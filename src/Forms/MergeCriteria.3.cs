@@ -36,7 +36,7 @@ namespace EVLEVAN.DataBoss.Forms
 			for (int i = 0; i < groupFields.Length; i++)
 			{
 				GroupFieldDescriptor groupFieldDescriptor = groupFields[i];
-				string text = groupFieldDescriptor.AliasName;
+				string text = groupFieldDescriptor.Alias;
 				// A field with a null alias name is never excluded.
 				if (text != null && excludedNames.Contains(text))
 				{
@@ -44,7 +44,7 @@ namespace EVLEVAN.DataBoss.Forms
 				}
 				this.list1.Add(new FieldDescriptorEx
 				{
-					AliasName = groupFieldDescriptor.AliasName,
+					AliasName = groupFieldDescriptor.Alias,
 					DisplayName = groupFieldDescriptor.DisplayName
 				});
 			}
