@@ -405,7 +405,7 @@ namespace EVLEVAN.DataBoss.Import
                         Query query = queries[criteriaCount];
                         // Criteria with an empty second value use the single-value constructor.
                         // All others pass both values, as a two-operand operator needs.
-                        if (query.VALUESTRING2 == "")
+                        if (query.VALUESTRING2 as string == "")
                         {
                             criteriaARRAY[criteriaCount] = new Criteria(query.LOGICALOPERATOR, query.LEFTPAREN, query.RIGHTPAREN, query.CRITERIACOLUMN, query.OPERATORENUM, query.VALUESTRING1);
                         }
