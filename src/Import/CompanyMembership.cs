@@ -444,6 +444,7 @@ namespace EVLEVAN.DataBoss.Import
                 progForm.Dispose();
             }
 
+            logger.CloseLog();
             // Log off before disposing, so the session ends while the framework object is still
             // usable.
             ACTFM.LogOff();

@@ -517,6 +517,7 @@ namespace EVLEVAN.DataBoss.Import
 			if (progForm != null)
 				progForm.Dispose();
 
+			logger.CloseLog();
 			// Logs off before disposing, and clears the field so the framework object is not
 			// reused.
 			ACTFM.LogOff();

@@ -319,6 +319,7 @@ namespace EVLEVAN.DataBoss.Import
             {
                 progForm.Dispose();
             }
+            logger.CloseLog();
             // Logging off and disposing the framework object comes last, after every group update
             // is done.
             ACTFM.LogOff();

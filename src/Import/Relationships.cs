@@ -182,6 +182,7 @@ namespace EVLEVAN.DataBoss.Import
             if (progForm != null)
                 progForm.Dispose();
 
+            logger.CloseLog();
             ACTFM.LogOff();
             ACTFM.Dispose();
             ACTFM = null;

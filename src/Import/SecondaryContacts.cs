@@ -167,6 +167,7 @@ namespace EVLEVAN.DataBoss.Import
             // instance would use the disposed form.
             if (progForm != null) progForm.Dispose();
 
+            logger.CloseLog();
             ACTFM.LogOff();
             ACTFM.Dispose();
             ACTFM = null;
