@@ -81,7 +81,7 @@ namespace EVLEVAN.DataBoss.Import
             htUIDMap_CompanyMembership = recordedData.GetMutableEntityUIDs(htUIDMap_CompanyMembership
                                                                           , importPackage.CSVFileLocation + @"ProjectMember_CompanyContact" + @".xml"
                                                                           , "COMPANY_ID"
-                                                                          , "DB_UID");
+                                                                          , "CONTACT_ID");
 
             UpdateStatus(logger.WriteLogger("Proccess Company's Static Contacts"));
 
@@ -405,7 +405,7 @@ namespace EVLEVAN.DataBoss.Import
                         Query query = queries[criteriaCount];
                         // Criteria with an empty second value use the single-value constructor.
                         // All others pass both values, as a two-operand operator needs.
-                        if (query.VALUESTRING2 == "")
+                        if (query.VALUESTRING2 as string == "")
                         {
                             criteriaARRAY[criteriaCount] = new Criteria(query.LOGICALOPERATOR, query.LEFTPAREN, query.RIGHTPAREN, query.CRITERIACOLUMN, query.OPERATORENUM, query.VALUESTRING1);
                         }
@@ -444,6 +444,7 @@ namespace EVLEVAN.DataBoss.Import
                 progForm.Dispose();
             }
 
+            logger.CloseLog();
             // Log off before disposing, so the session ends while the framework object is still
             // usable.
             ACTFM.LogOff();
