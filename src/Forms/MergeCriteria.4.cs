@@ -13,7 +13,7 @@ namespace EVLEVAN.DataBoss.Forms
 {
     public partial class MergeCriteria : XtraForm
     {
-        List<String> blackList;
+        List<String> blackList = new List<String>();
 
         #region Private Methods
 
@@ -32,7 +32,7 @@ namespace EVLEVAN.DataBoss.Forms
 
             #region function body
 
-            MutableEntityFieldDescriptor[] fields = ACTFM.Opportunities.GetOpportunityFieldDescriptors();
+            MutableEntityFieldDescriptor[] fields = ACTFM.Opportunities.GetMutableEntityFieldDescriptors();
 
             for (idxA = 0; idxA < fields.Length; idxA++)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -145,12 +146,42 @@ namespace EVLEVAN.DataBoss.Import
                 return mergeCriteria;
             }
 
-            // Value of a row column prepared for use inside a quoted SQL text
+            // Value of a row column as text, bound as a parameter value, so quotes such as in
+            // O'Brien are kept as they are.
             string SqlText(DataRow row, string column)
             {
-                // Doubling single quotes keeps values such as O'Brien from ending the SQL literal
-                // early. For example, "O'Brien" becomes "O''Brien".
-                return Convert.ToString(row[column]).Replace("'", "''");
+                return Convert.ToString(row[column]);
+            }
+
+            // Insert of one address row of the record, with the row's values bound to the
+            // parameters that SQLStrings.InsertAddress names.
+            SqlCommand AddressInsert(DataRow row, Guid recordId)
+            {
+                SqlCommand command = new SqlCommand(SQLStrings.InsertAddress);
+                command.Parameters.AddWithValue("@AddressID", Guid.NewGuid());
+                command.Parameters.AddWithValue("@AddressName", SqlText(row, "ADDRESS_TYPE"));
+                command.Parameters.AddWithValue("@AddressAccessGuid", recordId);
+                command.Parameters.AddWithValue("@AddressBlock", string.Join("\r\n", SqlText(row, "LINE1"), SqlText(row, "LINE2"), SqlText(row, "LINE3")).Trim());
+                command.Parameters.AddWithValue("@STREET", SqlText(row, "LINE1"));
+                command.Parameters.AddWithValue("@CITY", SqlText(row, "CITY"));
+                command.Parameters.AddWithValue("@COUNTRY", SqlText(row, "COUNTRY"));
+                command.Parameters.AddWithValue("@POSTALCODE", SqlText(row, "POSTAL_CODE"));
+                command.Parameters.AddWithValue("@REGION", SqlText(row, "STATE"));
+                command.Parameters.AddWithValue("@COUNTRYCODE", DBNull.Value);
+                return command;
+            }
+
+            // Insert of one phone row of the record, bound to the parameters that
+            // SQLStrings.InsertPhone names.
+            SqlCommand PhoneInsert(DataRow row, Guid recordId)
+            {
+                SqlCommand command = new SqlCommand(SQLStrings.InsertPhone);
+                command.Parameters.AddWithValue("@PhoneSyncRecID", Guid.NewGuid());
+                command.Parameters.AddWithValue("@PhoneID", recordId);
+                command.Parameters.AddWithValue("@CountryCode", SqlText(row, "COUNTRY_CODE"));
+                command.Parameters.AddWithValue("@AreaCode", DBNull.Value);
+                command.Parameters.AddWithValue("@Number", SqlText(row, "NUMBER"));
+                return command;
             }
 
             // Frees memory left over from an earlier import before large tables are loaded.
@@ -445,7 +476,7 @@ namespace EVLEVAN.DataBoss.Import
                     {
                         // Rows with no source column or no destination field are unmapped and are
                         // skipped.
-                        if (mapReader["SourceColumn"] == string.Empty || mapReader["ACTField"] == string.Empty)
+                        if (mapReader["Column"] == string.Empty || mapReader["DestAlias"] == string.Empty)
                             continue;
                         try
                         {
@@ -453,16 +484,16 @@ namespace EVLEVAN.DataBoss.Import
                             switch (importPackage.EntityType)
                             {
                                 case RecordType.Contact:
-                                    descriptor = ACTFM.Contacts.GetContactFieldDescriptor(mapReader["ACTField"], FieldNameType.Alias);
+                                    descriptor = ACTFM.Contacts.GetContactFieldDescriptor(mapReader["DestAlias"], FieldNameType.Alias);
                                     break;
                                 case RecordType.Company:
-                                    descriptor = ACTFM.Companies.GetCompanyFieldDescriptor(mapReader["ACTField"], FieldNameType.Alias);
+                                    descriptor = ACTFM.Companies.GetCompanyFieldDescriptor(mapReader["DestAlias"], FieldNameType.Alias);
                                     break;
                                 case RecordType.Group:
-                                    descriptor = ACTFM.Groups.GetGroupFieldDescriptor(mapReader["ACTField"], FieldNameType.Alias);
+                                    descriptor = ACTFM.Groups.GetGroupFieldDescriptor(mapReader["DestAlias"], FieldNameType.Alias);
                                     break;
                                 case RecordType.Opportunity:
-                                    descriptor = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(mapReader["ACTField"], FieldNameType.Alias);
+                                    descriptor = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(mapReader["DestAlias"], FieldNameType.Alias);
                                     break;
                                 case RecordType.Product:
                                     // Product fields are matched by display name rather than
@@ -470,7 +501,7 @@ namespace EVLEVAN.DataBoss.Import
                                     MutableEntityFieldDescriptor[] productDescriptors = ((CustomEntityManager<OpportunityProduct>)ACTFM.Products.GetManager()).GetCustomEntityFieldDescriptors();
                                     for (int i = 0; i < productDescriptors.Length; i++)
                                     {
-                                        if (productDescriptors[i].DisplayName == mapReader["ACTField"])
+                                        if (productDescriptors[i].DisplayName == mapReader["Destination"])
                                         {
                                             descriptor = productDescriptors[i];
                                             break;
@@ -481,30 +512,30 @@ namespace EVLEVAN.DataBoss.Import
 
                             // If no product field matches, descriptor stays null. The resulting
                             // exception is logged by the catch below, and that row is skipped.
-                            ACTField actField = new ACTField() { AliasName = descriptor.Name, DisplayName = descriptor.DisplayName, Table = descriptor.TableName, Column = descriptor.ColumnName };
-                            actField.SourceColumn = mapReader["SourceColumn"];
+                            ACTField actField = new ACTField() { AliasName = descriptor.Alias, DisplayName = descriptor.DisplayName, Table = descriptor.TableName, Column = descriptor.ColumnName };
+                            actField.SourceColumn = mapReader["Column"];
                             actField.TableDisplay = mapReader["TableDisplay"];
                             FieldDataType fieldDataType = descriptor.ACTFieldType;
                             actField.FieldType = fieldDataType.ToString();
                             actField.FieldLength = FieldSize.GetFieldSize(descriptor);
-                            actField.CaseConvert = mapReader["CaseConvert"];
-                            actField.InsertData = mapReader["InsertData"];
+                            actField.CaseConvert = mapReader["ConvertCase"];
+                            actField.InsertData = mapReader["InsertField"];
 
                             // The first mapping of a source column wins. Later rows for the same
                             // column are ignored, and so are their merge-column entries.
-                            if (!mappedFields.ContainsKey(mapReader["SourceColumn"]))
+                            if (!mappedFields.ContainsKey(mapReader["Column"]))
                             {
-                                mappedFields.Add(mapReader["SourceColumn"], actField);
+                                mappedFields.Add(mapReader["Column"], actField);
                                 // mergeColumns is keyed by destination alias, so that merge
                                 // aliases can be turned back into source columns. A second source
                                 // column mapped to the same alias throws on Add and is logged as
                                 // unmapped.
-                                mergeColumns.Add(mapReader["ACTField"], mapReader["SourceColumn"]);
+                                mergeColumns.Add(mapReader["DestAlias"], mapReader["Column"]);
                             }
                         }
                         catch (Exception ex)
                         {
-                            logger.WriteLogger(string.Format("Field {0} could not be mapped: {1}", mapReader["ACTField"], ex.ToString()));
+                            logger.WriteLogger(string.Format("Field {0} could not be mapped: {1}", mapReader["DestAlias"], ex.ToString()));
                         }
                     }
                     mapReader.Close();
@@ -550,11 +581,11 @@ namespace EVLEVAN.DataBoss.Import
                 criteriaColumn3 = GetMergeColumn(mergeData.Alias3);
 
                 List<CriteriaColumn> criteriaColumns = new List<CriteriaColumn>();
-                if (criteriaColumn1 != null && mergeColumns.ContainsKey(criteriaColumn1.FieldDescriptor.Name))
+                if (criteriaColumn1 != null && mergeColumns.ContainsKey(criteriaColumn1.FieldDescriptor.Alias))
                     criteriaColumns.Add(criteriaColumn1);
-                if (criteriaColumn2 != null && mergeColumns.ContainsKey(criteriaColumn2.FieldDescriptor.Name))
+                if (criteriaColumn2 != null && mergeColumns.ContainsKey(criteriaColumn2.FieldDescriptor.Alias))
                     criteriaColumns.Add(criteriaColumn2);
-                if (criteriaColumn3 != null && mergeColumns.ContainsKey(criteriaColumn3.FieldDescriptor.Name))
+                if (criteriaColumn3 != null && mergeColumns.ContainsKey(criteriaColumn3.FieldDescriptor.Alias))
                     criteriaColumns.Add(criteriaColumn3);
 
                 // When merging is off, criteria stays null. Every use of it is guarded by
@@ -759,7 +790,7 @@ namespace EVLEVAN.DataBoss.Import
                                         else
                                         {
                                             contact.FullName = contactName.ToString();
-                                            contact.Name.SetName(contactName.ToString(), contactName.FIRST_NAME, "", contactName.LAST_NAME);
+                                            contact.Name.SetName(contactName.ToString(), contactName.FIRST_NAME, contactName.MIDDLE_NAME, contactName.LAST_NAME);
                                         }
                                     }
                                     break;
@@ -1102,15 +1133,15 @@ namespace EVLEVAN.DataBoss.Import
                                 // GUIDs and are not deduplicated. Re-importing a matched record
                                 // adds its addresses again.
                                 foreach (DataRow addressRow in addressTable.Select("CONTACT_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "CONTACT" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(AddressInsert(addressRow, entity.ID));
                                 break;
                             case RecordType.Company:
                                 foreach (DataRow addressRow in addressTable.Select("COMPANY_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "COMPANY" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(AddressInsert(addressRow, entity.ID));
                                 break;
                             case RecordType.Group:
                                 foreach (DataRow addressRow in addressTable.Select("GROUP_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertAddress, new object[] { Guid.NewGuid(), SqlText(addressRow, "ADDRESS_TYPE"), entity.ID, SqlText(addressRow, "LINE1"), SqlText(addressRow, "LINE2"), SqlText(addressRow, "LINE3"), SqlText(addressRow, "CITY"), SqlText(addressRow, "STATE"), SqlText(addressRow, "POSTAL_CODE"), SqlText(addressRow, "COUNTRY"), "GROUP" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(AddressInsert(addressRow, entity.ID));
                                 break;
                         }
 
@@ -1118,18 +1149,16 @@ namespace EVLEVAN.DataBoss.Import
                         switch (importPackage.EntityType)
                         {
                             case RecordType.Contact:
-                                // Contact phones get an empty description, while company and group
-                                // phones use the DESCRIPTION column.
                                 foreach (DataRow phoneRow in phoneTable.Select("CONTACT_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), "", SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "CONTACT" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(PhoneInsert(phoneRow, entity.ID));
                                 break;
                             case RecordType.Company:
                                 foreach (DataRow phoneRow in phoneTable.Select("COMPANY_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), SqlText(phoneRow, "DESCRIPTION"), SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "COMPANY" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(PhoneInsert(phoneRow, entity.ID));
                                 break;
                             case RecordType.Group:
                                 foreach (DataRow phoneRow in phoneTable.Select("GROUP_UID = '" + sourceId + "'"))
-                                    sqlFunctions.ExecuteNonQuerySQLStatement(string.Format(SQLStrings.InsertPhone, new object[] { Guid.NewGuid(), SqlText(phoneRow, "PHONE_TYPE"), entity.ID, SqlText(phoneRow, "NUMBER"), SqlText(phoneRow, "EXTENSION"), SqlText(phoneRow, "DESCRIPTION"), SqlText(phoneRow, "COUNTRY_CODE"), SqlText(phoneRow, "MASK"), "GROUP" }));
+                                    sqlFunctions.ExecuteNonQuerySQLStatement(PhoneInsert(phoneRow, entity.ID));
                                 break;
                         }
 
