@@ -124,7 +124,7 @@ namespace EVLEVAN.DataBoss.Import
                     //Validate FileName
                     if (fileName != "" && fileName.Contains("."))
                     {
-                        String iconFileName = fileName.Replace(".", "");
+                        String iconFileName = importPackage.CSVFileLocation + fileName;
                         if (File.Exists(iconFileName))
                         {
                             try
@@ -262,7 +262,7 @@ namespace EVLEVAN.DataBoss.Import
             Hashtable historyTypeImports = new Hashtable();
             using (var writer = new CsvWriter(importPackage.CSVFileLocation + "HistoryTypes.CSV"))
             {
-                writer.WriteRecord(new string[] {"ActivityTypeGuid","ActivityHistoryTypeGuid","ActivityHistoryTypeId","IsActiveHistory" });
+                writer.WriteRecord(new string[] {"ActivityTypeGuid","NewActivityTypeGuid","ActivityTypeID","NewActivityTypeID" });
 
                 IDictionaryEnumerator associatedHistoryTypesEnumerator = associatedHistoryTypes.GetEnumerator();
                 associatedHistoryTypesEnumerator.Reset();
@@ -312,9 +312,9 @@ namespace EVLEVAN.DataBoss.Import
 
                     // The first row of a group supplies all activity-level values: icon,
                     // description, active flag and the old guid and ID.
-                    if (iconImages.Contains(cusActTypes[0].ActivityTypeID))
+                    if (iconImages.Contains(cusActTypes[0].ActivityTypeGuid))
                     {
-                        icon = (Image)iconImages[cusActTypes[0].ActivityTypeID];
+                        icon = (Image)iconImages[cusActTypes[0].ActivityTypeGuid];
                     }
 
                     try
@@ -349,7 +349,7 @@ namespace EVLEVAN.DataBoss.Import
             //Import HistoryTypes
             using (var writer = new CsvWriter(importPackage.CSVFileLocation + "HistoryTypesState.CSV"))
             {
-                writer.WriteRecord(new string[] { "ActivityHistoryTypeGuid", "HistoryTypeGuid", "HistoryTypeID", "IsActive" });
+                writer.WriteRecord(new string[] { "ActivityHistoryTypeGuid", "HistoryTypeGuid", "HistoryTypeID", "NewHistoryTypeID" });
 
                 //Import History Types
                 int i = 0;

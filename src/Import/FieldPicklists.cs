@@ -78,11 +78,9 @@ namespace EVLEVAN.DataBoss.Import
       // destination pick list ID.
       htUIDMap_PICKSYSCOLS = recordedData.GetUIDs(htUIDMap_PICKSYSCOLS, importPackage.CSVFileLocation + @"\PickListSyscolumns.csv", "PICKLISTSFIELDSUID", "PICKLISTSFIELDSDESTUID");
       htUIDMap_PICKLISTS = recordedData.GetUIDs(htUIDMap_PICKLISTS, importPackage.CSVFileLocation + @"\PickListsDefinitions.csv", "PICKLISTSUID", "PICKLISTSDESTUID");
-      htUIDMap_CONTACTS = recordedData.GetDestFieldSourceID(htUIDMap_CONTACTS, importPackage.CSVFileLocation + @"\ContactCustomFields.csv", "CONTACTUID", "FIELD");
-      // Company fields are read with the contact UID column as key.
-      htUIDMap_COMPANIES = recordedData.GetDestFieldSourceID(htUIDMap_COMPANIES, importPackage.CSVFileLocation + @"\CompanyCustomFields.csv", "CONTACTUID", "FIELD");
-      // Group fields use TABLENAME rather than FIELD for the field name value.
-      htUIDMap_GROUPS = recordedData.GetDestFieldSourceID(htUIDMap_GROUPS, importPackage.CSVFileLocation + @"\GroupCustomFields.csv", "PICKLISTSFIELDSUID", "TABLENAME");
+      htUIDMap_CONTACTS = recordedData.GetDestFieldSourceID(htUIDMap_CONTACTS, importPackage.CSVFileLocation + @"\ContactCustomFields.csv", "PICKLISTSFIELDSUID", "FIELD");
+      htUIDMap_COMPANIES = recordedData.GetDestFieldSourceID(htUIDMap_COMPANIES, importPackage.CSVFileLocation + @"\CompanyCustomFields.csv", "PICKLISTSFIELDSUID", "FIELD");
+      htUIDMap_GROUPS = recordedData.GetDestFieldSourceID(htUIDMap_GROUPS, importPackage.CSVFileLocation + @"\GroupCustomFields.csv", "PICKLISTSFIELDSUID", "FIELD");
       htUIDMap_OPPS = recordedData.GetDestFieldSourceID(htUIDMap_OPPS, importPackage.CSVFileLocation + @"\OpportunityCustomFields.csv", "PICKLISTSFIELDSUID", "FIELD");
       htUIDMap_PRODUCTSERVICES = recordedData.GetDestFieldSourceID(htUIDMap_PRODUCTSERVICES, importPackage.CSVFileLocation + @"\ProductCustomFields.csv", "PICKLISTSFIELDSUID", "FIELD");
 
@@ -95,10 +93,10 @@ namespace EVLEVAN.DataBoss.Import
         htDestPickLists.Add(currentList.ID, currentList);
       }
 
-      SetPickListToField(htUIDMap_CONTACTS, RecordType.Contacts);
-      SetPickListToField(htUIDMap_GROUPS, RecordType.Groups);
-      SetPickListToField(htUIDMap_COMPANIES, RecordType.Companies);
-      SetPickListToField(htUIDMap_OPPS, RecordType.Opportunities);
+      SetPickListToField(htUIDMap_CONTACTS, RecordType.Contact);
+      SetPickListToField(htUIDMap_GROUPS, RecordType.Group);
+      SetPickListToField(htUIDMap_COMPANIES, RecordType.Company);
+      SetPickListToField(htUIDMap_OPPS, RecordType.Opportunity);
       SetPickListToField(htUIDMap_PRODUCTSERVICES, RecordType.ProductsServices);
 
       UpdateStatus(logger.WriteLogger("Done parsing PickPackages"));
@@ -160,16 +158,16 @@ namespace EVLEVAN.DataBoss.Import
           MutableEntityFieldDescriptor mEFD = null;
           switch (recType)
           {
-            case RecordType.Contacts:
+            case RecordType.Contact:
               mEFD = ACTFM.Contacts.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
-            case RecordType.Opportunities:
+            case RecordType.Opportunity:
               mEFD = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
-            case RecordType.Companies:
+            case RecordType.Company:
               mEFD = ACTFM.Companies.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
-            case RecordType.Groups:
+            case RecordType.Group:
               mEFD = ACTFM.Groups.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
             case RecordType.ProductsServices:

@@ -223,6 +223,7 @@ namespace EVLEVAN.DataBoss.Import
 						try
 						{
 							ACTFM.PickLists.UpdatePickList(currentPickList);
+							plTable.Add(currentPicklist, currentPickList);
 							// The report row is written only after the save succeeds, so the
 							// report lists just the lists actually stored.
 							writer.WriteRecord(new[] { reader["ID"], currentPickList.ID.ToString() });
@@ -332,7 +333,7 @@ namespace EVLEVAN.DataBoss.Import
 		{
 			return new PickListItemCustom
 			{
-				Name = reader["NAME"],
+				Name = reader["VALUE"],
 				Description = reader["HELP_TEXT"],
 				IsCustom = reader["IS_CUSTOM"]
 			};

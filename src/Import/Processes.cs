@@ -57,14 +57,14 @@ namespace EVLEVAN.DataBoss.Import
             }
             catch (Exception ex)
             {
-                MessageBox.Show(Definitions.StatusMessages.PROCESS_ERROR + ex.Message,
-                    Definitions.StatusMessages.E_OCCURED, MessageBoxButtons.OK,
-                    MessageBoxIcon.Error);
-
                 if (!isAuto)
                 {
-                    UpdateStatus(logger.WriteLogger("Connection with Sales Manager closed!"));
+                    MessageBox.Show(Definitions.StatusMessages.PROCESS_ERROR + ex.Message,
+                        Definitions.StatusMessages.E_OCCURED, MessageBoxButtons.OK,
+                        MessageBoxIcon.Error);
                 }
+
+                UpdateStatus(logger.WriteLogger("Connection with Sales Manager closed!"));
 
                 return;
             }
@@ -312,13 +312,6 @@ namespace EVLEVAN.DataBoss.Import
                                 actStageInfo.Description = cs.Description;
 
                                 newStages.Add(actStageInfo);
-
-                                Stage[] namedStages = ACTFM.StageManager.GetStages(cs.Name);
-
-                                if (namedStages.Length != 0)
-                                {
-                                    swAC.WriteRecord(new string[] { cs.StageID, namedStages[0].ID.ToString() });
-                                }
                             }
                         }
 
@@ -340,6 +333,22 @@ namespace EVLEVAN.DataBoss.Import
                             ACTFM.StageManager.UpdateProcess(actProcess,
                                 actProcess.Name, actProcess.Description, actProcess.Status,
                                 importStageInfo, importStages, deleteStages);
+
+                            // The new stages exist only now; each is found by name within this
+                            // process.
+                            foreach (StageCustom cs in stageList)
+                            {
+                                if (stageLookup.ContainsKey(cs.Name)) continue;
+
+                                foreach (Stage namedStage in ACTFM.StageManager.GetStages(cs.Name))
+                                {
+                                    if (namedStage.Process.ID == actProcess.ID)
+                                    {
+                                        swAC.WriteRecord(new string[] { cs.StageID, namedStage.ID.ToString() });
+                                        break;
+                                    }
+                                }
+                            }
                         }
                         catch (Exception ex)
                         {
@@ -475,6 +484,7 @@ namespace EVLEVAN.DataBoss.Import
             ACTFM = null;
 
             UpdateStatus(logger.WriteLogger("Connection with Sales Manager closed!"));
+            logger.CloseLog();
 
             if (progForm != null)
             {

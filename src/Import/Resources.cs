@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Act.Framework;
 using Act.Framework.ActivityResources;
 using System.Windows.Forms;
 using DataStreams.Csv;
@@ -117,8 +118,6 @@ namespace EVLEVAN.DataBoss.Import
                         }
 
                         string sku = reader["SKU"];
-                        // The SKU lookup only sees resources present at logon; a SKU repeated
-                        // later in the file is not in the table and is created again.
                         if (!hash.ContainsKey(sku))
                         {
                             // The third argument is the inverse of IsParentActivity, so a
@@ -126,6 +125,7 @@ namespace EVLEVAN.DataBoss.Import
                             ActivityResource resource = ACTFM.ActivityResources.CreateActivityResource(sku, reader["ActivityName"], !parser.GetBoolValue(reader["IsParentActivity"]));
 
                             writer.WriteRecord(new string[] { reader["ActivityName"], resource.Key.ToString() });
+                            hash.Add(sku, resource);
                         }
                     }
                     reader.Close();

@@ -82,7 +82,7 @@ namespace EVLEVAN.DataBoss.Import {
 
             CsvWriter csvTempWriter = new CsvWriter(importPackage.CSVFileLocation + "\\NEW_USERS.csv");
             try {
-                csvTempWriter.WriteRecord("NEW_ID", "OLD_ID");
+                csvTempWriter.WriteRecord("OLD_ID", "NEW_ID");
                 CsvReader csvReaderT = new CsvReader(importPackage.CSVFileLocation + "\\TMP_USERS.csv");
                 try {
                     csvReaderT.Settings.TextQualifier = Delimiter.GetDelimiter("Comma");
@@ -139,6 +139,7 @@ namespace EVLEVAN.DataBoss.Import {
                                     User myUser = ACTFM.Users.CreateUser(csvReaderT["Logon"], string.Empty, myRole, con, Status.Active, false,
                                         false);
                                     csvTempWriter.WriteRecord(csvReaderT["UserID"], myUser.ID.ToString());
+                                    htUsers[csvReaderT["Logon"].ToLower()] = myUser;
                                 } catch (Exception) { }
                             }
                         }
@@ -157,7 +158,7 @@ namespace EVLEVAN.DataBoss.Import {
             }
 
             //Create a lookup table to get the ExtID
-            htUIDMap_USERS = recordedData.GetUIDs(htUIDMap_USERS, importPackage.CSVFileLocation + "\\NEW_USERS.csv", "NEW_ID", "OLD_ID");
+            htUIDMap_USERS = recordedData.GetUIDs(htUIDMap_USERS, importPackage.CSVFileLocation + "\\NEW_USERS.csv", "OLD_ID", "NEW_ID");
 
 
             //Count the number of User Records
@@ -232,7 +233,7 @@ namespace EVLEVAN.DataBoss.Import {
 
             CsvWriter csvTempWriter2 = new CsvWriter(importPackage.CSVFileLocation + "\\NEW_TEAMS.csv");
             try {
-                csvTempWriter2.WriteRecord("NEW_ID", "OLD_ID");
+                csvTempWriter2.WriteRecord("OLD_ID", "NEW_ID");
                 CsvReader csvReaderT = new CsvReader(importPackage.CSVFileLocation + "\\TMP_TEAMS.csv");
                 try {
                     csvReaderT.Settings.TextQualifier = Delimiter.GetDelimiter("Comma");
@@ -303,6 +304,7 @@ namespace EVLEVAN.DataBoss.Import {
             }
 
             UpdateStatus(logger.WriteLogger("User and Team import has finished. See Log file for results."));
+            logger.CloseLog();
 
             // The progress form is closed before logging off. The database session ends only when
             // the whole run finishes; an exception in the passes above leaves the session logged

@@ -1,0 +1,46 @@
+namespace EVLEVAN.DataBoss.Import
+{
+    /// <summary>
+    /// File names, column names, CSV options and messages of the process import. The two maps it
+    /// writes are the process and stage maps that MutableEntity reads when it imports
+    /// opportunities, under the same names and columns.
+    /// </summary>
+    internal static class Definitions
+    {
+        internal static class Files
+        {
+            /// <summary>Stages: StageID, Name, Probability, Ordinal, Description, ProcessID.</summary>
+            internal const string CSV_FILE_STAGE = "Stages.csv";
+            /// <summary>Processes (sales channels): ProcessID, Name, Description.</summary>
+            internal const string CSV_FILE_SALESCHAN = "Processes.csv";
+            /// <summary>Map of source process IDs to destination process IDs.</summary>
+            internal const string CSV_FILE_STAGE_AB = "OpprotunityProcessIDsSourceUIDs.csv";
+            /// <summary>Map of source stage IDs to destination stage IDs.</summary>
+            internal const string CSV_FILE_STAGE_AC = "OpprotunitySatgeIDsSource.csv";
+        }
+
+        internal static class Columns
+        {
+            internal const string STAGE_AB_ID = "MappingKey";
+            internal const string STAGE_AB_DESTGUID = "DestIDValue";
+            internal const string STAGE_AC_ID = "MappingKey";
+            internal const string STAGE_AC_DESTGUID = "DestIDValue";
+            internal const string IMPORT_SALESAHN_GUID = "ProcessID";
+            internal const string IMPORT_SALESCHAN_NAME = "Name";
+            internal const string IMPORT_SALESCHAN_DESC = "Description";
+        }
+
+        internal static class Delimiters
+        {
+            internal const string LOG_PATH = "Processes.log";
+            internal const string COMMA = ",";
+            internal const string QUOTE = "\"";
+        }
+
+        internal static class StatusMessages
+        {
+            internal const string PROCESS_ERROR = "Unable to open the database to import the processes: ";
+            internal const string E_OCCURED = "An error occurred";
+        }
+    }
+}
