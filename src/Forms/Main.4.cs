@@ -69,7 +69,7 @@ namespace EVLEVAN.DataBoss.Forms
             pf.Show();
 
             // The lookup is by display name, matching the list the picker was filled from.
-            ContactFieldDescriptor aliasField = actfm.Contacts.GetContactFieldDescriptor(aliaspicker.SelectedAlias, FieldNameType.Display);
+            ContactFieldDescriptor aliasField = actfm.Contacts.GetContactFieldDescriptor(aliaspicker.SelectedAlias, FieldNameType.DisplayName);
             // This table and column pair is only written to the log header.
             string aliasColumn = aliasField.TableName + "." + aliasField.ColumnName;
 
@@ -86,7 +86,7 @@ namespace EVLEVAN.DataBoss.Forms
             // A first full pass over temp.csv only counts records for the progress bar; the file
             // is then reopened because this reader cannot rewind.
             countReader.ReadToEnd(false);
-            ulong numColumnsCSV = countReader.RecordsRead;
+            ulong numColumnsCSV = countReader.CurrentRecord;
             countReader.Close();
 
             CsvReader csvReader = new CsvReader(string.Format("{0}\\temp.csv", buttonCSVTempLocation.Text));
@@ -314,8 +314,8 @@ namespace EVLEVAN.DataBoss.Forms
 
             // A test value is written, and then a different key is read back; a null result ends
             // the handler quietly.
-            ACTFM.Database.Preferences.SetValue("TestSetting", "TestValue");
-            object result = ACTFM.Database.Preferences.GetValue("TestResult");
+            ACTFM.Preferences.UserPreferencesDB.SetUpdateGlobalPreferences("TestSetting", "TestValue");
+            object result = ACTFM.Preferences.UserPreferencesDB.GetDBPreference("TestResult");
             if (result == null)
                 return;
             Console.WriteLine(result);

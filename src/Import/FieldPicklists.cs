@@ -97,7 +97,7 @@ namespace EVLEVAN.DataBoss.Import
       SetPickListToField(htUIDMap_GROUPS, RecordType.Group);
       SetPickListToField(htUIDMap_COMPANIES, RecordType.Company);
       SetPickListToField(htUIDMap_OPPS, RecordType.Opportunity);
-      SetPickListToField(htUIDMap_PRODUCTSERVICES, RecordType.ProductsServices);
+      SetPickListToField(htUIDMap_PRODUCTSERVICES, RecordType.Product);
 
       UpdateStatus(logger.WriteLogger("Done parsing PickPackages"));
       if (progForm != null)
@@ -170,7 +170,7 @@ namespace EVLEVAN.DataBoss.Import
             case RecordType.Group:
               mEFD = ACTFM.Groups.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
-            case RecordType.ProductsServices:
+            case RecordType.Product:
               mEFD = ACTFM.Products.OpportunityProductManager.GetMutableEntityFieldDescriptor(enum_int.Value.ToString(), FieldNameType.UniqueName);
               break;
 

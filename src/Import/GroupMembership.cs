@@ -17,8 +17,8 @@ using EVLEVAN.DataBoss.Packages;
 using EVLEVAN.DataBoss.CSVSettings;
 
 
-using Parser = EVLEVAN.DataBoss.RecordedDataParser.RecordedDataParser;
-using RecordedData = EVLEVAN.DataBoss.RecordedDataParser.RecordedData;
+using Parser = EVLEVAN.DataBoss.Parser;
+using RecordedData = EVLEVAN.DataBoss.Import.RecordedData;
 
 using System.Runtime.CompilerServices;
 
@@ -197,7 +197,7 @@ namespace EVLEVAN.DataBoss.Import
             try
             {
                 DataStreams.Csv.CsvReader.UserSettings csvReadSettings = ((DataStreams.Csv.CsvReader)csvRead).Settings;
-                csvReadSettings.TextQualifier = EVLEVAN.DataBoss.CSVSettings.Delimiter.GetDelimiter("TAB");
+                csvReadSettings.Delimiter = EVLEVAN.DataBoss.CSVSettings.Delimiter.GetDelimiter("TAB");
                 EVLEVAN.DataBoss.CSVSettings.TextQualifierData delimiterSettings =
                     EVLEVAN.DataBoss.CSVSettings.TextQualifier.GetTextQualifer("TAB");
                 csvReadSettings.TextQualifier = delimiterSettings.TextQualifier;
