@@ -177,11 +177,12 @@ namespace EVLEVAN.DataBoss.Import
 			// column holds.
 			this.htUIDMap_ACTIVITYCLEARED = recordedData.GetUIDs(htUIDMap_ACTIVITYCLEARED, importPackage.CSVFileLocation + "/ACTIVITIES/ACTIVITIES_ACTIVITYCLEARED.csv", "ID", "CLEARED");
 			this.htUIDMap_ACTIVITYCONTACTS = recordedData.GetMutableEntityUIDs(htUIDMap_ACTIVITYCONTACTS, importPackage.CSVFileLocation + "/ACTIVITIES/ACTIVITIES_CONTACTS.csv", "ID", "ACTIVITYCOLLECTION.CONTACT_ID");
-			this.htUIDMap_ACTIVITYCOMPANIES = recordedData.GetMutableEntityUIDs(htUIDMap_ACTIVITYCOMPANIES, importPackage.CSVFileLocation + "/ACTIVITIES/ACTIVITIES_COMPANIES.csv", "OLD_ID", "COMPANIES.COMPANY_ID");
+			this.htUIDMap_ACTIVITYCOMPANIES = recordedData.GetMutableEntityUIDs(htUIDMap_ACTIVITYCOMPANIES, importPackage.CSVFileLocation + "/ACTIVITIES/ACTIVITIES_COMPANIES.csv", "ID", "COMPANIES.COMPANY_ID");
 			this.htUIDMap_ACTIVITYGROUPS = recordedData.GetMutableEntityUIDs(htUIDMap_ACTIVITYGROUPS, importPackage.CSVFileLocation + "/ACTIVITIES/ACTIVITIES_GROUPS.csv", "ID", "GROUP_ID");
 			this.htUIDMap_ACTIVITYOPPS = recordedData.GetMutableEntityUIDs(htUIDMap_ACTIVITYOPPS, importPackage.CSVFileLocation + "/ACTIVITIES/ACTIVITIES_OPPORTUNITIES.csv", "ID", "OPPORTUNITY_ID");
 			this.htUIDMap_ACTIVITYPRIORITIES = ActivityPriorities.GetActivityPrioritiesTYPEID(ACTFM);
-			this.htUIDMap_ACTIVITYTYPES = recordedData.GetIDs(htUIDMap_ACTIVITYTYPES, importPackage.CSVFileLocation + "/ACTIVITIES/ACTIVITIES_TYPES.csv", "OLD_ID", "NEW_ID");
+			// The activity-type map that the activity types import writes.
+			this.htUIDMap_ACTIVITYTYPES = recordedData.GetIDs(htUIDMap_ACTIVITYTYPES, importPackage.CSVFileLocation + "HistoryTypes.CSV", "ActivityTypeID", "NewActivityTypeID");
 
 			// Reads the same users file as htUIDMap_USERS, with the columns swapped.
 			this.htUIDMap_ACCESSORUSERS = recordedData.GetUIDs(htUIDMap_ACCESSORUSERS, importPackage.CSVFileLocation + "/ACTIVITIES/ACTIVITIES_USERS.csv", "NEW_ID", "OLD_ID");
@@ -376,10 +377,6 @@ namespace EVLEVAN.DataBoss.Import
 						// Activities are always saved as not private. Rows flagged PRIVATE are
 						// listed by ID in the privacy exclusions file instead.
 						minActivity.IsPrivate = false;
-						if(parser.GetBoolValue(csv["PRIVATE"]))
-						{
-							csvPrivate.WriteRecord(new string[] { minActivity.ActivityId.ToString() });
-						}
 						minActivity.Details = csv["ACTIVITY_NOTE"];
 						minActivity.IsEvent = parser.GetBoolValue(csv["ALLDAYEVENT"]);
 						minActivity.SourceId = ActivityParser.GetActivitySource(csv["SOURCE_ID"]);
@@ -387,7 +384,7 @@ namespace EVLEVAN.DataBoss.Import
 						recurPeriod = ActivityParser.GetRecurringPeriod(csv["RECURS"]);
 						// Any failure while building the recurrence only logs a message. The
 						// activity is still saved, without a RecurSpec.
-						if(recurPeriod != ActivityRecurPeriod.Never)
+						if(recurPeriod != ActivityRecurPeriod.Undefined)
 						{
 							try
 							{
@@ -633,6 +630,10 @@ namespace EVLEVAN.DataBoss.Import
 							// logged, and that row gets no export entry and no attachments.
 							minActivity.Update();
 							writerExportID.WriteRecord(new string[] { guidActivityID.ToString(), minActivity.ActivityId.ToString() });
+							if(parser.GetBoolValue(csv["PRIVATE"]))
+							{
+								csvPrivate.WriteRecord(new string[] { minActivity.ActivityId.ToString() });
+							}
 						}
 						catch(Exception pEx)
 						{

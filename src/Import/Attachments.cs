@@ -27,7 +27,7 @@ namespace EVLEVAN.DataBoss.Import
 				text = altPath + attachmentData.Filename;
 				if (!File.Exists(text))
 				{
-					return string.Format("{1}{2}", rootPath, attachmentData.Filename);
+					return string.Format("{0}{1}", rootPath, attachmentData.Filename);
 				}
 			}
 			attachmentEntityType = attachmentData.AttachmentEntityType;

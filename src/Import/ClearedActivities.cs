@@ -104,9 +104,9 @@ namespace EVLEVAN.DataBoss.Import
             // ACTIVITIES
             htUIDMap_ACTIVITIES = recordedData.GetUIDs(
                 htUIDMap_ACTIVITIES,
-                importPackage.CSVFileLocation + @"UIDMAP_ACTIVITIES.csv",
-                Columns.UIDMAP_COMPANIES.ACT_COMPANYUID,
-                Columns.UIDMAP_COMPANIES.UID);
+                importPackage.CSVFileLocation + "/ACTIVITIES_Exported_IDs.csv",
+                Columns.UIDMAP_ACTIVITIES.ACT_ACTIVITYUID,
+                Columns.UIDMAP_ACTIVITIES.UID);
 
             // Keys are source activity UIDs; each value is the list of recorded clearing dates for
             // that activity.

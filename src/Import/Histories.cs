@@ -178,19 +178,19 @@ namespace EVLEVAN.DataBoss.Import
 
 			htUIDMap_CONTACTSHISTORIES = recordedData.GetMutableEntityUIDs(htUIDMap_CONTACTSHISTORIES,
 				importPackage.CSVFileLocation + Properties.Messages.Default.RecordedData_CONTACTSHISTORIES,
-				Properties.Messages.Default.ContactMapId, Properties.Messages.Default.ContactHistoryId);
+				Properties.Messages.Default.ContactHistoryId, Properties.Messages.Default.ContactMapId);
 
 			htUIDMap_COMPANIESHISTORIES = recordedData.GetMutableEntityUIDs(htUIDMap_COMPANIESHISTORIES,
 				importPackage.CSVFileLocation + Properties.Messages.Default.RecordedData_COMPANIESHISTORIES,
-				Properties.Messages.Default.CompanyMapId, Properties.Messages.Default.CompanyHistoryId);
+				Properties.Messages.Default.CompanyHistoryId, Properties.Messages.Default.CompanyMapId);
 
 			htUIDMap_GROUPSHISTORIES = recordedData.GetMutableEntityUIDs(htUIDMap_GROUPSHISTORIES,
 				importPackage.CSVFileLocation + Properties.Messages.Default.RecordedData_GROUPSHISTORIES,
-				Properties.Messages.Default.GroupMapId, Properties.Messages.Default.GroupHistoryId);
+				Properties.Messages.Default.GroupHistoryId, Properties.Messages.Default.GroupMapId);
 			
 			htUIDMap_OPPSHISTORIES = recordedData.GetMutableEntityUIDs(htUIDMap_OPPSHISTORIES,
 				importPackage.CSVFileLocation + Properties.Messages.Default.RecordedData_OPPSHISTORIES,
-				Properties.Messages.Default.OppMapId, Properties.Messages.Default.OppHistoryId);
+				Properties.Messages.Default.OppHistoryId, Properties.Messages.Default.OppMapId);
 
 			htUIDMap_ACTIVITIES = recordedData.GetUIDs(htUIDMap_ACTIVITIES,
 				importPackage.CSVFileLocation + Properties.Messages.Default.RecordedData_ACTIVITIES,
@@ -241,7 +241,7 @@ namespace EVLEVAN.DataBoss.Import
 			// successfully created history.
 			using (CsvWriter historyWriter = new CsvWriter(importPackage.CSVFileLocation + Properties.Messages.Default.RecordedData_HISTORIES))
 			{
-				historyWriter.WriteRecord(new string[] { Properties.Messages.Default.ContactId, Properties.Messages.Default.GroupId });
+				historyWriter.WriteRecord(new string[] { Properties.Messages.Default.RecordID, Properties.Messages.Default.HistoryID });
 
 				string patternCounter = String.Format(Properties.Messages.Default.CountRecords, importPackage.CSVFileLocation, Properties.Messages.Default.RecordID);
 
@@ -304,7 +304,7 @@ namespace EVLEVAN.DataBoss.Import
 						if (importPackage.IsMatchID)
 						{
 							//Don't create history if it exists
-							DataTable htbl = sqlF.GetTable("SELECT RecordID FROM [History] WHERE HISTORYID = '" + recordId.ToString() + "'").DataTable;
+							DataTable htbl = sqlF.GetTable("SELECT HISTORYID FROM TBL_HISTORY WHERE HISTORYID = '" + recordId.ToString() + "'").DataTable;
 							if (htbl != null && htbl.Rows.Count > 0)
 							{
 								continue;
@@ -356,77 +356,6 @@ namespace EVLEVAN.DataBoss.Import
 			this.UpdateStatus(logger.WriteLogger(Properties.Messages.Default.ImportHistoryDetail));
 
 			#region Clean up
-			// Clean up  
-			rowCounter = 0;
-			rowCount = 0;
-
-			using (CsvWriter historyWriter2 = new CsvWriter(importPackage.CSVFileLocation + Properties.Messages.Default.RecordedData_HISTORIES))
-			{
-				historyWriter2.WriteRecord(new string[] { Properties.Messages.Default.ContactId, Properties.Messages.Default.GroupId });
-
-				string patternCounter = String.Format(Properties.Messages.Default.CountRecords, importPackage.CSVFileLocation, Properties.Messages.Default.RecordedData_HISTORIES);
-
-				progForm.SetProgressMinimum((int)rowCounter);
-				rowCount = CSVData.GetRowCount(patternCounter);
-				progForm.SetProgressMaximum((int)rowCount);
-
-				using (DataStreams.Csv.CsvReader readerHistoryFile = new DataStreams.Csv.CsvReader(patternCounter))
-				{
-					//Get the delimiter and text qualifier
-					readerHistoryFile.Settings.TextQualifier = Delimiter.GetDelimiter(Properties.Messages.Default.Comma);
-					TextQualifierData txtQualifierData = TextQualifier.GetTextQualifer(Properties.Messages.Default.DoubleQuote);
-					readerHistoryFile.Settings.TextQualifier = txtQualifierData.TextQualifier;
-					readerHistoryFile.Settings.UseTextQualifier = txtQualifierData.UseTextQualifier;
-
-					readerHistoryFile.Settings.SafetySwitch = false;
-
-					readerHistoryFile.ReadHeaders();
-					while (readerHistoryFile.ReadRecord())
-					{
-						//update progress bar
-						progForm.UpdateProgressBar((int)rowCounter++, false);
-
-						//Write status
-						this.UpdateStatus(String.Format(Properties.Messages.Default.ImportStatus,
-							rowCounter, rowCount));
-
-						// Unlike the first pass, exceptions from DoEvents are not caught here.
-						if (rowCounter % 500 == 0)
-							Application.DoEvents();
-
-						Guid recordId = parser.GetGuidFromObject(readerHistoryFile[Properties.Messages.Default.HistoryID]);
-
-						try
-						{
-							History history = CreateHistory(readerHistoryFile);
-							if (history != null)
-							{
-								if (recordId != Guid.Empty)
-									historyWriter2.WriteRecord(new string[] { recordId.ToString(), history.ID.ToString() });
-							}
-						}
-						catch (Exception ex)
-						{
-							if (ex.InnerException == null)
-							{
-								//On Error 
-								logger.WriteLogger(string.Format(Properties.Messages.Default.JustIDNoError, recordId, ex.Message));
-							}
-							else
-							{
-								//On Error 
-								logger.WriteLogger(string.Format(Properties.Messages.Default.JustIDNoError, recordId, ex.InnerException.Message));
-								
-							}
-						}
-					}
-
-					readerHistoryFile.Close();
-				}
-
-				historyWriter2.Close();
-			}
-
 			// Once this is set to null, CreateHistory can no longer record private IDs.
 			if (csvPrivate != null)
 				csvPrivate.Close();
@@ -492,12 +421,9 @@ namespace EVLEVAN.DataBoss.Import
 			//Here we go
 			History history = ACTFM.Histories.CreateHistory();
 
-			// Every history is saved as public. Its ID is written to the private-ID file so
-			// privacy can be applied in a later step. The ID is read before Update, so it is the
-			// ID the new object already carries.
+			// Every history is saved as public. Its ID is written to the private-ID file once it
+			// is saved, so privacy can be applied in a later step.
 			history.IsPrivate = false;
-			if (parser.GetBoolValue(readerHistoryFile[Properties.Messages.Default.IsPrivate]))
-				csvPrivate.WriteRecord(new string[] { history.ID.ToString() });
 
 			history.Regarding = readerHistoryFile[Properties.Messages.Default.Regarding];
 
@@ -616,6 +542,8 @@ namespace EVLEVAN.DataBoss.Import
 				// The RichTextBox is cleared only after a successful save, so converted RTF text
 				// does not linger into the next row.
 				history.Update();
+				if (parser.GetBoolValue(readerHistoryFile[Properties.Messages.Default.IsPrivate]))
+					csvPrivate.WriteRecord(new string[] { history.ID.ToString() });
 				richTextBox.Clear();
 				return history;
 			}

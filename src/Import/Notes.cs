@@ -268,12 +268,6 @@ namespace EVLEVAN.DataBoss.Import
 
                         objNote.IsPrivate = false;
 
-                        // The ID written here is the new note's ID, not the old GUID.
-                        if (parser.GetBoolValue(csv["PRIVATE"]) == true)
-                        {
-                            csvPrivate.WriteRecord(new string[] { objNote.ID.ToString() });
-                        }
-
                         // When a date does not parse, the property keeps the value set by
                         // CreateNote. Parsed dates pass through TimeZoneData.GetTimeZoneOffset
                         // first.
@@ -411,6 +405,12 @@ namespace EVLEVAN.DataBoss.Import
                         {
                             objNote.Update();
 
+                            // The ID written here is the new note's ID, not the old GUID.
+                            if (parser.GetBoolValue(csv["PRIVATE"]) == true)
+                            {
+                                csvPrivate.WriteRecord(new string[] { objNote.ID.ToString() });
+                            }
+
                             if (objNote != null)
                             {
                                 if (objOldNoteGuid != Guid.Empty)
@@ -447,6 +447,7 @@ namespace EVLEVAN.DataBoss.Import
             GC.Collect();
 
             UpdateStatus(logger.WriteLogger("Notes import complete ..."));
+            logger.CloseLog();
 
             if (progForm != null)
             {
