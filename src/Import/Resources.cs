@@ -8,14 +8,6 @@ using EVLEVAN.DataBoss.Packages;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.CSVUtils;
 using Act.Framework.ActivityAccessors;
-using EVLEVAN.DataBoss.CSVUtils.Converter;
-using EVLEVAN.DataBoss.Utils;
-using EVLEVAN.DataBoss.FunctionsFactory;
-using EVLEVAN.DataBoss.DLFinder;
-using EVLEVAN.DataBoss.DataNormalization;
-using EVLEVAN.DataBoss.DataNormalization.UniqueKeyGenerator.Minos.DBTSP2018;
-using EVLEVAN.DataBoss.Const.Minos;
-using MiNoS.DataBridge.Shard.Power.Minos.Classes;
 
 namespace EVLEVAN.DataBoss.Import
 {
@@ -82,10 +74,8 @@ namespace EVLEVAN.DataBoss.Import
 
                 using (CsvReader reader = new CsvReader(path))
                 {
-                    reader.Settings.TextQualifier = CSVSettings.Delimiter.GetDelimiter("Comma [.csv]");
+                    reader.Settings.Delimiter = CSVSettings.Delimiter.GetDelimiter("Comma");
                     CSVSettings.TextQualifierData obj = CSVSettings.TextQualifier.GetTextQualifer("None");
-                    // This overwrites the value set two lines above, so the text qualifier from
-                    // "None" is the one used.
                     reader.Settings.TextQualifier = obj.TextQualifier;
                     reader.Settings.UseTextQualifier = obj.UseTextQualifier;
                     reader.Settings.SafetySwitch = false;

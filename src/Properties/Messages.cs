@@ -39,8 +39,8 @@ namespace EVLEVAN.DataBoss.Properties
         internal string CSVPath { get { return "Attachments/"; } }
 
         // Delimiter and text qualifier of the data file
-        internal string Comma { get { return ","; } }
-        internal string DoubleQuote { get { return "\""; } }
+        internal string Comma { get { return "Comma"; } }
+        internal string DoubleQuote { get { return "Double Quote"; } }
 
         // Columns of the maps
         internal string MapID { get { return "DestIDValue"; } }
