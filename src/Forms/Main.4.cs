@@ -69,7 +69,7 @@ namespace EVLEVAN.DataBoss.Forms
             pf.Show();
 
             // The lookup is by display name, matching the list the picker was filled from.
-            ContactFieldDescriptor aliasField = actfm.Contacts.GetContactFieldDescriptor(aliaspicker.SelectedAlias, FieldNameType.Display);
+            ContactFieldDescriptor aliasField = actfm.Contacts.GetContactFieldDescriptor(aliaspicker.SelectedAlias, FieldNameType.DisplayName);
             // This table and column pair is only written to the log header.
             string aliasColumn = aliasField.TableName + "." + aliasField.ColumnName;
 
@@ -304,18 +304,18 @@ namespace EVLEVAN.DataBoss.Forms
 
             // The seed is built from the logged-on framework, so it can only be created after
             // LogOn succeeds.
-            string seed = Seed.CreateSeed(ACTFM, AppInfo.Seed, AppInfo.Shared);
-            SQLFunctions save = new SQLFunctions(ACTFM, ACTFM.Database, seed);
+            string seed = GetApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
+            SQLFunctions save = new SQLFunctions(ACTFM, GetCurrentDatabase(ACTFM), seed);
 
             string GUID = Guid.NewGuid().ToString();
             string contactType = "Person";
             string query = "\texec dbo.dataBossInsertOrUpdateContacts @primaryKeyFieldValueString = '" + GUID + "', @contactTypeString = " + contactType + ", @emailAddressString = 'jane.doe@example.com', @firstNameString = NULL, @lastNameString = NULL, @addressLine1String = '100 Example Street', @addressLine2String = 'Suite 200', @cityString = 'Springfield', @provinceString = 'ST', @postalCodeString = '00000', @storySequence = 1, @storyBodyString = 'Mon Jan 09 08:51:11 PST 2012 BoxLoader.max', @phoneMainNumberString = '5550100000', @phoneDescriptionString = Main\t";
-            save.ExecuteNonQuery(query);
+            ExecuteNonQuery(save, query);
 
             // A test value is written, and then a different key is read back; a null result ends
             // the handler quietly.
-            ACTFM.Database.Preferences.SetValue("TestSetting", "TestValue");
-            object result = ACTFM.Database.Preferences.GetValue("TestResult");
+            ACTFM.Preferences.UserPreferencesDB.SetUpdateGlobalPreferences("TestSetting", "TestValue");
+            object result = ACTFM.Preferences.UserPreferencesDB.GetDBPreference("TestResult");
             if (result == null)
                 return;
             Console.WriteLine(result);
