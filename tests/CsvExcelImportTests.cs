@@ -81,5 +81,31 @@ namespace DataBoss.Tests
             Assert.Equal(new[] { "First Name|First Name|First Name", "E-mail|E-mail|email", "Shoe size||" },
                 map.Rows.Cast<DataRow>().Select(r => r["$ColumnName"] + "|" + r["$DestinationField"] + "|" + r["$ActField"]));
         }
+
+        [Fact]
+        public void CsvImportGetsPastItsLogToTheLogOnAndTheSqlListingOfColumns()
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            string pad = TestPad.Make(folder);
+            string file = folder + "contacts.csv";
+            File.WriteAllText(file, "First,Mail\r\nAnn,ann@example.com\r\n");
+            CsvReader reader = new CsvReader(file);
+            reader.Settings.Delimiter = ',';
+            ImportPackage package = new ImportPackage
+            {
+                EntityType = RecordType.Contact,
+                CSVFileLocation = folder,
+                CSVXLS_ImportFilename = file,
+                DestDatabase = pad,
+                DestUsername = "Chris",
+                DestPassword = "",
+                SourceDBTag = "",
+                CSVReader = reader,
+            };
+
+            // The log opens (in the fallback folder when the first path can't be made), the
+            // import logs on and reaches the SQL server of the database, where nothing listens.
+            Assert.IsType<System.Data.SqlClient.SqlException>(Record.Exception(() => new CSV().Import(package, false)));
+        }
     }
 }
