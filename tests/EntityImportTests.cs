@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -6,6 +8,9 @@ using Act.Framework;
 using Act.Framework.Contacts;
 using Act.Framework.MutableEntities;
 using DevExpress.XtraEditors;
+using Act.Framework.Database;
+using EVLEVAN.DataBoss;
+using EVLEVAN.DataBoss.ACT;
 using EVLEVAN.DataBoss.Forms;
 using EntityImporter = EVLEVAN.DataBoss.Import.MutableEntity;
 using EVLEVAN.DataBoss.Packages;
@@ -112,6 +117,52 @@ namespace DataBoss.Tests
             Contact[] contacts = Imported(LogOn(pad));
             Assert.Equal(2, contacts.Length);
             Assert.Equal("ann@example.com", contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString()).Fields["email", FieldNameType.Alias]);
+        }
+
+        [Fact]
+        public void FieldCreationWithAPrefixSkipsAnExistingNameAndKeepsThePrecision()
+        {
+            ActFramework act = LogOn(TestPad.Make(TestFolder.Make()));
+            Hashtable existing = new Hashtable { { "Title", new ACTField { DisplayName = "Title" } } };
+            // The dialog prefixes the new names itself ("imp_"); "Title" is a name that exists.
+            ACTFieldCreation creation = new ACTFieldCreation(act, RecordType.Contact, existing, new ACTFieldCreationPackage
+            {
+                Field_Prefix = "imp",
+                NewRegularFields = new List<ACTField>
+                {
+                    new ACTField { DisplayName = "imp_Rate", FieldType = "Decimal", FieldLength = "10_prcn_2" },
+                    new ACTField { DisplayName = "Title", FieldType = "String", FieldLength = "20" },
+                },
+                NewAddressFields = new List<string>(),
+                NewPhoneFields = new List<string>(),
+            });
+            using (Dialogs dialogs = new Dialogs(Dialogs.Result(DialogResult.OK)))
+            {
+                creation.LockACT();
+                creation.UnLockACT();
+                Assert.Empty(dialogs.Seen);
+            }
+
+            Assert.Equal("Field already exists.", creation.htFieldErrors["Title"]);
+            FieldDescriptor rate = act.Fields.GetFields(RecordType.Contact).Cast<FieldDescriptor>().Single(f => f.Name == "imp_Rate");
+            DecimalPrecisionAttribute precision = (DecimalPrecisionAttribute)rate.Attributes[FieldProperty.DecimalPrecision];
+            Assert.Equal(new[] { 10, 2 }, new[] { precision.Left, precision.Right });
+        }
+
+        [Fact]
+        public void ValuesAreConvertedByTheTypeNameOfTheirField()
+        {
+            Parser parser = new Parser();
+            using (Dialogs dialogs = new Dialogs(Dialogs.Result(DialogResult.OK)))
+            {
+                Assert.Equal(new DateTime(2020, 3, 4), parser.SetRecordValue("2020-03-04", FieldDataType.Date.ToString(), "", "", ""));
+                Assert.Equal(42, parser.SetRecordValue("42", FieldDataType.Integer.ToString(), "", "", ""));
+                Assert.Equal(true, parser.SetRecordValue("Yes", FieldDataType.YesNo.ToString(), "", "", ""));
+                Assert.Equal(12.5m, parser.SetRecordValue("12.5", FieldDataType.Currency.ToString(), "", "", ""));
+                // The mapping dialog's case choice, on a text field cut to its length.
+                Assert.Equal("ANN SM", parser.SetRecordValue("ann smith", FieldDataType.Character.ToString(), "6", "", "Upper Case"));
+                Assert.Empty(dialogs.Seen);
+            }
         }
     }
 }
