@@ -119,6 +119,42 @@ namespace DataBoss.Tests
             Assert.Equal("ann@example.com", contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString()).Fields["email", FieldNameType.Alias]);
         }
 
+        [Theory]
+        [InlineData(RecordType.Company, "COMPANIES", "UID_COMPANIES,ACT_COMPANY_ID,PARENT_COMPANY_UID", "COMPANY_ID", "Companies", "Companies")]
+        [InlineData(RecordType.Group, "GROUPS", "UID_GROUPS,ACT_GROUP_ID,PARENT_GROUP_UID", "GROUP_ID", "Groups", "Groups")]
+        [InlineData(RecordType.Opportunity, "OPPORTUNITIES", "UID_OPPORTUNITIES,ACT_OPPORTUNITY_ID,PROCESS_STAGE", "OPPORTUNITY_ID", "Opportunities", "Opps")]
+        [InlineData(RecordType.Product, "PRODUCTS", "PRODUCT_UID,ACT_PRODUCT_ID,X", "PRODUCT_ID", "Products", "Products")]
+        public void GroupCompanyOpportunityAndProductImportsCreateTheirRecords(RecordType type, string entity, string columns, string idColumn, string access, string accessors)
+        {
+            string folder = ExportFolder();
+            string pad = TestPad.Make(folder);
+            // The second record's parent is the first (for companies and groups).
+            File.WriteAllText(folder + entity + ".csv", columns + ",CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID\r\n" +
+                Ann + ",,,,2020-03-04 12:00:00,,\r\n" + Bob + ",," + (type == RecordType.Product ? "" : Ann.ToString()) + ",,2020-03-04 12:00:00,,\r\n");
+            File.WriteAllText(folder + access + "AccessLevelSourceIDs.csv", idColumn + ",ACCESS_LEVEL\r\n");
+            File.WriteAllText(folder + accessors + "EntityAccessorsSourceUIDs.csv", idColumn + ",ACCESSOR_ID\r\n");
+            ImportPackage package = Package(folder, pad);
+            package.EntityType = type;
+
+            new EntityImporter().Import(package, true, false);
+
+            ActFramework act = LogOn(pad);
+            MutableEntity[] records = type == RecordType.Company ? act.Companies.GetCompanies(null).Cast<MutableEntity>().ToArray()
+                : type == RecordType.Group ? act.Groups.GetGroups(null).Cast<MutableEntity>().ToArray()
+                : type == RecordType.Opportunity ? act.Opportunities.GetOpportunities(null).Cast<MutableEntity>().ToArray()
+                : act.Products.OpportunityProductManager.GetCustomEntities(null).Cast<MutableEntity>().ToArray();
+            Assert.Equal(2, records.Length);
+            Assert.All(records, r => Assert.Equal(new DateTime(2020, 3, 4), r.Created.Date));
+            if (type == RecordType.Product)
+                return;
+            MutableEntity first = records.Single(r => (string)r.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString());
+            MutableEntity second = records.Single(r => (string)r.Fields["SOURCE_ID", FieldNameType.Alias] == Bob.ToString());
+            if (type == RecordType.Company)
+                Assert.Equal(first.ID, ((Act.Framework.Companies.Company)second).ParentCompany.ID);
+            if (type == RecordType.Group)
+                Assert.Equal(first.ID, ((Act.Framework.Groups.Group)second).ParentGroup.ID);
+        }
+
         [Fact]
         public void FieldCreationWithAPrefixSkipsAnExistingNameAndKeepsThePrecision()
         {

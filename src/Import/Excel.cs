@@ -217,7 +217,7 @@ namespace EVLEVAN.DataBoss.Import
                                         aField = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(sr["$ActField"], FieldNameType.Alias);
                                         break;
                                     case RecordType.Product:
-                                        MutableEntityFieldDescriptor[] customFieldDescripts = ((CustomEntityManager<OpportunityProduct>)ACTFM.Products.OpportunityProductManager).GetCustomEntityFieldDescriptors();
+                                        MutableEntityFieldDescriptor[] customFieldDescripts = ACTFM.Products.OpportunityProductManager.GetCustomEntityFieldDescriptors();
                                         foreach (MutableEntityFieldDescriptor bla in customFieldDescripts)
                                         {
                                             if (bla.DisplayName == sr["$ActField"])

@@ -498,7 +498,7 @@ namespace EVLEVAN.DataBoss.Import
                                 case RecordType.Product:
                                     // Product fields are matched by display name rather than
                                     // alias, because they come from the custom entity manager.
-                                    MutableEntityFieldDescriptor[] productDescriptors = ((CustomEntityManager<OpportunityProduct>)ACTFM.Products.GetManager()).GetCustomEntityFieldDescriptors();
+                                    MutableEntityFieldDescriptor[] productDescriptors = ACTFM.Products.OpportunityProductManager.GetCustomEntityFieldDescriptors();
                                     for (int i = 0; i < productDescriptors.Length; i++)
                                     {
                                         if (productDescriptors[i].DisplayName == mapReader["Destination"])
@@ -957,12 +957,12 @@ namespace EVLEVAN.DataBoss.Import
                                     if (matchById)
                                     {
                                         Guid productId = parser.GetGuidFromObject(csvData["ACT_PRODUCT_ID"]);
-                                        CustomEntityList<OpportunityProduct> idProducts = ACTFM.Products.GetProductsByID(productId);
+                                        CustomEntityList<OpportunityProduct> idProducts = ACTFM.Products.OpportunityProductManager.GetCustomEntitiesByID(null, new Guid[] { productId });
                                         if (idProducts != null && idProducts.Count > 0)
                                             entity = idProducts[0];
                                     }
                                     if (entity == null)
-                                        entity = ((CustomEntityManager<OpportunityProduct>)ACTFM.Products.GetManager()).CreateCustomEntity();
+                                        entity = ACTFM.Products.OpportunityProductManager.CreateCustomEntity();
                                     break;
                                 }
                         }
