@@ -33,8 +33,8 @@ namespace EVLEVAN.DataBoss.Import
         internal static class Delimiters
         {
             internal const string LOG_PATH = "Processes.log";
-            internal const string COMMA = ",";
-            internal const string QUOTE = "\"";
+            internal const string COMMA = ActCore.ACT_Global.Act_Constants.DelimiterComma;
+            internal const string QUOTE = ActCore.ACT_Global.Act_Constants.QualifierDoubleQuote;
         }
 
         internal static class StatusMessages

@@ -151,8 +151,8 @@ namespace EVLEVAN.DataBoss.Import
           foreach(FieldDescriptor fD in fDC)
           {
             // Keyed as table.column, for example "TBL.COL", which matches the key built from the
-            // mutable descriptor below.
-            htFields.Add(fD.TableName + "." + fD.ColumnName, fD);
+            // mutable descriptor below. Address and phone fields of several types share one.
+            htFields[fD.TableName + "." + fD.ColumnName] = fD;
           }
 
           MutableEntityFieldDescriptor mEFD = null;

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using Act.Framework;
+using Act.Framework.CustomEntities;
+using Act.Framework.MutableEntities;
 using Act.Framework.Opportunities;
 using DataStreams.Csv;
 using EVLEVAN.DataBoss.CSVSettings;
@@ -50,11 +52,13 @@ namespace EVLEVAN.DataBoss.Import
             }
 
             // Products already in the list, by name.
+            CustomEntityManager<OpportunityProduct> productList = (CustomEntityManager<OpportunityProduct>)ACTFM.Products.GetManager();
             Hashtable products = new Hashtable();
-            foreach (Product product in ACTFM.Products.GetProducts())
+            foreach (OpportunityProduct product in productList.GetCustomEntities(null))
             {
-                if (!products.ContainsKey(product.Name))
-                    products.Add(product.Name, product);
+                string name = Convert.ToString(product.Fields["Name", FieldNameType.InternalName]);
+                if (!products.ContainsKey(name))
+                    products.Add(name, product);
             }
 
             string path = importPackage.CSVFileLocation + "\\Products.csv";
@@ -70,8 +74,8 @@ namespace EVLEVAN.DataBoss.Import
 
                 using (CsvReader reader = new CsvReader(path))
                 {
-                    reader.Settings.Delimiter = Delimiter.GetDelimiter(",");
-                    TextQualifierData tq = TextQualifier.GetTextQualifer("\"");
+                    reader.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
+                    TextQualifierData tq = TextQualifier.GetTextQualifer("Double Quote");
                     reader.Settings.TextQualifier = tq.TextQualifier;
                     reader.Settings.UseTextQualifier = tq.UseTextQualifier;
                     reader.Settings.SafetySwitch = false;
@@ -96,8 +100,12 @@ namespace EVLEVAN.DataBoss.Import
 
                         try
                         {
-                            Product product = ACTFM.Products.CreateProduct(name, reader["ItemNumber"],
-                                parser.GetDecimal(reader["Cost"]), parser.GetDecimal(reader["Price"]));
+                            OpportunityProduct product = productList.CreateCustomEntity();
+                            product.Fields["Name", FieldNameType.InternalName] = name;
+                            product.Fields["Item Number", FieldNameType.InternalName] = reader["ItemNumber"];
+                            product.Fields["Cost", FieldNameType.InternalName] = parser.GetDecimal(reader["Cost"]);
+                            product.Fields["Price", FieldNameType.InternalName] = parser.GetDecimal(reader["Price"]);
+                            product.Update();
                             products.Add(name, product);
                             writer.WriteRecord(new string[] { name, product.ID.ToString() });
                             created++;
