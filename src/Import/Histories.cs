@@ -78,7 +78,7 @@ namespace EVLEVAN.DataBoss.Import
 
 		private CsvWriter csvPrivate = null;
 
-		private HtmlDocument doc = new HtmlDocument();
+		private HtmlAgilityPack.HtmlDocument doc = new HtmlAgilityPack.HtmlDocument();
 
 		private Parser parser = new Parser();
 
@@ -99,7 +99,7 @@ namespace EVLEVAN.DataBoss.Import
 			this.importPackage = importPackage;
 
 			richTextBox = new RichTextBox();
-			doc = new HtmlDocument();
+			doc = new HtmlAgilityPack.HtmlDocument();
 
 			logger = new Logger(importPackage.CSVFileLocation + Properties.Messages.Default.Log);
 			logger.OpenLog(true, false); //Does not write time stamp
