@@ -156,6 +156,27 @@ namespace DataBoss.Tests
         }
 
         [Fact]
+        public void MappingDialogCreatesTheUnmappedFieldsWithItsPrefixAndMapsThem()
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            File.WriteAllText(folder + "CONTACTS.csv", "E-mail,Shoe size\r\nann@example.com,7\r\n");
+            string pad = TestPad.Make(folder);
+            ActFramework act = LogOn(pad);
+            ImportPackage package = Package(folder, pad);
+            package.MapFile = "ContactsMap.map";
+
+            using (FieldMapping mapping = new FieldMapping(act, package))
+            using (new Dialogs(Dialogs.Result(DialogResult.Yes)))
+            {
+                ((Control)typeof(FieldMapping).GetField("textFieldPrefix", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mapping)).Text = "imp";
+                typeof(FieldMapping).GetMethod("buttonCreateRemainingFields_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(mapping, new object[] { null, EventArgs.Empty });
+            }
+
+            Assert.Contains(act.Contacts.GetContactFieldDescriptors(), d => d.DisplayName == "imp_Shoe size");
+            Assert.Contains("Shoe size,Shoe size,,,,,,imp_Shoe size,", File.ReadAllText(folder + "ContactsMap.map"));
+        }
+
+        [Fact]
         public void FieldCreationWithAPrefixSkipsAnExistingNameAndKeepsThePrecision()
         {
             ActFramework act = LogOn(TestPad.Make(TestFolder.Make()));
