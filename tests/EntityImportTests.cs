@@ -27,7 +27,7 @@ namespace DataBoss.Tests
         private static readonly Guid Ann = Guid.NewGuid(), Bob = Guid.NewGuid();
 
         /// <summary>An export folder (ending with a separator, as the folder picker gives it) with two contacts.</summary>
-        private static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
+        internal static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
         {
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             File.WriteAllText(folder + "CONTACTS.csv",
@@ -44,7 +44,7 @@ namespace DataBoss.Tests
         }
 
         /// <summary>The package ImportDataContacts builds from the form, with "don't match IDs" unticked.</summary>
-        private static ImportPackage Package(string folder, string pad) => new ImportPackage
+        internal static ImportPackage Package(string folder, string pad) => new ImportPackage
         {
             EntityType = RecordType.Contact,
             CSVFileLocation = folder,
@@ -55,7 +55,7 @@ namespace DataBoss.Tests
             IsMatchID = true,
         };
 
-        private static ActFramework LogOn(string pad)
+        internal static ActFramework LogOn(string pad)
         {
             ActFramework act = new ActFramework();
             act.LogOn(pad, "Chris", "");
