@@ -9,7 +9,6 @@ using Act.Framework.Histories;
 using Act.Framework.Logging;
 using EVLEVAN.DataBoss.Data;
 using EVLEVAN.DataBoss.Packages;
-using EVLEVAN.Utils;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.Win32.SafeHandles;

@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Act.Framework;
+using Act.Framework.Associations;
+using Act.Framework.Companies;
+using Act.Framework.Contacts;
+using Act.Framework.CustomEntities;
+using Act.Framework.Groups;
+using Act.Framework.MutableEntities;
+using Act.Framework.Opportunities;
+using EVLEVAN.DataBoss.Import;
+using EVLEVAN.DataBoss.Packages;
+using Xunit;
+
+namespace DataBoss.Tests
+{
+    /// <summary>
+    /// The link imports (company and group membership, opportunity associations and status,
+    /// secondary contacts, relationships, custom tables, layouts) on files made here, against a
+    /// stand-in CRM database whose records the test made first.
+    /// </summary>
+    public class LinkImportTests
+    {
+        private readonly string folder = TestFolder.Make();
+        private readonly string pad;
+        private readonly ActFramework act = new ActFramework();
+
+        public LinkImportTests()
+        {
+            pad = TestPad.Make(folder);
+            act.LogOn(pad, "Admin", "");
+        }
+
+        /// <summary>The package the Main form's builders make (ImportDataCompanyMembership …).</summary>
+        private ImportPackage Package(RecordType type = RecordType.Contact) => new ImportPackage
+        {
+            DestDatabase = pad,
+            DestUsername = "Admin",
+            DestPassword = "",
+            CSVFileLocation = folder + "\\",
+            EntityType = type,
+            IsSkipRecords = false,
+            SkipRecordsCount = 0
+        };
+
+        private void Write(string name, params string[] lines) =>
+            File.WriteAllText(Path.Combine(folder, name), string.Join("\r\n", lines) + "\r\n");
+
+        private Contact NewContact(string name)
+        {
+            Contact c = act.Contacts.CreateContact();
+            c.FullName = name;
+            c.Update();
+            return c;
+        }
+
+        private Opportunity NewOpportunity(string name)
+        {
+            Opportunity o = act.Opportunities.CreateOpportunity();
+            o.Name = name;
+            o.Update();
+            return o;
+        }
+
+        private static string G() => Guid.NewGuid().ToString();
+
+        [Fact]
+        public void CompanyMembershipAddsTheMembersAndLinksTheContacts()
+        {
+            Contact c1 = NewContact("Ann"), c2 = NewContact("Bob"), c3 = NewContact("Cid");
+            Company co = act.Companies.CreateCompany();
+            co.Name = "Acme";
+            co.Update();
+            string o1 = G(), o2 = G(), o3 = G(), oCo = G();
+            Write("CONTACTS.xml", "CONTACT_ID,DB_UID", o1 + "," + c1.ID, o2 + "," + c2.ID, o3 + "," + c3.ID);
+            Write("COMPANIES.xml", "COMPANY_ID,DB_UID", oCo + "," + co.ID);
+            Write("ProjectMember_CompanyContact.xml", "COMPANY_ID,CONTACT_ID", oCo + "," + o1, oCo + "," + o2);
+            Write("COMPANY_QUERY.CSV", "ProjectMemberCompanyContactKey,COMPANY_ID", o3 + "," + oCo);
+            Write("QUERY.CSV", "COMPANIES_ID");
+
+            new CompanyMembership().Import(Package(), false);
+
+            Assert.Equal(co.ID, act.Contacts.GetContactsByID(null, new[] { c3.ID })[0].CompanyID);
+            Assert.Equal(new[] { c1.ID, c2.ID, c3.ID }.OrderBy(g => g),
+                act.Contacts.GetContactsOfCompany(act.Companies.GetCompaniesByID(null, new[] { co.ID })[0]).ToArray().Select(c => c.ID).OrderBy(g => g));
+        }
+
+        [Fact]
+        public void CriteriaSortByOrdinalAsANumber()
+        {
+            // CompanyMembership sorts a company's criteria this way before setting them.
+            List<Query> queries = new List<Query> { new Query { ORDINAL = 10 }, new Query { ORDINAL = 2 } };
+            queries.Sort();
+            Assert.Equal(new[] { 2, 10 }, queries.Select(q => q.ORDINAL));
+        }
+
+        [Fact]
+        public void GroupMembershipMakesTheContactsStaticMembers()
+        {
+            Contact c1 = NewContact("Ann"), c2 = NewContact("Bob");
+            NewContact("Cid");
+            Group g = act.Groups.CreateGroup();
+            g.Name = "Club";
+            g.Update();
+            string o1 = G(), o2 = G(), oG = G();
+            Write("ContactDataStandardFields.CSV", "Contact ID,UID", o1 + "," + c1.ID, o2 + "," + c2.ID);
+            Write("Group Admin.csv", "ID,Group ID", oG + "," + g.ID);
+            Write("Group Export.csv", "GroupName,Contact Name", oG + "," + o1, oG + "," + o2);
+            Write("Group Criteria.csv", "GroupName");
+
+            new GroupMembership().Import(Package(), false);
+
+            Assert.Equal(new[] { c1.ID, c2.ID }.OrderBy(x => x),
+                act.Contacts.GetContactsOfGroup(act.Groups.GetGroupsByID(null, new[] { g.ID })[0]).ToArray().Select(c => c.ID).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void OpportunityAssociationsLinkContactsCompaniesAndGroups()
+        {
+            Contact c = NewContact("Ann");
+            Company co = act.Companies.CreateCompany();
+            co.Update();
+            Group g = act.Groups.CreateGroup();
+            g.Update();
+            Opportunity opp = NewOpportunity("Deal");
+            string oC = G(), oCo = G(), oG = G(), oOpp = G();
+            // The contacts map's value column is CONTACTID, as its siblings name theirs.
+            Write("ContactsExport.CSV", "ACT!UID,CONTACTID", oC + "," + c.ID);
+            Write("CompaniesExport.CSV", "ACT!UID,COMPANYID", oCo + "," + co.ID);
+            Write("GroupsExport.CSV", "ACT!UID,GROUPID", oG + "," + g.ID);
+            Write("OpportunitiesExport.CSV", "ACT!UID,OPPORTUNITYID", oOpp + "," + opp.ID);
+            Write("OpportunityContactsExport.CSV", "OPPORTUNITYID,CONTACTID", oOpp + "," + oC);
+            Write("OpportunityCompaniesExport.CSV", "OPPORTUNITYID,COMPANYID", oOpp + "," + oCo);
+            Write("OpportunityGroupsExport.CSV", "OPPORTUNITYID,GROUPID", oOpp + "," + oG);
+            Write("OpportunityProductsServicesExport.CSV", "ACT!UID,OPPORTUNITYID");
+            Write("ProductServicesExport.CSV", "ACT!UID,OPPORTUNITYID");
+
+            new OpportunityAssociations().Import(Package(RecordType.Opportunity), false);
+
+            Opportunity stored = act.Opportunities.GetOpportunitiesByID(null, new[] { opp.ID })[0];
+            Assert.Equal(new[] { c.ID }, stored.ContactIDs);
+            Assert.Equal(new[] { co.ID }, stored.CompanyIDs);
+            Assert.Equal(new[] { g.ID }, stored.GroupIDs);
+        }
+
+        private const string StatusHeader = "Opportunity ID,Opportunity Number,Status,Opp Open Date,Est Close Date,Close Date,Process Stage";
+
+        [Fact]
+        public void OpportunityStatusSetsStatusDatesAndTheStageNamed()
+        {
+            act.StageManager.CreateProcess("Sales", "", ProcessStatus.Active,
+                new[] { new StageInfo { Name = "Lead", Ordinal = 1 }, new StageInfo { Name = "Proposal", Ordinal = 2 } });
+            Opportunity opp = NewOpportunity("Deal");
+            string oOpp = G(), oStage = G();
+            Write("Opportunity Status.csv", StatusHeader,
+                oOpp + "," + opp.ID + ",Lost (Closed),2026-01-05,2026-02-01,2026-03-01," + oStage);
+            Write("OppStages.csv", "Stage ID,Stage Full Name", oStage + ",Proposal");
+
+            new OpportunityStatusUpdate().Import(Package(RecordType.Opportunity), false);
+
+            Opportunity stored = act.Opportunities.GetOpportunitiesByID(null, new[] { opp.ID })[0];
+            Assert.Equal(OpportunityStatus.ClosedLost, stored.Status);
+            Assert.Equal(new DateTime(2026, 1, 5), stored.OpenDate);
+            Assert.Equal(new DateTime(2026, 3, 1), stored.ActualCloseDate);
+            Assert.Equal("Proposal", stored.Stage?.Name);
+        }
+
+        [Fact]
+        public void OpportunityStatusLeavesABlankDateUnset()
+        {
+            Opportunity opp = NewOpportunity("Open deal");
+            Write("Opportunity Status.csv", StatusHeader, G() + "," + opp.ID + ",Active (Open),2026-01-05,2026-04-01,,");
+            Write("OppStages.csv", "Stage ID,Stage Full Name");
+
+            new OpportunityStatusUpdate().Import(Package(RecordType.Opportunity), false);
+
+            Opportunity stored = act.Opportunities.GetOpportunitiesByID(null, new[] { opp.ID })[0];
+            Assert.Equal(new DateTime(2026, 4, 1), stored.EstimatedCloseDate);
+            Assert.NotEqual(new DateTime(1900, 1, 1), stored.ActualCloseDate);
+        }
+
+        private const string SecondaryHeader = "secondary_id,contact_id,fullName,company,website,source,notes,GUID,title,department,salutation,phone,mobile,fax,email,address1,address2,city,state,ownerId";
+
+        private Contact SecondaryFiles(params string[] rows)
+        {
+            Contact primary = NewContact("Pat Primary");
+            string oP = G();
+            Write("userTranslationFile.csv", "oldId,newId");
+            Write("contactsTranslationFile.csv", "oldId,newId", oP + "," + primary.ID);
+            Write("secondaryContactsLinks.csv", new[] { "secondary_id,contact_id" }.Concat(rows.Select(r => r.Split(',')[0] + "," + oP)).ToArray());
+            Write("secondaryContacts.csv", new[] { SecondaryHeader }.Concat(rows.Select(r => r.Replace("{P}", oP))).ToArray());
+            return primary;
+        }
+
+        private Contact[] Secondaries() =>
+            act.Contacts.GetContacts(null).ToArray().Where(c => c.ContactType == ContactType.Secondary).ToArray();
+
+        [Fact]
+        public void SecondaryContactsAreCreatedUnderTheirPrimary()
+        {
+            SecondaryFiles(G() + ",{P},Sam Second,,,,,,Buyer,,,555-0100,,,sam@example.com,,,Springfield,,");
+
+            new SecondaryContacts().Import(Package(), false);
+
+            Contact sam = Assert.Single(Secondaries());
+            Assert.Equal("Sam Second", sam.FullName);
+            Assert.Equal("Buyer", sam.Fields["title", FieldNameType.Alias]);
+            Assert.Equal("Springfield", sam.Fields["city", FieldNameType.Alias]);
+        }
+
+        [Fact]
+        public void ASecondaryContactsFieldThatFailsSkipsOnlyItsRow()
+        {
+            string longTitle = new string('T', 100);
+            SecondaryFiles(G() + ",{P},Too Long,,,,,," + longTitle + ",,,,,,,,,,,",
+                G() + ",{P},Sam Second,,,,,,Buyer,,,,,,,,,,,");
+
+            new SecondaryContacts().Import(Package(), false);
+
+            Assert.Equal("Sam Second", Assert.Single(Secondaries()).FullName);
+        }
+
+        [Fact]
+        public void RelationshipsAssociateTheTwoContacts()
+        {
+            Contact c1 = NewContact("Ann"), c2 = NewContact("Bob");
+            string o1 = G(), o2 = G();
+            Write("contacts.BACKUP.csv", "UID_CONTACTS,ID", o1 + "," + c1.ID, o2 + "," + c2.ID);
+            Write("relationships.csv", "ID,ID2,Role,ID_ROLEGROUP,Details", o1 + "," + o2 + ",Partner,Business,Since 2020");
+
+            new Relationships().Import(Package(), false);
+
+            Association a = Assert.Single(act.Associations.GetAssociationManager(c1, c2).GetAssociations(c1.ID));
+            Assert.Equal(c2.ID, a.SecondID);
+            Assert.Equal("Partner", a.Fields[StandardField.RelationshipRole]);
+            Assert.Equal("Since 2020", a.Fields[StandardField.Details]);
+        }
+
+        [Fact]
+        public void CustomTablesCreateTheTableAndSaveEachRowOnce()
+        {
+            // The field list is "<table> COPY.csv", the rows are "<table>.csv"; both match TBL_USER_*.
+            Write("TBL_USER_PETS COPY.csv",
+                "UFIELD_ISCUSTOM,UFIELD_DATATYPE,UFIELD_PHYSICALNAME,UFIELD_FIELDNAME,UFIELD_DEFAULT,UFIELD_ISMULTILINE,UFIELD_PREDECIMAL,UFIELD_POSTDECIMAL",
+                "TRUE,STRING,PET_NAME,Pet Name,,FALSE,40,0",
+                "TRUE,INTEGER,PET_AGE,Pet Age,,FALSE,0,0");
+            string rex = G(), tom = G();
+            Write("TBL_USER_PETS.csv", "PET_ID,PET_NAME,PET_AGE", rex + ",Rex,3", tom + ",Tom,5");
+            Directory.CreateDirectory(Path.Combine(folder, "ExceptionFiles", "ContentData"));
+            // Linking a row to its contact goes through SQL, which reaches no server here.
+            string oC = G();
+            Write("Contact.csv", "UID_ENTITY,UID_MASTER", oC + "," + NewContact("Ann").ID);
+            Write("CONTACT_TBL_USER_PETS.csv", "UID_MASTER,UID_PETS", oC + "," + rex);
+
+            new CustomTables().Import(Package(), false);
+
+            CustomEntityDescriptor table = act.CustomEntities.GetCustomEntityDescriptor("TBL_USER_PETS");
+            Assert.NotNull(table);
+            CSE_Class[] rows = act.CustomEntities.GetSubEntityManager<CSE_Class>(table).GetCustomEntities(null).ToArray();
+            Assert.Equal(new[] { "Rex", "Tom" }, rows.Select(r => r.CustomSubEntityFields["Pet Name", FieldNameType.Logical]).OrderBy(n => n));
+            Assert.Equal(8, rows.Sum(r => Convert.ToInt32(r.CustomSubEntityFields["Pet Age", FieldNameType.Logical])));
+            string[] map = File.ReadAllLines(Path.Combine(folder, "ExceptionFiles", "ContentData", "TBL_USER_PETS.csv"));
+            Assert.Equal(3, map.Length);
+            Assert.Contains(rex + "," + rows.Single(r => (string)r.CustomSubEntityFields["Pet Name", FieldNameType.Logical] == "Rex").ID, map);
+        }
+
+        private static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
+
+        [Fact]
+        public void LayoutsPointTheirFieldsAtTheDestinationColumns()
+        {
+            string attyM = Path.Combine(act.SupplementalFileManager.Workgroup.Path, "AttyM");
+            Directory.CreateDirectory(attyM);
+            Write("Atty Nb.csv", "MNTTABLE,FIELDNAME,COLUMNNAME,STATEMENT", "Contact,Salutation,SALUT,");
+            Write("Contact Nb.lay", "<Layout>", "    <Binary>" + B64("Contact.SALUT") + "</Binary>", "</Layout>");
+            ContactFieldDescriptor salutation = act.Contacts.GetContactFieldDescriptor("Salutation", FieldNameType.Alias);
+
+            new Layouts().Import(Package(RecordType.Opportunity), false);
+
+            Assert.Equal(new[] { "<Layout>", "    <Binary>" + B64(salutation.TableName + "." + salutation.ColumnName) + "</Binary>", "</Layout>" },
+                File.ReadAllLines(Path.Combine(attyM, "Contact Nb.lay")));
+            Assert.Contains(B64("Contact.SALUT"), File.ReadAllText(Path.Combine(attyM, "Contact Nb_old.lay")));
+        }
+    }
+}
