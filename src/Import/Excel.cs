@@ -14,7 +14,6 @@ using Act.Framework.MutableEntities;
 using Act.Framework.Opportunities;
 using DataStreams.Common;
 using DataStreams.Csv;
-using HtmlAgilityPack;
 using Keystroke.SQLFunctions;
 using EVLEVAN.DataBoss.ACT;
 using EVLEVAN.DataBoss.Forms;
@@ -218,7 +217,7 @@ namespace EVLEVAN.DataBoss.Import
                                         aField = ACTFM.Opportunities.GetMutableEntityFieldDescriptor(sr["$ActField"], FieldNameType.Alias);
                                         break;
                                     case RecordType.Product:
-                                        MutableEntityFieldDescriptor[] customFieldDescripts = ((CustomEntityManager<OpportunityProduct>)ACTFM.Products.OpportunityProductManager).GetCustomEntityFieldDescriptors();
+                                        MutableEntityFieldDescriptor[] customFieldDescripts = ACTFM.Products.OpportunityProductManager.GetCustomEntityFieldDescriptors();
                                         foreach (MutableEntityFieldDescriptor bla in customFieldDescripts)
                                         {
                                             if (bla.DisplayName == sr["$ActField"])

@@ -1,0 +1,204 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Act.Framework;
+using Act.Framework.Contacts;
+using Act.Framework.MutableEntities;
+using DevExpress.XtraEditors;
+using Act.Framework.Database;
+using EVLEVAN.DataBoss;
+using EVLEVAN.DataBoss.ACT;
+using EVLEVAN.DataBoss.Forms;
+using EntityImporter = EVLEVAN.DataBoss.Import.MutableEntity;
+using EVLEVAN.DataBoss.Packages;
+using Xunit;
+
+namespace DataBoss.Tests
+{
+    /// <summary>
+    /// The contacts import of MutableEntity on an export folder made by the test, into the CRM
+    /// stand-in, with the package the Main form's builder (ImportDataContacts) makes.
+    /// </summary>
+    public class EntityImportTests
+    {
+        private static readonly Guid Ann = Guid.NewGuid(), Bob = Guid.NewGuid();
+
+        /// <summary>An export folder (ending with a separator, as the folder picker gives it) with two contacts.</summary>
+        private static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            File.WriteAllText(folder + "CONTACTS.csv",
+                "UID_CONTACTS,ACT_CONTACT_ID,RECORD_STATUS,IS_USER,FIRST_NAME,MIDDLE_NAME,LAST_NAME,NAME_PREFIX,NAME_SUFFIX,E-mail,CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID\r\n" +
+                Ann + ",,Active,0,Ann,B,Smith,,," + email1 + ",,2020-03-04 12:00:00,2021-05-06 12:00:00,\r\n" +
+                Bob + ",,Active,0,Bob,,O'Neil,,," + email2 + ",,2019-01-02 12:00:00,,\r\n");
+            File.WriteAllText(folder + "ADDRESSES.csv", "CONTACT_UID,COMPANY_UID,GROUP_UID,ADDRESS_TYPE,LINE1,LINE2,LINE3,CITY,STATE,POSTAL_CODE,COUNTRY\r\n");
+            File.WriteAllText(folder + "PHONES.csv", "CONTACT_UID,COMPANY_UID,GROUP_UID,PHONE_TYPE,NUMBER,EXTENSION,DESCRIPTION,COUNTRY_CODE,MASK\r\n");
+            foreach (string map in new[] { "UserTeamsSourceUIDs.csv", "AccountTeamsSourceID.csv", "OpprotunityProcessIDsSourceUIDs.csv", "OpprotunitySatgeIDsSource.csv" })
+                File.WriteAllText(folder + map, "MappingKey,DestIDValue\r\n");
+            File.WriteAllText(folder + "ContactsAccessLevelSourceIDs.csv", "CONTACT_ID,ACCESS_LEVEL\r\n");
+            File.WriteAllText(folder + "ContactsEntityAccessorsSourceUIDs.csv", "CONTACT_ID,ACCESSOR_ID\r\n");
+            return folder;
+        }
+
+        /// <summary>The package ImportDataContacts builds from the form, with "don't match IDs" unticked.</summary>
+        private static ImportPackage Package(string folder, string pad) => new ImportPackage
+        {
+            EntityType = RecordType.Contact,
+            CSVFileLocation = folder,
+            DestDatabase = pad,
+            DestUsername = "Chris",
+            DestPassword = "",
+            SourceDBTag = "",
+            IsMatchID = true,
+        };
+
+        private static ActFramework LogOn(string pad)
+        {
+            ActFramework act = new ActFramework();
+            act.LogOn(pad, "Chris", "");
+            return act;
+        }
+
+        private static Contact[] Imported(ActFramework act) =>
+            act.Contacts.GetContacts(null).Cast<Contact>().Where(c => (c.Fields["SOURCE_ID", FieldNameType.Alias] ?? "").ToString() != "").ToArray();
+
+        [Fact]
+        public void ContactsImportWithoutMappingCreatesTheContactsWithNamesDatesAndSourceId()
+        {
+            string folder = ExportFolder();
+            string pad = TestPad.Make(folder);
+
+            // An automatic run (no mapping dialog), as ImportDataContacts(true) runs it.
+            new EntityImporter().Import(Package(folder, pad), true, false);
+
+            Contact[] contacts = Imported(LogOn(pad));
+            Assert.Equal(2, contacts.Length);
+            Contact ann = contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString());
+            Assert.Equal("Ann", ann.Fields["First Name", FieldNameType.DisplayName]);
+            Assert.Equal("B", ann.Fields["Middle Name", FieldNameType.DisplayName]);
+            Assert.Equal("Smith", ann.Fields["Last Name", FieldNameType.DisplayName]);
+            Assert.Equal(new DateTime(2020, 3, 4), ann.Created.Date);
+            Contact bob = contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Bob.ToString());
+            Assert.Equal("O'Neil", bob.Fields["Last Name", FieldNameType.DisplayName]);
+            Assert.Equal(new DateTime(2019, 1, 2), bob.Created.Date);
+        }
+
+        [Fact]
+        public void SecondRunWithMergeSettingsFromTheDialogMatchesTheContactsOnTheirEmail()
+        {
+            string folder = ExportFolder();
+            string pad = TestPad.Make(folder);
+            ImportPackage package = Package(folder, pad);
+            // The mapping dialog maps the E-mail column by its name and saves the map the import
+            // reads; the merge dialog saves the merge settings: match on the e-mail alias.
+            ActFramework act = LogOn(pad);
+            package.MapFile = "ContactsMap.map";
+            using (new Dialogs(Dialogs.Click("Save")))
+            using (FieldMapping mapping = new FieldMapping(act, package))
+                Assert.Equal(DialogResult.OK, mapping.ShowDialog());
+            using (new Dialogs(Dialogs.Then(f =>
+                {
+                    Dialogs.AllControls(f).OfType<RadioGroup>().Single().SelectedIndex = 1;
+                    ComboBoxEdit match = (ComboBoxEdit)Dialogs.AllControls(f).Single(c => c.Name == "comboMatch1");
+                    match.SelectedItem = match.Properties.Items.Cast<object>().Single(i => i.ToString() == "email");
+                }, Dialogs.Click("OK"))))
+            using (MergeCriteria merge = new MergeCriteria(act, package))
+                Assert.Equal(DialogResult.OK, merge.ShowDialog());
+            act.LogOff();
+            new EntityImporter().Import(Package(folder, pad), true, false);
+
+            // The second run finds both contacts by their e-mail, with new names in the file.
+            File.WriteAllText(folder + "CONTACTS.csv", File.ReadAllText(folder + "CONTACTS.csv").Replace(Ann.ToString(), Guid.NewGuid().ToString()).Replace("Ann,B", "Anne,B"));
+            new EntityImporter().Import(Package(folder, pad), true, false);
+
+            Contact[] contacts = Imported(LogOn(pad));
+            Assert.Equal(2, contacts.Length);
+            Assert.Equal("ann@example.com", contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString()).Fields["email", FieldNameType.Alias]);
+        }
+
+        [Theory]
+        [InlineData(RecordType.Company, "COMPANIES", "UID_COMPANIES,ACT_COMPANY_ID,PARENT_COMPANY_UID", "COMPANY_ID", "Companies", "Companies")]
+        [InlineData(RecordType.Group, "GROUPS", "UID_GROUPS,ACT_GROUP_ID,PARENT_GROUP_UID", "GROUP_ID", "Groups", "Groups")]
+        [InlineData(RecordType.Opportunity, "OPPORTUNITIES", "UID_OPPORTUNITIES,ACT_OPPORTUNITY_ID,PROCESS_STAGE", "OPPORTUNITY_ID", "Opportunities", "Opps")]
+        [InlineData(RecordType.Product, "PRODUCTS", "PRODUCT_UID,ACT_PRODUCT_ID,X", "PRODUCT_ID", "Products", "Products")]
+        public void GroupCompanyOpportunityAndProductImportsCreateTheirRecords(RecordType type, string entity, string columns, string idColumn, string access, string accessors)
+        {
+            string folder = ExportFolder();
+            string pad = TestPad.Make(folder);
+            // The second record's parent is the first (for companies and groups).
+            File.WriteAllText(folder + entity + ".csv", columns + ",CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID\r\n" +
+                Ann + ",,,,2020-03-04 12:00:00,,\r\n" + Bob + ",," + (type == RecordType.Product ? "" : Ann.ToString()) + ",,2020-03-04 12:00:00,,\r\n");
+            File.WriteAllText(folder + access + "AccessLevelSourceIDs.csv", idColumn + ",ACCESS_LEVEL\r\n");
+            File.WriteAllText(folder + accessors + "EntityAccessorsSourceUIDs.csv", idColumn + ",ACCESSOR_ID\r\n");
+            ImportPackage package = Package(folder, pad);
+            package.EntityType = type;
+
+            new EntityImporter().Import(package, true, false);
+
+            ActFramework act = LogOn(pad);
+            MutableEntity[] records = type == RecordType.Company ? act.Companies.GetCompanies(null).Cast<MutableEntity>().ToArray()
+                : type == RecordType.Group ? act.Groups.GetGroups(null).Cast<MutableEntity>().ToArray()
+                : type == RecordType.Opportunity ? act.Opportunities.GetOpportunities(null).Cast<MutableEntity>().ToArray()
+                : act.Products.OpportunityProductManager.GetCustomEntities(null).Cast<MutableEntity>().ToArray();
+            Assert.Equal(2, records.Length);
+            Assert.All(records, r => Assert.Equal(new DateTime(2020, 3, 4), r.Created.Date));
+            if (type == RecordType.Product)
+                return;
+            MutableEntity first = records.Single(r => (string)r.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString());
+            MutableEntity second = records.Single(r => (string)r.Fields["SOURCE_ID", FieldNameType.Alias] == Bob.ToString());
+            if (type == RecordType.Company)
+                Assert.Equal(first.ID, ((Act.Framework.Companies.Company)second).ParentCompany.ID);
+            if (type == RecordType.Group)
+                Assert.Equal(first.ID, ((Act.Framework.Groups.Group)second).ParentGroup.ID);
+        }
+
+        [Fact]
+        public void FieldCreationWithAPrefixSkipsAnExistingNameAndKeepsThePrecision()
+        {
+            ActFramework act = LogOn(TestPad.Make(TestFolder.Make()));
+            Hashtable existing = new Hashtable { { "Title", new ACTField { DisplayName = "Title" } } };
+            // The dialog prefixes the new names itself ("imp_"); "Title" is a name that exists.
+            ACTFieldCreation creation = new ACTFieldCreation(act, RecordType.Contact, existing, new ACTFieldCreationPackage
+            {
+                Field_Prefix = "imp",
+                NewRegularFields = new List<ACTField>
+                {
+                    new ACTField { DisplayName = "imp_Rate", FieldType = "Decimal", FieldLength = "10_prcn_2" },
+                    new ACTField { DisplayName = "Title", FieldType = "String", FieldLength = "20" },
+                },
+                NewAddressFields = new List<string>(),
+                NewPhoneFields = new List<string>(),
+            });
+            using (Dialogs dialogs = new Dialogs(Dialogs.Result(DialogResult.OK)))
+            {
+                creation.LockACT();
+                creation.UnLockACT();
+                Assert.Empty(dialogs.Seen);
+            }
+
+            Assert.Equal("Field already exists.", creation.htFieldErrors["Title"]);
+            FieldDescriptor rate = act.Fields.GetFields(RecordType.Contact).Cast<FieldDescriptor>().Single(f => f.Name == "imp_Rate");
+            DecimalPrecisionAttribute precision = (DecimalPrecisionAttribute)rate.Attributes[FieldProperty.DecimalPrecision];
+            Assert.Equal(new[] { 10, 2 }, new[] { precision.Left, precision.Right });
+        }
+
+        [Fact]
+        public void ValuesAreConvertedByTheTypeNameOfTheirField()
+        {
+            Parser parser = new Parser();
+            using (Dialogs dialogs = new Dialogs(Dialogs.Result(DialogResult.OK)))
+            {
+                Assert.Equal(new DateTime(2020, 3, 4), parser.SetRecordValue("2020-03-04", FieldDataType.Date.ToString(), "", "", ""));
+                Assert.Equal(42, parser.SetRecordValue("42", FieldDataType.Integer.ToString(), "", "", ""));
+                Assert.Equal(true, parser.SetRecordValue("Yes", FieldDataType.YesNo.ToString(), "", "", ""));
+                Assert.Equal(12.5m, parser.SetRecordValue("12.5", FieldDataType.Currency.ToString(), "", "", ""));
+                // The mapping dialog's case choice, on a text field cut to its length.
+                Assert.Equal("ANN SM", parser.SetRecordValue("ann smith", FieldDataType.Character.ToString(), "6", "", "Upper Case"));
+                Assert.Empty(dialogs.Seen);
+            }
+        }
+    }
+}
