@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using EVLEVAN.DataBoss.Export;
+using EVLEVAN.DataBoss.Forms;
 using Xunit;
 
 namespace DataBoss.Tests
@@ -9,7 +11,7 @@ namespace DataBoss.Tests
     public class ExportTests
     {
         [Fact]
-        public void ExportAgainstAServerThatDoesNotListenRecordsEachQueryAndTellsTheUser()
+        public void ExportAgainstAServerThatDoesNotListenRecordsEachQueryTellsTheUserAndLeavesThePackageMainReads()
         {
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             string pad = TestPad.Make(folder);
@@ -24,8 +26,14 @@ namespace DataBoss.Tests
                 Assert.False(File.Exists(folder + "CONTACTS.csv"));
                 Assert.Contains("22 of 22 export queries failed", Assert.Single(dialogs.Seen));
             }
-            // The package file is still written, and it is the one the main form reads back.
-            Assert.Equal(new[] { "OriginalDatabase", pad }, File.ReadAllLines(folder + "Datastreams.sqlPackage").Select(l => l.Trim('"')));
+
+            // The main form reads the package file back, as the export button does after the export.
+            using (var main = new Main(new string[0]))
+            {
+                main.Controls.Find("buttonCSVTempLocation", true).Single().Text = folder;
+                typeof(Main).GetMethod("CheckDatabaseInLocation", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
+                Assert.Equal(pad, main.Controls.Find("labelDatabaseInLocation", true).Single().Text);
+            }
         }
     }
 }
