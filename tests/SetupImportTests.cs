@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Act.Framework;
 using Act.Framework.Activities;
@@ -17,6 +18,7 @@ using Act.Framework.PickLists;
 using Act.Framework.Teams;
 using Act.Framework.Users;
 using DataStreams.Csv;
+using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Import;
 using EVLEVAN.DataBoss.Packages;
 using Xunit;
@@ -25,8 +27,8 @@ namespace DataBoss.Tests
 {
     /// <summary>
     /// The set-up imports (users and teams, pick lists, field pick lists, resources, processes,
-    /// activity and history types, products), each given the ImportPackage its builder in the Main
-    /// form makes, on files made here, against the CRM stand-in.
+    /// activity and history types, products), each run through its builder in the Main form, on
+    /// files made here, against the CRM stand-in.
     /// </summary>
     public class SetupImportTests
     {
@@ -38,20 +40,35 @@ namespace DataBoss.Tests
             pad = TestPad.Make(folder);
         }
 
-        /// <summary>As the builders fill it; the folder ends with a separator, as the folder picker leaves it.</summary>
-        private ImportPackage Package(RecordType entityType, string database = null)
+        /// <summary>
+        /// Runs one of the Main form's import builders (ImportDataUsers …) on the form's settings:
+        /// the destination database, its user and the import folder, which ends with a separator
+        /// as the folder picker leaves it.
+        /// </summary>
+        private void Run(string builder, bool isAuto = false, string database = null)
         {
-            return new ImportPackage
+            using (Main main = new Main(new string[0]))
             {
-                EntityType = entityType,
-                CSVFileLocation = folder + Path.DirectorySeparatorChar,
-                DestDatabase = database ?? pad,
-                DestUsername = "Admin",
-                DestPassword = "",
-                IsSkipRecords = false,
-                SkipRecordsCount = 0
-            };
+                main.Controls.Find("textDestDatabase", true).Single().Text = database ?? pad;
+                main.Controls.Find("textDestUsername", true).Single().Text = "Admin";
+                main.Controls.Find("textDestPassword", true).Single().Text = "";
+                main.Controls.Find("buttonCSVTempLocation", true).Single().Text = folder + Path.DirectorySeparatorChar;
+                main.checkSkipRecords.Checked = false;
+                typeof(Main).GetMethod(builder, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { isAuto });
+            }
         }
+
+        /// <summary>The package ImportDataUsers and ImportDataProcesses build, for an importer kept alive across two runs.</summary>
+        private ImportPackage Package(RecordType entityType) => new ImportPackage
+        {
+            EntityType = entityType,
+            CSVFileLocation = folder + Path.DirectorySeparatorChar,
+            DestDatabase = pad,
+            DestUsername = "Admin",
+            DestPassword = "",
+            IsSkipRecords = false,
+            SkipRecordsCount = 0
+        };
 
         private ActFramework LogOn()
         {
@@ -92,7 +109,10 @@ namespace DataBoss.Tests
             Write("TMP_TEAMS.csv", "TeamID,TeamName,TeamDesc,TeamChecked",
                 SalesOld + ",Sales,Sales team,0",
                 SupportOld + ",Support,Support team,0");
-            (importer ?? new UsersTeams()).Import(Package(RecordType.Contact), false);
+            if (importer != null)
+                importer.Import(Package(RecordType.Contact), false);
+            else
+                Run("ImportDataUsers");
         }
 
         [Fact]
@@ -153,7 +173,7 @@ namespace DataBoss.Tests
                 "Colours,Red,Warm,1,A1",
                 "Colours,Blue,Cold,1,A1");
             Directory.CreateDirectory(Path.Combine(folder, "Report"));
-            new Picklists().Import(Package(RecordType.Contact), false);
+            Run("ImportDataPicklists");
         }
 
         [Fact]
@@ -186,7 +206,7 @@ namespace DataBoss.Tests
             Write("PickListsDefinitions.csv", "PICKLISTSUID,PICKLISTSDESTUID", list + "," + colours.ID);
             foreach (string file in files)
                 Write(file.Split(':')[0], "PICKLISTSFIELDSUID,FIELD", field + "," + file.Split(':')[1]);
-            new FieldPicklists().Import(Package(RecordType.Contact), false);
+            Run("ImportFieldPicklists");
             return colours;
         }
 
@@ -216,7 +236,7 @@ namespace DataBoss.Tests
         {
             Write("out.csv", "SKU,ActivityName,IsParentActivity", "R-100,Projector,0");
 
-            new Resources().Import(Package(RecordType.Contact), false);
+            Run("ImportDataResources");
 
             ActivityResource projector = LogOn().ActivityResources.GetResources().Single();
             Assert.Equal("R-100", projector.Key);
@@ -229,7 +249,7 @@ namespace DataBoss.Tests
         {
             Write("out.csv", "SKU,ActivityName,IsParentActivity", "R-100,Projector,0", "R-100,Projector,0");
 
-            new Resources().Import(Package(RecordType.Contact), false);
+            Run("ImportDataResources");
 
             Assert.Single(LogOn().ActivityResources.GetResources());
         }
@@ -247,7 +267,7 @@ namespace DataBoss.Tests
                 lead + ",Lead,10,1,First call," + direct, won + ",Won,100,2,Signed," + direct);
             Write("Processes.csv", "ProcessID,Name,Description", direct + ",Direct Sales,Main process");
 
-            new Processes().Import(Package(RecordType.Opportunity), false);
+            Run("ImportDataProcesses");
 
             Process process = LogOn().StageManager.Processes.Single();
             Assert.Equal("Direct Sales", process.Name);
@@ -273,7 +293,7 @@ namespace DataBoss.Tests
             Write("Stages.csv", "StageID,Name,Probability,Ordinal,Description,ProcessID",
                 lead + ",Lead,10,1,," + direct, won + ",Won,100,2,," + direct);
             Write("Processes.csv", "ProcessID,Name,Description", direct + ",Direct Sales,");
-            new Processes().Import(Package(RecordType.Opportunity), false);
+            Run("ImportDataProcesses");
             GC.KeepAlive(first);
 
             Process process = LogOn().StageManager.Processes.Single(p => p.Name == "Direct Sales");
@@ -285,7 +305,7 @@ namespace DataBoss.Tests
         {
             using (Dialogs dialogs = new Dialogs(Dialogs.Result(DialogResult.OK)))
             {
-                new Processes().Import(Package(RecordType.Opportunity, Path.Combine(folder, "missing.pad")), true);
+                Run("ImportDataProcesses", true, Path.Combine(folder, "missing.pad"));
 
                 Assert.Empty(dialogs.Seen);
             }
@@ -307,7 +327,7 @@ namespace DataBoss.Tests
                 "ActivityHTHistoryTypeGroupId,IsActHTCustomHistory,ActHTIsUserRecordable",
                 "Site Visit,101," + typeGuid + ",Visit a site,1," + historyGuid + ",Site Visit Held,Visited,201,PendingWithAssociation,1,1,0,1,1");
 
-            new ActivityHistoryTypes().Import(Package(RecordType.Contact), false);
+            Run("ImportDataActivityTypes");
 
             ActFramework actfm = LogOn();
             Assert.Equal("Urgent", actfm.Activities.GetActivityPriorities(false).Single(p => p.ActivityPriorityGuid == urgent).Name);
@@ -351,7 +371,7 @@ namespace DataBoss.Tests
         {
             Write("Products.csv", "Name,ItemNumber,Cost,Price", "Widget,W-1,2.50,4.00", "Widget,W-2,1,1", "Gadget,G-1,10,25");
 
-            new Products().Import(Package(RecordType.Product), false);
+            Run("ImportDataProducts");
 
             CustomEntityManager<OpportunityProduct> list = (CustomEntityManager<OpportunityProduct>)LogOn().Products.GetManager();
             OpportunityProduct[] products = list.GetCustomEntities(null).ToArray();
