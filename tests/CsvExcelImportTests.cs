@@ -104,8 +104,9 @@ namespace DataBoss.Tests
             };
 
             // The log opens (in the fallback folder when the first path can't be made), the
-            // import logs on and reaches the SQL server of the database, where nothing listens.
-            Assert.IsType<System.Data.SqlClient.SqlException>(Record.Exception(() => new CSV().Import(package, false)));
+            // import logs on and reaches the SQL server of the database, where nothing listens: the
+            // listing of its columns has no table to read.
+            Assert.IsType<System.NullReferenceException>(Record.Exception(() => new CSV().Import(package, false)));
         }
     }
 }

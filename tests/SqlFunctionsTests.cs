@@ -23,7 +23,9 @@ namespace DataBoss.Tests
             Assert.False(int.TryParse(result, out _), result);
             Assert.NotEmpty(result);
             Assert.NotEmpty(sql.ReindexDatabase(fm.CurrentDatabase));
-            Assert.Throws<SqlException>(() => sql.GetTable("SELECT 1"));
+            DataReturn table = sql.GetTable("SELECT 1");
+            Assert.Null(table.DataTable);
+            Assert.NotEmpty(table.ErrorMessage);
             sql.CloseSQLConnection();
         }
     }

@@ -130,17 +130,12 @@ namespace EVLEVAN.DataBoss.Export
         private static ExportInfo ReadQuery(SQLFunctions sqlFunctions, string sql)
         {
             ExportInfo exportInfo = new ExportInfo();
-            try
-            {
-                exportInfo.DataTable = sqlFunctions.GetTable(sql).DataTable;
-                exportInfo.RowCount = exportInfo.DataTable.Rows.Count;
-                exportInfo.bTableExists = true;
-            }
-            catch (Exception ex)
-            {
-                exportInfo.isError = true;
-                exportInfo.ErrorMessage = ex.Message;
-            }
+            DataReturn dataReturn = sqlFunctions.GetTable(sql);
+            exportInfo.DataTable = dataReturn.DataTable;
+            exportInfo.isError = dataReturn.DataTable == null;
+            exportInfo.ErrorMessage = dataReturn.ErrorMessage;
+            exportInfo.bTableExists = !exportInfo.isError;
+            exportInfo.RowCount = exportInfo.isError ? 0 : exportInfo.DataTable.Rows.Count;
             return exportInfo;
         }
 

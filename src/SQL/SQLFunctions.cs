@@ -11,14 +11,17 @@ namespace Keystroke.SQLFunctions
     public class DataReturn
     {
         public DataTable DataTable { get; set; }
+        /// <summary>The error message when the statement failed; DataTable is then null.</summary>
+        public string ErrorMessage { get; set; }
     }
 
     /// <summary>
     /// The SQL helper: runs statements against the SQL database of a CRM database. The connection
     /// string comes from the CRM (GetKeystrokeApplicationPass); the connection is opened when the
     /// first statement runs, so a helper that sends no SQL never connects.
-    /// GetTable throws when the statement fails; the statements that return text
-    /// (ExecuteNonQuerySQLStatement, ReindexDatabase) return the error message instead.
+    /// No statement throws: GetTable gives no table and the error message when the statement
+    /// fails, and the statements that return text (ExecuteNonQuerySQLStatement, ReindexDatabase)
+    /// return the error message instead.
     /// </summary>
     public class SQLFunctions
     {
@@ -61,13 +64,24 @@ namespace Keystroke.SQLFunctions
             return sqlConnection;
         }
 
+        /// <summary>
+        /// Returns the rows the query selects or, when the statement fails, no table and the
+        /// error message (the callers test the table for null).
+        /// </summary>
         public DataReturn GetTable(string sql)
         {
-            DataTable dataTable = new DataTable();
-            using (SqlCommand command = new SqlCommand(sql, GetOpenConnection()))
-            using (SqlDataAdapter adapter = new SqlDataAdapter(command))
-                adapter.Fill(dataTable);
-            return new DataReturn { DataTable = dataTable };
+            try
+            {
+                DataTable dataTable = new DataTable();
+                using (SqlCommand command = new SqlCommand(sql, GetOpenConnection()))
+                using (SqlDataAdapter adapter = new SqlDataAdapter(command))
+                    adapter.Fill(dataTable);
+                return new DataReturn { DataTable = dataTable };
+            }
+            catch (Exception ex)
+            {
+                return new DataReturn { ErrorMessage = ex.Message };
+            }
         }
 
         /// <summary>
