@@ -27,7 +27,7 @@ namespace DataBoss.Tests
         private static readonly Guid Ann = Guid.NewGuid(), Bob = Guid.NewGuid();
 
         /// <summary>An export folder (ending with a separator, as the folder picker gives it) with two contacts.</summary>
-        private static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
+        internal static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
         {
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             File.WriteAllText(folder + "CONTACTS.csv",
@@ -44,7 +44,7 @@ namespace DataBoss.Tests
         }
 
         /// <summary>The package ImportDataContacts builds from the form, with "don't match IDs" unticked.</summary>
-        private static ImportPackage Package(string folder, string pad) => new ImportPackage
+        internal static ImportPackage Package(string folder, string pad) => new ImportPackage
         {
             EntityType = RecordType.Contact,
             CSVFileLocation = folder,
@@ -55,7 +55,7 @@ namespace DataBoss.Tests
             IsMatchID = true,
         };
 
-        private static ActFramework LogOn(string pad)
+        internal static ActFramework LogOn(string pad)
         {
             ActFramework act = new ActFramework();
             act.LogOn(pad, "Chris", "");
@@ -153,6 +153,27 @@ namespace DataBoss.Tests
                 Assert.Equal(first.ID, ((Act.Framework.Companies.Company)second).ParentCompany.ID);
             if (type == RecordType.Group)
                 Assert.Equal(first.ID, ((Act.Framework.Groups.Group)second).ParentGroup.ID);
+        }
+
+        [Fact]
+        public void MappingDialogCreatesTheUnmappedFieldsWithItsPrefixAndMapsThem()
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            File.WriteAllText(folder + "CONTACTS.csv", "E-mail,Shoe size\r\nann@example.com,7\r\n");
+            string pad = TestPad.Make(folder);
+            ActFramework act = LogOn(pad);
+            ImportPackage package = Package(folder, pad);
+            package.MapFile = "ContactsMap.map";
+
+            using (FieldMapping mapping = new FieldMapping(act, package))
+            using (new Dialogs(Dialogs.Result(DialogResult.Yes)))
+            {
+                ((Control)typeof(FieldMapping).GetField("textFieldPrefix", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mapping)).Text = "imp";
+                typeof(FieldMapping).GetMethod("buttonCreateRemainingFields_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(mapping, new object[] { null, EventArgs.Empty });
+            }
+
+            Assert.Contains(act.Contacts.GetContactFieldDescriptors(), d => d.DisplayName == "imp_Shoe size");
+            Assert.Contains("Shoe size,Shoe size,,,,,,imp_Shoe size,", File.ReadAllText(folder + "ContactsMap.map"));
         }
 
         [Fact]
