@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Act.Framework;
 using Act.Framework.Activities;
 using Act.Framework.Histories;
 using Act.Framework.Notes;
+using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Import;
 using EVLEVAN.DataBoss.Packages;
 using Xunit;
@@ -13,8 +16,8 @@ using Xunit;
 namespace DataBoss.Tests
 {
     /// <summary>
-    /// Activities, cleared activities, histories and notes imported as the Main form's builders
-    /// run them (Main.3.cs ImportDataActivities …), on files made here, into a CRM stand-in
+    /// Activities, cleared activities, histories and notes imported through the Main form's
+    /// buttons (Main.2.cs, and their builders in Main.3.cs), on files made here, into a CRM stand-in
     /// database that already holds the contact, company, group and opportunity they link to.
     /// </summary>
     public class ActivityImportTests
@@ -77,19 +80,24 @@ namespace DataBoss.Tests
                 return fm;
             }
 
-            /// <summary>The package the builders make, with the form's boxes left as a user leaves them.</summary>
-            public ImportPackage Package() => new ImportPackage
+            /// <summary>
+            /// Clicks an import button of the Main form (its handler), with the import folder and
+            /// the destination filled in, "don't match IDs" and "import cleared activities" ticked.
+            /// </summary>
+            public void Click(string button)
             {
-                EntityType = RecordType.Contact,
-                CSVFileLocation = L,
-                DestDatabase = Pad,
-                DestUsername = "Admin",
-                DestPassword = "",
-                IsMatchID = false,
-                IsSkipRecords = false,
-                SkipRecordsCount = 0,
-                IsStripRTFHTML = false
-            };
+                using (var main = new Main(new string[0]))
+                {
+                    Control Find(string name) => main.Controls.Find(name, true).Single();
+                    Find("buttonCSVTempLocation").Text = L;
+                    Find("textDestDatabase").Text = Pad;
+                    Find("textDestUsername").Text = "Admin";
+                    Find("textDestPassword").Text = "";
+                    ((CheckBox)Find("checkDontIDMatch")).Checked = true;
+                    ((CheckBox)Find("checkImportClearedActivities")).Checked = true;
+                    typeof(Main).GetMethod(button + "_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
+                }
+            }
 
             public void Write(string name, params string[] lines)
             {
@@ -139,7 +147,7 @@ namespace DataBoss.Tests
             var w = new World();
             WriteActivityFiles(w, PlainRow(), WeeklyRow);
 
-            new Activities().Import(w.Package(), false, true);
+            w.Click("buttonImportActivities");
 
             Dictionary<string, string> ids = w.Map("ACTIVITIES_Exported_IDs.csv", "OLD_ID", "NEW_ID");
             ActFramework fm = w.LogOn();
@@ -168,7 +176,7 @@ namespace DataBoss.Tests
             // Type 77 is neither mapped nor a type of the database, so that activity cannot be saved.
             WriteActivityFiles(w, PlainRow(isPrivate: "TRUE"), PlainRow(failingId, "77", "TRUE"));
 
-            new Activities().Import(w.Package(), false, true);
+            w.Click("buttonImportActivities");
 
             Dictionary<string, string> ids = w.Map("ACTIVITIES_Exported_IDs.csv", "OLD_ID", "NEW_ID");
             Assert.False(ids.ContainsKey(failingId));
@@ -180,11 +188,11 @@ namespace DataBoss.Tests
         {
             var w = new World();
             WriteActivityFiles(w, WeeklyRow);
-            new Activities().Import(w.Package(), false, true);
+            w.Click("buttonImportActivities");
             // Two dates recorded: the second instance's, and one on which no instance falls.
             w.Write("ACTIVITYACCESSORSCLEARED.csv", "UID,DATE_CLEARED", WeeklyId + ",2026-01-12 09:00:00", WeeklyId + ",2026-03-02 09:00:00");
 
-            new ClearedActivities().Import(w.Package(), false);
+            w.Click("buttonImportClearedActivities");
 
             string newId = w.Map("ACTIVITIES_Exported_IDs.csv", "OLD_ID", "NEW_ID")[WeeklyId];
             Assert.Equal(new[] { false, true, false, false }, Instances(w.LogOn(), newId).Cast<Activity>().Select(a => a.IsCleared));
@@ -214,7 +222,7 @@ namespace DataBoss.Tests
             var w = new World();
             WriteHistoryFiles(w);
 
-            new Histories().Import(w.Package(), false);
+            w.Click("buttonImportHistory");
 
             ActFramework fm = w.LogOn();
             History history = fm.Histories.GetHistories(w.Contact).Cast<History>().Single();
@@ -234,7 +242,7 @@ namespace DataBoss.Tests
             // With no links the history cannot be saved.
             WriteHistoryFiles(w, "TRUE", linked: false);
 
-            new Histories().Import(w.Package(), false);
+            w.Click("buttonImportHistory");
 
             Assert.Equal(new[] { "ID" }, File.ReadAllLines(Path.Combine(w.Folder, "HISTORIES_PRIVACY_EXCLUSIONS.csv")));
             Assert.Equal(new[] { "RecordID,HistoryID" }, File.ReadAllLines(Path.Combine(w.Folder, "HISTORIES_Exported_IDs.csv")));
@@ -263,7 +271,7 @@ namespace DataBoss.Tests
             var w = new World();
             WriteNoteFiles(w);
 
-            new Notes().Import(w.Package(), false);
+            w.Click("buttonImportNotes");
 
             ActFramework fm = w.LogOn();
             Note note = fm.Notes.GetNotes(w.Contact).Cast<Note>().Single();
@@ -284,7 +292,7 @@ namespace DataBoss.Tests
             // With no links the note cannot be saved.
             WriteNoteFiles(w, "TRUE", linked: false);
 
-            new Notes().Import(w.Package(), false);
+            w.Click("buttonImportNotes");
 
             Assert.Equal(new[] { "NOT_ID" }, File.ReadAllLines(Path.Combine(w.Folder, "PRIVATE_FIELDS.TXT")));
             Assert.Equal(new[] { "OLD_ID,NEW_ID" }, File.ReadAllLines(Path.Combine(w.Folder, "NOTES.TXT")));
