@@ -244,7 +244,7 @@ namespace DataBoss.Tests
 
             w.Click("buttonImportHistory");
 
-            Assert.Equal(new[] { "ID" }, File.ReadAllLines(Path.Combine(w.Folder, "HISTORIES_PRIVACY_EXCLUSIONS.csv")));
+            Assert.Equal(new[] { "ID" }, File.ReadAllLines(Path.Combine(w.Folder, "HistoryPrivateData.csv")));
             Assert.Equal(new[] { "RecordID,HistoryID" }, File.ReadAllLines(Path.Combine(w.Folder, "HISTORIES_Exported_IDs.csv")));
         }
 

@@ -1,7 +1,8 @@
 namespace EVLEVAN.DataBoss.Properties
 {
     /// <summary>
-    /// Settings of the history import: its file names (relative to the import folder), the
+    /// Settings of the history import: its file names (relative to the import folder; the private
+    /// list is the one the private-records job reads, PrivateRecordFiles.Histories), the
     /// columns it reads and writes, and its log texts.
     /// The entity maps are the ones the contact, company, group and opportunity imports write
     /// (&lt;ENTITY&gt;SourceUIDs.csv, MappingKey,DestIDValue); the user map has the same form.
@@ -17,7 +18,7 @@ namespace EVLEVAN.DataBoss.Properties
 
         // Files
         internal string Log { get { return "HISTORIES_DataImport.log"; } }
-        internal string CSVPrivate { get { return "HISTORIES_PRIVACY_EXCLUSIONS.csv"; } }
+        internal string CSVPrivate { get { return "HistoryPrivateData.csv"; } }
         // The history data file; {0} is the import folder. {1}, the record-ID column, is not part of
         // the name.
         internal string CountRecords { get { return "{0}HISTORIES_DATA.csv"; } }
