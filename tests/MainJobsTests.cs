@@ -1,0 +1,360 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Act.Framework;
+using Act.Framework.Companies;
+using Act.Framework.Contacts;
+using Act.Framework.Database;
+using Act.Framework.Groups;
+using Act.Framework.MutableEntities;
+using Act.Framework.Opportunities;
+using EVLEVAN.DataBoss;
+using EVLEVAN.DataBoss.Forms;
+using Xunit;
+
+namespace DataBoss.Tests
+{
+    /// <summary>
+    /// The Main form built behind the licence check (its constructor, not its start), with its
+    /// boxes filled and its handlers called as the buttons would.
+    /// </summary>
+    internal sealed class MainForm : IDisposable
+    {
+        private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+        public readonly Main Form = new Main(new string[0]);
+
+        /// <summary>The form as built, its boxes restored from the saved setup.</summary>
+        public MainForm()
+        {
+        }
+
+        /// <summary>A form whose CSV folder is folder (as the folder browser gives it) and whose destination is pad.</summary>
+        public MainForm(string folder, string pad = null)
+        {
+            Text("buttonCSVTempLocation", folder + "\\");
+            Text("textDestDatabase", pad ?? "");
+            Text("textDestUsername", "Chris");
+            Text("textDestPassword", "");
+        }
+
+        public T Field<T>(string name) => (T)typeof(Main).GetField(name, Members).GetValue(Form);
+
+        public void Text(string control, string value) => Field<Control>(control).Text = value;
+
+        public string Text(string control) => Field<Control>(control).Text;
+
+        /// <summary>Runs a handler or method; the exception it throws is rethrown as it is.</summary>
+        public object Call(string method, params object[] args)
+        {
+            try
+            {
+                return typeof(Main).GetMethods(Members).First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(Form, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
+            }
+        }
+
+        public void Click(string handler) => Call(handler, Form, EventArgs.Empty);
+
+        /// <summary>Answers a file dialog by typing the path and pressing its button (Open or Save).</summary>
+        public static Action<Form> File(string path, string button = "Open") => Dialogs.Then(
+            f => Dialogs.AllControls(f).OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = path,
+            Dialogs.Click(button));
+
+        /// <summary>Picks an item in the FieldPicker and presses OK.</summary>
+        public static Action<Form> Pick(string item) => Dialogs.Then(
+            f => Dialogs.AllControls(f).OfType<ListBox>().First().SelectedItem = item,
+            Dialogs.Click("OK"));
+
+        /// <summary>
+        /// The log-on form's names and texts are emptied: its second text box is the user name and
+        /// its first button Log On.
+        /// </summary>
+        public static readonly Action<Form> LogOn = Dialogs.Then(
+            f => Dialogs.AllControls(f).OfType<TextBox>().ElementAt(1).Text = "Chris",
+            Dialogs.Click(""));
+
+        public static readonly Action<Form> OK = Dialogs.Result(DialogResult.OK);
+
+        public void Dispose() => Form.Dispose();
+    }
+
+    public class MainJobsTests
+    {
+        private static ActFramework Open(string pad)
+        {
+            ActFramework framework = new ActFramework();
+            framework.LogOn(pad, "Chris", "");
+            return framework;
+        }
+
+        /// <summary>Adds a custom field to the database and returns the framework logged on to it.</summary>
+        private static ActFramework NewField(string pad, string name, RecordType type, FieldDataType dataType)
+        {
+            ActFramework framework = Open(pad);
+            framework.Database.LockDatabase(DatabaseLockReason.CustomField);
+            framework.Fields.Save(new FieldDescriptor(name, type, dataType));
+            framework.Database.UnlockDatabase();
+            return framework;
+        }
+
+        private static Contact NewContact(ActFramework framework, string email)
+        {
+            Contact contact = framework.Contacts.CreateContact();
+            contact.Fields["E-mail", FieldNameType.DisplayName] = email;
+            contact.Update();
+            return contact;
+        }
+
+        private static Contact ReadContact(string pad, Guid id)
+        {
+            return Open(pad).Contacts.GetContactsByID(null, new[] { id })[0];
+        }
+
+        [Fact]
+        public void EmailsSetDncOnTheContactWithThatAddress()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+            ActFramework framework = Open(pad);
+            Guid listed = NewContact(framework, "ann@example.com").ID, other = NewContact(framework, "bob@example.com").ID;
+            File.WriteAllText(Path.Combine(folder, "ImportEmails.csv"), "Email,DNC\r\nANN@example.com ,Yes\r\nnobody@example.com,Yes\r\n");
+
+            using (var main = new MainForm(folder, pad))
+            using (new Dialogs(MainForm.Pick("E-mail")))
+                main.Click("buttonEmail_Click");
+
+            Assert.Equal("True", ReadContact(pad, listed).Fields["DNC", FieldNameType.DisplayName]?.ToString());
+            Assert.NotEqual("True", ReadContact(pad, other).Fields["DNC", FieldNameType.DisplayName]?.ToString());
+            Assert.Contains("No contact found for nobody@example.com.", File.ReadAllText(Path.Combine(folder, "ImportEmailsSummary.txt")));
+        }
+
+        [Fact]
+        public void PhonesAreWrittenWithTheirExtensionApart()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+            Guid id = NewContact(Open(pad), "ann@example.com").ID;
+            File.WriteAllText(Path.Combine(folder, "temp.csv"),
+                "Alias,Type,Phone,Other,Work,Mobile,Residence\r\nann@example.com,Mobile,,,,555-123-4567 ext 12,\r\n");
+
+            using (var main = new MainForm(folder, pad))
+            using (new Dialogs(MainForm.Pick("E-mail")))
+                main.Click("buttonPhone_Click");
+
+            Contact read = ReadContact(pad, id);
+            Assert.Equal("(555) 123-4567", read.Fields["Mobile Phone", FieldNameType.InternalName]);
+            Assert.Equal("12", read.Fields["Mobile Phone Extension", FieldNameType.InternalName]);
+        }
+
+        [Fact]
+        public void PrivateRecordsListedByTheImportersAreMadePublic()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+            ActFramework framework = Open(pad);
+            Contact contact = NewContact(framework, "ann@example.com");
+            contact.AccessType = AccessType.Private;
+            contact.Update();
+            Company company = framework.Companies.CreateCompany();
+            company.AccessType = AccessType.Private;
+            company.Update();
+            Group group = framework.Groups.CreateGroup();
+            group.AccessType = AccessType.Private;
+            group.Update();
+            Opportunity opportunity = framework.Opportunities.CreateOpportunity();
+            opportunity.AccessType = AccessType.Private;
+            opportunity.Update();
+            // As the importers write them: one column, each under its own header.
+            File.WriteAllText(Path.Combine(folder, "ContactPrivateData.csv"), "RECORD_ID\r\n" + contact.ID + "\r\n");
+            File.WriteAllText(Path.Combine(folder, "CompanyPrivateData.csv"), "RECORD_ID\r\n" + company.ID + "\r\n");
+            File.WriteAllText(Path.Combine(folder, "GroupPrivateData.csv"), "RECORD_ID\r\n" + group.ID + "\r\n");
+            File.WriteAllText(Path.Combine(folder, "OpportunityPrivateData.csv"), "OPPORTUNITY_ID\r\n" + opportunity.ID + "\r\n");
+
+            using (var main = new MainForm(folder, pad))
+                main.Click("buttonPrivateRecords_Click");
+
+            ActFramework read = Open(pad);
+            Assert.Equal(AccessType.Public, read.Contacts.GetContactsByID(null, new[] { contact.ID })[0].AccessType);
+            Assert.Equal(AccessType.Public, read.Companies.GetCompaniesByID(null, new[] { company.ID })[0].AccessType);
+            Assert.Equal(AccessType.Public, read.Groups.GetGroupsByID(null, new[] { group.ID })[0].AccessType);
+            Assert.Equal(AccessType.Public, read.Opportunities.GetOpportunitiesByID(null, new[] { opportunity.ID })[0].AccessType);
+        }
+
+        [Fact]
+        public void BackupOfAPickedDatabaseWritesTheBackupFile()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder), backup = Path.Combine(folder, "backup.zip");
+            NewContact(Open(pad), "ann@example.com");
+
+            using (var main = new MainForm(folder))
+            using (var dialogs = new Dialogs(MainForm.File(pad), MainForm.File(backup, "Save"), MainForm.LogOn, MainForm.OK))
+            {
+                main.Click("buttonBackupDatabase_Click");
+                Assert.Contains("Backup complete.", dialogs.Seen.Last());
+            }
+
+            Assert.True(new FileInfo(backup).Length > 0);
+        }
+
+        [Fact]
+        public void OriginalIdsAreWrittenPerContact()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+            ActFramework framework = NewField(pad, "Original ID from Online InfoCenter", RecordType.Contact, FieldDataType.Character);
+            Contact contact = framework.Contacts.CreateContact();
+            contact.Fields["Original ID from Online InfoCenter", FieldNameType.DisplayName] = "OIC-7";
+            contact.Update();
+
+            using (var main = new MainForm(folder, pad))
+            using (new Dialogs(MainForm.OK))
+                main.Click("buttonExportOriginalIDs_Click");
+
+            Assert.Contains(contact.ID.ToString().ToUpper() + "\tOIC-7", File.ReadAllLines(Path.Combine(folder, "OriginalIDs.txt")));
+        }
+
+        [Fact]
+        public void StripRtfHtmlRewritesTheChosenColumnAsPlainText()
+        {
+            string folder = TestFolder.Make(), csv = Path.Combine(folder, "notes.csv");
+            File.WriteAllText(csv, "Id,Bio\r\n1,\"<p>Hi&nbsp;there</p>\nsee &lt;b&gt; in C:\\new\"\r\n");
+
+            using (var main = new MainForm(folder))
+            using (new Dialogs(MainForm.File(csv), MainForm.Pick("Bio"), MainForm.OK))
+                main.Click("buttonStripRTFHMTLCodes_Click");
+
+            Assert.Contains("Hi there see <b> in C:\\new", File.ReadAllText(csv));
+            Assert.True(File.Exists(csv + ".original"));
+        }
+
+        [Fact]
+        public void ImagesAreSetOnTheRecordTheirFileNames()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+            ActFramework framework = NewField(pad, "Logo", RecordType.Company, FieldDataType.Picture);
+            Company company = framework.Companies.CreateCompany();
+            company.Update();
+            Guid staged = Guid.NewGuid();
+            // The image field's type column is named by a hidden string: its stand-in's text.
+            File.WriteAllText(Path.Combine(folder, "companytemplateheaders"), "Company ID,Image,#-395543432\r\nLogo,Logo,Import ID\r\n");
+            File.WriteAllText(Path.Combine(folder, "companyuidcorrelations"), "staged_company_id,company_uid\r\n" + staged + "," + company.ID + "\r\n");
+            using (var bitmap = new Bitmap(2, 2))
+                bitmap.Save(Path.Combine(folder, "Co_" + staged + "_Logo.png"), System.Drawing.Imaging.ImageFormat.Png);
+            File.WriteAllText(Path.Combine(folder, "Co_readme.txt"), "not an image");
+
+            using (var main = new MainForm(folder, pad))
+            using (var dialogs = new Dialogs(MainForm.OK))
+            {
+                // The image library takes the path as it is: a folder typed with "/" (mono).
+                main.Text("buttonCSVTempLocation", folder + "/");
+                main.Click("buttonImages_Click");
+                Assert.Empty(dialogs.Seen);
+            }
+
+            Assert.IsAssignableFrom<Image>(Open(pad).Companies.GetCompaniesByID(null, new[] { company.ID })[0].Fields["Logo", FieldNameType.Alias]);
+        }
+
+        [Fact]
+        public void DeleteTempFilesEmptiesOnlyTheProgramsTempFolder()
+        {
+            string temp = Path.Combine(Path.GetTempPath(), "dataBoss4Act");
+            Directory.CreateDirectory(Path.Combine(temp, "sub"));
+            File.WriteAllText(Path.Combine(temp, "sub", "a.csv"), "x");
+            string mine = Path.Combine(TestFolder.Make(), "keep.csv");
+            File.WriteAllText(mine, "x");
+
+            using (var main = new MainForm(Path.GetDirectoryName(mine)))
+            {
+                main.Click("buttonDeleteTempFiles_Click");
+                Assert.StartsWith("Files to be Deleted: 0", main.Text("labelTempFileData"));
+            }
+
+            Assert.False(File.Exists(Path.Combine(temp, "sub", "a.csv")));
+            Assert.True(File.Exists(mine));
+        }
+
+        [Fact]
+        public void SavedSetupIsRestoredWhenTheFormIsBuilt()
+        {
+            // A key of the program's that does not exist yet, as on a new machine.
+            string regPath = AppInfo.RegPath;
+            AppInfo.RegPath = @"SOFTWARE\dataBoss4Act\Tests " + Guid.NewGuid().ToString("N") + @"\";
+            try
+            {
+                string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+
+                using (var main = new MainForm(folder, pad))
+                    main.Click("buttonSaveSetup_Click");
+
+                using (var main = new MainForm())
+                {
+                    Assert.Equal(pad, main.Text("textDestDatabase"));
+                    Assert.Equal(folder + "\\", main.Text("buttonCSVTempLocation"));
+                }
+            }
+            finally
+            {
+                AppInfo.RegPath = regPath;
+            }
+        }
+
+        [Fact]
+        public void TestProceduresGoOnPastTheFailedStatementToThePreferences()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+
+            using (var main = new MainForm(folder))
+            {
+                main.Text("textSourceDatabase", pad);
+                main.Text("textSourceUsername", "Chris");
+                main.Click("buttonTestProcedures_Click");
+            }
+
+            Assert.Equal("TestValue", Open(pad).Preferences.UserPreferencesDB.GetDBPreference("TestSetting"));
+        }
+
+        [Fact]
+        public void AboutShowsTheProgramAndItsLicenceState()
+        {
+            using (var main = new MainForm(TestFolder.Make()))
+            using (var dialogs = new Dialogs(MainForm.OK))
+            {
+                main.Click("buttonAbout_Click");
+                Assert.Contains("dataBoss", dialogs.Seen.Single());
+                Assert.Contains("Not licensed", dialogs.Seen.Single());
+            }
+        }
+
+        [Fact]
+        public void ReindexShowsTheConnectionError()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+
+            using (var main = new MainForm(folder))
+            using (var dialogs = new Dialogs(MainForm.File(pad), MainForm.LogOn, MainForm.OK))
+            {
+                main.Click("buttonReindexDatabase_Click");
+                Assert.Contains("*.pad", dialogs.Seen[0]);
+                Assert.Equal(3, dialogs.Seen.Count);
+                Assert.DoesNotContain("rebuilt", dialogs.Seen[2]);
+            }
+        }
+
+        [Fact]
+        public void ClearedActivitiesViewerReportsTheConnectionError()
+        {
+            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+
+            using (var main = new MainForm(folder))
+            using (var dialogs = new Dialogs(MainForm.File(pad), MainForm.LogOn, MainForm.OK, MainForm.OK))
+            {
+                main.Click("buttonShowClearedActivities_Click");
+                Assert.Contains("Unable to read the cleared activities", dialogs.Seen[2]);
+                Assert.StartsWith("Cleared Activities", dialogs.Seen[3]);
+            }
+        }
+    }
+}
