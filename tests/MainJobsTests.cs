@@ -173,6 +173,9 @@ namespace DataBoss.Tests
             File.WriteAllText(Path.Combine(folder, "CompanyPrivateData.csv"), "RECORD_ID\r\n" + company.ID + "\r\n");
             File.WriteAllText(Path.Combine(folder, "GroupPrivateData.csv"), "RECORD_ID\r\n" + group.ID + "\r\n");
             File.WriteAllText(Path.Combine(folder, "OpportunityPrivateData.csv"), "OPPORTUNITY_ID\r\n" + opportunity.ID + "\r\n");
+            // An activity goes through SQL: its statement fails here and the job goes on.
+            Directory.CreateDirectory(Path.Combine(folder, "ACTIVITIES"));
+            File.WriteAllText(Path.Combine(folder, "ACTIVITIES", "ACTIVITIES_PRIVACY_EXCLUSIONS.csv"), "ID\r\n" + Guid.NewGuid() + "\r\n");
 
             using (var main = new MainForm(folder, pad))
                 main.Click("buttonPrivateRecords_Click");
