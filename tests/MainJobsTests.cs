@@ -273,6 +273,13 @@ namespace DataBoss.Tests
             {
                 main.Click("buttonDeleteTempFiles_Click");
                 Assert.StartsWith("Files to be Deleted: 0", main.Text("labelTempFileData"));
+
+                // Opening the page that shows the count counts again.
+                File.WriteAllText(Path.Combine(temp, "b.csv"), "x");
+                var tools = main.Field<DevExpress.XtraTab.XtraTabPage>("tabPageTools");
+                main.Call("xtraTabControl_SelectedPageChanged", main.Form, new DevExpress.XtraTab.TabPageChangedEventArgs(null, tools));
+                Assert.StartsWith("Files to be Deleted: 1", main.Text("labelTempFileData"));
+                File.Delete(Path.Combine(temp, "b.csv"));
             }
 
             Assert.False(File.Exists(Path.Combine(temp, "sub", "a.csv")));
