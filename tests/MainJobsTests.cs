@@ -188,6 +188,19 @@ namespace DataBoss.Tests
         }
 
         [Fact]
+        public void PrivateRecordsOnADatabaseThatCannotBeOpenedEndWithTheLogOnError()
+        {
+            string folder = TestFolder.Make();
+
+            using (var main = new MainForm(folder, Path.Combine(folder, "missing.pad")))
+            using (var dialogs = new Dialogs(MainForm.OK))
+            {
+                main.Click("buttonPrivateRecords_Click");
+                Assert.Contains("Unable to log on", dialogs.Seen.Single());
+            }
+        }
+
+        [Fact]
         public void BackupOfAPickedDatabaseWritesTheBackupFile()
         {
             string folder = TestFolder.Make(), pad = TestPad.Make(folder), backup = Path.Combine(folder, "backup.zip");
