@@ -8,15 +8,14 @@ using System.Windows.Forms;
 using Act.Framework;
 using DataStreams.Csv;
 using EVLEVAN.DataBoss.Forms;
-using EVLEVAN.DataBoss.Import;
 using EVLEVAN.DataBoss.Packages;
 using Xunit;
 
 namespace DataBoss.Tests
 {
     /// <summary>
-    /// The CSV/TSV and Excel contact imports and the Excel mapping dialog, with the package that
-    /// ImportDataCSV / ImportDataExcel build, into the CRM stand-in.
+    /// The CSV and Excel contact imports through the Main form's builders (ImportDataCSV,
+    /// ImportDataExcel), and the Excel mapping dialog with the package ImportDataExcel builds.
     /// </summary>
     public class CsvExcelImportTests
     {
@@ -82,31 +81,44 @@ namespace DataBoss.Tests
                 map.Rows.Cast<DataRow>().Select(r => r["$ColumnName"] + "|" + r["$DestinationField"] + "|" + r["$ActField"]));
         }
 
+        // Both imports list the destination's columns through SQL (GetAllColumns, SQLStrings.AllColumns)
+        // after logging on and before their mapping dialog and rows; no SQL server runs here, so
+        // that listing gets no table and each job ends there (GetAllColumns' own path). The tests
+        // keep to what the jobs do before it.
+
         [Fact]
-        public void CsvImportGetsPastItsLogToTheLogOnAndTheSqlListingOfColumns()
+        public void CsvImportThroughTheBuilderWritesItsLogInTheDocumentsFolder()
         {
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             string pad = TestPad.Make(folder);
             string file = folder + "contacts.csv";
             File.WriteAllText(file, "First,Mail\r\nAnn,ann@example.com\r\n");
+            // As the .csv button opens it.
             CsvReader reader = new CsvReader(file);
             reader.Settings.Delimiter = ',';
-            ImportPackage package = new ImportPackage
-            {
-                EntityType = RecordType.Contact,
-                CSVFileLocation = folder,
-                CSVXLS_ImportFilename = file,
-                DestDatabase = pad,
-                DestUsername = "Chris",
-                DestPassword = "",
-                SourceDBTag = "",
-                CSVReader = reader,
-            };
+            // The first log path nests the file's folder under the log root, which can't be made;
+            // the import then logs in the Documents folder, overwriting the log of a run before.
+            string log = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\CONTACT - CSV Import.log";
+            File.Delete(log);
 
-            // The log opens (in the fallback folder when the first path can't be made), the
-            // import logs on and reaches the SQL server of the database, where nothing listens: the
-            // listing of its columns has no table to read.
-            Assert.IsType<System.NullReferenceException>(Record.Exception(() => new CSV().Import(package, false)));
+            using (Main main = EntityImportTests.Form(folder, pad))
+                Record.Exception(() => EntityImportTests.Build(main, "ImportDataCSV", reader, file));
+
+            Assert.NotEmpty(File.ReadAllLines(log));
+        }
+
+        [Fact]
+        public void ExcelImportThroughTheBuilderWritesItsLogBesideTheFileFolder()
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            string pad = TestPad.Make(folder);
+            string file = Xlsx(folder, new[] { "First Name", "E-mail" }, new[] { "Ann", "ann@example.com" });
+
+            using (Main main = EntityImportTests.Form(folder, pad))
+                Record.Exception(() => EntityImportTests.Build(main, "ImportDataExcel", new DataStreams.Xlsx.XlsxReader(file), file));
+
+            // The log is named after the file's folder: "<folder>.xlsx-CONTACT.log".
+            Assert.NotEmpty(File.ReadAllLines(Path.GetDirectoryName(file) + ".xlsx-CONTACT.log"));
         }
     }
 }

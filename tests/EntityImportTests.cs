@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Act.Framework;
 using Act.Framework.Contacts;
@@ -12,15 +13,15 @@ using Act.Framework.Database;
 using EVLEVAN.DataBoss;
 using EVLEVAN.DataBoss.ACT;
 using EVLEVAN.DataBoss.Forms;
-using EntityImporter = EVLEVAN.DataBoss.Import.MutableEntity;
 using EVLEVAN.DataBoss.Packages;
 using Xunit;
 
 namespace DataBoss.Tests
 {
     /// <summary>
-    /// The contacts import of MutableEntity on an export folder made by the test, into the CRM
-    /// stand-in, with the package the Main form's builder (ImportDataContacts) makes.
+    /// The contacts, groups, companies, opportunities and product services imports through the
+    /// Main form's builders (ImportDataContacts …) on an export folder made by the test, into the
+    /// CRM stand-in; the mapping and merge dialogs and the field creation they use.
     /// </summary>
     public class EntityImportTests
     {
@@ -55,6 +56,27 @@ namespace DataBoss.Tests
             IsMatchID = true,
         };
 
+        /// <summary>
+        /// The main form (built behind the licence check, without the start) with the export
+        /// folder and the destination filled in as a user would, "don't match IDs" unticked.
+        /// </summary>
+        internal static Main Form(string folder, string pad)
+        {
+            Main main = new Main(new string[0]);
+            Control Find(string name) => main.Controls.Find(name, true).Single();
+            Find("buttonCSVTempLocation").Text = folder;
+            Find("textDestDatabase").Text = pad;
+            Find("textDestUsername").Text = "Chris";
+            Find("textDestPassword").Text = "";
+            Find("textSourceDBTag").Text = "";
+            ((CheckEdit)Find("checkDontIDMatch")).Checked = false;
+            return main;
+        }
+
+        /// <summary>Calls one of the form's private builders (ImportDataContacts, ImportDataCSV …) with these arguments.</summary>
+        internal static void Build(Main main, string builder, params object[] args) =>
+            typeof(Main).GetMethod(builder, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, args);
+
         internal static ActFramework LogOn(string pad)
         {
             ActFramework act = new ActFramework();
@@ -71,8 +93,9 @@ namespace DataBoss.Tests
             string folder = ExportFolder();
             string pad = TestPad.Make(folder);
 
-            // An automatic run (no mapping dialog), as ImportDataContacts(true) runs it.
-            new EntityImporter().Import(Package(folder, pad), true, false);
+            // An automatic run (no mapping dialog), as the full import runs it.
+            using (Main main = Form(folder, pad))
+                Build(main, "ImportDataContacts", true, false);
 
             Contact[] contacts = Imported(LogOn(pad));
             Assert.Equal(2, contacts.Length);
@@ -93,7 +116,8 @@ namespace DataBoss.Tests
             string pad = TestPad.Make(folder);
             ImportPackage package = Package(folder, pad);
             // The mapping dialog maps the E-mail column by its name and saves the map the import
-            // reads; the merge dialog saves the merge settings: match on the e-mail alias.
+            // reads (the form's own mapping step names its map by a hidden string); the merge
+            // dialog saves the merge settings: match on the e-mail alias.
             ActFramework act = LogOn(pad);
             package.MapFile = "ContactsMap.map";
             using (new Dialogs(Dialogs.Click("Save")))
@@ -108,11 +132,14 @@ namespace DataBoss.Tests
             using (MergeCriteria merge = new MergeCriteria(act, package))
                 Assert.Equal(DialogResult.OK, merge.ShowDialog());
             act.LogOff();
-            new EntityImporter().Import(Package(folder, pad), true, false);
 
             // The second run finds both contacts by their e-mail, with new names in the file.
-            File.WriteAllText(folder + "CONTACTS.csv", File.ReadAllText(folder + "CONTACTS.csv").Replace(Ann.ToString(), Guid.NewGuid().ToString()).Replace("Ann,B", "Anne,B"));
-            new EntityImporter().Import(Package(folder, pad), true, false);
+            using (Main main = Form(folder, pad))
+            {
+                Build(main, "ImportDataContacts", true, false);
+                File.WriteAllText(folder + "CONTACTS.csv", File.ReadAllText(folder + "CONTACTS.csv").Replace(Ann.ToString(), Guid.NewGuid().ToString()).Replace("Ann,B", "Anne,B"));
+                Build(main, "ImportDataContacts", true, false);
+            }
 
             Contact[] contacts = Imported(LogOn(pad));
             Assert.Equal(2, contacts.Length);
@@ -120,11 +147,11 @@ namespace DataBoss.Tests
         }
 
         [Theory]
-        [InlineData(RecordType.Company, "COMPANIES", "UID_COMPANIES,ACT_COMPANY_ID,PARENT_COMPANY_UID", "COMPANY_ID", "Companies", "Companies")]
-        [InlineData(RecordType.Group, "GROUPS", "UID_GROUPS,ACT_GROUP_ID,PARENT_GROUP_UID", "GROUP_ID", "Groups", "Groups")]
-        [InlineData(RecordType.Opportunity, "OPPORTUNITIES", "UID_OPPORTUNITIES,ACT_OPPORTUNITY_ID,PROCESS_STAGE", "OPPORTUNITY_ID", "Opportunities", "Opps")]
-        [InlineData(RecordType.Product, "PRODUCTS", "PRODUCT_UID,ACT_PRODUCT_ID,X", "PRODUCT_ID", "Products", "Products")]
-        public void GroupCompanyOpportunityAndProductImportsCreateTheirRecords(RecordType type, string entity, string columns, string idColumn, string access, string accessors)
+        [InlineData(RecordType.Company, "ImportDataCompanies", "COMPANIES", "UID_COMPANIES,ACT_COMPANY_ID,PARENT_COMPANY_UID", "COMPANY_ID", "Companies", "Companies")]
+        [InlineData(RecordType.Group, "ImportDataGroups", "GROUPS", "UID_GROUPS,ACT_GROUP_ID,PARENT_GROUP_UID", "GROUP_ID", "Groups", "Groups")]
+        [InlineData(RecordType.Opportunity, "ImportDataOpportunities", "OPPORTUNITIES", "UID_OPPORTUNITIES,ACT_OPPORTUNITY_ID,PROCESS_STAGE", "OPPORTUNITY_ID", "Opportunities", "Opps")]
+        [InlineData(RecordType.Product, "ImportDataProductServices", "PRODUCTS", "PRODUCT_UID,ACT_PRODUCT_ID,X", "PRODUCT_ID", "Products", "Products")]
+        public void GroupCompanyOpportunityAndProductImportsCreateTheirRecords(RecordType type, string builder, string entity, string columns, string idColumn, string access, string accessors)
         {
             string folder = ExportFolder();
             string pad = TestPad.Make(folder);
@@ -133,10 +160,9 @@ namespace DataBoss.Tests
                 Ann + ",,,,2020-03-04 12:00:00,,\r\n" + Bob + ",," + (type == RecordType.Product ? "" : Ann.ToString()) + ",,2020-03-04 12:00:00,,\r\n");
             File.WriteAllText(folder + access + "AccessLevelSourceIDs.csv", idColumn + ",ACCESS_LEVEL\r\n");
             File.WriteAllText(folder + accessors + "EntityAccessorsSourceUIDs.csv", idColumn + ",ACCESSOR_ID\r\n");
-            ImportPackage package = Package(folder, pad);
-            package.EntityType = type;
 
-            new EntityImporter().Import(package, true, false);
+            using (Main main = Form(folder, pad))
+                Build(main, builder, true, false);
 
             ActFramework act = LogOn(pad);
             MutableEntity[] records = type == RecordType.Company ? act.Companies.GetCompanies(null).Cast<MutableEntity>().ToArray()
@@ -199,6 +225,9 @@ namespace DataBoss.Tests
                 creation.UnLockACT();
                 Assert.Empty(dialogs.Seen);
             }
+
+            // The lock taken when none was held is the one released.
+            Assert.Equal(DatabaseLockType.None, act.Database.RetrieveDatabaseLockInfo().LockType);
 
             Assert.Equal("Field already exists.", creation.htFieldErrors["Title"]);
             FieldDescriptor rate = act.Fields.GetFields(RecordType.Contact).Cast<FieldDescriptor>().Single(f => f.Name == "imp_Rate");
