@@ -239,8 +239,8 @@ namespace DataBoss.Tests
             Run("ImportDataResources");
 
             ActivityResource projector = LogOn().ActivityResources.GetResources().Single();
-            Assert.Equal("R-100", projector.Key);
-            Assert.Equal("Projector", projector.Name);
+            Assert.Equal("R-100", projector.Name);
+            Assert.Equal("Projector", projector.Description);
             Assert.True(projector.IsActive);
         }
 
@@ -249,6 +249,7 @@ namespace DataBoss.Tests
         {
             Write("out.csv", "SKU,ActivityName,IsParentActivity", "R-100,Projector,0", "R-100,Projector,0");
 
+            Run("ImportDataResources");
             Run("ImportDataResources");
 
             Assert.Single(LogOn().ActivityResources.GetResources());

@@ -154,6 +154,7 @@ namespace EVLEVAN.DataBoss.Forms
 		public Main(string[] args)
 		{
 			InitializeComponent();
+			ExePath = this.GetType().Assembly.Location;
 
 			if (args?.Length > 0)
 			{
@@ -337,7 +338,7 @@ namespace EVLEVAN.DataBoss.Forms
 			textSourcePassword.Text = Registry.GetRegistry(@"Software\BelmeLin\Datastreams\Password", "");
 			// The hide_ACT_login value is read from the CSV key itself, not from a subkey.
 			// SetRegInfo never writes it, so the checkbox state is not saved there.
-			checkNoActLogin.Checked = parser.GetBoolValue(Registry.GetRegistry(@"Software\BelmeLin\Datastreams\CSV", "hide_ACT_login"));
+			checkNoActLogin.Checked = parser.GetBoolValue(Registry.GetRegistry(@"Software\BelmeLin\Datastreams\CSV", "hide_ACT_login", "false"));
 		}
 
 		/// <summary>

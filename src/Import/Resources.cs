@@ -126,6 +126,7 @@ namespace EVLEVAN.DataBoss.Import
 
 
             UpdateStatus(logger.WriteLogger("Import Done"));
+            logger.CloseLog();
 
             // Only reached after a successful logon, so the form shown by UpdateStatus is closed
             // here.

@@ -388,16 +388,18 @@ namespace Act.Framework.ActivityResources
     /// <summary>A resource (room, equipment) that activities can book.</summary>
     public partial class ActivityResource
     {
-        internal ActivityResource(string key, string name, bool isActive)
+        internal ActivityResource(string name, string description, bool isActive)
         {
-            Key = key;
             Name = name;
+            Description = description;
             IsActive = isActive;
         }
 
         public Guid ID { get; } = Guid.NewGuid();
-        public string Key { get; }
+        /// <summary>The CRM's own key of the resource.</summary>
+        public Guid Key => ID;
         public string Name { get; }
+        public string Description { get; }
         public bool IsActive { get; set; }
     }
 
@@ -415,14 +417,14 @@ namespace Act.Framework.ActivityResources
             lock (framework.Store.Sync) return framework.Store.Resources.ToArray();
         }
 
-        public ActivityResource CreateActivityResource(string key, string name, bool isActive)
+        public ActivityResource CreateActivityResource(string name, string description, bool isActive)
         {
             if (string.IsNullOrEmpty(name)) throw new ArgumentException("A resource needs a name.");
             lock (framework.Store.Sync)
             {
                 if (framework.Store.Resources.Any(r => string.Equals(r.Name, name, StringComparison.OrdinalIgnoreCase)))
                     throw new ActException("A resource named \"" + name + "\" already exists.");
-                ActivityResource r = new ActivityResource(key, name, isActive);
+                ActivityResource r = new ActivityResource(name, description, isActive);
                 framework.Store.Resources.Add(r);
                 return r;
             }

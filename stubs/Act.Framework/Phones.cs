@@ -57,7 +57,7 @@ namespace Act.Framework.Phones
             FieldDef def = FindField(e.table, fieldName) ?? throw new InvalidFieldException("\"" + fieldName + "\" is not a phone field of this " + e.table?.Name + ".");
             e.Fields[new MutableEntityFieldDescriptor(def)] = number?.FormattedNumber;
             FieldDef ext = FindField(e.table, def.Name + " Extension");
-            if (ext != null && number != null && number.Extension > 1)
+            if (ext != null && number != null && number.Extension > 0)
                 e.Fields[new MutableEntityFieldDescriptor(ext)] = number.Extension.ToString();
         }
 
