@@ -14,7 +14,7 @@ namespace EVLEVAN.DataBoss
         internal const string Companies = "CompanyPrivateData.csv";
         internal const string Contacts = "ContactPrivateData.csv";
         internal const string Groups = "GroupPrivateData.csv";
-        internal const string Histories = "HISTORIES_PRIVACY_EXCLUSIONS.csv";
+        internal const string Histories = "HistoryPrivateData.csv";
         internal const string Notes = "PRIVATE_FIELDS.TXT";
         internal const string Opportunities = "OpportunityPrivateData.csv";
 

@@ -48,7 +48,7 @@ namespace EVLEVAN.DataBoss.ACT
         {
             ACTFM = actfm;
             // Both branches give the same value, so prefix is simply Field_Prefix; a null prefix
-            // stays null and string.Format then adds nothing before the display name.
+            // stays null.
             prefix = afcp.Field_Prefix == "" ? "": afcp.Field_Prefix;
             EntityType = entitytype;
             htDestinationFields = htDestinationFieldsIn;

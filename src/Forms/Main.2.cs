@@ -98,8 +98,8 @@ namespace EVLEVAN.DataBoss.Forms
             var vProgressForm = new ProgressForm();
             vProgressForm.UpdateStatusText(Module.t<string>(-1990416505) + GetCurrentDatabase(ACTFM));
             ShowControl(vProgressForm);
-            // Progress mode is turned off while the progress form is up. The end of the method
-            // turns it back on with the same form.
+            // Pending window messages run once the progress form is up. The end of the method
+            // closes and disposes the same form.
             ProcessEvents();
 
             // The connection string, the SQL helper and the database name all come from the ACTFM

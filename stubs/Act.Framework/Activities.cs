@@ -222,7 +222,6 @@ namespace Act.Framework.Activities
         public bool IsCleared { get => Get("IsCleared") is bool b && b; set => Set("IsCleared", value); }
         public ActivityRecordSource SourceId { get => Get("SourceId") is ActivityRecordSource s ? s : ActivityRecordSource.Undefined; set => Set("SourceId", value); }
         public string ExternalId { get => GetText("ExternalId"); set => Set("ExternalId", value); }
-        public ActivityPriority Priority { get => (ActivityPriority)Get("Priority"); set => Set("Priority", value); }
         public ActivityRecurSpec RecurSpec { get => (ActivityRecurSpec)Get("RecurSpec"); set => Set("RecurSpec", value); }
         public Act.Framework.TimeZone.TimeZoneInfo ActivityTimeZone { get => (Act.Framework.TimeZone.TimeZoneInfo)Get("TimeZone"); set => Set("TimeZone", value); }
         public ActivityContactCollection ActivityContacts { get => (ActivityContactCollection)Get("Contacts") ?? new ActivityContactCollection((ContactList)null); set => Set("Contacts", value); }

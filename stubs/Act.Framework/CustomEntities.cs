@@ -89,9 +89,6 @@ namespace Act.Framework.CustomEntities
     public partial class CustomSubEntityManager<T> : CustomEntityManager<T> where T : CustomSubEntity
     {
         internal CustomSubEntityManager(ActFramework framework, string tableName) : base(framework, tableName) { }
-
-        public CustomEntityList<T> GetCustomSubEntities(Guid parentId) =>
-            new CustomEntityList<T>(FetchAll<T>().Where(e => e.ParentID == parentId));
     }
 
     /// <summary>The custom tables of a database (ActFramework.CustomEntities).</summary>

@@ -55,7 +55,6 @@ namespace Act.Framework.MutableEntities
         }
 
         public DateTime Created => values.TryGetValue("__Created", out object v) ? (DateTime)v : DateTime.MinValue;
-        public DateTime Edited => values.TryGetValue("__Edited", out object v) ? (DateTime)v : DateTime.MinValue;
 
         public void SetCreateDate(DateTime date) => values["__Created"] = date;
         public void SetEditDate(DateTime date) => values["__Edited"] = date;

@@ -167,7 +167,6 @@ namespace Act.Framework.Opportunities
         internal override MutableEntityFieldDescriptor MakeDescriptor(FieldDef def) => new OpportunityFieldDescriptor(def);
 
         public Opportunity CreateOpportunity() => CreateEntity<Opportunity>();
-        public OpportunityFieldDescriptor[] GetOpportunityFieldDescriptors() => MutableEntityFieldDescriptor.Wrap(Table, d => new OpportunityFieldDescriptor(d));
         public OpportunityFieldDescriptor GetOpportunityFieldDescriptor(string name, FieldNameType nameType) => (OpportunityFieldDescriptor)GetMutableEntityFieldDescriptor(name, nameType);
         public OpportunityList GetOpportunities(SortCriteria[] sort) => new OpportunityList(Select<Opportunity>(sort, null));
         public OpportunityList GetOpportunities(SortCriteria[] sort, IFilterCriteria[] filters) => new OpportunityList(Select<Opportunity>(sort, filters));
@@ -191,9 +190,6 @@ namespace Act.Framework.Opportunities
 
         public CustomSubEntityManager<OpportunityProduct> OpportunityProductManager =>
             opportunityProducts ?? (opportunityProducts = new CustomSubEntityManager<OpportunityProduct>(framework, "OpportunityProduct"));
-
-        public CustomEntityList<OpportunityProduct> GetProductsByID(params Guid[] ids) =>
-            new CustomEntityList<OpportunityProduct>(((CustomEntityManager<OpportunityProduct>)GetManager()).FetchByID<OpportunityProduct>(ids));
     }
 
     /// <summary>A product, or a product line of an opportunity.</summary>

@@ -40,11 +40,7 @@ namespace Act.Framework.Roles
         internal static readonly Role Browse = new Role(new Guid("00000000-0000-0000-0000-00000000000e"), "Browse");
 
         public Role[] Roles => new[] { Administrator, Manager, Standard, Restricted, Browse };
-        public Role Role_Administrator => Administrator;
-        public Role Role_Manager => Manager;
         public Role Role_Standard => Standard;
-        public Role Role_Restricted => Restricted;
-        public Role Role_Browse => Browse;
 
         /// <summary>The role with that ID, or null.</summary>
         public Role GetRole(Guid id) => Roles.FirstOrDefault(r => r.ID == id);
@@ -78,7 +74,6 @@ namespace Act.Framework.Users
         public Guid ContactID { get; }
         public Status Status { get; internal set; }
         public bool CanSync { get; internal set; }
-        public bool IsDatabaseAdministrator => Role == RoleManager.Administrator;
 
         public string DisplayName { get; internal set; }
         public override string ToString() => DisplayName;
@@ -192,8 +187,6 @@ namespace Act.Framework.Teams
                 return team;
             }
         }
-
-        public User[] GetTeamMembers(Team team) => team.members.Select(framework.Users.GetUser).Where(u => u != null).ToArray();
     }
 }
 
