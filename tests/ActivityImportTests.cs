@@ -73,12 +73,7 @@ namespace DataBoss.Tests
             /// <summary>The import folder as the folder picker gives it, ending with a separator.</summary>
             public string L => Folder + Path.DirectorySeparatorChar;
 
-            public ActFramework LogOn()
-            {
-                var fm = new ActFramework();
-                fm.LogOn(Pad, "Admin", "");
-                return fm;
-            }
+            public ActFramework LogOn() => TestPad.LogOn(Pad);
 
             /// <summary>
             /// Clicks an import button of the Main form (its handler), with the import folder and
@@ -86,25 +81,15 @@ namespace DataBoss.Tests
             /// </summary>
             public void Click(string button)
             {
-                using (var main = new Main(new string[0]))
+                using (var main = new MainForm(L, Pad))
                 {
-                    Control Find(string name) => main.Controls.Find(name, true).Single();
-                    Find("buttonCSVTempLocation").Text = L;
-                    Find("textDestDatabase").Text = Pad;
-                    Find("textDestUsername").Text = "Admin";
-                    Find("textDestPassword").Text = "";
-                    ((CheckBox)Find("checkDontIDMatch")).Checked = true;
-                    ((CheckBox)Find("checkImportClearedActivities")).Checked = true;
-                    typeof(Main).GetMethod(button + "_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
+                    main.Check("checkDontIDMatch", true);
+                    main.Check("checkImportClearedActivities", true);
+                    main.Click(button + "_Click");
                 }
             }
 
-            public void Write(string name, params string[] lines)
-            {
-                string path = Path.Combine(Folder, name);
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllLines(path, lines);
-            }
+            public void Write(string name, params string[] lines) => TestFolder.Write(Folder, name, lines);
 
             public Dictionary<string, string> Map(string name, string key, string value)
             {

@@ -20,7 +20,7 @@ namespace DataBoss.Tests
     public class CsvExcelImportTests
     {
         /// <summary>A minimal .xlsx (one sheet, inline strings) with the given rows.</summary>
-        internal static string Xlsx(string folder, params string[][] rows)
+        private static string Xlsx(string folder, params string[][] rows)
         {
             string file = Path.Combine(folder, "contacts.xlsx");
             string Cell(string v) => "<c t=\"inlineStr\"><is><t>" + v + "</t></is></c>";
@@ -61,8 +61,7 @@ namespace DataBoss.Tests
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             string pad = TestPad.Make(folder);
             string file = Xlsx(folder, new[] { "First Name", "E-mail", "Shoe size" }, new[] { "Ann", "ann@example.com", "7" });
-            ActFramework act = new ActFramework();
-            act.LogOn(pad, "Chris", "");
+            ActFramework act = TestPad.LogOn(pad);
             ImportPackage package = ExcelPackage(folder, pad, file);
             package.SpreadsheetReader.Settings.HasHeaders = true;
             package.SpreadsheetReader.CurrentSheet = 0;
@@ -101,8 +100,7 @@ namespace DataBoss.Tests
             string log = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\CONTACT - CSV Import.log";
             File.Delete(log);
 
-            using (Main main = EntityImportTests.Form(folder, pad))
-                Record.Exception(() => EntityImportTests.Build(main, "ImportDataCSV", reader, file));
+            Record.Exception(() => MainForm.Build(folder, pad, "ImportDataCSV", reader, file));
 
             Assert.NotEmpty(File.ReadAllLines(log));
         }
@@ -114,8 +112,7 @@ namespace DataBoss.Tests
             string pad = TestPad.Make(folder);
             string file = Xlsx(folder, new[] { "First Name", "E-mail" }, new[] { "Ann", "ann@example.com" });
 
-            using (Main main = EntityImportTests.Form(folder, pad))
-                Record.Exception(() => EntityImportTests.Build(main, "ImportDataExcel", new DataStreams.Xlsx.XlsxReader(file), file));
+            Record.Exception(() => MainForm.Build(folder, pad, "ImportDataExcel", new DataStreams.Xlsx.XlsxReader(file), file));
 
             // The log is named after the file's folder: "<folder>.xlsx-CONTACT.log".
             Assert.NotEmpty(File.ReadAllLines(Path.GetDirectoryName(file) + ".xlsx-CONTACT.log"));

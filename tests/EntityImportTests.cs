@@ -28,7 +28,7 @@ namespace DataBoss.Tests
         private static readonly Guid Ann = Guid.NewGuid(), Bob = Guid.NewGuid();
 
         /// <summary>An export folder (ending with a separator, as the folder picker gives it) with two contacts.</summary>
-        internal static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
+        private static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
         {
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             File.WriteAllText(folder + "CONTACTS.csv",
@@ -45,7 +45,7 @@ namespace DataBoss.Tests
         }
 
         /// <summary>The package ImportDataContacts builds from the form, with "don't match IDs" unticked.</summary>
-        internal static ImportPackage Package(string folder, string pad) => new ImportPackage
+        private static ImportPackage Package(string folder, string pad) => new ImportPackage
         {
             EntityType = RecordType.Contact,
             CSVFileLocation = folder,
@@ -55,34 +55,6 @@ namespace DataBoss.Tests
             SourceDBTag = "",
             IsMatchID = true,
         };
-
-        /// <summary>
-        /// The main form (built behind the licence check, without the start) with the export
-        /// folder and the destination filled in as a user would, "don't match IDs" unticked.
-        /// </summary>
-        internal static Main Form(string folder, string pad)
-        {
-            Main main = new Main(new string[0]);
-            Control Find(string name) => main.Controls.Find(name, true).Single();
-            Find("buttonCSVTempLocation").Text = folder;
-            Find("textDestDatabase").Text = pad;
-            Find("textDestUsername").Text = "Chris";
-            Find("textDestPassword").Text = "";
-            Find("textSourceDBTag").Text = "";
-            ((CheckEdit)Find("checkDontIDMatch")).Checked = false;
-            return main;
-        }
-
-        /// <summary>Calls one of the form's private builders (ImportDataContacts, ImportDataCSV …) with these arguments.</summary>
-        internal static void Build(Main main, string builder, params object[] args) =>
-            typeof(Main).GetMethod(builder, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, args);
-
-        internal static ActFramework LogOn(string pad)
-        {
-            ActFramework act = new ActFramework();
-            act.LogOn(pad, "Chris", "");
-            return act;
-        }
 
         private static Contact[] Imported(ActFramework act) =>
             act.Contacts.GetContacts(null).Cast<Contact>().Where(c => (c.Fields["SOURCE_ID", FieldNameType.Alias] ?? "").ToString() != "").ToArray();
@@ -94,10 +66,10 @@ namespace DataBoss.Tests
             string pad = TestPad.Make(folder);
 
             // An automatic run (no mapping dialog), as the full import runs it.
-            using (Main main = Form(folder, pad))
-                Build(main, "ImportDataContacts", true, false);
+            MainForm.Build(folder, pad, "ImportDataContacts", true, false);
 
-            Contact[] contacts = Imported(LogOn(pad));
+            ActFramework act = TestPad.LogOn(pad);
+            Contact[] contacts = Imported(act);
             Assert.Equal(2, contacts.Length);
             Contact ann = contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString());
             Assert.Equal("Ann", ann.Fields["First Name", FieldNameType.DisplayName]);
@@ -107,6 +79,32 @@ namespace DataBoss.Tests
             Contact bob = contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Bob.ToString());
             Assert.Equal("O'Neil", bob.Fields["Last Name", FieldNameType.DisplayName]);
             Assert.Equal(new DateTime(2019, 1, 2), bob.Created.Date);
+            // The SOURCE_ID field it adds holds a GUID; the lock is released and the log is in the import folder.
+            FieldDescriptor sourceId = act.Fields.GetFields(RecordType.Contact).Cast<FieldDescriptor>().Single(f => f.Alias == "SOURCE_ID");
+            Assert.Equal(36, ((LengthAttribute)sourceId.Attributes[FieldProperty.Length]).Length);
+            Assert.Equal(DatabaseLockType.None, act.Database.RetrieveDatabaseLockInfo().LockType);
+            Assert.True(File.Exists(folder + "CONTACTS - Before Starting the Import.log"));
+        }
+
+        [Fact]
+        public void WhenTheSourceIdFieldCannotBeAddedTheLockIsStillReleased()
+        {
+            string folder = ExportFolder();
+            string pad = TestPad.Make(folder);
+            // A field already named SOURCE_ID under another alias: the import does not find it by
+            // its alias, and adding it again fails.
+            ActFramework act = TestPad.LogOn(pad);
+            act.Database.LockDatabase(DatabaseLockReason.Import);
+            act.Fields.Save(new FieldDescriptor("SOURCE_ID", RecordType.Contact, FieldDataType.Character) { Alias = "OLD_SOURCE" });
+            act.Database.UnlockDatabase();
+            act.LogOff();
+
+            // The rows then stop on the missing SOURCE_ID; that is not what this test is about.
+            Record.Exception(() => MainForm.Build(folder, pad, "ImportDataContacts", true, false));
+
+            act = TestPad.LogOn(pad);
+            Assert.Equal(DatabaseLockType.None, act.Database.RetrieveDatabaseLockInfo().LockType);
+            Assert.DoesNotContain(act.Fields.GetFields(RecordType.Contact).Cast<FieldDescriptor>(), f => f.Alias == "SOURCE_ID");
         }
 
         [Fact]
@@ -118,7 +116,7 @@ namespace DataBoss.Tests
             // The mapping dialog maps the E-mail column by its name and saves the map the import
             // reads (the form's own mapping step names its map by a hidden string); the merge
             // dialog saves the merge settings: match on the e-mail alias.
-            ActFramework act = LogOn(pad);
+            ActFramework act = TestPad.LogOn(pad);
             package.MapFile = "ContactsMap.map";
             using (new Dialogs(Dialogs.Click("Save")))
             using (FieldMapping mapping = new FieldMapping(act, package))
@@ -134,14 +132,14 @@ namespace DataBoss.Tests
             act.LogOff();
 
             // The second run finds both contacts by their e-mail, with new names in the file.
-            using (Main main = Form(folder, pad))
+            using (MainForm main = new MainForm(folder, pad))
             {
-                Build(main, "ImportDataContacts", true, false);
+                main.Call("ImportDataContacts", true, false);
                 File.WriteAllText(folder + "CONTACTS.csv", File.ReadAllText(folder + "CONTACTS.csv").Replace(Ann.ToString(), Guid.NewGuid().ToString()).Replace("Ann,B", "Anne,B"));
-                Build(main, "ImportDataContacts", true, false);
+                main.Call("ImportDataContacts", true, false);
             }
 
-            Contact[] contacts = Imported(LogOn(pad));
+            Contact[] contacts = Imported(TestPad.LogOn(pad));
             Assert.Equal(2, contacts.Length);
             Assert.Equal("ann@example.com", contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString()).Fields["email", FieldNameType.Alias]);
         }
@@ -161,10 +159,9 @@ namespace DataBoss.Tests
             File.WriteAllText(folder + access + "AccessLevelSourceIDs.csv", idColumn + ",ACCESS_LEVEL\r\n");
             File.WriteAllText(folder + accessors + "EntityAccessorsSourceUIDs.csv", idColumn + ",ACCESSOR_ID\r\n");
 
-            using (Main main = Form(folder, pad))
-                Build(main, builder, true, false);
+            MainForm.Build(folder, pad, builder, true, false);
 
-            ActFramework act = LogOn(pad);
+            ActFramework act = TestPad.LogOn(pad);
             MutableEntity[] records = type == RecordType.Company ? act.Companies.GetCompanies(null).Cast<MutableEntity>().ToArray()
                 : type == RecordType.Group ? act.Groups.GetGroups(null).Cast<MutableEntity>().ToArray()
                 : type == RecordType.Opportunity ? act.Opportunities.GetOpportunities(null).Cast<MutableEntity>().ToArray()
@@ -187,7 +184,7 @@ namespace DataBoss.Tests
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             File.WriteAllText(folder + "CONTACTS.csv", "E-mail,Shoe size\r\nann@example.com,7\r\n");
             string pad = TestPad.Make(folder);
-            ActFramework act = LogOn(pad);
+            ActFramework act = TestPad.LogOn(pad);
             ImportPackage package = Package(folder, pad);
             package.MapFile = "ContactsMap.map";
 
@@ -205,7 +202,7 @@ namespace DataBoss.Tests
         [Fact]
         public void FieldCreationWithAPrefixSkipsAnExistingNameAndKeepsThePrecision()
         {
-            ActFramework act = LogOn(TestPad.Make(TestFolder.Make()));
+            ActFramework act = TestPad.LogOn(TestPad.Make(TestFolder.Make()));
             Hashtable existing = new Hashtable { { "Title", new ACTField { DisplayName = "Title" } } };
             // The dialog prefixes the new names itself ("imp_"); "Title" is a name that exists.
             ACTFieldCreation creation = new ACTFieldCreation(act, RecordType.Contact, existing, new ACTFieldCreationPackage

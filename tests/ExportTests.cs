@@ -1,9 +1,6 @@
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using EVLEVAN.DataBoss.Export;
-using EVLEVAN.DataBoss.Forms;
 using Xunit;
 
 namespace DataBoss.Tests
@@ -28,11 +25,10 @@ namespace DataBoss.Tests
             }
 
             // The main form reads the package file back, as the export button does after the export.
-            using (var main = new Main(new string[0]))
+            using (var main = new MainForm(folder))
             {
-                main.Controls.Find("buttonCSVTempLocation", true).Single().Text = folder;
-                typeof(Main).GetMethod("CheckDatabaseInLocation", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, null);
-                Assert.Equal(pad, main.Controls.Find("labelDatabaseInLocation", true).Single().Text);
+                main.Call("CheckDatabaseInLocation");
+                Assert.Equal(pad, main.Text("labelDatabaseInLocation"));
             }
         }
     }

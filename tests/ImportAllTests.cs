@@ -24,12 +24,7 @@ namespace DataBoss.Tests
         private const string NoteId = "44444444-0000-0000-0000-000000000001";
         private static readonly Guid Ann = Guid.NewGuid(), Board = Guid.NewGuid();
 
-        private static void Write(string folder, string name, params string[] lines)
-        {
-            string path = Path.Combine(folder, name);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllLines(path, lines);
-        }
+        private static void Write(string folder, string name, params string[] lines) => TestFolder.Write(folder, name, lines);
 
         /// <summary>
         /// The export of a database with a user, a contact, a group, an activity and a note, whose
@@ -98,8 +93,7 @@ namespace DataBoss.Tests
         public void ImportAllRunsEveryStepAndTheLastJobsOnTheImportedRecords()
         {
             string folder = TestFolder.Make(), pad = TestPad.Make(folder);
-            ActFramework framework = new ActFramework();
-            framework.LogOn(pad, "Chris", "");
+            ActFramework framework = TestPad.LogOn(pad);
             Contact jane = framework.Contacts.CreateContact();
             jane.FullName = "Jane Doe";
             jane.Update();
@@ -132,8 +126,7 @@ namespace DataBoss.Tests
                 Assert.Equal(9, dialogs.Seen.Count);
             }
 
-            ActFramework read = new ActFramework();
-            read.LogOn(pad, "Chris", "");
+            ActFramework read = TestPad.LogOn(pad);
             Assert.NotNull(read.Users.GetUser("dana"));
             Contact ann = read.Contacts.GetContacts(null).Cast<Contact>().Single(c => (string)c.Fields["E-mail", FieldNameType.DisplayName] == "ann@example.com");
             Assert.Equal("Smith", ann.Fields["Last Name", FieldNameType.DisplayName]);
@@ -159,8 +152,7 @@ namespace DataBoss.Tests
                 Assert.Single(dialogs.Seen);
             }
 
-            ActFramework read = new ActFramework();
-            read.LogOn(pad, "Chris", "");
+            ActFramework read = TestPad.LogOn(pad);
             Assert.Null(read.Users.GetUser("dana"));
         }
     }

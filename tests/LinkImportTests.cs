@@ -19,35 +19,25 @@ namespace DataBoss.Tests
 {
     /// <summary>
     /// The link imports (company and group membership, opportunity associations and status,
-    /// secondary contacts, relationships, custom tables, layouts) on files made here, against a
-    /// stand-in CRM database whose records the test made first.
+    /// secondary contacts, relationships, custom tables, layouts) through the Main form's builders,
+    /// on files made here, against a stand-in CRM database whose records the test made first.
     /// </summary>
     public class LinkImportTests
     {
         private readonly string folder = TestFolder.Make();
         private readonly string pad;
-        private readonly ActFramework act = new ActFramework();
+        private readonly ActFramework act;
 
         public LinkImportTests()
         {
             pad = TestPad.Make(folder);
-            act.LogOn(pad, "Admin", "");
+            act = TestPad.LogOn(pad);
         }
 
-        /// <summary>The package the Main form's builders make (ImportDataCompanyMembership …).</summary>
-        private ImportPackage Package(RecordType type = RecordType.Contact) => new ImportPackage
-        {
-            DestDatabase = pad,
-            DestUsername = "Admin",
-            DestPassword = "",
-            CSVFileLocation = folder + "\\",
-            EntityType = type,
-            IsSkipRecords = false,
-            SkipRecordsCount = 0
-        };
+        /// <summary>Runs one of the Main form's builders (ImportDataCompanyMembership …) by hand.</summary>
+        private void Run(string builder) => MainForm.Build(folder, pad, builder, false);
 
-        private void Write(string name, params string[] lines) =>
-            File.WriteAllText(Path.Combine(folder, name), string.Join("\r\n", lines) + "\r\n");
+        private void Write(string name, params string[] lines) => TestFolder.Write(folder, name, lines);
 
         private Contact NewContact(string name)
         {
@@ -81,7 +71,7 @@ namespace DataBoss.Tests
             Write("COMPANY_QUERY.CSV", "ProjectMemberCompanyContactKey,COMPANY_ID", o3 + "," + oCo);
             Write("QUERY.CSV", "COMPANIES_ID");
 
-            new CompanyMembership().Import(Package(), false);
+            Run("ImportDataCompanyMembership");
 
             Assert.Equal(co.ID, act.Contacts.GetContactsByID(null, new[] { c3.ID })[0].CompanyID);
             Assert.Equal(new[] { c1.ID, c2.ID, c3.ID }.OrderBy(g => g),
@@ -111,7 +101,7 @@ namespace DataBoss.Tests
             Write("Group Export.csv", "GroupName,Contact Name", oG + "," + o1, oG + "," + o2);
             Write("Group Criteria.csv", "GroupName");
 
-            new GroupMembership().Import(Package(), false);
+            Run("ImportDataGroupMembership");
 
             Assert.Equal(new[] { c1.ID, c2.ID }.OrderBy(x => x),
                 act.Contacts.GetContactsOfGroup(act.Groups.GetGroupsByID(null, new[] { g.ID })[0]).ToArray().Select(c => c.ID).OrderBy(x => x));
@@ -138,7 +128,7 @@ namespace DataBoss.Tests
             Write("OpportunityProductsServicesExport.CSV", "ACT!UID,OPPORTUNITYID");
             Write("ProductServicesExport.CSV", "ACT!UID,OPPORTUNITYID");
 
-            new OpportunityAssociations().Import(Package(RecordType.Opportunity), false);
+            Run("ImportDataOppMembership");
 
             Opportunity stored = act.Opportunities.GetOpportunitiesByID(null, new[] { opp.ID })[0];
             Assert.Equal(new[] { c.ID }, stored.ContactIDs);
@@ -159,7 +149,7 @@ namespace DataBoss.Tests
                 oOpp + "," + opp.ID + ",Lost (Closed),2026-01-05,2026-02-01,2026-03-01," + oStage);
             Write("OppStages.csv", "Stage ID,Stage Full Name", oStage + ",Proposal");
 
-            new OpportunityStatusUpdate().Import(Package(RecordType.Opportunity), false);
+            Run("ImportDataOppStatus");
 
             Opportunity stored = act.Opportunities.GetOpportunitiesByID(null, new[] { opp.ID })[0];
             Assert.Equal(OpportunityStatus.ClosedLost, stored.Status);
@@ -175,7 +165,7 @@ namespace DataBoss.Tests
             Write("Opportunity Status.csv", StatusHeader, G() + "," + opp.ID + ",Active (Open),2026-01-05,2026-04-01,,");
             Write("OppStages.csv", "Stage ID,Stage Full Name");
 
-            new OpportunityStatusUpdate().Import(Package(RecordType.Opportunity), false);
+            Run("ImportDataOppStatus");
 
             Opportunity stored = act.Opportunities.GetOpportunitiesByID(null, new[] { opp.ID })[0];
             Assert.Equal(new DateTime(2026, 4, 1), stored.EstimatedCloseDate);
@@ -203,7 +193,7 @@ namespace DataBoss.Tests
         {
             SecondaryFiles(G() + ",{P},Sam Second,,,,,,Buyer,,,555-0100,,,sam@example.com,,,Springfield,,");
 
-            new SecondaryContacts().Import(Package(), false);
+            Run("ImportDataSecondaryContacts");
 
             Contact sam = Assert.Single(Secondaries());
             Assert.Equal("Sam Second", sam.FullName);
@@ -218,7 +208,7 @@ namespace DataBoss.Tests
             SecondaryFiles(G() + ",{P},Too Long,,,,,," + longTitle + ",,,,,,,,,,,",
                 G() + ",{P},Sam Second,,,,,,Buyer,,,,,,,,,,,");
 
-            new SecondaryContacts().Import(Package(), false);
+            Run("ImportDataSecondaryContacts");
 
             Assert.Equal("Sam Second", Assert.Single(Secondaries()).FullName);
         }
@@ -231,7 +221,7 @@ namespace DataBoss.Tests
             Write("contacts.BACKUP.csv", "UID_CONTACTS,ID", o1 + "," + c1.ID, o2 + "," + c2.ID);
             Write("relationships.csv", "ID,ID2,Role,ID_ROLEGROUP,Details", o1 + "," + o2 + ",Partner,Business,Since 2020");
 
-            new Relationships().Import(Package(), false);
+            Run("ImportDataRelationships");
 
             Association a = Assert.Single(act.Associations.GetAssociationManager(c1, c2).GetAssociations(c1.ID));
             Assert.Equal(c2.ID, a.SecondID);
@@ -255,7 +245,7 @@ namespace DataBoss.Tests
             Write("Contact.csv", "UID_ENTITY,UID_MASTER", oC + "," + NewContact("Ann").ID);
             Write("CONTACT_TBL_USER_PETS.csv", "UID_MASTER,UID_PETS", oC + "," + rex);
 
-            new CustomTables().Import(Package(), false);
+            Run("ImportDataCustomTables");
 
             CustomEntityDescriptor table = act.CustomEntities.GetCustomEntityDescriptor("TBL_USER_PETS");
             Assert.NotNull(table);
@@ -278,7 +268,7 @@ namespace DataBoss.Tests
             Write("Contact Nb.lay", "<Layout>", "    <Binary>" + B64("Contact.SALUT") + "</Binary>", "</Layout>");
             ContactFieldDescriptor salutation = act.Contacts.GetContactFieldDescriptor("Salutation", FieldNameType.Alias);
 
-            new Layouts().Import(Package(RecordType.Opportunity), false);
+            Run("ImportDataLayouts");
 
             Assert.Equal(new[] { "<Layout>", "    <Binary>" + B64(salutation.TableName + "." + salutation.ColumnName) + "</Binary>", "</Layout>" },
                 File.ReadAllLines(Path.Combine(attyM, "Contact Nb.lay")));

@@ -17,87 +17,12 @@ using Xunit;
 
 namespace DataBoss.Tests
 {
-    /// <summary>
-    /// The Main form built behind the licence check (its constructor, not its start), with its
-    /// boxes filled and its handlers called as the buttons would.
-    /// </summary>
-    internal sealed class MainForm : IDisposable
-    {
-        private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-        public readonly Main Form = new Main(new string[0]);
-
-        /// <summary>The form as built, its boxes restored from the saved setup.</summary>
-        public MainForm()
-        {
-        }
-
-        /// <summary>A form whose CSV folder is folder (as the folder browser gives it) and whose destination is pad.</summary>
-        public MainForm(string folder, string pad = null)
-        {
-            Text("buttonCSVTempLocation", folder + "\\");
-            Text("textDestDatabase", pad ?? "");
-            Text("textDestUsername", "Chris");
-            Text("textDestPassword", "");
-        }
-
-        public T Field<T>(string name) => (T)typeof(Main).GetField(name, Members).GetValue(Form);
-
-        public void Text(string control, string value) => Field<Control>(control).Text = value;
-
-        public string Text(string control) => Field<Control>(control).Text;
-
-        /// <summary>Runs a handler or method; the exception it throws is rethrown as it is.</summary>
-        public object Call(string method, params object[] args)
-        {
-            try
-            {
-                return typeof(Main).GetMethods(Members).First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(Form, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
-            }
-        }
-
-        public void Click(string handler) => Call(handler, Form, EventArgs.Empty);
-
-        /// <summary>Answers a file dialog by typing the path and pressing its button (Open or Save).</summary>
-        public static Action<Form> File(string path, string button = "Open") => Dialogs.Then(
-            f => Dialogs.AllControls(f).OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = path,
-            Dialogs.Click(button));
-
-        /// <summary>Picks an item in the FieldPicker and presses OK.</summary>
-        public static Action<Form> Pick(string item) => Dialogs.Then(
-            f => Dialogs.AllControls(f).OfType<ListBox>().First().SelectedItem = item,
-            Dialogs.Click("OK"));
-
-        /// <summary>
-        /// The log-on form's names and texts are emptied: its second text box is the user name and
-        /// its first button Log On.
-        /// </summary>
-        public static readonly Action<Form> LogOn = Dialogs.Then(
-            f => Dialogs.AllControls(f).OfType<TextBox>().ElementAt(1).Text = "Chris",
-            Dialogs.Click(""));
-
-        public static readonly Action<Form> OK = Dialogs.Result(DialogResult.OK);
-
-        public void Dispose() => Form.Dispose();
-    }
-
     public class MainJobsTests
     {
-        private static ActFramework Open(string pad)
-        {
-            ActFramework framework = new ActFramework();
-            framework.LogOn(pad, "Chris", "");
-            return framework;
-        }
-
         /// <summary>Adds a custom field to the database and returns the framework logged on to it.</summary>
         private static ActFramework NewField(string pad, string name, RecordType type, FieldDataType dataType)
         {
-            ActFramework framework = Open(pad);
+            ActFramework framework = TestPad.LogOn(pad);
             framework.Database.LockDatabase(DatabaseLockReason.CustomField);
             framework.Fields.Save(new FieldDescriptor(name, type, dataType));
             framework.Database.UnlockDatabase();
@@ -114,14 +39,14 @@ namespace DataBoss.Tests
 
         private static Contact ReadContact(string pad, Guid id)
         {
-            return Open(pad).Contacts.GetContactsByID(null, new[] { id })[0];
+            return TestPad.LogOn(pad).Contacts.GetContactsByID(null, new[] { id })[0];
         }
 
         [Fact]
         public void EmailsSetDncOnTheContactWithThatAddress()
         {
             string folder = TestFolder.Make(), pad = TestPad.Make(folder);
-            ActFramework framework = Open(pad);
+            ActFramework framework = TestPad.LogOn(pad);
             Guid listed = NewContact(framework, "ann@example.com").ID, other = NewContact(framework, "bob@example.com").ID;
             File.WriteAllText(Path.Combine(folder, "ImportEmails.csv"), "Email,DNC\r\nANN@example.com ,Yes\r\nnobody@example.com,Yes\r\n");
 
@@ -138,7 +63,7 @@ namespace DataBoss.Tests
         public void PhonesAreWrittenWithTheirExtensionApart()
         {
             string folder = TestFolder.Make(), pad = TestPad.Make(folder);
-            Guid id = NewContact(Open(pad), "ann@example.com").ID;
+            Guid id = NewContact(TestPad.LogOn(pad), "ann@example.com").ID;
             File.WriteAllText(Path.Combine(folder, "temp.csv"),
                 "Alias,Type,Phone,Other,Work,Mobile,Residence\r\nann@example.com,Mobile,,,,555-123-4567 ext 12,\r\n");
 
@@ -152,10 +77,23 @@ namespace DataBoss.Tests
         }
 
         [Fact]
+        public void APhoneWrittenToAFieldTheRecordLacksReturnsTheErrorAndWritesNothing()
+        {
+            ActFramework framework = TestPad.LogOn(TestPad.Make(TestFolder.Make()));
+            Contact contact = framework.Contacts.CreateContact();
+
+            string error = PhoneNumber.WritePhoneNumber(framework, contact, "Pager", "555 123 4567");
+            contact.Update();
+
+            Assert.Contains("Pager", error);
+            Assert.Null(framework.Contacts.GetContactsByID(null, new[] { contact.ID })[0].Fields["Phone", FieldNameType.InternalName]);
+        }
+
+        [Fact]
         public void PrivateRecordsListedByTheImportersAreMadePublic()
         {
             string folder = TestFolder.Make(), pad = TestPad.Make(folder);
-            ActFramework framework = Open(pad);
+            ActFramework framework = TestPad.LogOn(pad);
             Contact contact = NewContact(framework, "ann@example.com");
             contact.AccessType = AccessType.Private;
             contact.Update();
@@ -180,7 +118,7 @@ namespace DataBoss.Tests
             using (var main = new MainForm(folder, pad))
                 main.Click("buttonPrivateRecords_Click");
 
-            ActFramework read = Open(pad);
+            ActFramework read = TestPad.LogOn(pad);
             Assert.Equal(AccessType.Public, read.Contacts.GetContactsByID(null, new[] { contact.ID })[0].AccessType);
             Assert.Equal(AccessType.Public, read.Companies.GetCompaniesByID(null, new[] { company.ID })[0].AccessType);
             Assert.Equal(AccessType.Public, read.Groups.GetGroupsByID(null, new[] { group.ID })[0].AccessType);
@@ -204,7 +142,7 @@ namespace DataBoss.Tests
         public void BackupOfAPickedDatabaseWritesTheBackupFile()
         {
             string folder = TestFolder.Make(), pad = TestPad.Make(folder), backup = Path.Combine(folder, "backup.zip");
-            NewContact(Open(pad), "ann@example.com");
+            NewContact(TestPad.LogOn(pad), "ann@example.com");
 
             using (var main = new MainForm(folder))
             using (var dialogs = new Dialogs(MainForm.File(pad), MainForm.File(backup, "Save"), MainForm.LogOn, MainForm.OK))
@@ -270,7 +208,7 @@ namespace DataBoss.Tests
                 Assert.Empty(dialogs.Seen);
             }
 
-            Assert.IsAssignableFrom<Image>(Open(pad).Companies.GetCompaniesByID(null, new[] { company.ID })[0].Fields["Logo", FieldNameType.Alias]);
+            Assert.IsAssignableFrom<Image>(TestPad.LogOn(pad).Companies.GetCompaniesByID(null, new[] { company.ID })[0].Fields["Logo", FieldNameType.Alias]);
         }
 
         [Fact]
@@ -336,7 +274,7 @@ namespace DataBoss.Tests
                 main.Click("buttonTestProcedures_Click");
             }
 
-            Assert.Equal("TestValue", Open(pad).Preferences.UserPreferencesDB.GetDBPreference("TestSetting"));
+            Assert.Equal("TestValue", TestPad.LogOn(pad).Preferences.UserPreferencesDB.GetDBPreference("TestSetting"));
         }
 
         [Fact]

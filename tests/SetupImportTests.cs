@@ -5,12 +5,12 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Act.Framework;
 using Act.Framework.Activities;
 using Act.Framework.ActivityResources;
 using Act.Framework.Contacts;
+using Act.Framework.Histories;
 using Act.Framework.CustomEntities;
 using Act.Framework.MutableEntities;
 using Act.Framework.Opportunities;
@@ -40,49 +40,24 @@ namespace DataBoss.Tests
             pad = TestPad.Make(folder);
         }
 
-        /// <summary>
-        /// Runs one of the Main form's import builders (ImportDataUsers …) on the form's settings:
-        /// the destination database, its user and the import folder, which ends with a separator
-        /// as the folder picker leaves it.
-        /// </summary>
-        private void Run(string builder, bool isAuto = false, string database = null)
-        {
-            using (Main main = new Main(new string[0]))
-            {
-                main.Controls.Find("textDestDatabase", true).Single().Text = database ?? pad;
-                main.Controls.Find("textDestUsername", true).Single().Text = "Admin";
-                main.Controls.Find("textDestPassword", true).Single().Text = "";
-                main.Controls.Find("buttonCSVTempLocation", true).Single().Text = folder + Path.DirectorySeparatorChar;
-                main.checkSkipRecords.Checked = false;
-                typeof(Main).GetMethod(builder, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { isAuto });
-            }
-        }
+        private void Run(string builder, bool isAuto = false, string database = null) =>
+            MainForm.Build(folder + Path.DirectorySeparatorChar, database ?? pad, builder, isAuto);
 
         /// <summary>The package ImportDataUsers and ImportDataProcesses build, for an importer kept alive across two runs.</summary>
         private ImportPackage Package(RecordType entityType) => new ImportPackage
         {
             EntityType = entityType,
-            CSVFileLocation = folder + Path.DirectorySeparatorChar,
+            CSVFileLocation = folder + "\\",
             DestDatabase = pad,
-            DestUsername = "Admin",
+            DestUsername = "Chris",
             DestPassword = "",
             IsSkipRecords = false,
             SkipRecordsCount = 0
         };
 
-        private ActFramework LogOn()
-        {
-            ActFramework actfm = new ActFramework();
-            actfm.LogOn(pad, "Admin", "");
-            return actfm;
-        }
+        private ActFramework LogOn() => TestPad.LogOn(pad);
 
-        private void Write(string name, params string[] lines)
-        {
-            string path = Path.Combine(folder, name);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, string.Join("\r\n", lines) + "\r\n");
-        }
+        private void Write(string name, params string[] lines) => TestFolder.Write(folder, name, lines);
 
         private List<Dictionary<string, string>> Read(string name)
         {
@@ -116,7 +91,7 @@ namespace DataBoss.Tests
         }
 
         [Fact]
-        public void UsersAreCreatedAndJoinTheirTeams()
+        public void UsersAreCreatedOnceJoinTheirTeamsAndAreMapped()
         {
             ImportUsers();
 
@@ -127,29 +102,14 @@ namespace DataBoss.Tests
             Team sales = actfm.Teams.Teams.Single(t => t.Name == "Sales"), support = actfm.Teams.Teams.Single(t => t.Name == "Support");
             Assert.Equal(new[] { jane.ID }, sales.MemberIDs);
             Assert.Equal(new[] { jane.ID, bob.ID }.OrderBy(g => g), support.MemberIDs.OrderBy(g => g));
-        }
-
-        [Fact]
-        public void UserAndTeamMapsNameTheirColumns()
-        {
-            ImportUsers();
-
-            ActFramework actfm = LogOn();
-            Dictionary<string, string> jane = Read("NEW_USERS.csv").First();
-            Assert.Equal(JaneOld.ToString(), jane["OLD_ID"]);
-            Assert.Equal(actfm.Users.GetUser("jdoe").ID.ToString(), jane["NEW_ID"]);
-            Dictionary<string, string> sales = Read("NEW_TEAMS.csv").First();
-            Assert.Equal(SalesOld.ToString(), sales["OLD_ID"]);
-            Assert.Equal(actfm.Teams.Teams.Single(t => t.Name == "Sales").ID.ToString(), sales["NEW_ID"]);
-        }
-
-        [Fact]
-        public void AUserListedInTwoTeamsGetsOneContact()
-        {
-            ImportUsers();
-
-            ContactList contacts = LogOn().Contacts.GetContacts(null);
-            Assert.Equal(1, contacts.ToArray().Count(c => c.FullName == "Jane Doe"));
+            // The maps name their columns; a user listed in two teams gets one contact.
+            Dictionary<string, string> janeMap = Read("NEW_USERS.csv").First();
+            Assert.Equal(JaneOld.ToString(), janeMap["OLD_ID"]);
+            Assert.Equal(jane.ID.ToString(), janeMap["NEW_ID"]);
+            Dictionary<string, string> salesMap = Read("NEW_TEAMS.csv").First();
+            Assert.Equal(SalesOld.ToString(), salesMap["OLD_ID"]);
+            Assert.Equal(sales.ID.ToString(), salesMap["NEW_ID"]);
+            Assert.Equal(1, actfm.Contacts.GetContacts(null).ToArray().Count(c => c.FullName == "Jane Doe"));
         }
 
         [Fact]
@@ -177,20 +137,12 @@ namespace DataBoss.Tests
         }
 
         [Fact]
-        public void APickListIsCreatedWithItsItems()
+        public void APickListIsCreatedWithItsItemsAndItsNextRowAddsToIt()
         {
             ImportColours();
 
             PickList colours = LogOn().PickLists.GetPickLists().Single(p => p.Name == "Colours");
             Assert.Equal(new[] { "Red", "Blue" }, colours.Items.Cast<PickListItem>().Select(i => i.Value));
-        }
-
-        [Fact]
-        public void TheNextRowOfANewListAddsToTheListCreatedBefore()
-        {
-            ImportColours();
-
-            PickList colours = LogOn().PickLists.GetPickLists().Single(p => p.Name == "Colours");
             Assert.Equal(new[] { colours.ID.ToString(), colours.ID.ToString() }, Read("Report/PicklistItemInsert.csv").Select(r => r["Item ID"]));
         }
 
@@ -211,20 +163,12 @@ namespace DataBoss.Tests
         }
 
         [Fact]
-        public void AFieldIsBoundToItsPickList()
+        public void FieldsAreBoundToTheirPickListCompanyAndGroupFieldsReadFromTheColumnsTheirFilesShare()
         {
-            BindColours("ContactCustomFields.csv:ID/Status");
+            BindColours("ContactCustomFields.csv:ID/Status", "CompanyCustomFields.csv:Industry", "GroupCustomFields.csv:Description");
 
             ActFramework actfm = LogOn();
             Assert.Equal("Colours", actfm.PickLists.GetPickList(actfm.Contacts.GetMutableEntityFieldDescriptor("ID/Status", FieldNameType.UniqueName)).Name);
-        }
-
-        [Fact]
-        public void CompanyAndGroupFieldsAreReadFromTheColumnsTheirFilesShareWithTheOthers()
-        {
-            BindColours("CompanyCustomFields.csv:Industry", "GroupCustomFields.csv:Description");
-
-            ActFramework actfm = LogOn();
             Assert.Equal("Colours", actfm.PickLists.GetPickList(actfm.Companies.GetMutableEntityFieldDescriptor("Industry", FieldNameType.UniqueName))?.Name);
             Assert.Equal("Colours", actfm.PickLists.GetPickList(actfm.Groups.GetMutableEntityFieldDescriptor("Description", FieldNameType.UniqueName))?.Name);
         }
@@ -232,27 +176,17 @@ namespace DataBoss.Tests
         // Resources
 
         [Fact]
-        public void AResourceIsCreatedForANewSku()
-        {
-            Write("out.csv", "SKU,ActivityName,IsParentActivity", "R-100,Projector,0");
-
-            Run("ImportDataResources");
-
-            ActivityResource projector = LogOn().ActivityResources.GetResources().Single();
-            Assert.Equal("R-100", projector.Name);
-            Assert.Equal("Projector", projector.Description);
-            Assert.True(projector.IsActive);
-        }
-
-        [Fact]
-        public void ASkuRepeatedInTheFileMakesOneResource()
+        public void AResourceIsCreatedOnceForASkuRepeatedInTheFileAndInASecondRun()
         {
             Write("out.csv", "SKU,ActivityName,IsParentActivity", "R-100,Projector,0", "R-100,Projector,0");
 
             Run("ImportDataResources");
             Run("ImportDataResources");
 
-            Assert.Single(LogOn().ActivityResources.GetResources());
+            ActivityResource projector = LogOn().ActivityResources.GetResources().Single();
+            Assert.Equal("R-100", projector.Name);
+            Assert.Equal("Projector", projector.Description);
+            Assert.True(projector.IsActive);
         }
 
         // Processes
@@ -336,33 +270,23 @@ namespace DataBoss.Tests
         }
 
         [Fact]
-        public void AnActivityTypeIsCreatedWithItsHistoryType()
-        {
-            ActivityType siteVisit = ImportSiteVisit(Guid.NewGuid(), Guid.NewGuid());
-
-            Assert.Equal("Visit a site", siteVisit.Description);
-            Assert.Equal("Visited", LogOn().Histories.GetHistoryType("Site Visit Held").Description);
-        }
-
-        [Fact]
-        public void TheActivityTypeGetsItsIconFromTheImportFolder()
-        {
-            Assert.NotNull(ImportSiteVisit(Guid.NewGuid(), Guid.NewGuid()).Icon);
-        }
-
-        [Fact]
-        public void TypeMapsNameTheirColumns()
+        public void AnActivityTypeIsCreatedWithItsIconAndHistoryTypeAndMapped()
         {
             Guid typeGuid = Guid.NewGuid(), historyGuid = Guid.NewGuid();
             ActivityType siteVisit = ImportSiteVisit(typeGuid, historyGuid);
 
+            Assert.Equal("Visit a site", siteVisit.Description);
+            Assert.NotNull(siteVisit.Icon);
+            HistoryType held = LogOn().Histories.GetHistoryType("Site Visit Held");
+            Assert.Equal("Visited", held.Description);
+            // The maps name their columns.
             Dictionary<string, string> type = Read("HistoryTypes.CSV").Single();
             Assert.Equal(typeGuid.ToString(), type["ActivityTypeGuid"]);
             Assert.Equal(siteVisit.ActivityTypeGuid.ToString(), type["NewActivityTypeGuid"]);
             Assert.Equal(siteVisit.ActivityTypeId.ToString(), type["NewActivityTypeID"]);
             Dictionary<string, string> history = Read("HistoryTypesState.CSV").Single();
             Assert.Equal(historyGuid.ToString(), history["ActivityHistoryTypeGuid"]);
-            Assert.Equal(LogOn().Histories.GetHistoryType("Site Visit Held").HistoryTypeId.ToString(), history["NewHistoryTypeID"]);
+            Assert.Equal(held.HistoryTypeId.ToString(), history["NewHistoryTypeID"]);
         }
 
         // Products

@@ -11,8 +11,7 @@ namespace DataBoss.Tests
         [Fact]
         public void StatementsReachTheServerTheCrmNamesAndEndInTheirErrorPath()
         {
-            var fm = new ActFramework();
-            fm.LogOn(TestPad.Make(TestFolder.Make()), "Chris", "");
+            var fm = TestPad.LogOn(TestPad.Make(TestFolder.Make()));
             string connection = SQLFunctions.GetKeystrokeApplicationPass(fm, AppInfo.Seed, AppInfo.Shared);
             var sql = new SQLFunctions(fm, fm.CurrentDatabase, connection);
 

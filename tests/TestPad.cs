@@ -17,5 +17,13 @@ namespace DataBoss.Tests
             File.WriteAllText(pad, "Server=" + server + "\r\nDatabase=" + database + "\r\n");
             return pad;
         }
+
+        /// <summary>Logs on to the database as the user the Main form's tests fill in.</summary>
+        public static Act.Framework.ActFramework LogOn(string pad)
+        {
+            var framework = new Act.Framework.ActFramework();
+            framework.LogOn(pad, "Chris", "");
+            return framework;
+        }
     }
 }
