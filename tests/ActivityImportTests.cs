@@ -32,14 +32,15 @@ namespace DataBoss.Tests
         private const string NoteId = "44444444-0000-0000-0000-000000000001";
 
         // Columns of the attachment and path files, as the hidden-string stand-in names them.
-        private const string AttachmentColumns = "#-1833499300,#1040011918,#-1485207151,#874997972";
+        internal const string AttachmentColumns = "#-1833499300,#1040011918,#-1485207151,#874997972";
         private const string PathColumns = "#1246586322,#1435611084,#299248493";
 
-        private const string ActivityHeader = "ID,RECURRING_RECORD,ACTIVITY_TITLE,ACTIVITY_TYPE,START_DATE,TIMESTAMP,TIMELESS,LOCATION,PRIVATE,ACTIVITY_NOTE,ALLDAYEVENT,SOURCE_ID,EXT_UNIQUE_ID,"
+        internal const string ActivityHeader = "ID,RECURRING_RECORD,ACTIVITY_TITLE,ACTIVITY_TYPE,START_DATE,TIMESTAMP,TIMELESS,LOCATION,PRIVATE,ACTIVITY_NOTE,ALLDAYEVENT,SOURCE_ID,EXT_UNIQUE_ID,"
             + "RECURS,PERIODNUM,EVERYWEEKDAY,ONDATE,LASTOCCUR,NUMOCCUR,PERIOD,DAYNUM,RECURDSRANGE,"
             + "BIAS,DAYLIGHT BIAS,STANDARD MONTH,STANDARD DAY OF WEEK,STANDARD DAY,STANDARD HOUR,STANDARD MINUTE,STANDARD BIAS,DAYLIGHT MONTH,DAYLIGHT DAY OF WEEK,DAYLIGHT DAY,DAYLIGHT HOUR,DAYLIGHT MINUTE,"
             + "DATE_CREATED,DATE_MODIFIED,CREATED_BY_ID,ORGANIZER_ACCESSOR_ID";
-        private const string TimeZoneCells = "300,-60,11,0,1,2,0,0,3,0,2,2,0";
+        internal const string AccessorsHeader = "ID,ACTIVITY_ID,PRIORITY_ID,ALARMCLEARED_DATES,BANNER_COLOR,CLEARED_DATES,IS_ACKNOWLEDGED,IS_ALARMED,IS_BANNER,IS_BASE_RECORD,LEAD_MINUTES,STATUSEXCEPTION_DATES,STATUS_ID,CUST_NAME,TYPE";
+        internal const string TimeZoneCells = "300,-60,11,0,1,2,0,0,3,0,2,2,0";
 
         /// <summary>An import folder and a stand-in database holding the records the files link to.</summary>
         private sealed class World
@@ -47,6 +48,9 @@ namespace DataBoss.Tests
             public readonly string Folder = TestFolder.Make();
             public readonly string Pad;
             public readonly Guid Contact, Company, Group, Opp;
+
+            /// <summary>The old IDs of the contact, company, group and opportunity, each with its record here.</summary>
+            public (string Old, Guid New)[] Links => new[] { (OldContact, Contact), (OldCompany, Company), (OldGroup, Group), (OldOpp, Opp) };
 
             public World()
             {
@@ -108,7 +112,7 @@ namespace DataBoss.Tests
             w.Write("ACTIVITIES/ACTIVITIES_GROUPS.csv", "OLD_ID,NEW_ID,ID,GROUP_ID", $",,{PlainId},{w.Group}");
             w.Write("ACTIVITIES/ACTIVITIES_OPPORTUNITIES.csv", "OLD_ID,NEW_ID,ID,OPPORTUNITY_ID", $",,{PlainId},{w.Opp}");
             w.Write("ACTIVITIES/ACTIVITIES_ACTIVITYCLEARED.csv", "ID,CLEARED");
-            w.Write("ACTIVITIES/ACTIVITIES_ACTIVITYACCESSORS.csv", "ID,ACTIVITY_ID,PRIORITY_ID,ALARMCLEARED_DATES,BANNER_COLOR,CLEARED_DATES,IS_ACKNOWLEDGED,IS_ALARMED,IS_BANNER,IS_BASE_RECORD,LEAD_MINUTES,STATUSEXCEPTION_DATES,STATUS_ID,CUST_NAME,TYPE");
+            w.Write("ACTIVITIES/ACTIVITIES_ACTIVITYACCESSORS.csv", AccessorsHeader);
             w.Write("ACTIVITIES/ACTIVITIES_ATTACHMENTDATA.csv", "OLD_ID," + AttachmentColumns, $"{PlainId},,Agenda,agenda.txt,");
             w.Write("ACTIVITIES/PATH/ACTIVITIES_PATH.csv", PathColumns, "PATH,PATH," + Path.Combine(w.Folder, "files") + Path.DirectorySeparatorChar);
             w.Write("files/agenda.txt", "1. Budget");
@@ -187,15 +191,13 @@ namespace DataBoss.Tests
         {
             foreach (string map in new[] { "UserTeams", "ACTIVITIES" })
                 w.Write(map + "SourceUIDs.csv", "MappingKey,DestIDValue");
-            w.Write("CONTACTSSourceUIDs.csv", "MappingKey,DestIDValue", $"{OldContact},{w.Contact}");
-            w.Write("COMPANIESSourceUIDs.csv", "MappingKey,DestIDValue", $"{OldCompany},{w.Company}");
-            w.Write("GROUPSSourceUIDs.csv", "MappingKey,DestIDValue", $"{OldGroup},{w.Group}");
-            w.Write("OPPORTUNITIESSourceUIDs.csv", "MappingKey,DestIDValue", $"{OldOpp},{w.Opp}");
             string row = linked ? HistoryId : Guid.NewGuid().ToString();
-            w.Write("HISTORIES_CONTACTS.csv", "ContactHistoryId,ContactMapId", $"{row},{OldContact}");
-            w.Write("HISTORIES_COMPANIES.csv", "CompanyHistoryId,CompanyMapId", $"{row},{OldCompany}");
-            w.Write("HISTORIES_GROUPS.csv", "GroupHistoryId,GroupMapId", $"{row},{OldGroup}");
-            w.Write("HISTORIES_OPPORTUNITIES.csv", "OppHistoryId,OppMapId", $"{row},{OldOpp}");
+            string[] maps = { "CONTACTS", "COMPANIES", "GROUPS", "OPPORTUNITIES" }, links = { "Contact", "Company", "Group", "Opp" };
+            for (int i = 0; i < 4; i++)
+            {
+                w.Write(maps[i] + "SourceUIDs.csv", "MappingKey,DestIDValue", $"{w.Links[i].Old},{w.Links[i].New}");
+                w.Write($"HISTORIES_{maps[i]}.csv", $"{links[i]}HistoryId,{links[i]}MapId", $"{row},{w.Links[i].Old}");
+            }
             w.Write("HISTORIES_ATTACHMENTDATA.csv", "RecordID," + AttachmentColumns);
             w.Write("HISTORIES_DATA.csv", "RecordID,TypeId,IsPrivate,Regarding,Details,StartTime,EndTime,Timestamp,EditDate,ManageUserId,CreateUserId",
                 $"{HistoryId},1,{isPrivate},Met Jane,Agreed on the budget,2026-01-05 09:00:00,2026-01-05 10:00:00,2025-12-01 08:00:00,2025-12-02 08:00:00,,");
@@ -236,15 +238,13 @@ namespace DataBoss.Tests
         private static void WriteNoteFiles(World w, string isPrivate = "FALSE", bool linked = true)
         {
             w.Write("ACT_USER_NUMBERS.TXT", "OLD_ID,NEW_ID");
-            w.Write("ACT_CONT_NUMBERS.TXT", "OLD_ID,NEW_ID", $"{OldContact},{w.Contact}");
-            w.Write("ACT_COMP_NUMBERS.TXT", "OLD_ID,NEW_ID", $"{OldCompany},{w.Company}");
-            w.Write("ACT_GRP_NUMBERS.TXT", "OLD_ID,NEW_ID", $"{OldGroup},{w.Group}");
-            w.Write("ACT_OPP_NUMBERS.TXT", "OLD_ID,NEW_ID", $"{OldOpp},{w.Opp}");
             string note = linked ? NoteId : Guid.NewGuid().ToString();
-            w.Write("ACT_CONTNOTES_NUMBERS.TXT", "NOTE_ID,ENTITY_ID", $"{note},{OldContact}");
-            w.Write("ACT_COMPN_NUMBERS.TXT", "NOTE_ID,ENTITY_ID", $"{note},{OldCompany}");
-            w.Write("ACT_GRPN_NUMBERS.TXT", "NOTE_ID,ENTITY_ID", $"{note},{OldGroup}");
-            w.Write("ACT_OPPN_NUMBERS.TXT", "NOTE_ID,ENTITY_ID", $"{note},{OldOpp}");
+            string[] maps = { "CONT", "COMP", "GRP", "OPP" }, notes = { "CONTNOTES", "COMPN", "GRPN", "OPPN" };
+            for (int i = 0; i < 4; i++)
+            {
+                w.Write($"ACT_{maps[i]}_NUMBERS.TXT", "OLD_ID,NEW_ID", $"{w.Links[i].Old},{w.Links[i].New}");
+                w.Write($"ACT_{notes[i]}_NUMBERS.TXT", "NOTE_ID,ENTITY_ID", $"{note},{w.Links[i].Old}");
+            }
             w.Write("ACT_ATTACHMENT_DATA.TXT", "NOTE_ID," + AttachmentColumns);
             w.Write("ACT_NOTES.TXT", "NOT_GUID,DOCUMENT,PLAIN_TEXT_BUFF,PRIVATE,DISPLAY_DATE,USER_GUID,CREATE_USER_GUID,EDIT_USER_GUID,CREATE_DATE,EDIT_DATE",
                 $"{NoteId},\"Jane prefers mornings, not afternoons\",Jane prefers mornings,{isPrivate},2026-01-06 08:00:00,,,,2025-12-01 08:00:00,2025-12-02 08:00:00");
