@@ -191,8 +191,8 @@ namespace DataBoss.Tests
             using (FieldMapping mapping = new FieldMapping(act, package))
             using (new Dialogs(Dialogs.Result(DialogResult.Yes)))
             {
-                ((Control)typeof(FieldMapping).GetField("textFieldPrefix", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mapping)).Text = "imp";
-                typeof(FieldMapping).GetMethod("buttonCreateRemainingFields_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(mapping, new object[] { null, EventArgs.Empty });
+                ((Control)typeof(FieldMapping).GetField("textFieldPrefix", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mapping)).Text = "imp";
+                typeof(FieldMapping).GetMethod("buttonCreateRemainingFields_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mapping, new object[] { null, EventArgs.Empty });
             }
 
             Assert.Contains(act.Contacts.GetContactFieldDescriptors(), d => d.DisplayName == "imp_Shoe size");

@@ -18,7 +18,6 @@ using Act.Framework.PickLists;
 using Act.Framework.Teams;
 using Act.Framework.Users;
 using DataStreams.Csv;
-using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Import;
 using EVLEVAN.DataBoss.Packages;
 using Xunit;
