@@ -28,7 +28,7 @@ namespace DataBoss.Tests
         private static readonly Guid Ann = Guid.NewGuid(), Bob = Guid.NewGuid();
 
         /// <summary>An export folder (ending with a separator, as the folder picker gives it) with two contacts.</summary>
-        private static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
+        internal static string ExportFolder(string email1 = "ann@example.com", string email2 = "bob@example.com")
         {
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             File.WriteAllText(folder + "CONTACTS.csv",

@@ -22,29 +22,24 @@ namespace DataBoss.Tests
         private const string OldJane = "22222222-0000-0000-0000-000000000001";
         private const string ActivityId = "11111111-0000-0000-0000-000000000001";
         private const string NoteId = "44444444-0000-0000-0000-000000000001";
-        private static readonly Guid Ann = Guid.NewGuid(), Board = Guid.NewGuid();
+        private static readonly Guid Board = Guid.NewGuid();
 
         private static void Write(string folder, string name, params string[] lines) => TestFolder.Write(folder, name, lines);
 
         /// <summary>
-        /// The export of a database with a user, a contact, a group, an activity and a note, whose
-        /// activity and note belong to Jane, a contact the destination already has.
+        /// The export of a database with a user, the contacts of the entity tests' export, a group,
+        /// an activity and a note, whose activity and note belong to Jane, a contact the
+        /// destination already has.
         /// </summary>
         private static void WriteExport(string folder, Guid jane)
         {
             Write(folder, "TMP_USERS.csv", "UserID,Logon,FullName,RoleID,TeamID", "55555555-0000-0000-0000-000000000001,dana,Dana Lee,,");
             Write(folder, "TMP_TEAMS.csv", "TeamID,TeamName,TeamDesc,TeamChecked");
-            Write(folder, "CONTACTS.csv", "UID_CONTACTS,ACT_CONTACT_ID,RECORD_STATUS,IS_USER,FIRST_NAME,MIDDLE_NAME,LAST_NAME,NAME_PREFIX,NAME_SUFFIX,E-mail,CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID",
-                Ann + ",,Active,0,Ann,,Smith,,,ann@example.com,,2020-03-04 12:00:00,,");
-            Write(folder, "ADDRESSES.csv", "CONTACT_UID,COMPANY_UID,GROUP_UID,ADDRESS_TYPE,LINE1,LINE2,LINE3,CITY,STATE,POSTAL_CODE,COUNTRY");
-            Write(folder, "PHONES.csv", "CONTACT_UID,COMPANY_UID,GROUP_UID,PHONE_TYPE,NUMBER,EXTENSION,DESCRIPTION,COUNTRY_CODE,MASK");
-            foreach (string map in new[] { "UserTeamsSourceUIDs.csv", "AccountTeamsSourceID.csv", "OpprotunityProcessIDsSourceUIDs.csv", "OpprotunitySatgeIDsSource.csv" })
-                Write(folder, map, "MappingKey,DestIDValue");
             Write(folder, "GROUPS.csv", "UID_GROUPS,ACT_GROUP_ID,PARENT_GROUP_UID,Group,CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID", Board + ",,,Board,,2020-03-04 12:00:00,,");
             Write(folder, "COMPANIES.csv", "UID_COMPANIES,ACT_COMPANY_ID,PARENT_COMPANY_UID,CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID");
             Write(folder, "OPPORTUNITIES.csv", "UID_OPPORTUNITIES,ACT_OPPORTUNITY_ID,PROCESS_STAGE,CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID");
             Write(folder, "PRODUCTS.csv", "PRODUCT_UID,ACT_PRODUCT_ID,X,CREATE_USER_ID,CREATE_DATE,EDIT_DATE,RECORD_MANAGER_ID");
-            foreach (string[] access in new[] { new[] { "Contacts", "Contacts", "CONTACT_ID" }, new[] { "Groups", "Groups", "GROUP_ID" }, new[] { "Companies", "Companies", "COMPANY_ID" },
+            foreach (string[] access in new[] { new[] { "Groups", "Groups", "GROUP_ID" }, new[] { "Companies", "Companies", "COMPANY_ID" },
                 new[] { "Opportunities", "Opps", "OPPORTUNITY_ID" }, new[] { "Products", "Products", "PRODUCT_ID" } })
             {
                 Write(folder, access[0] + "AccessLevelSourceIDs.csv", access[2] + ",ACCESS_LEVEL");
@@ -88,7 +83,7 @@ namespace DataBoss.Tests
         [Fact]
         public void ImportAllRunsEveryStepAndTheLastJobsOnTheImportedRecords()
         {
-            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+            string folder = EntityImportTests.ExportFolder(), pad = TestPad.Make(folder);
             ActFramework framework = TestPad.LogOn(pad);
             Contact jane = framework.Contacts.CreateContact();
             jane.FullName = "Jane Doe";
@@ -96,7 +91,7 @@ namespace DataBoss.Tests
             WriteExport(folder, jane.ID);
             // The contacts map, saved before with the mapping dialog under the name the contacts
             // import reads (Import All saves its maps under hidden names).
-            var package = new ImportPackage { EntityType = RecordType.Contact, CSVFileLocation = folder + "/", MapFile = "ContactsMap.map" };
+            var package = new ImportPackage { EntityType = RecordType.Contact, CSVFileLocation = folder, MapFile = "ContactsMap.map" };
             using (new Dialogs(Dialogs.Click("Save")))
             using (var mapping = new FieldMapping(framework, package))
                 mapping.ShowDialog();
@@ -138,7 +133,7 @@ namespace DataBoss.Tests
         [Fact]
         public void CancelInTheContactMappingStopsImportAll()
         {
-            string folder = TestFolder.Make(), pad = TestPad.Make(folder);
+            string folder = EntityImportTests.ExportFolder(), pad = TestPad.Make(folder);
             WriteExport(folder, Guid.NewGuid());
 
             using (var main = new MainForm(folder, pad))
