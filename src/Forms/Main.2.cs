@@ -425,9 +425,8 @@ namespace EVLEVAN.DataBoss.Forms
 
         private void buttonImportCompanies_Click(object sender, EventArgs e)
         {
-            // This is the only button here that skips the DoesExportFolderExist check before
-            // importing.
-            ImportDataCompanies(false, true);
+            if (DoesExportFolderExist())
+                ImportDataCompanies(false, true);
         }
 
         private void buttonImportOpportunities_Click(object sender, EventArgs e)

@@ -312,6 +312,7 @@ namespace EVLEVAN.DataBoss.Import
 
 					// This file records which source row became which new record. Its header must
 					// match the column names that GetUIDs reads back below.
+					Directory.CreateDirectory(Path.GetDirectoryName(importPackage.CSVFileLocation + exceptionFile));
 					using (CsvWriter csvW = new CsvWriter(importPackage.CSVFileLocation + exceptionFile))
 					{
 						csvW.WriteRecord(new string[] {"UID_ENTITY", "UID_MASTER"});

@@ -92,6 +92,15 @@ namespace EVLEVAN.DataBoss.Import
             }
             // Import
             this.htSource = GetSourceFieldNames(importPackage.CSVFileLocation, /* bReverse = */ true);
+            // Without the field map no layout can be converted: the import ends here.
+            if (this.htSource == null)
+            {
+                UpdateStatus(logger.WriteLogger("Imported aborted..."));
+                this.logger.CloseLog();
+                ACTFM.LogOff();
+                ACTFM.Dispose();
+                return;
+            }
             this.htDest = this.GetDestinationFields();
 
             string workgroupPath = ACTFM.SupplementalFileManager.Workgroup.Path;
@@ -100,6 +109,7 @@ namespace EVLEVAN.DataBoss.Import
             // Layouts are placed in the "AttyM" subfolder of the workgroup, and the path is
             // normalised to end in a backslash first.
             string path = workgroupPath + "AttyM\\";
+            System.IO.Directory.CreateDirectory(path);
 
             // Every file in the CSV folder whose name matches "*Nb*" is treated as a layout. The
             // same pattern also matches "Atty Nb.csv", so that file is copied too.

@@ -620,7 +620,7 @@ namespace EVLEVAN.DataBoss.Import
                     csvData.Settings.SafetySwitch = false;
                     csvData.ReadHeaders();
 
-                    // Records are matched on their ACT! ID when the file carries it
+                    // Records are matched on their ACT! ID unless the import is told not to
                     bool matchById = false;
                     string idColumn = "";
                     switch (importPackage.EntityType)
@@ -641,12 +641,8 @@ namespace EVLEVAN.DataBoss.Import
                             idColumn = "ACT_PRODUCT_ID";
                             break;
                     }
-                    // If the export carries the ACT ID column, matching by ID is forced on.
-                    // Otherwise the package setting decides.
-                    if (csvData.Headers.Contains(idColumn))
-                        matchById = true;
-                    else
-                        matchById = importPackage.IsMatchID;
+                    // The package setting decides, whether or not the file carries the ID column.
+                    matchById = importPackage.IsMatchID;
 
                     while (csvData.ReadRecord())
                     {

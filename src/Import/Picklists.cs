@@ -148,6 +148,7 @@ namespace EVLEVAN.DataBoss.Import
 
 			// Loop through the CSV to get a list of non-existing picklist
 			// fields and then add to the appropriate picklist
+			System.IO.Directory.CreateDirectory(importPackage.CSVFileLocation + @"\Report");
 			CsvWriter writer = new CsvWriter(string.Format(@"{0}\Report\{1}", importPackage.CSVFileLocation, @"PicklistItemInsert.csv"));
 			writer.WriteRecord(new []{"Picklist ID", "Item ID"});
 
