@@ -1,33 +1,35 @@
 using System.IO;
 using System.Windows.Forms;
-using EVLEVAN.DataBoss.Export;
 using Xunit;
 
 namespace DataBoss.Tests
 {
     public class ExportTests
     {
-        [Fact]
-        public void ExportAgainstAServerThatDoesNotListenRecordsEachQueryTellsTheUserAndLeavesThePackageMainReads()
+        /// <summary>
+        /// With or without the CRM's log-on ("Export without the Act! login"), the export reaches
+        /// the SQL server that the .pad names; nothing listens there, so each query fails on that
+        /// connection, the user is told, and the package that the main form reads is left.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ExportReachesTheServerThePadNamesRecordsEachQueryAndLeavesThePackageMainReads(bool noActLogin)
         {
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             string pad = TestPad.Make(folder);
-            var package = new ExportPackage { SourceDatabase = pad, SourceUsername = "Chris", SourcePassword = "", TempfileLocation = folder };
 
+            using (var main = new MainForm(folder))
             using (var dialogs = new Dialogs(Dialogs.Result(DialogResult.OK)))
             {
-                var results = new ExportData().ExportSQL(package, false);
+                main.Text("textSourceDatabase", pad);
+                main.Text("textSourceUsername", "Chris");
+                main.Check("checkNoActLogin", noActLogin);
 
-                Assert.Equal(22, results.Count);
-                Assert.All(results.Values, info => { Assert.True(info.isError); Assert.False(info.bTableExists); Assert.NotEmpty(info.ErrorMessage); });
+                main.ClickOpening("buttonExportData_Click");
+
+                Assert.Contains("22 of 22 export queries failed and their files were not written.\n\nCONTACTS.csv: ", Assert.Single(dialogs.Seen));
                 Assert.False(File.Exists(folder + "CONTACTS.csv"));
-                Assert.Contains("22 of 22 export queries failed", Assert.Single(dialogs.Seen));
-            }
-
-            // The main form reads the package file back, as the export button does after the export.
-            using (var main = new MainForm(folder))
-            {
-                main.Call("CheckDatabaseInLocation");
                 Assert.Equal(pad, main.Text("labelDatabaseInLocation"));
             }
         }

@@ -66,6 +66,24 @@ namespace DataBoss.Tests
 
         public void Click(string handler) => Call(handler, Form, EventArgs.Empty);
 
+        /// <summary>
+        /// Runs a handler that ends by handing a file or folder to the shell (Process.Start). Mono
+        /// here opens nothing and throws, with code 2 for a path it could not find; returns that
+        /// code, or 0 when the shell took the path.
+        /// </summary>
+        public int ClickOpening(string handler)
+        {
+            try
+            {
+                Click(handler);
+                return 0;
+            }
+            catch (System.ComponentModel.Win32Exception e)
+            {
+                return e.NativeErrorCode;
+            }
+        }
+
         /// <summary>Answers a file dialog by typing the path and pressing its button (Open or Save).</summary>
         public static Action<Form> File(string path, string button = "Open") => Dialogs.Then(
             f => Dialogs.AllControls(f).OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = path,

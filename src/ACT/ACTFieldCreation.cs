@@ -211,7 +211,7 @@ namespace EVLEVAN.DataBoss.ACT
                     case "OfflinePlaceholder":
                         AddField(listNewRegularFields[i], FieldDataType.OfflinePlaceholder);
                         break;
-                    // Any type name not listed, including null, is created as a Text field.
+                    // Any type name not listed, including null, is created as a Character field.
                     case "String":
                     default:
                         AddField(listNewRegularFields[i], FieldDataType.Character);

@@ -56,8 +56,8 @@ namespace EVLEVAN.DataBoss.ACT
                 fieldInformation.DisplayName = fieldInformation.Column = keyColumnName;
                 fieldInformation.SourceColumn = keyColumnName;                        
 
-                // On a duplicate key the first row stays and later rows with the same table and
-                // column are ignored.
+                // On a duplicate key the first column stays and later columns with the same
+                // corrected name are ignored.
                 if (!fields.ContainsKey(key))
                 {
                     fields.Add(key, fieldInformation);

@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Windows.Forms;
 
@@ -55,17 +55,16 @@ namespace EVLEVAN.DataBoss.Export
         };
 
         /// <summary>
-        /// Logs on to the source database (unless noActLogin), runs every export query and writes
-        /// its rows to its file. A query that fails is recorded in its ExportInfo and the export
-        /// goes on; the failures are shown together at the end. Returns the ExportInfo of each
-        /// file, by file name.
+        /// Opens the source database's SQL connection, through the CRM's log-on or, with
+        /// noActLogin, from the server and database that its .pad file names, with the source user
+        /// and password. Then runs every export query and writes its rows to its file. A query
+        /// that fails is logged and the export goes on; the failures are shown together at the end.
         /// </summary>
-        internal Dictionary<string, ExportInfo> ExportSQL(ExportPackage exportPackage, bool noActLogin)
+        internal void ExportSQL(ExportPackage exportPackage, bool noActLogin)
         {
-            Dictionary<string, ExportInfo> results = new Dictionary<string, ExportInfo>();
             string folder = exportPackage.TempfileLocation;
 
-            Logger logger = new Logger(folder + "DataBoss-Export.log");
+            Logger logger = new Logger(folder + AppInfo.ShortAppName + "-Export.log");
             logger.OpenLog(true, false);
             logger.WriteLogger("Export of " + exportPackage.SourceDatabase);
 
@@ -73,10 +72,14 @@ namespace EVLEVAN.DataBoss.Export
             SQLFunctions sqlFunctions;
             try
             {
-                if (!noActLogin)
+                if (noActLogin)
+                    sqlFunctions = new SQLFunctions(ACTFM, null, PadConnectionString(exportPackage));
+                else
+                {
                     ACTFM.LogOn(exportPackage.SourceDatabase, exportPackage.SourceUsername, exportPackage.SourcePassword);
-                string applicationPass = SQLFunctions.GetKeystrokeApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
-                sqlFunctions = new SQLFunctions(ACTFM, ACTFM.CurrentDatabase, applicationPass);
+                    string applicationPass = SQLFunctions.GetKeystrokeApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
+                    sqlFunctions = new SQLFunctions(ACTFM, ACTFM.CurrentDatabase, applicationPass);
+                }
             }
             catch (Exception ex)
             {
@@ -84,7 +87,7 @@ namespace EVLEVAN.DataBoss.Export
                 logger.CloseLog();
                 ACTFM.Dispose();
                 MessageBox.Show("Unable to open the source database.\n\n" + ex.Message, AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return results;
+                return;
             }
 
             int failed = 0;
@@ -93,7 +96,6 @@ namespace EVLEVAN.DataBoss.Export
             {
                 string fileName = ExportQueries[i, 0];
                 ExportInfo exportInfo = ReadQuery(sqlFunctions, ExportQueries[i, 1]);
-                results[fileName] = exportInfo;
 
                 if (exportInfo.isError)
                 {
@@ -123,8 +125,27 @@ namespace EVLEVAN.DataBoss.Export
             if (failed > 0)
                 MessageBox.Show(string.Format("{0} of {1} export queries failed and their files were not written.\n\n{2}", failed, ExportQueries.GetLength(0), firstError),
                     AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
 
-            return results;
+        /// <summary>
+        /// The connection string of the server and database that a .pad file's Server= and
+        /// Database= lines name (the database defaults to the file's name).
+        /// </summary>
+        private static string PadConnectionString(ExportPackage exportPackage)
+        {
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+            builder.InitialCatalog = Path.GetFileNameWithoutExtension(exportPackage.SourceDatabase);
+            foreach (string line in File.ReadAllLines(exportPackage.SourceDatabase))
+            {
+                string[] pair = line.Split(new char[] { '=' }, 2);
+                if (pair.Length == 2 && pair[0].Trim().Equals("Server", StringComparison.OrdinalIgnoreCase))
+                    builder.DataSource = pair[1].Trim();
+                else if (pair.Length == 2 && pair[0].Trim().Equals("Database", StringComparison.OrdinalIgnoreCase) && pair[1].Trim().Length > 0)
+                    builder.InitialCatalog = pair[1].Trim();
+            }
+            builder.UserID = exportPackage.SourceUsername;
+            builder.Password = exportPackage.SourcePassword;
+            return builder.ConnectionString;
         }
 
         private static ExportInfo ReadQuery(SQLFunctions sqlFunctions, string sql)

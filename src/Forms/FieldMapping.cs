@@ -1764,7 +1764,7 @@ namespace EVLEVAN.DataBoss.Forms
             this.Controls.Add(this.labelControl1);
             this.Controls.Add(this.textFieldPrefix);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$Icon")));
             this.MaximizeBox = false;
             this.Name = "FieldMapping";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;

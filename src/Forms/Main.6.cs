@@ -173,7 +173,7 @@ namespace EVLEVAN.DataBoss.Forms
 
                         #region SQL Records
                         case PrivateRecordFiles.Activities:
-                            // The record id is formatted into the SQL text for the activity,
+                            // The record id is a parameter of the SQL command for the activity,
                             // history and note updates, which all use the same connection created
                             // before the loop.
                             ExecuteNonQuery(sqlFunctions, PrivateRecordFiles.Command(PrivateRecordFiles.ActivitiesSql, recordId));

@@ -131,9 +131,8 @@ namespace EVLEVAN.DataBoss.Forms
                         continue;
                     }
 
-                    // The file pattern only matches on the prefix. A file that starts with the
-                    // code but has a different first segment still gets through, and it is checked
-                    // again against the split name below.
+                    // The file pattern matches the code and its underscore, so the first segment
+                    // of each name listed is the code; it is still compared below.
                     var imageFiles = Directory.GetFiles(buttonCSVTempLocation.Text, sectorCode + "_*");
 
                     for (int imageFileIterator = 0; imageFileIterator < imageFiles.Length; imageFileIterator++)
@@ -172,8 +171,8 @@ namespace EVLEVAN.DataBoss.Forms
                         fieldName = fieldName.Substring(0, fieldName.Length - 5);
 
                         // The image is loaded before the field name and staged id are checked, so
-                        // every file that matches the pattern is opened, including ones that are
-                        // skipped later.
+                        // every file with a staged id and a field name is opened, including ones
+                        // that are skipped later.
                         var image = Image.FromFile(file);
 
                         if (findSectorCode == "Co")
@@ -410,18 +409,18 @@ namespace EVLEVAN.DataBoss.Forms
 
                             var c = new SqlCommand();
 
-                            c.CommandText = "INSERT INTO Attachment (itemuid, highuid, attachmentfilename, attachmentfiletype) VALUES (@itemuid, @highuid, @attachmentfilename, @attachmentfiletype)";
+                            c.CommandText = "Attachment fs";
 
                             {
                                 // Each row gets a new uid, so running this twice inserts duplicate
                                 // rows rather than updating the existing ones.
-                                c.Parameters.AddWithValue("@itemuid", (Guid.NewGuid()));
+                                c.Parameters.AddWithValue("itemuid", (Guid.NewGuid()));
                                 // "highuid" links the new row to the destination item that was
                                 // resolved from the staged key.
-                                c.Parameters.AddWithValue("@highuid", (itemUID));
-                                c.Parameters.AddWithValue("@attachmentfilename", (data.Filename));
+                                c.Parameters.AddWithValue("highuid", (itemUID));
+                                c.Parameters.AddWithValue("attachmentfilename", (data.Filename));
                                 // The display name is written into the file-type column.
-                                c.Parameters.AddWithValue("@attachmentfiletype", (data.DisplayName));
+                                c.Parameters.AddWithValue("attachmentfiletype", (data.DisplayName));
                             }
 
                             ExecuteNonQuery(db, c);

@@ -1181,7 +1181,7 @@ namespace EVLEVAN.DataBoss.Forms
 			this.MaximizeBox = false;
 			this.Name = "Main";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-			this.Text = "dataBoss";
+			this.Text = AppInfo.FullAppName;
 			this.Load += new System.EventHandler(this.Main_Load);
 			((System.ComponentModel.ISupportInitialize)(this.pictureLogo.Properties)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.textSourceDatabase.Properties)).EndInit();

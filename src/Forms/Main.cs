@@ -154,7 +154,6 @@ namespace EVLEVAN.DataBoss.Forms
 		public Main(string[] args)
 		{
 			InitializeComponent();
-			ExePath = this.GetType().Assembly.Location;
 
 			if (args?.Length > 0)
 			{

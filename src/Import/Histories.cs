@@ -303,7 +303,7 @@ namespace EVLEVAN.DataBoss.Import
 						if (importPackage.IsMatchID)
 						{
 							//Don't create history if it exists
-							DataTable htbl = sqlF.GetTable("SELECT HISTORYID FROM TBL_HISTORY WHERE HISTORYID = '" + recordId.ToString() + "'").DataTable;
+							DataTable htbl = sqlF.GetTable("SELECT RecordID FROM [History] WHERE HISTORYID = '" + recordId.ToString() + "'").DataTable;
 							if (htbl != null && htbl.Rows.Count > 0)
 							{
 								continue;
@@ -420,9 +420,12 @@ namespace EVLEVAN.DataBoss.Import
 			//Here we go
 			History history = ACTFM.Histories.CreateHistory();
 
-			// Every history is saved as public. Its ID is written to the private-ID file once it
-			// is saved, so privacy can be applied in a later step.
+			// Every history is saved as public. Its ID is written to the private-ID file so
+			// privacy can be applied in a later step. The ID is read before Update, so it is the
+			// ID the new object already carries.
 			history.IsPrivate = false;
+			if (parser.GetBoolValue(readerHistoryFile[Properties.Messages.Default.IsPrivate]))
+				csvPrivate.WriteRecord(new string[] { history.ID.ToString() });
 
 			history.Regarding = readerHistoryFile[Properties.Messages.Default.Regarding];
 
@@ -541,8 +544,6 @@ namespace EVLEVAN.DataBoss.Import
 				// The RichTextBox is cleared only after a successful save, so converted RTF text
 				// does not linger into the next row.
 				history.Update();
-				if (parser.GetBoolValue(readerHistoryFile[Properties.Messages.Default.IsPrivate]))
-					csvPrivate.WriteRecord(new string[] { history.ID.ToString() });
 				richTextBox.Clear();
 				return history;
 			}

@@ -57,14 +57,14 @@ namespace EVLEVAN.DataBoss.Import
             }
             catch (Exception ex)
             {
+                MessageBox.Show(Definitions.StatusMessages.PROCESS_ERROR + ex.Message,
+                    Definitions.StatusMessages.E_OCCURED, MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+
                 if (!isAuto)
                 {
-                    MessageBox.Show(Definitions.StatusMessages.PROCESS_ERROR + ex.Message,
-                        Definitions.StatusMessages.E_OCCURED, MessageBoxButtons.OK,
-                        MessageBoxIcon.Error);
+                    UpdateStatus(logger.WriteLogger("Connection with Sales Manager closed!"));
                 }
-
-                UpdateStatus(logger.WriteLogger("Connection with Sales Manager closed!"));
 
                 return;
             }

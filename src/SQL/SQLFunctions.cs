@@ -25,7 +25,6 @@ namespace Keystroke.SQLFunctions
     /// </summary>
     public class SQLFunctions
     {
-        private readonly ActFramework actFramework;
         private readonly string databaseName;
         private readonly string connectionString;
         private SqlConnection sqlConnection;
@@ -36,7 +35,6 @@ namespace Keystroke.SQLFunctions
         /// </summary>
         public SQLFunctions(ActFramework actFramework, string databaseName, string applicationPassword)
         {
-            this.actFramework = actFramework;
             this.databaseName = databaseName;
             this.connectionString = applicationPassword;
         }
