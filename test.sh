@@ -7,7 +7,7 @@ export MONO_IOMAP=all
 runner=$(find "$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: //')/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -1)
 rm -f tests/bin/results.xml
 status=0
-xvfb-run -a mono "$runner" tests/bin/Release/net48/DataBoss.Tests.dll -xml tests/bin/results.xml -parallel none "$@" || status=$?
+xvfb-run -a mono "$runner" tests/bin/Release/net48/DataBoss.Tests.dll -xml tests/bin/results.xml -parallel none -noshadow "$@" || status=$?
 python3 - <<'PY'
 import xml.etree.ElementTree as ET
 a = ET.parse("tests/bin/results.xml").getroot().find("assembly")

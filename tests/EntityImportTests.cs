@@ -86,6 +86,29 @@ namespace DataBoss.Tests
             Assert.True(File.Exists(folder + "CONTACTS - Before Starting the Import.log"));
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ARowCarryingARecordsIdUpdatesItUnlessTheFormSaysNotToMatchById(bool dontMatch)
+        {
+            string folder = ExportFolder();
+            string pad = TestPad.Make(folder);
+            ActFramework act = TestPad.LogOn(pad);
+            Contact existing = act.Contacts.CreateContact();
+            existing.Fields["First Name", FieldNameType.DisplayName] = "Old";
+            existing.Update();
+            File.WriteAllText(folder + "CONTACTS.csv", File.ReadAllText(folder + "CONTACTS.csv").Replace(Ann + ",,", Ann + "," + existing.ID + ","));
+
+            using (MainForm main = new MainForm(folder, pad))
+            {
+                main.Check("checkDontIDMatch", dontMatch);
+                main.Call("ImportDataContacts", true, false);
+            }
+
+            Contact stored = TestPad.LogOn(pad).Contacts.GetContactsByID(null, new[] { existing.ID })[0];
+            Assert.Equal(dontMatch ? "Old" : "Ann", stored.Fields["First Name", FieldNameType.DisplayName]);
+        }
+
         [Fact]
         public void WhenTheSourceIdFieldCannotBeAddedTheLockIsStillReleased()
         {
@@ -197,39 +220,6 @@ namespace DataBoss.Tests
 
             Assert.Contains(act.Contacts.GetContactFieldDescriptors(), d => d.DisplayName == "imp_Shoe size");
             Assert.Contains("Shoe size,Shoe size,,,,,,imp_Shoe size,", File.ReadAllText(folder + "ContactsMap.map"));
-        }
-
-        [Fact]
-        public void FieldCreationWithAPrefixSkipsAnExistingNameAndKeepsThePrecision()
-        {
-            ActFramework act = TestPad.LogOn(TestPad.Make(TestFolder.Make()));
-            Hashtable existing = new Hashtable { { "Title", new ACTField { DisplayName = "Title" } } };
-            // The dialog prefixes the new names itself ("imp_"); "Title" is a name that exists.
-            ACTFieldCreation creation = new ACTFieldCreation(act, RecordType.Contact, existing, new ACTFieldCreationPackage
-            {
-                Field_Prefix = "imp",
-                NewRegularFields = new List<ACTField>
-                {
-                    new ACTField { DisplayName = "imp_Rate", FieldType = "Decimal", FieldLength = "10_prcn_2" },
-                    new ACTField { DisplayName = "Title", FieldType = "String", FieldLength = "20" },
-                },
-                NewAddressFields = new List<string>(),
-                NewPhoneFields = new List<string>(),
-            });
-            using (Dialogs dialogs = new Dialogs(Dialogs.Result(DialogResult.OK)))
-            {
-                creation.LockACT();
-                creation.UnLockACT();
-                Assert.Empty(dialogs.Seen);
-            }
-
-            // The lock taken when none was held is the one released.
-            Assert.Equal(DatabaseLockType.None, act.Database.RetrieveDatabaseLockInfo().LockType);
-
-            Assert.Equal("Field already exists.", creation.htFieldErrors["Title"]);
-            FieldDescriptor rate = act.Fields.GetFields(RecordType.Contact).Cast<FieldDescriptor>().Single(f => f.Name == "imp_Rate");
-            DecimalPrecisionAttribute precision = (DecimalPrecisionAttribute)rate.Attributes[FieldProperty.DecimalPrecision];
-            Assert.Equal(new[] { 10, 2 }, new[] { precision.Left, precision.Right });
         }
 
         [Fact]

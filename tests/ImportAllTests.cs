@@ -71,7 +71,7 @@ namespace DataBoss.Tests
 
             Write(folder, "ImportEmails.csv", "Email,DNC", "ann@example.com,Yes");
             // The files the export leaves empty for the steps with nothing to import.
-            foreach (string empty in new[] { "Input/Picklists.csv", "Report/PicklistItemInsert.csv", "out.csv", "Stages.csv", "Processes.csv",
+            foreach (string empty in new[] { "Input/Picklists.csv", "out.csv", "Stages.csv", "Processes.csv",
                 "ActivityTypes.CSV", "ActivityTypesIcons.CSV", "ActivityPriorities.CSV", "secondaryContacts.csv", "relationships.csv", "Atty Nb.csv",
                 "ACTIVITYACCESSORSCLEARED.csv", "HISTORIES_DATA.csv", "Group Export.csv", "Group Criteria.csv", "ProjectMember_CompanyContact.xml",
                 "COMPANY_QUERY.CSV", "QUERY.CSV", "OpportunityContactsExport.CSV", "OpportunityCompaniesExport.CSV", "OpportunityGroupsExport.CSV",

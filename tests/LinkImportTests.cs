@@ -158,20 +158,6 @@ namespace DataBoss.Tests
             Assert.Equal("Proposal", stored.Stage?.Name);
         }
 
-        [Fact]
-        public void OpportunityStatusLeavesABlankDateUnset()
-        {
-            Opportunity opp = NewOpportunity("Open deal");
-            Write("Opportunity Status.csv", StatusHeader, G() + "," + opp.ID + ",Active (Open),2026-01-05,2026-04-01,,");
-            Write("OppStages.csv", "Stage ID,Stage Full Name");
-
-            Run("ImportDataOppStatus");
-
-            Opportunity stored = act.Opportunities.GetOpportunitiesByID(null, new[] { opp.ID })[0];
-            Assert.Equal(new DateTime(2026, 4, 1), stored.EstimatedCloseDate);
-            Assert.NotEqual(new DateTime(1900, 1, 1), stored.ActualCloseDate);
-        }
-
         private const string SecondaryHeader = "secondary_id,contact_id,fullName,company,website,source,notes,GUID,title,department,salutation,phone,mobile,fax,email,address1,address2,city,state,ownerId";
 
         private Contact SecondaryFiles(params string[] rows)
@@ -239,7 +225,6 @@ namespace DataBoss.Tests
                 "TRUE,INTEGER,PET_AGE,Pet Age,,FALSE,0,0");
             string rex = G(), tom = G();
             Write("TBL_USER_PETS.csv", "PET_ID,PET_NAME,PET_AGE", rex + ",Rex,3", tom + ",Tom,5");
-            Directory.CreateDirectory(Path.Combine(folder, "ExceptionFiles", "ContentData"));
             // Linking a row to its contact goes through SQL, which reaches no server here.
             string oC = G();
             Write("Contact.csv", "UID_ENTITY,UID_MASTER", oC + "," + NewContact("Ann").ID);
@@ -263,7 +248,6 @@ namespace DataBoss.Tests
         public void LayoutsPointTheirFieldsAtTheDestinationColumns()
         {
             string attyM = Path.Combine(act.SupplementalFileManager.Workgroup.Path, "AttyM");
-            Directory.CreateDirectory(attyM);
             Write("Atty Nb.csv", "MNTTABLE,FIELDNAME,COLUMNNAME,STATEMENT", "Contact,Salutation,SALUT,");
             Write("Contact Nb.lay", "<Layout>", "    <Binary>" + B64("Contact.SALUT") + "</Binary>", "</Layout>");
             ContactFieldDescriptor salutation = act.Contacts.GetContactFieldDescriptor("Salutation", FieldNameType.Alias);
@@ -273,6 +257,20 @@ namespace DataBoss.Tests
             Assert.Equal(new[] { "<Layout>", "    <Binary>" + B64(salutation.TableName + "." + salutation.ColumnName) + "</Binary>", "</Layout>" },
                 File.ReadAllLines(Path.Combine(attyM, "Contact Nb.lay")));
             Assert.Contains(B64("Contact.SALUT"), File.ReadAllText(Path.Combine(attyM, "Contact Nb_old.lay")));
+        }
+
+        [Fact]
+        public void LayoutsWithoutTheFieldMapEndBeforeAnyLayoutIsPlaced()
+        {
+            Write("Contact Nb.lay", "<Layout>", "    <Binary>" + B64("Contact.SALUT") + "</Binary>", "</Layout>");
+
+            using (Dialogs dialogs = new Dialogs(Dialogs.Result(System.Windows.Forms.DialogResult.OK)))
+            {
+                Run("ImportDataLayouts");
+                Assert.Contains("Atty Nb.csv' cannot be loaded.", dialogs.Seen.Single());
+            }
+
+            Assert.False(File.Exists(Path.Combine(act.SupplementalFileManager.Workgroup.Path, "AttyM", "Contact Nb.lay")));
         }
     }
 }

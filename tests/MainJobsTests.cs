@@ -278,6 +278,33 @@ namespace DataBoss.Tests
         }
 
         [Fact]
+        public void HelpManualHandsTheHelpFileBesideTheProgramToTheShell()
+        {
+            using (var main = new MainForm(TestFolder.Make()))
+            {
+                // Set once the licence check has passed (GetAboutInfo), as the start does.
+                typeof(Main).GetField("ExePath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main.Form, typeof(Main).Assembly.Location);
+
+                // 2: the shell was handed a file that does not exist.
+                Assert.NotEqual(2, main.ClickOpening("buttonHelpManual_Click"));
+            }
+
+            string help = Path.Combine(Path.GetDirectoryName(typeof(Main).Assembly.Location), "help.chm");
+            Assert.Equal("ITSF", new string(File.ReadAllBytes(help).Take(4).Select(b => (char)b).ToArray()));
+        }
+
+        [Fact]
+        public void CompaniesOnAMissingImportFolderSayItDoesNotExist()
+        {
+            using (var main = new MainForm(Path.Combine(TestFolder.Make(), "missing")))
+            using (var dialogs = new Dialogs(MainForm.OK))
+            {
+                main.Click("buttonImportCompanies_Click");
+                Assert.StartsWith("dataBoss4Act: The provided import folder does not exist.", dialogs.Seen.Single());
+            }
+        }
+
+        [Fact]
         public void AboutShowsTheProgramAndItsLicenceState()
         {
             using (var main = new MainForm(TestFolder.Make()))

@@ -131,7 +131,6 @@ namespace DataBoss.Tests
             Write("Input/Picklists.csv", "NAME,VALUE,HELP_TEXT,IS_CUSTOM,ID",
                 "Colours,Red,Warm,1,A1",
                 "Colours,Blue,Cold,1,A1");
-            Directory.CreateDirectory(Path.Combine(folder, "Report"));
             Run("ImportDataPicklists");
         }
 
@@ -235,23 +234,23 @@ namespace DataBoss.Tests
         }
 
         [Fact]
-        public void AnAutomaticRunThatCannotLogOnShowsNoMessage()
+        public void AnAutomaticRunThatCannotLogOnStillShowsTheError()
         {
             using (Dialogs dialogs = new Dialogs(Dialogs.Result(DialogResult.OK)))
             {
                 Run("ImportDataProcesses", true, Path.Combine(folder, "missing.pad"));
 
-                Assert.Empty(dialogs.Seen);
+                Assert.Contains("Unable to open the database", dialogs.Seen.Single());
             }
         }
 
         // Activity and history types
 
-        private ActivityType ImportSiteVisit(Guid typeGuid, Guid historyGuid)
+        private ActivityType ImportSiteVisit(Guid typeGuid, Guid historyGuid, bool withIcon)
         {
             using (Bitmap icon = new Bitmap(16, 16))
                 icon.Save(Path.Combine(folder, "SiteVisit.png"), ImageFormat.Png);
-            Write("ActivityTypesIcons.CSV", "IconFileName,IconFileGuid", "SiteVisit.png," + typeGuid);
+            Write("ActivityTypesIcons.CSV", "IconFileName,IconFileGuid", withIcon ? "SiteVisit.png," + typeGuid : "SiteVisit.png," + Guid.NewGuid());
             Guid urgent = LogOn().Activities.GetActivityPriorities(false)[0].ActivityPriorityGuid;
             Write("ActivityPriorities.CSV", "ActivityPriorityGuid,ActivityPriorityName,ActivityPriorityDescription,ActivityPriorityStatus",
                 urgent + ",Urgent,Most urgent,1");
@@ -268,11 +267,14 @@ namespace DataBoss.Tests
             return actfm.Activities.GetActivityType("Site Visit");
         }
 
-        [Fact]
-        public void AnActivityTypeIsCreatedWithItsIconAndHistoryTypeAndMapped()
+        /// <summary>A type without an icon file of its own gets the program's default icon.</summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AnActivityTypeIsCreatedWithItsIconAndHistoryTypeAndMapped(bool withIcon)
         {
             Guid typeGuid = Guid.NewGuid(), historyGuid = Guid.NewGuid();
-            ActivityType siteVisit = ImportSiteVisit(typeGuid, historyGuid);
+            ActivityType siteVisit = ImportSiteVisit(typeGuid, historyGuid, withIcon);
 
             Assert.Equal("Visit a site", siteVisit.Description);
             Assert.NotNull(siteVisit.Icon);
