@@ -214,7 +214,7 @@ namespace DataBoss.Tests
         [Fact]
         public void DeleteTempFilesEmptiesOnlyTheProgramsTempFolder()
         {
-            string temp = Path.Combine(Path.GetTempPath(), "dataBoss4Act");
+            string temp = Path.Combine(Path.GetTempPath(), AppInfo.ShortAppName);
             Directory.CreateDirectory(Path.Combine(temp, "sub"));
             File.WriteAllText(Path.Combine(temp, "sub", "a.csv"), "x");
             string mine = Path.Combine(TestFolder.Make(), "keep.csv");
@@ -242,7 +242,7 @@ namespace DataBoss.Tests
         {
             // A key of the program's that does not exist yet, as on a new machine.
             string regPath = AppInfo.RegPath;
-            AppInfo.RegPath = @"SOFTWARE\dataBoss4Act\Tests " + Guid.NewGuid().ToString("N") + @"\";
+            AppInfo.RegPath = @"SOFTWARE\" + AppInfo.ShortAppName + @"\Tests " + Guid.NewGuid().ToString("N") + @"\";
             try
             {
                 string folder = TestFolder.Make(), pad = TestPad.Make(folder);
@@ -300,7 +300,7 @@ namespace DataBoss.Tests
             using (var dialogs = new Dialogs(MainForm.OK))
             {
                 main.Click("buttonImportCompanies_Click");
-                Assert.StartsWith("dataBoss4Act: The provided import folder does not exist.", dialogs.Seen.Single());
+                Assert.StartsWith(AppInfo.ShortAppName + ": The provided import folder does not exist.", dialogs.Seen.Single());
             }
         }
 
@@ -311,7 +311,7 @@ namespace DataBoss.Tests
             using (var dialogs = new Dialogs(MainForm.OK))
             {
                 main.Click("buttonAbout_Click");
-                Assert.Contains("dataBoss", dialogs.Seen.Single());
+                Assert.Contains(typeof(Main).Assembly.GetName().Name, dialogs.Seen.Single());
                 Assert.Contains("Not licensed", dialogs.Seen.Single());
             }
         }

@@ -8,7 +8,7 @@ namespace DataBoss.Tests
     {
         public static string Make()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "databoss-tests", Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), EVLEVAN.DataBoss.AppInfo.ShortAppName + "-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }
