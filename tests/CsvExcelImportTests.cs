@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -80,42 +81,50 @@ namespace DataBoss.Tests
                 map.Rows.Cast<DataRow>().Select(r => r["$ColumnName"] + "|" + r["$DestinationField"] + "|" + r["$ActField"]));
         }
 
-        // Both imports list the destination's columns through SQL (GetAllColumns, SQLStrings.AllColumns)
-        // after logging on and before their mapping dialog and rows; no SQL server runs here, so
-        // that listing gets no table and each job ends there (GetAllColumns' own path). The tests
-        // keep to what the jobs do before it.
-
-        [Fact]
-        public void CsvImportThroughTheBuilderWritesItsLogInTheDocumentsFolder()
+        /// <summary>
+        /// Both imports log on, read the file's headers into SourceColumns, then list the
+        /// destination's columns through SQL (GetAllColumns, SQLStrings.AllColumns); no SQL server
+        /// runs here, so that listing gets no table and the job ends in it, called by the import.
+        /// </summary>
+        private static void AssertEndsAtTheColumnListing(Exception e, string import)
         {
-            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
-            string pad = TestPad.Make(folder);
-            string file = folder + "contacts.csv";
-            File.WriteAllText(file, "First,Mail\r\nAnn,ann@example.com\r\n");
-            // As the .csv button opens it.
-            CsvReader reader = new CsvReader(file);
-            reader.Settings.Delimiter = ',';
-            // The first log path nests the file's folder under the log root, which can't be made;
-            // the import then logs in the Documents folder, overwriting the log of a run before.
-            string log = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\CONTACT - CSV Import.log";
-            File.Delete(log);
-
-            Record.Exception(() => MainForm.Build(folder, pad, "ImportDataCSV", reader, file));
-
-            Assert.NotEmpty(File.ReadAllLines(log));
+            Assert.IsType<NullReferenceException>(e);
+            Assert.Equal(new[] { "GetAllColumns.GetAllACTColumns", import + ".Import" },
+                new StackTrace(e).GetFrames().Take(2).Select(f => f.GetMethod().DeclaringType.Name + "." + f.GetMethod().Name));
         }
 
         [Fact]
-        public void ExcelImportThroughTheBuilderWritesItsLogBesideTheFileFolder()
+        public void CsvImportFromTheButtonSplitsATsvFileAtTabsAndEndsAtTheColumnListing()
         {
             string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
-            string pad = TestPad.Make(folder);
+            string file = folder + "contacts.tsv";
+            // Split at tabs the headers are "Name,Title" and "Phone,Name"; split at commas (the
+            // reader's default, the .csv choice) "Name" would head two columns and SourceColumns.Add
+            // would throw before the listing.
+            File.WriteAllText(file, "Name,Title\tPhone,Name\r\nAnn,Boss\t555,Ann\r\n");
+
+            Exception e;
+            using (var main = new MainForm(folder, TestPad.Make(folder)))
+            using (new Dialogs(MainForm.File(file)))
+                e = Record.Exception(() => main.Click("buttonImportFromCSV_Click"));
+
+            AssertEndsAtTheColumnListing(e, "CSV");
+        }
+
+        [Fact]
+        public void ExcelImportReadsTheFirstRowAsHeadersAndEndsAtTheColumnListing()
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
             string file = Xlsx(folder, new[] { "First Name", "E-mail" }, new[] { "Ann", "ann@example.com" });
+            var reader = new DataStreams.Xlsx.XlsxReader(file);
+            // However the reader was opened, the job takes the first row as headers.
+            reader.Settings.HasHeaders = false;
 
-            Record.Exception(() => MainForm.Build(folder, pad, "ImportDataExcel", new DataStreams.Xlsx.XlsxReader(file), file));
+            Exception e = Record.Exception(() => MainForm.Build(folder, TestPad.Make(folder), "ImportDataExcel", reader, file));
 
-            // The log is named after the file's folder: "<folder>.xlsx-CONTACT.log".
-            Assert.NotEmpty(File.ReadAllLines(Path.GetDirectoryName(file) + ".xlsx-CONTACT.log"));
+            AssertEndsAtTheColumnListing(e, "Excel");
+            Assert.True(reader.Settings.HasHeaders);
+            Assert.Equal(new[] { "First Name", "E-mail" }, reader.Headers);
         }
     }
 }
