@@ -220,16 +220,16 @@ namespace DataBoss.Tests
         }
 
         [Fact]
-        public void HistoriesListAPrivateHistoryOnlyOnceItIsSaved()
+        public void HistoriesListAPrivateHistoryByTheIdItIsSavedUnder()
         {
             var w = new World();
-            // With no links the history cannot be saved.
-            WriteHistoryFiles(w, "TRUE", linked: false);
+            WriteHistoryFiles(w, "TRUE");
 
             w.Click("buttonImportHistory");
 
-            Assert.Equal(new[] { "ID" }, File.ReadAllLines(Path.Combine(w.Folder, "HistoryPrivateData.csv")));
-            Assert.Equal(new[] { "RecordID,HistoryID" }, File.ReadAllLines(Path.Combine(w.Folder, "HISTORIES_Exported_IDs.csv")));
+            // The ID is listed before the history is saved: the one it was created with.
+            string saved = File.ReadAllLines(Path.Combine(w.Folder, "HISTORIES_Exported_IDs.csv"))[1].Split(',')[1];
+            Assert.Equal(new[] { "ID", saved }, File.ReadAllLines(Path.Combine(w.Folder, "HistoryPrivateData.csv")));
         }
 
         private static void WriteNoteFiles(World w, string isPrivate = "FALSE", bool linked = true)
