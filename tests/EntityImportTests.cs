@@ -162,9 +162,9 @@ namespace DataBoss.Tests
             MainForm.Build(folder, pad, builder, true, false);
 
             ActFramework act = TestPad.LogOn(pad);
-            MutableEntity[] records = type == RecordType.Company ? act.Companies.GetCompanies(null).Cast<MutableEntity>().ToArray()
-                : type == RecordType.Group ? act.Groups.GetGroups(null).Cast<MutableEntity>().ToArray()
-                : type == RecordType.Opportunity ? act.Opportunities.GetOpportunities(null).Cast<MutableEntity>().ToArray()
+            MutableEntity[] records = type == RecordType.Company ? act.Lookups.LookupCompaniesReplace(null).GetCompanies(null).Cast<MutableEntity>().ToArray()
+                : type == RecordType.Group ? act.Lookups.LookupGroupsReplace(null).GetGroups(null).Cast<MutableEntity>().ToArray()
+                : type == RecordType.Opportunity ? act.Lookups.LookupOpportunitiesReplace(null).GetOpportunities(null).Cast<MutableEntity>().ToArray()
                 : act.Products.OpportunityProductManager.GetCustomEntities(null).Cast<MutableEntity>().ToArray();
             Assert.Equal(2, records.Length);
             Assert.All(records, r => Assert.Equal(new DateTime(2020, 3, 4), r.Created.Date));

@@ -123,7 +123,7 @@ namespace DataBoss.Tests
             Assert.Equal("Smith", ann.Fields["Last Name", FieldNameType.DisplayName]);
             Assert.Equal("True", ann.Fields["DNC", FieldNameType.DisplayName].ToString());
             Assert.Equal("(555) 123-4567", ann.Fields["Mobile Phone", FieldNameType.InternalName]);
-            Assert.Contains(read.Groups.GetGroups(null).Cast<Act.Framework.Groups.Group>(), g => (string)g.Fields["SOURCE_ID", FieldNameType.Alias] == Board.ToString());
+            Assert.Contains(read.Lookups.LookupGroupsReplace(null).GetGroups(null).Cast<Act.Framework.Groups.Group>(), g => (string)g.Fields["SOURCE_ID", FieldNameType.Alias] == Board.ToString());
             string newActivity = File.ReadAllLines(Path.Combine(folder, "ACTIVITIES_Exported_IDs.csv"))[1].Split(',')[1];
             Activity activity = read.Activities.GetActivityInstancesByActivityId(new[] { Guid.Parse(newActivity) }).Cast<Activity>().Single();
             Assert.Equal(new[] { jane.ID }, activity.ActivityContacts.ContactIDs);

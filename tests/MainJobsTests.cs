@@ -95,16 +95,16 @@ namespace DataBoss.Tests
             string folder = TestFolder.Make(), pad = TestPad.Make(folder);
             ActFramework framework = TestPad.LogOn(pad);
             Contact contact = NewContact(framework, "ann@example.com");
-            contact.AccessType = AccessType.Private;
+            contact.AccessType = AccessType.Limited;
             contact.Update();
             Company company = framework.Companies.CreateCompany();
-            company.AccessType = AccessType.Private;
+            company.AccessType = AccessType.Limited;
             company.Update();
             Group group = framework.Groups.CreateGroup();
-            group.AccessType = AccessType.Private;
+            group.AccessType = AccessType.Limited;
             group.Update();
             Opportunity opportunity = framework.Opportunities.CreateOpportunity();
-            opportunity.AccessType = AccessType.Private;
+            opportunity.AccessType = AccessType.Limited;
             opportunity.Update();
             // As the importers write them: one column, each under its own header.
             File.WriteAllText(Path.Combine(folder, "ContactPrivateData.csv"), "RECORD_ID\r\n" + contact.ID + "\r\n");
@@ -228,7 +228,7 @@ namespace DataBoss.Tests
                 // Opening the page that shows the count counts again.
                 File.WriteAllText(Path.Combine(temp, "b.csv"), "x");
                 var tools = main.Field<DevExpress.XtraTab.XtraTabPage>("tabPageTools");
-                main.Call("xtraTabControl_SelectedPageChanged", main.Form, new DevExpress.XtraTab.TabPageChangedEventArgs(null, tools));
+                main.Call("xtraTabControl_SelectedPageChanged", main.Form, new DevExpress.XtraTab.TabPageChangedEventArgs(tools));
                 Assert.StartsWith("Files to be Deleted: 1", main.Text("labelTempFileData"));
                 File.Delete(Path.Combine(temp, "b.csv"));
             }

@@ -85,7 +85,7 @@ namespace Act.Framework
         public StageManager StageManager => Manager(() => new StageManager(this));
         public UserManager Users => Manager(() => new UserManager(this));
         public TeamManager Teams => Manager(() => new TeamManager(this));
-        public RoleManager Roles => Manager(() => new RoleManager(this));
+        public RoleManager Roles => Manager(() => new RoleManager());
         public ActivityManager Activities => Manager(() => new ActivityManager(this));
         public HistoryManager Histories => Manager(() => new HistoryManager(this));
         public NoteManager Notes => Manager(() => new NoteManager(this));
@@ -95,7 +95,7 @@ namespace Act.Framework
         public TemplateManager Templates => Manager(() => new TemplateManager(this));
         public LookupManager Lookups => Manager(() => new LookupManager(this));
         public PickListManager PickLists => Manager(() => new PickListManager(this));
-        public PhoneManager PhoneManager => Manager(() => new PhoneManager(this));
+        public PhoneManager PhoneManager => Manager(() => new PhoneManager());
         public PreferencesManager Preferences => Manager(() => new PreferencesManager(this));
         public SupplementalFileManager SupplementalFileManager => Manager(() => new SupplementalFileManager(this));
         public CustomEntityManagers CustomEntities => Manager(() => new CustomEntityManagers(this));
@@ -107,7 +107,7 @@ namespace Act.Framework
         /// <summary>Writes a backup file of the whole database (see SupplementalFileManager).</summary>
         public void BackupDatabase(string fileName, string password, CompressionType compression, SupplementalFileManager.ProgressEventHandler progress, DatabaseBackupType backupType)
         {
-            SupplementalFileManager.WriteBackup(fileName, password, compression, progress, backupType);
+            SupplementalFileManager.WriteBackup(fileName, password, compression, progress);
         }
     }
 
@@ -128,8 +128,6 @@ namespace Act.Framework
             Hashtable h = new Hashtable(StringComparer.OrdinalIgnoreCase);
             h[Act.Forms.DatabaseServerFormSettings.CONNECTION_STRING] =
                 "Data Source=" + s.Server + ";Initial Catalog=" + s.Name + ";Integrated Security=False;Connect Timeout=5";
-            h[Act.Forms.DatabaseServerFormSettings.SERVER_NAME] = s.Server;
-            h[Act.Forms.DatabaseServerFormSettings.DATABASE_NAME] = s.Name;
             return h;
         }
     }
@@ -142,11 +140,6 @@ namespace Act.Framework
         Group,
         Opportunity,
         Product,
-        OpportunityProduct,
-        Activity,
-        History,
-        Note,
-        User,
         CustomEntity
     }
 
@@ -162,7 +155,6 @@ namespace Act.Framework
     public enum AccessType
     {
         Public,
-        Private,
         Limited
     }
 
@@ -202,15 +194,7 @@ namespace Act.Framework
     {
         public enum Operation
         {
-            Equal,
-            NotEqual,
-            LessThan,
-            LessThanOrEqual,
-            GreaterThan,
-            GreaterThanOrEqual,
-            Contains,
-            StartsWith,
-            EndsWith
+            Equal
         }
 
         public PropertyDescriptor Property { get; }
@@ -230,14 +214,6 @@ namespace Act.Framework
             switch (Op)
             {
                 case Operation.Equal: return ValueCompare.Compare(v, Value) == 0;
-                case Operation.NotEqual: return ValueCompare.Compare(v, Value) != 0;
-                case Operation.LessThan: return ValueCompare.Compare(v, Value) < 0;
-                case Operation.LessThanOrEqual: return ValueCompare.Compare(v, Value) <= 0;
-                case Operation.GreaterThan: return ValueCompare.Compare(v, Value) > 0;
-                case Operation.GreaterThanOrEqual: return ValueCompare.Compare(v, Value) >= 0;
-                case Operation.Contains: return ValueCompare.Text(v).IndexOf(ValueCompare.Text(Value), StringComparison.OrdinalIgnoreCase) >= 0;
-                case Operation.StartsWith: return ValueCompare.Text(v).StartsWith(ValueCompare.Text(Value), StringComparison.OrdinalIgnoreCase);
-                case Operation.EndsWith: return ValueCompare.Text(v).EndsWith(ValueCompare.Text(Value), StringComparison.OrdinalIgnoreCase);
             }
             return false;
         }
@@ -276,8 +252,6 @@ namespace Act.Framework
             this.items = items.ToList();
         }
 
-        public int Count => items.Count;
-        public T this[int index] => items[index];
         public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => items.GetEnumerator();
     }
@@ -290,7 +264,7 @@ namespace Act.Framework
     }
 
     /// <summary>A list of records of one type.</summary>
-    public partial class EntityList<T> : DataList, IEnumerable<T> where T : MutableEntity
+    public partial class EntityList<T> : DataList where T : MutableEntity
     {
         internal readonly List<T> items;
 
@@ -302,7 +276,6 @@ namespace Act.Framework
         public override int Count => items.Count;
         public T this[int index] => items[index];
         public override IEnumerator GetEnumerator() => items.GetEnumerator();
-        IEnumerator<T> IEnumerable<T>.GetEnumerator() => items.GetEnumerator();
         public T[] ToArray() => items.ToArray();
     }
 }
@@ -313,7 +286,5 @@ namespace Act.Forms
     public static partial class DatabaseServerFormSettings
     {
         public const string CONNECTION_STRING = "ConnectionString";
-        public const string SERVER_NAME = "ServerName";
-        public const string DATABASE_NAME = "DatabaseName";
     }
 }

@@ -2,7 +2,6 @@
 // .TimeZone): scheduled activities with recurrence, their types, priorities and resources, stored
 // as records of the in-memory database; occurrences are computed from the recurrence.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -32,10 +31,6 @@ namespace Act.Framework.Activities
     public enum ActivityRecurModifier
     {
         None = 0,
-        First = 1,
-        Second = 2,
-        Third = 3,
-        Fourth = 4,
         Last = 5,
         Skip = 6,
         SpecificDateAndTime = 7,
@@ -54,7 +49,6 @@ namespace Act.Framework.Activities
 
     public enum ActivityRecurNamedDay
     {
-        Sunday = 1,
         Monday = 2,
         Tuesday = 3,
         Wednesday = 4,
@@ -79,11 +73,9 @@ namespace Act.Framework.Activities
         public ActivityRecurDay(int day, bool isDayNumber)
         {
             DayAsInt = day;
-            IsDayNumber = isDayNumber;
         }
 
         public int DayAsInt { get; set; }
-        public bool IsDayNumber { get; }
         public ActivityRecurDayType DayType { get; set; } = ActivityRecurDayType.Every;
     }
 
@@ -149,7 +141,6 @@ namespace Act.Framework.Activities
         public bool IsActive { get; internal set; }
         public Image Icon { get; internal set; }
         internal BareCustomHistoryType[] HistoryTypes = new BareCustomHistoryType[0];
-        public override string ToString() => Name;
     }
 
     public partial class ActivityPriority
@@ -175,19 +166,15 @@ namespace Act.Framework.Activities
         {
             Name = name;
             Description = description;
-            ClearType = clearType;
-            IsDefault = isDefault;
         }
 
         public string Name { get; }
         public string Description { get; }
-        public HistoryClearType ClearType { get; }
-        public bool IsDefault { get; }
         public bool IsActive { get; set; } = true;
     }
 
     /// <summary>The contacts an activity is scheduled with.</summary>
-    public partial class ActivityContactCollection : IEnumerable
+    public partial class ActivityContactCollection
     {
         private readonly List<Guid> ids;
 
@@ -196,14 +183,7 @@ namespace Act.Framework.Activities
             ids = contacts == null ? new List<Guid>() : contacts.ToArray().Select(c => c.ID).ToList();
         }
 
-        internal ActivityContactCollection(IEnumerable<Guid> ids)
-        {
-            this.ids = ids.ToList();
-        }
-
-        public int Count => ids.Count;
         public Guid[] ContactIDs => ids.ToArray();
-        public IEnumerator GetEnumerator() => ids.GetEnumerator();
     }
 
     /// <summary>A scheduled activity as created and stored (one record, however often it recurs).</summary>
@@ -227,7 +207,6 @@ namespace Act.Framework.Activities
         public ActivityContactCollection ActivityContacts { get => (ActivityContactCollection)Get("Contacts") ?? new ActivityContactCollection((ContactList)null); set => Set("Contacts", value); }
         public CalendarDelegateGrantor Organizer { get => (CalendarDelegateGrantor)Get("Organizer"); set => Set("Organizer", value); }
         public Attachment Attachment { get => (Attachment)Get("Attachment"); set => Set("Attachment", value); }
-        public Guid CreateUserID => Get("CreateUserID") is Guid g ? g : Guid.Empty;
         public Guid[] CompanyIDs => (Get("Companies") as Guid[]) ?? new Guid[0];
         public Guid[] GroupIDs => (Get("Groups") as Guid[]) ?? new Guid[0];
         public Guid[] OpportunityIDs => (Get("Opportunities") as Guid[]) ?? new Guid[0];
@@ -306,7 +285,7 @@ namespace Act.Framework.Activities
                 };
                 State.Types.Add(type);
                 foreach (BareCustomHistoryType h in type.HistoryTypes)
-                    if (h != null) framework.Histories.AddHistoryType(h.Name, h.Description, h.ClearType, h.IsActive);
+                    if (h != null) framework.Histories.AddHistoryType(h.Name, h.Description);
             }
         }
 
@@ -444,12 +423,7 @@ namespace Act.Framework.CalendarDelegates
     /// <summary>A user whose calendar others may schedule on.</summary>
     public partial class CalendarDelegateGrantor
     {
-        internal CalendarDelegateGrantor(Guid accessorId)
-        {
-            AccessorId = accessorId;
-        }
-
-        public Guid AccessorId { get; }
+        internal CalendarDelegateGrantor() { }
     }
 
     public partial class CalendarDelegateManager
@@ -463,7 +437,7 @@ namespace Act.Framework.CalendarDelegates
 
         /// <summary>The grantor for a user's ID, or null when no such user exists.</summary>
         public CalendarDelegateGrantor GetCalendarDelegateGrantorByAccessorId(Guid accessorId) =>
-            framework.Users.GetUser(accessorId) == null ? null : new CalendarDelegateGrantor(accessorId);
+            framework.Users.GetUser(accessorId) == null ? null : new CalendarDelegateGrantor();
     }
 }
 
@@ -471,14 +445,11 @@ namespace Act.Framework.TimeZone
 {
     public partial struct SystemTime
     {
-        public short Year;
         public short Month;
         public short DayOfWeek;
         public short Day;
         public short Hour;
         public short Minute;
-        public short Second;
-        public short Milliseconds;
     }
 
     public partial struct TimeZoneStruct

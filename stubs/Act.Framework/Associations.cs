@@ -24,7 +24,6 @@ namespace Act.Framework.Associations
             SecondID = second;
         }
 
-        public Guid ID { get; } = Guid.NewGuid();
         public Guid FirstID { get; }
         public Guid SecondID { get; }
         public FieldCollection Fields { get; } = new FieldCollection();

@@ -11,10 +11,6 @@ namespace Act.Framework.CustomEntities
     /// <summary>The record type a custom table hangs off.</summary>
     public enum ParentEntity
     {
-        Contact,
-        Company,
-        Group,
-        Opportunity,
         CustomNote
     }
 
@@ -50,17 +46,12 @@ namespace Act.Framework.CustomEntities
     /// <summary>Describes a custom table.</summary>
     public partial class CustomEntityDescriptor
     {
-        internal CustomEntityDescriptor(string name, string displayName, ParentEntity parent)
+        internal CustomEntityDescriptor(string name)
         {
             Name = name;
-            DisplayName = displayName;
-            Parent = parent;
         }
 
-        public Guid ID { get; } = Guid.NewGuid();
         public string Name { get; }
-        public string DisplayName { get; }
-        public ParentEntity Parent { get; }
         internal string TableName => "CUSTOM_" + Name;
     }
 
@@ -80,9 +71,9 @@ namespace Act.Framework.CustomEntities
 
         public MutableEntityFieldDescriptor[] GetCustomEntityFieldDescriptors() => GetMutableEntityFieldDescriptors();
 
-        public CustomEntityList<T> GetCustomEntities(Act.Shared.Collections.SortCriteria[] sort) => new CustomEntityList<T>(Select<T>(sort, null));
+        public CustomEntityList<T> GetCustomEntities(Act.Shared.Collections.SortCriteria[] sort) => new CustomEntityList<T>(FetchAll<T>());
 
-        public CustomEntityList<T> GetCustomEntitiesByID(Act.Shared.Collections.SortCriteria[] sort, Guid[] ids) => new CustomEntityList<T>(Sorted(FetchByID<T>(ids), sort));
+        public CustomEntityList<T> GetCustomEntitiesByID(Act.Shared.Collections.SortCriteria[] sort, Guid[] ids) => new CustomEntityList<T>(FetchByID<T>(ids));
     }
 
     /// <summary>The manager of a custom table that belongs to a parent record type.</summary>
@@ -118,7 +109,7 @@ namespace Act.Framework.CustomEntities
                 throw new LockedDatabaseException("The database must be locked to create a custom table.");
             if (GetCustomEntityDescriptor(name) != null)
                 throw new ActException("A custom table named \"" + name + "\" already exists.");
-            CustomEntityDescriptor d = new CustomEntityDescriptor(name, displayName, parent);
+            CustomEntityDescriptor d = new CustomEntityDescriptor(name);
             lock (store.Sync) store.CustomTables.Add(d);
             store.Table(d.TableName);
             return d;

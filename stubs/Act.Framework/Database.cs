@@ -58,16 +58,12 @@ namespace Act.Framework.Database
 
     public enum DatabaseBackupType
     {
-        Full,
-        DatabaseOnly
     }
 
     /// <summary>The state of a database lock: its type and how many minutes other users still have.</summary>
     public partial class DatabaseLockInformation
     {
         public DatabaseLockType LockType { get; internal set; }
-        public DatabaseLockReason Reason { get; internal set; }
-        public string Description { get; internal set; }
         public int NumberOfMinutes { get; internal set; }
     }
 
@@ -105,8 +101,6 @@ namespace Act.Framework.Database
             DatabaseLockInformation info = new DatabaseLockInformation
             {
                 LockType = DatabaseLockType.MultiUserLock,
-                Reason = reason,
-                Description = description,
                 NumberOfMinutes = 0
             };
             BeforeDatabaseLock?.Invoke(this, info);
@@ -152,11 +146,6 @@ namespace Act.Framework.Database
     public partial class StringSizeAttribute : Attribute
     {
         public int Size { get; }
-
-        public StringSizeAttribute(int size)
-        {
-            Size = size;
-        }
     }
 
     public partial class DecimalPrecisionAttribute : Attribute
@@ -221,7 +210,6 @@ namespace Act.Framework.Database
         public FieldAttributeCollection Attributes { get; } = new FieldAttributeCollection();
         public string TableName => def?.TableName;
         public string ColumnName => def?.ColumnName;
-        public bool IsCustom => def == null || def.IsCustom;
 
         /// <summary>Whether a pick list of the given type can be bound to this field.</summary>
         public bool CanBindTo(Act.Framework.PickLists.PickListType pickListType)
@@ -285,7 +273,7 @@ namespace Act.Framework.Database
                         throw new ActException("A field named \"" + descriptor.Name + "\" already exists.");
                     if (descriptor.Alias != null && table.Find(descriptor.Alias, FieldNameType.Alias) != null)
                         throw new ActException("A field with the alias \"" + descriptor.Alias + "\" already exists.");
-                    def = table.AddField(descriptor.Name, descriptor.DataType, 0, true);
+                    def = table.AddField(descriptor.Name, descriptor.DataType, 0);
                     def.ColumnName = "CUST_" + new string(descriptor.Name.Where(char.IsLetterOrDigit).ToArray()) + "_" + def.ID.ToString("N").Substring(0, 6).ToUpperInvariant();
                     descriptor.def = def;
                 }
@@ -414,8 +402,8 @@ namespace Act.Framework
                     if (recordType == RecordType.Contact)
                     {
                         list.Add(new Database.AddressTemplate("Home", recordType) { TableName = "TBL_ADDRESS" });
-                        list.Add(new Database.PhoneTemplate("Mobile", recordType) { TableName = "TBL_PHONE" });
-                        list.Add(new Database.PhoneTemplate("Home", recordType) { TableName = "TBL_PHONE" });
+                        foreach (string kind in new[] { "Mobile", "Home", "Main", "Exchange", "Company", "Office" })
+                            list.Add(new Database.PhoneTemplate(kind, recordType) { TableName = "TBL_PHONE" });
                     }
                 }
                 return list;

@@ -2,7 +2,6 @@
 // descriptors and the manager base that every record type (contacts, companies, groups,
 // opportunities, products, custom tables ...) shares.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
@@ -28,7 +27,6 @@ namespace Act.Framework.MutableEntities
     {
         Alias,
         DisplayName,
-        Database,
         InternalName,
         RawType,
         UniqueName,
@@ -68,12 +66,6 @@ namespace Act.Framework.MutableEntities
             table.Store_(ID, values);
         }
 
-        /// <summary>Removes the record from its table.</summary>
-        public virtual void Delete()
-        {
-            table?.Remove(ID);
-        }
-
         internal object Get(string canonical) => values.TryGetValue(canonical, out object v) ? v : null;
         internal string GetText(string canonical) => Get(canonical)?.ToString() ?? "";
         internal void Set(string canonical, object value) => values[canonical] = value;
@@ -89,7 +81,7 @@ namespace Act.Framework.MutableEntities
         }
 
         /// <summary>The fields of a record, read and written by canonical name or by a name kind.</summary>
-        public partial class FieldCollection : IEnumerable
+        public partial class FieldCollection
         {
             private readonly MutableEntity owner;
 
@@ -98,18 +90,10 @@ namespace Act.Framework.MutableEntities
                 this.owner = owner;
             }
 
-            public int Count => owner.table?.Fields.Count ?? 0;
-
             public object this[string name, FieldNameType nameType]
             {
                 get => owner.Get(Resolve(name, nameType).Name);
                 set => Write(Resolve(name, nameType), value);
-            }
-
-            public object this[string name]
-            {
-                get => this[name, FieldNameType.InternalName];
-                set => this[name, FieldNameType.InternalName] = value;
             }
 
             public object this[MutableEntityFieldDescriptor descriptor]
@@ -117,8 +101,6 @@ namespace Act.Framework.MutableEntities
                 get => owner.Get(descriptor.def.Name);
                 set => Write(descriptor.def, value);
             }
-
-            public bool Contains(string name, FieldNameType nameType) => owner.table?.Find(name, nameType) != null;
 
             private FieldDef Resolve(string name, FieldNameType nameType)
             {
@@ -181,13 +163,6 @@ namespace Act.Framework.MutableEntities
                 catch (OverflowException e) { throw new InvalidTypeException("\"" + value + "\" is out of range for " + def.DisplayName + ".", e); }
             }
 
-            public IEnumerator GetEnumerator()
-            {
-                if (owner.table == null) yield break;
-                foreach (FieldDef def in owner.table.Fields.ToArray())
-                    yield return owner.Get(def.Name);
-            }
-
             public partial class InvalidTypeException : ActException
             {
                 public InvalidTypeException(string message, Exception inner = null) : base(message, inner) { }
@@ -233,10 +208,6 @@ namespace Act.Framework.MutableEntities
 
         public string Alias => def.Alias;
         public override string DisplayName => def.DisplayName;
-        public bool IsCustom => def.IsCustom;
-        public RecordType RecordType => RecordTypes.Of(def.Table.Name);
-        public bool AllowBlank => def.AllowBlank;
-        public object DefaultValue => def.DefaultValue;
 
         internal static T[] Wrap<T>(ActTable table, Func<FieldDef, T> make) => table.Fields.ToArray().Select(make).ToArray();
     }
@@ -304,16 +275,13 @@ namespace Act.Framework.MutableEntities
         internal List<T> FetchByID<T>(IEnumerable<Guid> ids) where T : MutableEntity =>
             (ids ?? Enumerable.Empty<Guid>()).Select(Fetch<T>).Where(e => e != null).ToList();
 
-        internal List<T> Select<T>(Act.Shared.Collections.SortCriteria[] sort, IFilterCriteria[] filters, IEnumerable<T> from = null) where T : MutableEntity
+        internal List<T> Select<T>(IFilterCriteria[] filters) where T : MutableEntity
         {
-            IEnumerable<T> rows = from ?? FetchAll<T>();
+            IEnumerable<T> rows = FetchAll<T>();
             if (filters != null)
                 rows = rows.Where(e => filters.All(f => f == null || f.Matches(e)));
-            return Act.Shared.Collections.SortCriteria.Apply(rows, sort).ToList();
+            return rows.ToList();
         }
-
-        internal T[] Sorted<T>(IEnumerable<T> rows, Act.Shared.Collections.SortCriteria[] sort) where T : MutableEntity =>
-            Act.Shared.Collections.SortCriteria.Apply(rows, sort).ToArray();
     }
 
     /// <summary>A manager of one record type T.</summary>
@@ -360,8 +328,6 @@ namespace Act.Framework.ComponentModel
         public string TableName => def.TableName;
         public string ColumnName => def.ColumnName;
         public FieldDataType ACTFieldType => def.DataType;
-        public Guid ID => def.ID;
-        public int Length => def.Length;
 
         public override Type ComponentType => typeof(MutableEntity);
         public override bool IsReadOnly => def.IsReadOnly;
@@ -388,9 +354,6 @@ namespace Act.Framework.ComponentModel
                 }
             }
         }
-
-        /// <summary>The CLR type of the field's values.</summary>
-        public Type ValueType => PropertyType;
 
         public override bool CanResetValue(object component) => !IsReadOnly;
         public override object GetValue(object component) => ((MutableEntity)component).Get(def.Name);

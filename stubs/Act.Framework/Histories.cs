@@ -76,22 +76,17 @@ namespace Act.Framework.Histories
 
     public partial class HistoryType
     {
-        internal HistoryType(int id, string name, string description, HistoryClearType clearType, bool isActive)
+        internal HistoryType(int id, string name, string description)
         {
             HistoryTypeId = id;
             Name = name;
             Description = description;
-            ClearType = clearType;
-            IsActive = isActive;
         }
 
         public Guid HistoryTypeGuid { get; } = Guid.NewGuid();
         public int HistoryTypeId { get; }
         public string Name { get; }
         public string Description { get; }
-        public HistoryClearType ClearType { get; }
-        public bool IsActive { get; internal set; }
-        public override string ToString() => Name;
     }
 
     public partial class History : LinkedEntity
@@ -100,7 +95,6 @@ namespace Act.Framework.Histories
         public HistoryType HistoryType { get => (HistoryType)Get("HistoryType"); set => Set("HistoryType", value); }
         public DateTime StartTime { get => Get("StartTime") is DateTime d ? d : DateTime.MinValue; set => Set("StartTime", value); }
         public DateTime EndTime { get => Get("EndTime") is DateTime d ? d : StartTime; set => Set("EndTime", value); }
-        public string Result { get => GetText("Result"); set => Set("Result", value); }
     }
 
     public partial class HistoryList : EntityList<History>
@@ -121,20 +115,16 @@ namespace Act.Framework.Histories
 
         public HistoryType GetHistoryType(string name) => GetHistoryTypes().FirstOrDefault(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
 
-        public HistoryType GetHistoryType(int id) => GetHistoryTypes().FirstOrDefault(t => t.HistoryTypeId == id);
-
-        public HistoryList GetHistories(Act.Shared.Collections.SortCriteria[] sort) => new HistoryList(Select<History>(sort, null));
-
         /// <summary>The histories linked to a record.</summary>
         public HistoryList GetHistories(Guid linkedId) => new HistoryList(FetchAll<History>().Where(h => h.LinksTo(linkedId)));
 
-        internal HistoryType AddHistoryType(string name, string description, HistoryClearType clearType, bool isActive)
+        internal HistoryType AddHistoryType(string name, string description)
         {
             lock (framework.Store.Sync)
             {
                 HistoryType existing = framework.Store.HistoryTypes.FirstOrDefault(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
                 if (existing != null) return existing;
-                HistoryType type = new HistoryType(framework.Store.HistoryTypes.Max(t => t.HistoryTypeId) + 1, name, description, clearType, isActive);
+                HistoryType type = new HistoryType(framework.Store.HistoryTypes.Max(t => t.HistoryTypeId) + 1, name, description);
                 framework.Store.HistoryTypes.Add(type);
                 return type;
             }
@@ -146,22 +136,18 @@ namespace Act.Framework.Notes
 {
     public partial class NoteType
     {
-        internal NoteType(int id, string name)
+        internal NoteType(int id)
         {
             NoteTypeId = id;
-            Name = name;
         }
 
         public int NoteTypeId { get; }
-        public string Name { get; }
         public bool IsActive { get; internal set; } = true;
-        public override string ToString() => Name;
     }
 
     public partial class Note : LinkedEntity
     {
         public string NoteText { get => GetText("NoteText"); set => Set("NoteText", value); }
-        public NoteType NoteType { get => (NoteType)Get("NoteType"); set => Set("NoteType", value); }
         public DateTime DisplayDate { get => Get("DisplayDate") is DateTime d ? d : Created; set => Set("DisplayDate", value); }
     }
 
@@ -192,19 +178,19 @@ namespace Act.Framework
     {
         internal readonly List<HistoryType> HistoryTypes = new List<HistoryType>
         {
-            new HistoryType(0, "Call Completed", "Call Completed", HistoryClearType.Association, true),
-            new HistoryType(1, "Meeting Held", "Meeting Held", HistoryClearType.Association, true),
-            new HistoryType(2, "To-do Done", "To-do Done", HistoryClearType.Association, true),
-            new HistoryType(3, "E-mail Sent", "E-mail Sent", HistoryClearType.None, true),
-            new HistoryType(4, "Field Changed", "Field Changed", HistoryClearType.None, true),
-            new HistoryType(5, "Error", "Error", HistoryClearType.None, true)
+            new HistoryType(0, "Call Completed", "Call Completed"),
+            new HistoryType(1, "Meeting Held", "Meeting Held"),
+            new HistoryType(2, "To-do Done", "To-do Done"),
+            new HistoryType(3, "E-mail Sent", "E-mail Sent"),
+            new HistoryType(4, "Field Changed", "Field Changed"),
+            new HistoryType(5, "Error", "Error")
         };
 
         internal readonly List<NoteType> NoteTypes = new List<NoteType>
         {
-            new NoteType(0, "Note"),
-            new NoteType(1, "Call"),
-            new NoteType(2, "Meeting")
+            new NoteType(0),
+            new NoteType(1),
+            new NoteType(2)
         };
     }
 }

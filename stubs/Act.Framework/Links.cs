@@ -74,10 +74,6 @@ namespace Act.Framework.Contacts
             this.contact = contact;
         }
 
-        public string First => contact.GetText("First Name");
-        public string Middle => contact.GetText("Middle Name");
-        public string Last => contact.GetText("Last Name");
-
         /// <summary>Sets the full name and its first, middle and last parts.</summary>
         public void SetName(string fullName, string first, string middle, string last)
         {

@@ -67,7 +67,6 @@ namespace Act.Framework.Lookups
         }
 
         public MutableEntityFieldDescriptor FieldDescriptor { get; }
-        public string Name => FieldDescriptor.Name;
         public override string ToString() => FieldDescriptor.TableName + "." + FieldDescriptor.ColumnName;
     }
 
@@ -85,7 +84,6 @@ namespace Act.Framework.Lookups
             CriteriaColumn = column;
             Operator = op;
             Value = value;
-            Value2 = value2;
         }
 
         public LogicalOperator LogicalOperator { get; set; }
@@ -94,7 +92,6 @@ namespace Act.Framework.Lookups
         public CriteriaColumn CriteriaColumn { get; set; }
         public OperatorEnum Operator { get; set; }
         public object Value { get; set; }
-        public object Value2 { get; set; }
 
         /// <summary>Tests this line alone against a record.</summary>
         internal bool Test(MutableEntity entity, ActFramework framework)
@@ -217,32 +214,30 @@ namespace Act.Framework.Lookups
         {
             this.matches = matches.ToList();
         }
-
-        public int Count => matches.Count;
     }
 
     public partial class ContactLookup : Lookup<Contact>
     {
         internal ContactLookup(IEnumerable<Contact> m) : base(m) { }
-        public ContactList GetContacts(SortCriteria[] sort) => new ContactList(SortCriteria.Apply(matches, sort));
+        public ContactList GetContacts(SortCriteria[] sort) => new ContactList(matches);
     }
 
     public partial class CompanyLookup : Lookup<Company>
     {
         internal CompanyLookup(IEnumerable<Company> m) : base(m) { }
-        public CompanyList GetCompanies(SortCriteria[] sort) => new CompanyList(SortCriteria.Apply(matches, sort));
+        public CompanyList GetCompanies(SortCriteria[] sort) => new CompanyList(matches);
     }
 
     public partial class GroupLookup : Lookup<Group>
     {
         internal GroupLookup(IEnumerable<Group> m) : base(m) { }
-        public GroupList GetGroups(SortCriteria[] sort) => new GroupList(SortCriteria.Apply(matches, sort));
+        public GroupList GetGroups(SortCriteria[] sort) => new GroupList(matches);
     }
 
     public partial class OpportunityLookup : Lookup<Opportunity>
     {
         internal OpportunityLookup(IEnumerable<Opportunity> m) : base(m) { }
-        public OpportunityList GetOpportunities(SortCriteria[] sort) => new OpportunityList(SortCriteria.Apply(matches, sort));
+        public OpportunityList GetOpportunities(SortCriteria[] sort) => new OpportunityList(matches);
     }
 
     /// <summary>Builds criteria columns and runs lookups.</summary>
@@ -278,7 +273,6 @@ namespace Act.Framework.Lookups
         public ContactLookup LookupContactsReplace(Criteria[] criteria, bool includePrivate, bool includeUsers) =>
             new ContactLookup(Run<Contacts.Contact>(framework.Contacts, criteria));
 
-        public ContactLookup LookupContactsReplace(Criteria[] criteria) => LookupContactsReplace(criteria, true, true);
         public CompanyLookup LookupCompaniesReplace(Criteria[] criteria) => new CompanyLookup(Run<Company>(framework.Companies, criteria));
         public GroupLookup LookupGroupsReplace(Criteria[] criteria) => new GroupLookup(Run<Group>(framework.Groups, criteria));
         public OpportunityLookup LookupOpportunitiesReplace(Criteria[] criteria) => new OpportunityLookup(Run<Opportunity>(framework.Opportunities, criteria));

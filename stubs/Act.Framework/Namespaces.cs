@@ -1,4 +1,4 @@
-// Stand-in for the CRM's SDK (Act.Framework, Act.Shared, Act.Tools): namespaces the project's
+// Stand-in for the CRM's SDK (Act.Framework, Act.Tools): namespaces the project's
 // usings name that hold no type of this stand-in, so that those usings resolve.
 namespace Act.Framework.Attributes { internal static partial class NamespaceMarker { } }
 namespace Act.Framework.BusinessRules { internal static partial class NamespaceMarker { } }
@@ -7,7 +7,6 @@ namespace Act.Framework.Logging { internal static partial class NamespaceMarker 
 namespace Act.Framework.MetaData { internal static partial class NamespaceMarker { } }
 namespace Act.Framework.Packager { internal static partial class NamespaceMarker { } }
 namespace Act.Framework.RecordDescriptors { internal static partial class NamespaceMarker { } }
-namespace Act.Shared { internal static partial class NamespaceMarker { } }
 namespace Act.Tools { internal static partial class NamespaceMarker { } }
 namespace Act.Framework.ActivityAccessors { internal static partial class NamespaceMarker { } }
 namespace Act.Framework.Linking { internal static partial class NamespaceMarker { } }

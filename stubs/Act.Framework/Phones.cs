@@ -10,32 +10,25 @@ namespace Act.Framework.Phones
     /// <summary>A phone format: '#' stands for a digit.</summary>
     public partial class Mask
     {
-        internal Mask(string name, string maskText)
+        internal Mask(string maskText)
         {
-            Name = name;
             MaskText = maskText;
         }
 
-        public string Name { get; }
         public string MaskText { get; }
     }
 
-    /// <summary>A phone number: formatted text, raw digits, its mask and extension.</summary>
+    /// <summary>A phone number: formatted text and extension.</summary>
     public partial class PhoneNumber
     {
         public PhoneNumber(string formattedNumber, string rawNumber, Mask mask, int extension)
         {
             FormattedNumber = formattedNumber;
-            RawNumber = rawNumber;
-            Mask = mask;
             Extension = extension;
         }
 
         public string FormattedNumber { get; }
-        public string RawNumber { get; }
-        public Mask Mask { get; }
         public int Extension { get; }
-        public override string ToString() => FormattedNumber;
     }
 
     /// <summary>A phone field of a record type.</summary>
@@ -47,8 +40,6 @@ namespace Act.Framework.Phones
         {
             this.fieldName = fieldName;
         }
-
-        public string Name => fieldName;
 
         /// <summary>Writes the number to the record's field (and its extension field, if it has one).</summary>
         public void SetValue(object entity, PhoneNumber number)
@@ -64,7 +55,9 @@ namespace Act.Framework.Phones
         internal static FieldDef FindField(ActTable table, string name)
         {
             if (table == null) return null;
-            FieldDef def = table.Find(name, FieldNameType.InternalName) ?? table.Find(name, FieldNameType.Alias) ?? table.Find(name, FieldNameType.DisplayName)
+            // A phone type's name (e.g. "Home") names its number column first.
+            Template type = table.Store.Templates(RecordTypes.Of(table.Name)).FirstOrDefault(t => t is PhoneTemplate && string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
+            FieldDef def = table.Fields.FirstOrDefault(f => type != null && f.AssociatedValue == type.ID && f.DataType == FieldDataType.Phone) ?? table.Find(name, FieldNameType.InternalName) ?? table.Find(name, FieldNameType.Alias) ?? table.Find(name, FieldNameType.DisplayName)
                 ?? table.Fields.FirstOrDefault(f => string.Equals(f.TableName + "." + f.ColumnName, name, StringComparison.OrdinalIgnoreCase));
             return def;
         }
@@ -72,14 +65,9 @@ namespace Act.Framework.Phones
 
     public partial class PhoneManager
     {
-        private readonly ActFramework framework;
+        internal PhoneManager() { }
 
-        internal PhoneManager(ActFramework framework)
-        {
-            this.framework = framework;
-        }
-
-        /// <summary>The descriptor of a phone field by its name ("TABLE.COLUMN", name, alias or display name).</summary>
+        /// <summary>The descriptor of a phone field by its name (phone type, "TABLE.COLUMN", name, alias or display name).</summary>
         public PhoneNumberFieldDescriptor GetPhoneNumberFieldDescriptor(string fieldName)
         {
             if (string.IsNullOrEmpty(fieldName)) throw new ArgumentException("No phone field named.");
@@ -87,6 +75,6 @@ namespace Act.Framework.Phones
         }
 
         /// <summary>The default mask of the database (a North American format).</summary>
-        public Mask GetDefaultMask(MutableEntity entity) => new Mask("United States", "(###) ###-####");
+        public Mask GetDefaultMask(MutableEntity entity) => new Mask("(###) ###-####");
     }
 }

@@ -21,21 +21,15 @@ namespace Act.Framework.PickLists
         public PickListItem(string value, string description)
         {
             Value = value;
-            Description = description;
         }
 
         public string Value { get; set; }
-        public string Description { get; set; }
-        public override string ToString() => Value;
     }
 
     /// <summary>The items of a pick list; a value may appear only once.</summary>
     public partial class PickListItemCollection : IEnumerable
     {
         private readonly List<PickListItem> items = new List<PickListItem>();
-
-        public int Count => items.Count;
-        public PickListItem this[int index] => items[index];
 
         public void Add(PickListItem item)
         {
@@ -46,26 +40,21 @@ namespace Act.Framework.PickLists
             items.Add(item);
         }
 
-        public void Remove(PickListItem item) => items.Remove(item);
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 
     public partial class PickList
     {
-        internal PickList(PickListType type, string name, string description)
+        internal PickList(PickListType type, string name)
         {
             Type = type;
             Name = name;
-            Description = description;
         }
 
         public Guid ID { get; } = Guid.NewGuid();
         public PickListType Type { get; }
         public string Name { get; set; }
-        public string Description { get; set; }
-        public bool LimitToList { get; set; }
         public PickListItemCollection Items { get; } = new PickListItemCollection();
-        public override string ToString() => Name;
     }
 
     public partial class PickListCollection : ItemCollection<PickList>
@@ -79,17 +68,9 @@ namespace Act.Framework.PickLists
         public PickListAttribute(PickList pickList, bool allowEditing, bool limitToList, bool addNewItems, bool removeItems)
         {
             PickList = pickList;
-            AllowEditing = allowEditing;
-            LimitToList = limitToList;
-            AddNewItems = addNewItems;
-            RemoveItems = removeItems;
         }
 
         public PickList PickList { get; }
-        public bool AllowEditing { get; }
-        public bool LimitToList { get; }
-        public bool AddNewItems { get; }
-        public bool RemoveItems { get; }
     }
 
     public partial class PickListManager
@@ -115,7 +96,7 @@ namespace Act.Framework.PickLists
         public PickList CreatePickList(PickListType type, string name, string description)
         {
             if (string.IsNullOrEmpty(name)) throw new ArgumentException("A pick list needs a name.");
-            return new PickList(type, name, description);
+            return new PickList(type, name);
         }
 
         public void UpdatePickList(PickList pickList)
@@ -146,8 +127,8 @@ namespace Act.Framework
     {
         internal readonly List<PickLists.PickList> PickLists = new List<PickLists.PickList>
         {
-            new PickLists.PickList(Act.Framework.PickLists.PickListType.NameParser, "Salutations", "Name prefixes"),
-            new PickLists.PickList(Act.Framework.PickLists.PickListType.NameParser, "Suffixes", "Name suffixes")
+            new PickLists.PickList(Act.Framework.PickLists.PickListType.NameParser, "Salutations"),
+            new PickLists.PickList(Act.Framework.PickLists.PickListType.NameParser, "Suffixes")
         };
     }
 }

@@ -8,7 +8,6 @@ namespace Act.Framework.Opportunities
 {
     public enum ProcessStatus
     {
-        Inactive = 0,
         Active = 1
     }
 
@@ -38,7 +37,6 @@ namespace Act.Framework.Opportunities
         public string Description { get; set; }
         public int Number { get; set; }
         public int Probability { get; set; }
-        public override string ToString() => Name;
     }
 
     public partial class Process
@@ -56,7 +54,6 @@ namespace Act.Framework.Opportunities
         public ProcessStatus Status { get; internal set; }
         internal readonly List<Stage> stages = new List<Stage>();
         public Stage[] Stages => stages.OrderBy(s => s.Number).ToArray();
-        public override string ToString() => Name;
     }
 
     public partial class StageManager

@@ -47,9 +47,9 @@ namespace Act.Framework.Contacts
         public Contact CreateContact() => CreateEntity<Contact>();
         public ContactFieldDescriptor[] GetContactFieldDescriptors() => MutableEntityFieldDescriptor.Wrap(Table, d => new ContactFieldDescriptor(d));
         public ContactFieldDescriptor GetContactFieldDescriptor(string name, FieldNameType nameType) => (ContactFieldDescriptor)GetMutableEntityFieldDescriptor(name, nameType);
-        public ContactList GetContacts(SortCriteria[] sort) => new ContactList(Select<Contact>(sort, null));
-        public ContactList GetContacts(SortCriteria[] sort, IFilterCriteria[] filters) => new ContactList(Select<Contact>(sort, filters));
-        public ContactList GetContactsByID(SortCriteria[] sort, Guid[] ids) => new ContactList(Sorted(FetchByID<Contact>(ids), sort));
+        public ContactList GetContacts(SortCriteria[] sort) => new ContactList(FetchAll<Contact>());
+        public ContactList GetContacts(SortCriteria[] sort, IFilterCriteria[] filters) => new ContactList(Select<Contact>(filters));
+        public ContactList GetContactsByID(SortCriteria[] sort, Guid[] ids) => new ContactList(FetchByID<Contact>(ids));
     }
 }
 
@@ -83,9 +83,7 @@ namespace Act.Framework.Companies
         public Company CreateCompany() => CreateEntity<Company>();
         public CompanyFieldDescriptor[] GetCompanyFieldDescriptors() => MutableEntityFieldDescriptor.Wrap(Table, d => new CompanyFieldDescriptor(d));
         public CompanyFieldDescriptor GetCompanyFieldDescriptor(string name, FieldNameType nameType) => (CompanyFieldDescriptor)GetMutableEntityFieldDescriptor(name, nameType);
-        public CompanyList GetCompanies(SortCriteria[] sort) => new CompanyList(Select<Company>(sort, null));
-        public CompanyList GetCompanies(SortCriteria[] sort, IFilterCriteria[] filters) => new CompanyList(Select<Company>(sort, filters));
-        public CompanyList GetCompaniesByID(SortCriteria[] sort, Guid[] ids) => new CompanyList(Sorted(FetchByID<Company>(ids), sort));
+        public CompanyList GetCompaniesByID(SortCriteria[] sort, Guid[] ids) => new CompanyList(FetchByID<Company>(ids));
     }
 }
 
@@ -119,9 +117,7 @@ namespace Act.Framework.Groups
         public Group CreateGroup() => CreateEntity<Group>();
         public GroupFieldDescriptor[] GetGroupFieldDescriptors() => MutableEntityFieldDescriptor.Wrap(Table, d => new GroupFieldDescriptor(d));
         public GroupFieldDescriptor GetGroupFieldDescriptor(string name, FieldNameType nameType) => (GroupFieldDescriptor)GetMutableEntityFieldDescriptor(name, nameType);
-        public GroupList GetGroups(SortCriteria[] sort) => new GroupList(Select<Group>(sort, null));
-        public GroupList GetGroups(SortCriteria[] sort, IFilterCriteria[] filters) => new GroupList(Select<Group>(sort, filters));
-        public GroupList GetGroupsByID(SortCriteria[] sort, Guid[] ids) => new GroupList(Sorted(FetchByID<Group>(ids), sort));
+        public GroupList GetGroupsByID(SortCriteria[] sort, Guid[] ids) => new GroupList(FetchByID<Group>(ids));
     }
 }
 
@@ -168,9 +164,7 @@ namespace Act.Framework.Opportunities
 
         public Opportunity CreateOpportunity() => CreateEntity<Opportunity>();
         public OpportunityFieldDescriptor GetOpportunityFieldDescriptor(string name, FieldNameType nameType) => (OpportunityFieldDescriptor)GetMutableEntityFieldDescriptor(name, nameType);
-        public OpportunityList GetOpportunities(SortCriteria[] sort) => new OpportunityList(Select<Opportunity>(sort, null));
-        public OpportunityList GetOpportunities(SortCriteria[] sort, IFilterCriteria[] filters) => new OpportunityList(Select<Opportunity>(sort, filters));
-        public OpportunityList GetOpportunitiesByID(SortCriteria[] sort, Guid[] ids) => new OpportunityList(Sorted(FetchByID<Opportunity>(ids), sort));
+        public OpportunityList GetOpportunitiesByID(SortCriteria[] sort, Guid[] ids) => new OpportunityList(FetchByID<Opportunity>(ids));
     }
 
     /// <summary>The product list (records of type Product) and the product lines of opportunities.</summary>

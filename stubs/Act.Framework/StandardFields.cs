@@ -18,7 +18,7 @@ namespace Act.Framework
                     Add(table, FieldDataType.URL, 255, "Web Site|website");
                     Address(table, "Business");
                     Address(table, "Home");
-                    Phone(table, "Phone", "Mobile", "Fax", "Home");
+                    Phone(table, "Phone", "Mobile", "Fax", "Home", "Main", "Exchange", "Company", "Office");
                     Add(table, Text, 32, "Contact Type");
                     Add(table, FieldDataType.Memo, 0, "Notes");
                     Add(table, FieldDataType.Date, 0, "Birth Date", "Last Results Date", "CUST Job Start Date");

@@ -89,9 +89,9 @@ namespace Act.Framework
         /// <summary>SQL-like table name: TBL_ plus the record type in capitals.</summary>
         internal string SqlName => "TBL_" + Name.ToUpperInvariant();
 
-        internal FieldDef AddField(string name, FieldDataType type, int length = 0, bool custom = false)
+        internal FieldDef AddField(string name, FieldDataType type, int length = 0)
         {
-            FieldDef def = new FieldDef(this, name, type, length, custom);
+            FieldDef def = new FieldDef(this, name, type, length);
             Fields.Add(def);
             return def;
         }
@@ -115,15 +115,6 @@ namespace Act.Framework
             }
         }
 
-        internal void Remove(Guid id)
-        {
-            lock (Store.Sync)
-            {
-                Rows.Remove(id);
-                Order.Remove(id);
-            }
-        }
-
         internal IEnumerable<Guid> Ids()
         {
             lock (Store.Sync) return Order.ToArray();
@@ -144,15 +135,13 @@ namespace Act.Framework
         internal int Length;
         internal int PrecisionLeft;
         internal int PrecisionRight;
-        internal bool IsCustom;
         internal bool IsReadOnly;
-        internal bool AllowBlank = true;
         internal object DefaultValue;
         /// <summary>The address or phone type this column belongs to (Guid.Empty for a plain field).</summary>
         internal Guid AssociatedValue = Guid.Empty;
         internal string PickListName;
 
-        internal FieldDef(ActTable table, string name, FieldDataType type, int length, bool custom)
+        internal FieldDef(ActTable table, string name, FieldDataType type, int length)
         {
             Table = table;
             Name = name;
@@ -162,7 +151,6 @@ namespace Act.Framework
             TableName = table.SqlName;
             DataType = type;
             Length = length;
-            IsCustom = custom;
         }
 
         internal string NameOf(FieldNameType nameType)
@@ -171,7 +159,6 @@ namespace Act.Framework
             {
                 case FieldNameType.Alias: return Alias;
                 case FieldNameType.DisplayName: return DisplayName;
-                case FieldNameType.Database:
                 case FieldNameType.RawType: return ColumnName;
                 default: return Name;
             }

@@ -7,7 +7,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
-using Act.Framework.Database;
 
 namespace Act.Framework.SupplementalFiles
 {
@@ -21,10 +20,6 @@ namespace Act.Framework.SupplementalFiles
     /// <summary>What kind of record an attachment belongs to.</summary>
     public enum AttachmentMate
     {
-        Contact,
-        Company,
-        Group,
-        Opportunity,
         Activity,
         History,
         Note
@@ -32,30 +27,25 @@ namespace Act.Framework.SupplementalFiles
 
     public partial class ProgressInfoEventArgs : EventArgs
     {
-        internal ProgressInfoEventArgs(string fileName, float percent)
+        internal ProgressInfoEventArgs(float percent)
         {
-            FileName = fileName;
             FilePercentComplete = percent;
         }
 
-        public string FileName { get; }
         public float FilePercentComplete { get; }
     }
 
     /// <summary>A file attached to a record, copied into the database's attachment folder.</summary>
     public partial class Attachment
     {
-        internal Attachment(AttachmentMate mate, string path, string displayName)
+        internal Attachment(string path, string displayName)
         {
-            Mate = mate;
             Path = path;
             DisplayName = displayName;
         }
 
-        public AttachmentMate Mate { get; }
         public string Path { get; }
         public string DisplayName { get; }
-        public override string ToString() => DisplayName;
     }
 
     /// <summary>A folder of supplemental files.</summary>
@@ -96,18 +86,18 @@ namespace Act.Framework.SupplementalFiles
         public Attachment CreateAttachment(AttachmentMate mate, string fileName, string displayName, bool isShortcut)
         {
             if (!File.Exists(fileName)) throw new FileNotFoundException("The file to attach does not exist.", fileName);
-            if (isShortcut) return new Attachment(mate, fileName, displayName);
+            if (isShortcut) return new Attachment(fileName, displayName);
             string folder = System.IO.Path.Combine(Root, "Attachments");
             Directory.CreateDirectory(folder);
             string target = System.IO.Path.Combine(folder, System.IO.Path.GetFileName(fileName));
             for (int n = 1; File.Exists(target); n++)
                 target = System.IO.Path.Combine(folder, System.IO.Path.GetFileNameWithoutExtension(fileName) + "(" + n + ")" + System.IO.Path.GetExtension(fileName));
             File.Copy(fileName, target);
-            return new Attachment(mate, target, displayName);
+            return new Attachment(target, displayName);
         }
 
         /// <summary>Writes every table of the database (a gzip file unless compression is None), reporting progress.</summary>
-        internal void WriteBackup(string fileName, string password, CompressionType compression, ProgressEventHandler progress, DatabaseBackupType backupType)
+        internal void WriteBackup(string fileName, string password, CompressionType compression, ProgressEventHandler progress)
         {
             if (string.IsNullOrEmpty(fileName)) throw new ArgumentException("No backup file named.");
             ActStore store = framework.Store;
@@ -127,9 +117,9 @@ namespace Act.Framework.SupplementalFiles
                         foreach (Guid id in t.Order)
                             w.WriteLine(id.ToString("B") + "\t" + string.Join("\t", t.Fields.Select(f => t.Rows[id].TryGetValue(f.Name, out object v) ? Escape(v) : "")));
                     }
-                    progress?.Invoke(new ProgressInfoEventArgs(fileName, 100f * (i + 1) / tables.Length));
+                    progress?.Invoke(new ProgressInfoEventArgs(100f * (i + 1) / tables.Length));
                 }
-                if (tables.Length == 0) progress?.Invoke(new ProgressInfoEventArgs(fileName, 100f));
+                if (tables.Length == 0) progress?.Invoke(new ProgressInfoEventArgs(100f));
             }
         }
 

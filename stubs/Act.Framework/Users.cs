@@ -26,12 +26,7 @@ namespace Act.Framework.Roles
 
     public partial class RoleManager
     {
-        private readonly ActFramework framework;
-
-        internal RoleManager(ActFramework framework)
-        {
-            this.framework = framework;
-        }
+        internal RoleManager() { }
 
         internal static readonly Role Administrator = new Role(new Guid("00000000-0000-0000-0000-00000000000a"), "Administrator");
         internal static readonly Role Manager = new Role(new Guid("00000000-0000-0000-0000-00000000000b"), "Manager");
@@ -51,19 +46,17 @@ namespace Act.Framework.Users
 {
     public enum Status
     {
-        Active,
-        Inactive
+        Active
     }
 
     /// <summary>A user who can log on; its contact record holds the user's name.</summary>
     public partial class User
     {
-        internal User(string logOn, string password, Role role, Guid contactId, Status status)
+        internal User(string logOn, string password, Role role, Status status)
         {
             UserLogOn = logOn;
             Password = password;
             Role = role;
-            ContactID = contactId;
             Status = status;
         }
 
@@ -71,12 +64,9 @@ namespace Act.Framework.Users
         public string UserLogOn { get; }
         internal string Password;
         public Role Role { get; internal set; }
-        public Guid ContactID { get; }
         public Status Status { get; internal set; }
-        public bool CanSync { get; internal set; }
 
         public string DisplayName { get; internal set; }
-        public override string ToString() => DisplayName;
     }
 
     public partial class UserManager
@@ -107,10 +97,9 @@ namespace Act.Framework.Users
             if (contact.IsNew) contact.Update();
             contact.Set("__ContactType", ContactType.User);
             contact.Update();
-            User user = new User(logOn, password ?? "", role, contact.ID, status)
+            User user = new User(logOn, password ?? "", role, status)
             {
-                DisplayName = contact.FullName.Length > 0 ? contact.FullName : logOn,
-                CanSync = canSync
+                DisplayName = contact.FullName.Length > 0 ? contact.FullName : logOn
             };
             lock (framework.Store.Sync) framework.Store.Users.Add(user);
             return user;
@@ -128,7 +117,7 @@ namespace Act.Framework.Users
                     contact.FullName = logOn;
                     contact.Set("__ContactType", ContactType.User);
                     contact.Update();
-                    store.Users.Add(new User(logOn, password, RoleManager.Administrator, contact.ID, Status.Active) { DisplayName = logOn });
+                    store.Users.Add(new User(logOn, password, RoleManager.Administrator, Status.Active) { DisplayName = logOn });
                 }
                 User user = store.Users.FirstOrDefault(u => string.Equals(u.UserLogOn, logOn, StringComparison.OrdinalIgnoreCase));
                 if (user == null || user.Password != password || user.Status != Status.Active)
@@ -146,15 +135,13 @@ namespace Act.Framework.Teams
 {
     public partial class Team
     {
-        internal Team(string name, string description)
+        internal Team(string name)
         {
             Name = name;
-            Description = description;
         }
 
         public Guid ID { get; } = Guid.NewGuid();
         public string Name { get; set; }
-        public string Description { get; set; }
         internal readonly List<Guid> members = new List<Guid>();
         public Guid[] MemberIDs => members.ToArray();
     }
@@ -180,7 +167,7 @@ namespace Act.Framework.Teams
             {
                 if (framework.Store.TeamList.Any(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase)))
                     throw new ActException("A team named \"" + name + "\" already exists.");
-                Team team = new Team(name, description);
+                Team team = new Team(name);
                 foreach (User u in users ?? new User[0])
                     if (u != null && !team.members.Contains(u.ID)) team.members.Add(u.ID);
                 framework.Store.TeamList.Add(team);

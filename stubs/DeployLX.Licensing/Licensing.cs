@@ -51,12 +51,6 @@ namespace DeployLX.Licensing.v5
 
 	public class ValidationRecord
 	{
-		public ValidationRecord(string message)
-		{
-			Message = message;
-		}
-
-		public string Message { get; }
 	}
 
 	public class ValidationRecordCollection : ReadOnlyCollectionBase
@@ -65,8 +59,6 @@ namespace DeployLX.Licensing.v5
 		{
 			InnerList.AddRange(records);
 		}
-
-		public ValidationRecord this[int index] => (ValidationRecord)InnerList[index];
 	}
 
 	/// <summary>
@@ -77,7 +69,7 @@ namespace DeployLX.Licensing.v5
 	{
 		public NoLicenseException(string message, Exception innerException) : base(message + "\r\n" + innerException.Message, innerException)
 		{
-			ValidationRecords = new ValidationRecordCollection(new ValidationRecord(innerException.Message));
+			ValidationRecords = new ValidationRecordCollection(new ValidationRecord());
 		}
 
 		public ValidationRecordCollection ValidationRecords { get; }

@@ -5,24 +5,19 @@ using System.Collections;
 
 namespace DevExpress.XtraEditors.Controls
 {
-	public enum ButtonPredefines { Ellipsis, Combo, Glyph, Plus, Minus, Close, OK, Delete, Search, Clear }
+	public enum ButtonPredefines { Combo }
 
-	public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
+	public enum TextEditStyles { Standard, HideTextEditor }
 
-	public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003 }
+	public enum BorderStyles { Default, NoBorder }
 
-	public enum CameraMenuItemVisibility { Auto, Always, Never }
+	public enum CameraMenuItemVisibility { Auto }
 
 	public class EditorButton
 	{
-		public EditorButton() : this(ButtonPredefines.Ellipsis) { }
+		public EditorButton() { }
 
-		public EditorButton(ButtonPredefines kind)
-		{
-			Kind = kind;
-		}
-
-		public ButtonPredefines Kind { get; set; }
+		public EditorButton(ButtonPredefines kind) { }
 	}
 
 	/// <summary>A list that tells its owner when it changes, so an editor can show its items.</summary>
@@ -47,8 +42,6 @@ namespace DevExpress.XtraEditors.Controls
 
 	public class EditorButtonCollection : NotifyingCollection
 	{
-		public EditorButton this[int index] => (EditorButton)List[index];
-		public int Add(EditorButton button) => List.Add(button);
 		public void AddRange(EditorButton[] buttons) => AddItems(buttons);
 	}
 
@@ -67,8 +60,6 @@ namespace DevExpress.XtraEditors.Controls
 
 	public class RadioGroupItem
 	{
-		public RadioGroupItem() { }
-
 		public RadioGroupItem(object value, string description)
 		{
 			Value = value;
@@ -82,32 +73,17 @@ namespace DevExpress.XtraEditors.Controls
 	public class RadioGroupItemCollection : NotifyingCollection
 	{
 		public RadioGroupItem this[int index] => (RadioGroupItem)List[index];
-		public int Add(RadioGroupItem item) => List.Add(item);
 		public void AddRange(RadioGroupItem[] items) => AddItems(items);
 	}
 
 	public class ButtonPressedEventArgs : EventArgs
 	{
-		public ButtonPressedEventArgs(EditorButton button)
-		{
-			Button = button;
-		}
-
-		public EditorButton Button { get; }
 	}
 
 	public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
 
-	public enum PopupCloseMode { Normal, Cancel, Immediate, CloseUpKey }
-
 	public class ClosedEventArgs : EventArgs
 	{
-		public ClosedEventArgs(PopupCloseMode closeMode)
-		{
-			CloseMode = closeMode;
-		}
-
-		public PopupCloseMode CloseMode { get; }
 	}
 
 	public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);

@@ -69,7 +69,7 @@ namespace DevExpress.XtraEditors
 		protected override bool ShowFocusCues => ShowFocusRectangle != DefaultBoolean.False && base.ShowFocusCues;
 	}
 
-	public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
+	public enum LabelAutoSizeMode { Default, None }
 
 	public class LabelControlAppearanceOptions : AppearanceOptions { }
 
@@ -134,7 +134,7 @@ namespace DevExpress.XtraEditors
 		protected override void OnClick(EventArgs e)
 		{
 			base.OnClick(e);
-			OnHyperlinkClick(new HyperlinkClickEventArgs { Text = Text });
+			OnHyperlinkClick(new HyperlinkClickEventArgs());
 		}
 	}
 
@@ -173,15 +173,12 @@ namespace DevExpress.XtraEditors
 		public ButtonEdit() : base(new RepositoryItemButtonEdit())
 		{
 			Controls.Add(button);
-			button.Click += (s, e) => OnButtonClick(new ButtonPressedEventArgs(Properties.Buttons.Count > 0 ? Properties.Buttons[0] : new EditorButton()));
+			button.Click += (s, e) => OnButtonClick(new ButtonPressedEventArgs());
 		}
 
 		public new RepositoryItemButtonEdit Properties => (RepositoryItemButtonEdit)base.Properties;
 
 		public event ButtonPressedEventHandler ButtonClick;
-
-		/// <summary>Clicks the edit's button, as a user would.</summary>
-		public void PerformClick() => button.PerformClick();
 
 		protected virtual void OnButtonClick(ButtonPressedEventArgs e) => ButtonClick?.Invoke(this, e);
 
@@ -217,7 +214,7 @@ namespace DevExpress.XtraEditors
 		protected override void OnDropDownClosed(EventArgs e)
 		{
 			base.OnDropDownClosed(e);
-			Properties.RaiseClosed(this, new ClosedEventArgs(PopupCloseMode.Normal));
+			Properties.RaiseClosed(this, new ClosedEventArgs());
 		}
 
 		private void ApplyProperties()
@@ -302,8 +299,6 @@ namespace DevExpress.XtraEditors
 
 		public RepositoryItemRadioGroup Properties { get; } = new RepositoryItemRadioGroup();
 
-		public event EventHandler SelectedIndexChanged;
-
 		public int SelectedIndex
 		{
 			get
@@ -340,7 +335,6 @@ namespace DevExpress.XtraEditors
 			foreach (RadioGroupItem item in Properties.Items)
 			{
 				var radio = new RadioButton { Text = item.Description, AutoSize = false, TabStop = Properties.AllowFocused };
-				radio.CheckedChanged += (s, e) => { if (((RadioButton)s).Checked) SelectedIndexChanged?.Invoke(this, EventArgs.Empty); };
 				Controls.Add(radio);
 			}
 			SelectedIndex = selected;

@@ -4,20 +4,18 @@ using System.ComponentModel;
 
 namespace DevExpress.LookAndFeel
 {
-	public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
+	public enum LookAndFeelStyle { }
 
 	public class UserLookAndFeel
 	{
 		public string SkinName { get; set; } = "";
-		public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
+		public LookAndFeelStyle Style { get; set; }
 		public bool UseDefaultLookAndFeel { get; set; } = true;
 	}
 
 	/// <summary>The application-wide skin, placed on a form's components container.</summary>
 	public class DefaultLookAndFeel : Component
 	{
-		public DefaultLookAndFeel() { }
-
 		public DefaultLookAndFeel(IContainer container)
 		{
 			container?.Add(this);

@@ -151,9 +151,6 @@ namespace DevExpress.XtraEditors.Repository
 
 	public class RepositoryItemCollection : System.Collections.CollectionBase
 	{
-		public RepositoryItem this[int index] => (RepositoryItem)List[index];
-		public int Add(RepositoryItem item) => List.Add(item);
-
 		public void AddRange(RepositoryItem[] items)
 		{
 			foreach (RepositoryItem item in items)

@@ -1,13 +1,13 @@
 // Stands in for DevExpress (DevExpress.Utils): appearance settings kept as plain holders, the
-// three-state boolean and the hyperlink click event of the label controls.
+// focus-rectangle setting and the hyperlink click event of the label controls.
 using System;
 using System.Drawing;
 
 namespace DevExpress.Utils
 {
-	public enum DefaultBoolean { True, False, Default }
+	public enum DefaultBoolean { True, False }
 
-	public enum HorzAlignment { Default, Near, Center, Far }
+	public enum HorzAlignment { }
 
 	public class AppearanceOptions
 	{
@@ -43,7 +43,6 @@ namespace DevExpress.Utils
 
 	public class HyperlinkClickEventArgs : EventArgs
 	{
-		public string Text { get; set; }
 	}
 
 	public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);

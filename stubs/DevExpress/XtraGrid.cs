@@ -59,8 +59,6 @@ namespace DevExpress.XtraGrid
 
 	public class BaseViewCollection : CollectionBase
 	{
-		public BaseView this[int index] => (BaseView)List[index];
-
 		public void AddRange(BaseView[] views)
 		{
 			foreach (BaseView view in views)
@@ -102,8 +100,6 @@ namespace DevExpress.XtraGrid.Columns
 
 	public class GridColumnCollection : CollectionBase
 	{
-		public GridColumn this[int index] => (GridColumn)List[index];
-
 		/// <summary>The column bound to the given field, or null.</summary>
 		public GridColumn this[string fieldName]
 		{
@@ -156,13 +152,11 @@ namespace DevExpress.XtraGrid.Views.Base
 
 	public class FocusedRowChangedEventArgs : EventArgs
 	{
-		public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle)
+		public FocusedRowChangedEventArgs(int focusedRowHandle)
 		{
-			PrevFocusedRowHandle = prevFocusedRowHandle;
 			FocusedRowHandle = focusedRowHandle;
 		}
 
-		public int PrevFocusedRowHandle { get; }
 		public int FocusedRowHandle { get; }
 	}
 
@@ -304,7 +298,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 				int previous = focusedRow;
 				focusedRow = FocusedRowHandle;
 				if (previous != focusedRow)
-					FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(previous, focusedRow));
+					FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(focusedRow));
 			};
 			grid.CellValueChanged += (s, e) =>
 			{
@@ -352,7 +346,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 		{
 			DataGridView grid = GridControl;
 			if (grid.CurrentCell != null && ColumnAt(grid.CurrentCell.ColumnIndex)?.ColumnEdit is RepositoryItemComboBox items)
-				items.RaiseClosed(ActiveEditor, new DevExpress.XtraEditors.Controls.ClosedEventArgs(DevExpress.XtraEditors.Controls.PopupCloseMode.Normal));
+				items.RaiseClosed(ActiveEditor, new DevExpress.XtraEditors.Controls.ClosedEventArgs());
 		}
 
 		private GridColumn ColumnAt(int index) => GridControl.Columns[index].Tag as GridColumn;

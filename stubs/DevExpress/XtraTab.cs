@@ -33,11 +33,7 @@ namespace DevExpress.XtraTab
 			this.owner = owner;
 		}
 
-		public XtraTabPage this[int index] => (XtraTabPage)List[index];
-
 		public bool Contains(XtraTabPage page) => List.Contains(page);
-
-		public int Add(XtraTabPage page) => List.Add(page);
 
 		public void AddRange(XtraTabPage[] pages)
 		{
@@ -62,13 +58,11 @@ namespace DevExpress.XtraTab
 
 	public class TabPageChangedEventArgs : EventArgs
 	{
-		public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page)
+		public TabPageChangedEventArgs(XtraTabPage page)
 		{
-			PrevPage = prevPage;
 			Page = page;
 		}
 
-		public XtraTabPage PrevPage { get; }
 		public XtraTabPage Page { get; }
 	}
 
@@ -132,9 +126,8 @@ namespace DevExpress.XtraTab
 			base.OnSelectedIndexChanged(e);
 			if (showingPages || SelectedTabPage == shownPage)
 				return;
-			XtraTabPage previous = shownPage;
 			shownPage = SelectedTabPage;
-			SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(previous, shownPage));
+			SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(shownPage));
 		}
 	}
 }
