@@ -60,12 +60,15 @@ namespace DataBoss.Tests
         }
 
         [Fact]
-        public void PhonesAreWrittenWithTheirExtensionApart()
+        public void PhonesAreWrittenToTheFieldOfTheirTypeWithTheirExtensionApart()
         {
             string folder = TestFolder.Make(), pad = TestPad.Make(folder);
             Guid id = NewContact(TestPad.LogOn(pad), "ann@example.com").ID;
-            File.WriteAllText(Path.Combine(folder, "temp.csv"),
-                "Alias,Type,Phone,Other,Work,Mobile,Residence\r\nann@example.com,Mobile,,,,555-123-4567 ext 12,\r\n");
+            // Each type reads its number from its own column.
+            File.WriteAllText(Path.Combine(folder, "temp.csv"), "Alias,Type,Phone,Other,Work,Mobile,Residence\r\n" +
+                "ann@example.com,Mobile,,,,555-123-4567 ext 12,\r\nann@example.com,Main,555-000-0001,,,,\r\n" +
+                "ann@example.com,Exchange,,555-000-0002,,,\r\nann@example.com,Company,,,555-000-0003,,\r\n" +
+                "ann@example.com,Home,555-000-0004,,,,\r\nann@example.com,Office,,,,,555-000-0005\r\nann@example.com,Fax,,555-000-0006,,,\r\n");
 
             using (var main = new MainForm(folder, pad))
             using (new Dialogs(MainForm.Pick("E-mail")))
@@ -74,6 +77,9 @@ namespace DataBoss.Tests
             Contact read = ReadContact(pad, id);
             Assert.Equal("(555) 123-4567", read.Fields["Mobile Phone", FieldNameType.InternalName]);
             Assert.Equal("12", read.Fields["Mobile Phone Extension", FieldNameType.InternalName]);
+            string[] types = { "Main", "Exchange", "Company", "Home", "Office", "Fax" };
+            for (int i = 0; i < types.Length; i++)
+                Assert.Equal("(555) 000-000" + (i + 1), read.Fields[types[i] + " Phone", FieldNameType.InternalName]);
         }
 
         [Fact]
