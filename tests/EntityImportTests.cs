@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -11,7 +9,6 @@ using Act.Framework.MutableEntities;
 using DevExpress.XtraEditors;
 using Act.Framework.Database;
 using EVLEVAN.DataBoss;
-using EVLEVAN.DataBoss.ACT;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Packages;
 using Xunit;

@@ -250,7 +250,7 @@ namespace DataBoss.Tests
         {
             using (Bitmap icon = new Bitmap(16, 16))
                 icon.Save(Path.Combine(folder, "SiteVisit.png"), ImageFormat.Png);
-            Write("ActivityTypesIcons.CSV", "IconFileName,IconFileGuid", withIcon ? "SiteVisit.png," + typeGuid : "SiteVisit.png," + Guid.NewGuid());
+            Write("ActivityTypesIcons.CSV", "IconFileName,IconFileGuid", "SiteVisit.png," + (withIcon ? typeGuid : Guid.NewGuid()));
             Guid urgent = LogOn().Activities.GetActivityPriorities(false)[0].ActivityPriorityGuid;
             Write("ActivityPriorities.CSV", "ActivityPriorityGuid,ActivityPriorityName,ActivityPriorityDescription,ActivityPriorityStatus",
                 urgent + ",Urgent,Most urgent,1");

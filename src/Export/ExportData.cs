@@ -138,10 +138,13 @@ namespace EVLEVAN.DataBoss.Export
             foreach (string line in File.ReadAllLines(exportPackage.SourceDatabase))
             {
                 string[] pair = line.Split(new char[] { '=' }, 2);
-                if (pair.Length == 2 && pair[0].Trim().Equals("Server", StringComparison.OrdinalIgnoreCase))
-                    builder.DataSource = pair[1].Trim();
-                else if (pair.Length == 2 && pair[0].Trim().Equals("Database", StringComparison.OrdinalIgnoreCase) && pair[1].Trim().Length > 0)
-                    builder.InitialCatalog = pair[1].Trim();
+                if (pair.Length < 2)
+                    continue;
+                string key = pair[0].Trim(), value = pair[1].Trim();
+                if (key.Equals("Server", StringComparison.OrdinalIgnoreCase))
+                    builder.DataSource = value;
+                else if (key.Equals("Database", StringComparison.OrdinalIgnoreCase) && value.Length > 0)
+                    builder.InitialCatalog = value;
             }
             builder.UserID = exportPackage.SourceUsername;
             builder.Password = exportPackage.SourcePassword;

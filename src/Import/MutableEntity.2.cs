@@ -620,29 +620,9 @@ namespace EVLEVAN.DataBoss.Import
                     csvData.Settings.SafetySwitch = false;
                     csvData.ReadHeaders();
 
-                    // Records are matched on their ACT! ID unless the import is told not to
-                    bool matchById = false;
-                    string idColumn = "";
-                    switch (importPackage.EntityType)
-                    {
-                        case RecordType.Contact:
-                            idColumn = "ACT_CONTACT_ID";
-                            break;
-                        case RecordType.Company:
-                            idColumn = "ACT_COMPANY_ID";
-                            break;
-                        case RecordType.Group:
-                            idColumn = "ACT_GROUP_ID";
-                            break;
-                        case RecordType.Opportunity:
-                            idColumn = "ACT_OPPORTUNITY_ID";
-                            break;
-                        case RecordType.Product:
-                            idColumn = "ACT_PRODUCT_ID";
-                            break;
-                    }
-                    // The package setting decides, whether or not the file carries the ID column.
-                    matchById = importPackage.IsMatchID;
+                    // Records are matched on their ACT! ID unless the import is told not to: the
+                    // package setting decides, whether or not the file carries the ID column.
+                    bool matchById = importPackage.IsMatchID;
 
                     while (csvData.ReadRecord())
                     {

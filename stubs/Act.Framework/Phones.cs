@@ -57,9 +57,9 @@ namespace Act.Framework.Phones
             if (table == null) return null;
             // A phone type's name (e.g. "Home") names its number column first.
             Template type = table.Store.Templates(RecordTypes.Of(table.Name)).FirstOrDefault(t => t is PhoneTemplate && string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
-            FieldDef def = table.Fields.FirstOrDefault(f => type != null && f.AssociatedValue == type.ID && f.DataType == FieldDataType.Phone) ?? table.Find(name, FieldNameType.InternalName) ?? table.Find(name, FieldNameType.Alias) ?? table.Find(name, FieldNameType.DisplayName)
+            FieldDef number = type == null ? null : table.Fields.FirstOrDefault(f => f.AssociatedValue == type.ID && f.DataType == FieldDataType.Phone);
+            return number ?? table.Find(name, FieldNameType.InternalName) ?? table.Find(name, FieldNameType.Alias) ?? table.Find(name, FieldNameType.DisplayName)
                 ?? table.Fields.FirstOrDefault(f => string.Equals(f.TableName + "." + f.ColumnName, name, StringComparison.OrdinalIgnoreCase));
-            return def;
         }
     }
 
