@@ -28,14 +28,14 @@ namespace EVLEVAN.DataBoss.SQL
 
                 cn.IndividualGuid,
                 cn.AccessPrivateGuid,
-                contact.ContactGuid,[AddressGuid],
+                contact.ContactGuid,addr.[AddressGuid],
                 addr.VCard,
                 addr.DeliveryCode,
                 contact.AddressID,
                 addr.SequenceNumber,
-                addr.AddressBlock  + CHAR(13) + CHAR(10) + CITY + ' ' + REGION  + CHAR(13)
-                + CHAR(10) + POSTALCODE
-                  + CHAR(13) + CHAR(10) + COUNTRY AS FullAddressBlock,
+                addr.AddressBlock  + CHAR(13) + CHAR(10) + addr.CITY + ' ' + addr.REGION  + CHAR(13)
+                + CHAR(10) + addr.POSTALCODE
+                  + CHAR(13) + CHAR(10) + addr.COUNTRY AS FullAddressBlock,
 
                 addr.CountryCode,
                 addr.City,
@@ -788,8 +788,8 @@ WHERE ind.AccessPrivateGuid = ind.AccessPublicGuid
 
                 tlist.Description ACTHistoryType
                 FROM dbo.History AS act
-                INNER JOIN dbo.HistoryAccessor AS acc ON act.HistoryGuid = acc.HistoryGuid                LEFT OUTER JOIN dbo.History AS raccessor ON act.RelatedAccessGuid = raccessor.HistoryAccessGuid LEFT OUTER JOIN ty ON act.HistoryTypeId = tlist.HistTypeId
-                LEFT OUTER JOIN HistoryAccessor ACC ON raccessor.HistoryAccessGuid = acc.HistoryAccessGuid
+                INNER JOIN dbo.HistoryAccessor AS acc ON act.HistoryGuid = acc.HistoryGuid                LEFT OUTER JOIN dbo.History AS raccessor ON act.RelatedAccessGuid = raccessor.HistoryAccessGuid
+                LEFT OUTER JOIN HistoryAccessor racc ON raccessor.HistoryAccessGuid = racc.HistoryAccessGuid
                 LEFT OUTER JOIN zzvPublishedContactMethod array ON act.AccessorNameGuid = array.NameGuid
                 LEFT JOIN
                 (SELECT ROW_NUMBER() OVER (ORDER BY an.NoteID DESC) rownum
@@ -804,7 +804,7 @@ WHERE ind.AccessPrivateGuid = ind.AccessPublicGuid
                         SELECT ROW_NUMBER() OVER (ORDER BY h4.HistoryAccessGuid DESC) rownum
                             , h4.HistoryAccessGuid
                             , h4.ClearDate ClearDate
-                            ,(ISNULL(CONVERT(NVARCHAR, cl.ClearDate, 23),''))Description
+                            ,(ISNULL(CONVERT(NVARCHAR, h4.ClearDate, 23),''))Description
                             ,h4.IsCleared
                             ,h4.IsCompleted
                             from dbo.History h4)
@@ -845,15 +845,15 @@ WHERE ind.AccessPrivateGuid = ind.AccessPublicGuid
         internal static string HistoryActivityCleared = @"(SELECT
 h.HistoryAccessGuid HistoryAccessGuid,
 
-raccessor.ClearDate ActivityAccessorID,
-raccessor.ClearDate CreateDate,
-raccessor.ClearDate StartDate,
-raccessor.ClearDate StartTime,
-raccessor.ClearDate EndDate,
-raccessor.ClearDate EndTime,
-raccessor.ClearDate Duration,
-raccessor.ClearDate Location,
-raccessor.ClearDate Name,
+raccessor.ActivityAccessorID,
+raccessor.CreateDate,
+raccessor.StartDate,
+raccessor.StartTime,
+raccessor.EndDate,
+raccessor.EndTime,
+raccessor.Duration,
+raccessor.Location,
+raccessor.Name,
 raccessor.ClearDate CompletedDate,
 
 raccessor.OriginalStartDate,
@@ -961,7 +961,7 @@ WHERE 1=1
                                             FROM dbo.Note ac
                          JOIN NoteDocument acd
                          ON ac.NoteGuid = acd.NoteGuid LEFT JOIN dbo.zzvDbFileLocations AS c
-                         ON acd.DocumentGuid = c.FolderGuid AND c.TableName = 'Document'""";
+                         ON acd.DocumentGuid = c.FolderGuid AND c.TableName = 'Document'";
 
         /// <summary>
         /// Workflow attachments; the extension is stripped and added back, and the name is cut to
@@ -989,20 +989,17 @@ WHERE 1=1
         #endregion
 
         #region ACT Company Export SQL Strings
-        internal static string CompanyLinkedContacts = "SELECT distinct phist.IndividualGuid cguid, llk.Description Minimum, live.PrimaryParentGuid FROM dbo.NameIndividual phist LEFT OUTER JOIN [LiveAndClearedList] live ON phist.IndividualGuid = live.IndividualRecordGuid AND phist.IndividualGuid = live.NameGuid LEFT OUTER JOIN listlk llk ON phist.AccessPrivateHistoryListGuid = llk.ListGuid LEFT OUTER JOIN [LiveAndClearedList] primary_rela ON phist.IndividualGuid = primary_rela.RelationshipIndividualGuid AND primary_rela.RelationshipLevel = 2 WHERE 1=1 AND (phist.PrimaryParentGuid = @GUID OR live.PrimaryParentGuid = @GUID OR primary_rela.NameGuid = @GUID) ORDER BY cguid ASC OFFSET 0 ROWS FETCH NEXT 10 ROWS ONLY";
+        internal static string CompanyLinkedContacts = "SELECT distinct phist.IndividualGuid cguid, llk.Description Minimum, live.PrimaryParentGuid FROM dbo.NameIndividual phist LEFT OUTER JOIN [LiveAndClearedList] live ON phist.IndividualGuid = live.IndividualRecordGuid AND phist.IndividualGuid = live.NameGuid LEFT OUTER JOIN listlk llk ON phist.AccessPrivateHistoryListGuid = llk.ListGuid LEFT OUTER JOIN [LiveAndClearedList] primary_rela ON phist.IndividualGuid = primary_rela.RelationshipIndividualGuid AND primary_rela.RelationshipLevel = 2 WHERE 1=1 AND (phist.PrimaryParentGuid = @GUID OR live.PrimaryParentGuid = @GUID OR primary_rela.NameGuid = @GUID) ORDER BY cguid ASC";
 
-        /// <summary>
-        /// OFFSET/FETCH needs the ORDER BY clause and SQL Server 2012 or later.
-        /// </summary>
-        internal static string CompanyQuery = @"SELECT count(phist.NameGuid) c FROM dbo.NameParent phist LEFT OUTER JOIN listlk llk ON phist.AccessPrivateHistoryListGuid = llk.ListGuid WHERE 1=1 ORDER BY ParentID ASC OFFSET 0 ROWS FETCH NEXT 5000 ROWS ONLY";
+        internal static string CompanyQuery = @"SELECT count(phist.NameGuid) c FROM dbo.NameParent phist LEFT OUTER JOIN listlk llk ON phist.AccessPrivateHistoryListGuid = llk.ListGuid WHERE 1=1";
         #endregion
 
         #region ACT Group Export SQL Strings
-        internal static string GroupQuery = @"SELECT count(phist.NameGuid) c FROM dbo.NameGroup phist LEFT OUTER JOIN listlk llk ON phist.AccessPrivateHistoryListGuid = llk.ListGuid WHERE 1=1 ORDER BY GroupID ASC OFFSET 0 ROWS FETCH NEXT 5000 ROWS ONLY";
+        internal static string GroupQuery = @"SELECT count(phist.NameGuid) c FROM dbo.NameGroup phist LEFT OUTER JOIN listlk llk ON phist.AccessPrivateHistoryListGuid = llk.ListGuid WHERE 1=1";
         #endregion
 
         #region ACT Contact Export SQL Strings
-        internal static string SecondaryContacts = @"SELECT distinct phist.IndividualGuid cguid, llk.Description Minimum, live.PrimaryParentGuid FROM dbo.NameContact phist LEFT OUTER JOIN listlk llk ON phist.AccessPrivateHistoryListGuid = llk.ListGuid WHERE 1=1 ORDER BY cguid ASC OFFSET 0 ROWS FETCH NEXT 5000 ROWS ONLY";
+        internal static string SecondaryContacts = @"SELECT distinct phist.IndividualGuid cguid, llk.Description Minimum, live.PrimaryParentGuid FROM dbo.NameContact phist LEFT OUTER JOIN [LiveAndClearedList] live ON phist.IndividualGuid = live.IndividualRecordGuid AND phist.IndividualGuid = live.NameGuid LEFT OUTER JOIN listlk llk ON phist.AccessPrivateHistoryListGuid = llk.ListGuid WHERE 1=1 ORDER BY cguid ASC";
         #endregion
         }
     }
