@@ -242,6 +242,21 @@ namespace DataBoss.Tests
             Assert.Contains(rex + "," + rows.Single(r => (string)r.CustomSubEntityFields["Pet Name", FieldNameType.Logical] == "Rex").ID, map);
         }
 
+        [Fact]
+        public void CustomTablesReleaseTheLockWhenTheFieldListFails()
+        {
+            // A physical name given twice stops the new table after the database was locked for it.
+            Write("TBL_USER_PETS COPY.csv",
+                "UFIELD_ISCUSTOM,UFIELD_DATATYPE,UFIELD_PHYSICALNAME,UFIELD_FIELDNAME,UFIELD_DEFAULT,UFIELD_ISMULTILINE,UFIELD_PREDECIMAL,UFIELD_POSTDECIMAL",
+                "TRUE,STRING,PET_NAME,Pet Name,,FALSE,40,0",
+                "TRUE,STRING,PET_NAME,Name,,FALSE,40,0");
+            Write("TBL_USER_PETS.csv", "PET_ID,PET_NAME", G() + ",Rex");
+
+            Assert.Throws<ArgumentException>(() => Run("ImportDataCustomTables"));
+
+            Assert.Equal(Act.Framework.Database.DatabaseLockType.None, act.Database.RetrieveDatabaseLockInfo().LockType);
+        }
+
         private static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
 
         [Fact]
@@ -257,6 +272,12 @@ namespace DataBoss.Tests
             Assert.Equal(new[] { "<Layout>", "    <Binary>" + B64(salutation.TableName + "." + salutation.ColumnName) + "</Binary>", "</Layout>" },
                 File.ReadAllLines(Path.Combine(attyM, "Contact Nb.lay")));
             Assert.Contains(B64("Contact.SALUT"), File.ReadAllText(Path.Combine(attyM, "Contact Nb_old.lay")));
+
+            // A second run backs up and rewrites the layout as it now stands, not the first run's backup.
+            Write("Contact Nb.lay", "<Layout>", "</Layout>");
+            Run("ImportDataLayouts");
+            Assert.Equal(new[] { "<Layout>", "</Layout>" }, File.ReadAllLines(Path.Combine(attyM, "Contact Nb.lay")));
+            Assert.Equal(new[] { "<Layout>", "</Layout>" }, File.ReadAllLines(Path.Combine(attyM, "Contact Nb_old.lay")));
         }
 
         [Fact]

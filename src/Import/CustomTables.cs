@@ -211,58 +211,66 @@ namespace EVLEVAN.DataBoss.Import
 							System.Threading.Thread.Sleep(0);
 
 						// The sub-entity and its fields are created while the database is locked.
-						// CreateCustomEntity releases the lock once its fields are saved, so the
-						// two calls must stay paired.
-						tableDescriptor								= ACTFM.CustomEntities.CreateCustomSubEntity(custCaption, custCaption, ParentEntity.CustomNote, false);
-						cEM											= ACTFM.CustomEntities.GetSubEntityManager<CSE_Class>(tableDescriptor);
-
-						this.UpdateStatus(logger.WriteLogger("Create Custom Table - " + custCaption));
-
-						List<FieldSetup>			listFieldSetup = new List<FieldSetup>();
-
-						csvrFields.ReadHeaders();
-
-						while (csvrFields.ReadRecord())
+						// CreateCustomEntity releases the lock once its fields are saved. If the table or its
+						// field list fails first, the catch releases it and passes the exception on.
+						try
 						{
-							// Only rows flagged UFIELD_ISCUSTOM become new fields in a newly
-							// created table.
-							if (parser.GetBoolValue(csvrFields["UFIELD_ISCUSTOM"]) == false)
-								continue;
+							tableDescriptor								= ACTFM.CustomEntities.CreateCustomSubEntity(custCaption, custCaption, ParentEntity.CustomNote, false);
+							cEM											= ACTFM.CustomEntities.GetSubEntityManager<CSE_Class>(tableDescriptor);
 
-							string			fieldDataTypeName = csvrFields["UFIELD_DATATYPE"];
-							FieldDataType 	fieldDataType = GetActFieldType(fieldDataTypeName);
+							this.UpdateStatus(logger.WriteLogger("Create Custom Table - " + custCaption));
 
-							string 			ufield_PhysicalName = csvrFields["UFIELD_PHYSICALNAME"];
-							string 			fieldName = csvrFields["UFIELD_FIELDNAME"];
+							List<FieldSetup>			listFieldSetup = new List<FieldSetup>();
 
-							string 			fieldDefaultValue = csvrFields["UFIELD_DEFAULT"];
-							bool			fieldIsMultiLine = parser.GetBoolValue(csvrFields["UFIELD_ISMULTILINE"]);
+							csvrFields.ReadHeaders();
 
-							int				fieldPrefix = parser.GetIntValue(csvrFields["UFIELD_PREDECIMAL"]);
-							int				fieldSuffix = parser.GetIntValue(csvrFields["UFIELD_POSTDECIMAL"]);
-
-							FieldSetup		newFieldSetup = new FieldSetup
+							while (csvrFields.ReadRecord())
 							{
-								Fieldname		= fieldName,
-								Dec_Prefix		= fieldPrefix,
-								Dec_Suffix		= fieldSuffix,
-								FieldLength		= fieldPrefix,
-								FieldType		= fieldDataType,
-								IsCustom		= true
-							};
+								// Only rows flagged UFIELD_ISCUSTOM become new fields in a newly
+								// created table.
+								if (parser.GetBoolValue(csvrFields["UFIELD_ISCUSTOM"]) == false)
+									continue;
 
-							// Dictionary.Add throws if a physical name repeats in the field list.
-							// The branch for an existing table checks ContainsKey and keeps the
-							// first entry instead.
-							fieldAssociations.Add(ufield_PhysicalName, newFieldSetup);
+								string			fieldDataTypeName = csvrFields["UFIELD_DATATYPE"];
+								FieldDataType 	fieldDataType = GetActFieldType(fieldDataTypeName);
 
-							listFieldSetup.Add(newFieldSetup);
+								string 			ufield_PhysicalName = csvrFields["UFIELD_PHYSICALNAME"];
+								string 			fieldName = csvrFields["UFIELD_FIELDNAME"];
+
+								string 			fieldDefaultValue = csvrFields["UFIELD_DEFAULT"];
+								bool			fieldIsMultiLine = parser.GetBoolValue(csvrFields["UFIELD_ISMULTILINE"]);
+
+								int				fieldPrefix = parser.GetIntValue(csvrFields["UFIELD_PREDECIMAL"]);
+								int				fieldSuffix = parser.GetIntValue(csvrFields["UFIELD_POSTDECIMAL"]);
+
+								FieldSetup		newFieldSetup = new FieldSetup
+								{
+									Fieldname		= fieldName,
+									Dec_Prefix		= fieldPrefix,
+									Dec_Suffix		= fieldSuffix,
+									FieldLength		= fieldPrefix,
+									FieldType		= fieldDataType,
+									IsCustom		= true
+								};
+
+								// Dictionary.Add throws if a physical name repeats in the field list.
+								// The branch for an existing table checks ContainsKey and keeps the
+								// first entry instead.
+								fieldAssociations.Add(ufield_PhysicalName, newFieldSetup);
+
+								listFieldSetup.Add(newFieldSetup);
+							}
+
+
+							// establish destination
+
+							CreateCustomEntity(tableDescriptor, listFieldSetup);
 						}
-
-
-						// establish destination
-
-						CreateCustomEntity(tableDescriptor, listFieldSetup);
+						catch
+						{
+							ACTFM.Database.UnlockDatabase();
+							throw;
+						}
 					}
 					else
 					{
@@ -398,9 +406,9 @@ namespace EVLEVAN.DataBoss.Import
 
 					string contactAssociation = "CONTACT_" + custCaption;
 
-					if (File.Exists(importPackage.CSVFileLocation + contactAssociation + ".csv") == true)
+					if (File.Exists(importPackage.CSVFileLocation + @"\" + contactAssociation + ".csv") == true)
 					{
-						using (CsvReader csvrContactAssociations = new CsvReader(importPackage.CSVFileLocation + contactAssociation + ".csv"))
+						using (CsvReader csvrContactAssociations = new CsvReader(importPackage.CSVFileLocation + @"\" + contactAssociation + ".csv"))
 						{
 							csvrContactAssociations.ReadHeaders();
 
@@ -431,9 +439,9 @@ namespace EVLEVAN.DataBoss.Import
 
 					string companyAssociation = "COMPANY_" + custCaption;
 
-					if (File.Exists(importPackage.CSVFileLocation + companyAssociation + ".csv") == true)
+					if (File.Exists(importPackage.CSVFileLocation + @"\" + companyAssociation + ".csv") == true)
 					{
-						using (CsvReader csvrCompanyAssociations = new CsvReader(importPackage.CSVFileLocation + companyAssociation + ".csv"))
+						using (CsvReader csvrCompanyAssociations = new CsvReader(importPackage.CSVFileLocation + @"\" + companyAssociation + ".csv"))
 						{
 							csvrCompanyAssociations.ReadHeaders();
 
@@ -458,9 +466,9 @@ namespace EVLEVAN.DataBoss.Import
 
 					string groupAssociation = "GROUP_" + custCaption;
 
-					if (File.Exists(importPackage.CSVFileLocation + groupAssociation + ".csv") == true)
+					if (File.Exists(importPackage.CSVFileLocation + @"\" + groupAssociation + ".csv") == true)
 					{
-						using (CsvReader csvrGroupAssociations = new CsvReader(importPackage.CSVFileLocation + groupAssociation + ".csv"))
+						using (CsvReader csvrGroupAssociations = new CsvReader(importPackage.CSVFileLocation + @"\" + groupAssociation + ".csv"))
 						{
 							csvrGroupAssociations.ReadHeaders();
 
@@ -485,9 +493,9 @@ namespace EVLEVAN.DataBoss.Import
 
 					string opportunityAssociation = "OPPORTUNITY_" + custCaption;
 
-					if (File.Exists(importPackage.CSVFileLocation + opportunityAssociation + ".csv") == true)
+					if (File.Exists(importPackage.CSVFileLocation + @"\" + opportunityAssociation + ".csv") == true)
 					{
-						using (CsvReader csvrOppAssociations = new CsvReader(importPackage.CSVFileLocation + opportunityAssociation + ".csv"))
+						using (CsvReader csvrOppAssociations = new CsvReader(importPackage.CSVFileLocation + @"\" + opportunityAssociation + ".csv"))
 						{
 							csvrOppAssociations.ReadHeaders();
 

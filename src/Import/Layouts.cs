@@ -147,12 +147,15 @@ namespace EVLEVAN.DataBoss.Import
                 try
                 { 
 
-                    // A failed move is ignored. If no backup then exists, opening newPath below
-                    // throws, and Import does not catch that exception.
+                    // A backup left by an earlier run is replaced. A layout whose backup cannot be
+                    // made is logged and left as copied.
+                    System.IO.File.Delete(newPath);
                     System.IO.File.Move(srcFileName, newPath);
                 }
                 catch
                 {
+                    this.logger.WriteLogger("Exception copying files : " + newPath);
+                    continue;
                 }
 
                 // Reads the "_old" backup and writes a new file under the original name, so each
