@@ -145,6 +145,22 @@ namespace DataBoss.Tests
         }
 
         [Fact]
+        public void OriginalIdsImagesAndBlankAttachmentsOnADatabaseThatCannotBeOpenedEndAtTheLogOnError()
+        {
+            string folder = TestFolder.Make();
+
+            foreach (string job in new[] { "buttonExportOriginalIDs_Click", "buttonImages_Click", "buttonCreateBlankAttachments_Click" })
+                using (var main = new MainForm(folder, Path.Combine(folder, "missing.pad")))
+                using (var dialogs = new Dialogs(MainForm.OK))
+                {
+                    main.Click(job);
+                    Assert.Single(dialogs.Seen);
+                }
+
+            Assert.False(File.Exists(Path.Combine(folder, "OriginalIDs.txt")));
+        }
+
+        [Fact]
         public void BackupOfAPickedDatabaseWritesTheBackupFile()
         {
             string folder = TestFolder.Make(), pad = TestPad.Make(folder), backup = Path.Combine(folder, "backup.zip");
@@ -180,14 +196,18 @@ namespace DataBoss.Tests
         public void StripRtfHtmlRewritesTheChosenColumnAsPlainText()
         {
             string folder = TestFolder.Make(), csv = Path.Combine(folder, "notes.csv");
-            File.WriteAllText(csv, "Id,Bio\r\n1,\"<p>Hi&nbsp;there</p>\nsee &lt;b&gt; in C:\\new\"\r\n");
+            File.WriteAllText(csv, "Id,Bio,Code\r\n1,\"<p>Hi&nbsp;there</p>\nsee &lt;b&gt; in C:\\new\",<i>x</i>\r\n");
 
             using (var main = new MainForm(folder))
-            using (new Dialogs(MainForm.File(csv), MainForm.Pick("Bio"), MainForm.OK))
+            using (new Dialogs(MainForm.File(csv), MainForm.Pick("Bio"), MainForm.OK, MainForm.File(csv), MainForm.Pick("Code"), MainForm.OK))
+            {
                 main.Click("buttonStripRTFHMTLCodes_Click");
+                // A second run, on the next column of the file the first one wrote.
+                main.Click("buttonStripRTFHMTLCodes_Click");
+            }
 
-            Assert.Contains("Hi there see <b> in C:\\new", File.ReadAllText(csv));
-            Assert.True(File.Exists(csv + ".original"));
+            Assert.Contains("Hi there see <b> in C:\\new,x", File.ReadAllText(csv));
+            Assert.Contains("Hi there see <b> in C:\\new,<i>x</i>", File.ReadAllText(csv + ".original"));
         }
 
         [Fact]

@@ -331,6 +331,7 @@ namespace EVLEVAN.DataBoss.Forms
 			importPackage.DestDatabase = textDestDatabase.Text;
 			importPackage.DestUsername = textDestUsername.Text;
 			importPackage.DestPassword = textDestPassword.Text;
+			importPackage.SourceDBTag = textSourceDBTag.Text;
 			importPackage.IsMatchID = !checkDontIDMatch.Checked;
 			importPackage.IsSkipRecords = checkSkipRecords.Checked;
 			importPackage.SkipRecordsCount = (int)spinRecordSkip.Value;

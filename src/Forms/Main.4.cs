@@ -112,11 +112,11 @@ namespace EVLEVAN.DataBoss.Forms
                 string primaryKeyValue = csvReader["Alias"].Trim().ToLower();
                 if (primaryKeyValue == "alias")
                     continue;
+                // Dashes and spaces are stripped before the empty check, so an alias of just
+                // "- -" is skipped too.
+                primaryKeyValue = primaryKeyValue.Replace("-", "").Replace(" ", "");
                 if (primaryKeyValue == "")
                     continue;
-                // Dashes and spaces are stripped only after the empty check, so an alias of just
-                // "- -" reaches the lookup as an empty string instead of being skipped.
-                primaryKeyValue = primaryKeyValue.Replace("-", "").Replace(" ", "");
 
                 ComparisonFilterCriteria aliasFilter = new ComparisonFilterCriteria(aliasField, ComparisonFilterCriteria.Operation.Equal, primaryKeyValue);
                 IFilterCriteria[] filters = new ComparisonFilterCriteria[] { aliasFilter };

@@ -364,6 +364,7 @@ namespace EVLEVAN.DataBoss.Forms
             string connection = this.ACTFM.Settings.RetrieveEncrypted(AppInfo.Seed, AppInfo.Shared)[Act.Forms.DatabaseServerFormSettings.CONNECTION_STRING].ToString();
             ActivityViewer av = new ActivityViewer(connection);
             av.ShowDialog();
+            DisconnectACT();
         }
 
         private void buttonPrivateRecords_Click(object sender, System.EventArgs e)

@@ -257,9 +257,8 @@ namespace EVLEVAN.DataBoss.Forms
 					progform.SetProgressMaximum((int)recordCount);
 
 					// The chosen file is rewritten in place and its old contents are kept beside
-					// it with ".original" added. File.Copy without overwrite throws if that file
-					// already exists.
-					File.Copy(csvTempFile, csvOriginalFile);
+					// it with ".original" added, replacing the copy an earlier run left there.
+					File.Copy(csvTempFile, csvOriginalFile, true);
 					csvData = new CsvReader(csvOriginalFile);
 					csvData.ReadHeaders();
 					csvData.Settings.SafetySwitch = false;
