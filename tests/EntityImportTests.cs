@@ -127,8 +127,12 @@ namespace DataBoss.Tests
             Assert.DoesNotContain(act.Fields.GetFields(RecordType.Contact).Cast<FieldDescriptor>(), f => f.Alias == "SOURCE_ID");
         }
 
-        [Fact]
-        public void SecondRunWithMergeSettingsFromTheDialogMatchesTheContactsOnTheirEmail()
+        [Theory]
+        [InlineData("email", "", "Equals", "ann@example.com")]
+        // The first match row names a field the file does not fill; the second matches the e-mail
+        // with its own match type, Contains.
+        [InlineData("website", "email", "Contains", "ann@example")]
+        public void SecondRunWithMergeSettingsFromTheDialogMatchesTheContactsOnTheirEmail(string match1, string match2, string type2, string annEmail)
         {
             string folder = ExportFolder();
             string pad = TestPad.Make(folder);
@@ -144,24 +148,29 @@ namespace DataBoss.Tests
             using (new Dialogs(Dialogs.Then(f =>
                 {
                     Dialogs.AllControls(f).OfType<RadioGroup>().Single().SelectedIndex = 1;
-                    ComboBoxEdit match = (ComboBoxEdit)Dialogs.AllControls(f).Single(c => c.Name == "comboMatch1");
-                    match.SelectedItem = match.Properties.Items.Cast<object>().Single(i => i.ToString() == "email");
+                    foreach (var row in new[] { ("comboMatch1", match1), ("comboMatch2", match2) }.Where(r => r.Item2 != ""))
+                    {
+                        ComboBoxEdit match = (ComboBoxEdit)Dialogs.AllControls(f).Single(c => c.Name == row.Item1);
+                        match.SelectedItem = match.Properties.Items.Cast<object>().Single(i => i.ToString() == row.Item2);
+                    }
+                    ((ComboBoxEdit)Dialogs.AllControls(f).Single(c => c.Name == "comboMatchType2")).SelectedItem = type2;
                 }, Dialogs.Click("OK"))))
             using (MergeCriteria merge = new MergeCriteria(act, package))
                 Assert.Equal(DialogResult.OK, merge.ShowDialog());
             act.LogOff();
 
-            // The second run finds both contacts by their e-mail, with new names in the file.
+            // The second run finds both contacts by their e-mail, with new names (and Ann's given
+            // e-mail) in the file.
             using (MainForm main = new MainForm(folder, pad))
             {
                 main.Call("ImportDataContacts", true, false);
-                File.WriteAllText(folder + "CONTACTS.csv", File.ReadAllText(folder + "CONTACTS.csv").Replace(Ann.ToString(), Guid.NewGuid().ToString()).Replace("Ann,B", "Anne,B"));
+                File.WriteAllText(folder + "CONTACTS.csv", File.ReadAllText(folder + "CONTACTS.csv").Replace(Ann.ToString(), Guid.NewGuid().ToString()).Replace("Ann,B", "Anne,B").Replace("ann@example.com", annEmail));
                 main.Call("ImportDataContacts", true, false);
             }
 
             Contact[] contacts = Imported(TestPad.LogOn(pad));
             Assert.Equal(2, contacts.Length);
-            Assert.Equal("ann@example.com", contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString()).Fields["email", FieldNameType.Alias]);
+            Assert.Equal(annEmail, contacts.Single(c => (string)c.Fields["SOURCE_ID", FieldNameType.Alias] == Ann.ToString()).Fields["email", FieldNameType.Alias]);
         }
 
         [Theory]

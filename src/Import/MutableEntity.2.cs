@@ -95,13 +95,12 @@ namespace EVLEVAN.DataBoss.Import
                 // Only criteria that carry a value for this row are returned, so an empty cell
                 // never becomes a search term that matches blank fields.
                 List<Criteria> mergeCriteria = new List<Criteria>();
-                // The criteria array holds only the columns that are both resolved and mapped. Its
-                // slots line up with Alias1 to Alias3 only when all earlier aliases made it in as
-                // well.
+                // The criteria array holds only the columns that are both resolved and mapped, so
+                // each slot reads the source column mapped to its own field's alias.
                 if (criteria.Length > 0)
                 {
-                    if (criteriaColumn1 != null && mergeColumns.ContainsKey(mergeData.Alias1))
-                        criteria[0].Value = reader[(string)mergeColumns[mergeData.Alias1]];
+                    if (mergeColumns.ContainsKey(criteria[0].CriteriaColumn.FieldDescriptor.Alias))
+                        criteria[0].Value = reader[(string)mergeColumns[criteria[0].CriteriaColumn.FieldDescriptor.Alias]];
                     else
                         criteria[0].Value = "";
                     // Slots are refilled on every row because the same Criteria objects are reused
@@ -111,8 +110,8 @@ namespace EVLEVAN.DataBoss.Import
                 }
                 if (criteria.Length > 1)
                 {
-                    if (criteriaColumn2 != null && mergeColumns.ContainsKey(mergeData.Alias2))
-                        criteria[1].Value = reader[(string)mergeColumns[mergeData.Alias2]];
+                    if (mergeColumns.ContainsKey(criteria[1].CriteriaColumn.FieldDescriptor.Alias))
+                        criteria[1].Value = reader[(string)mergeColumns[criteria[1].CriteriaColumn.FieldDescriptor.Alias]];
                     else
                         criteria[1].Value = "";
                     if (criteria[1].Value.ToString() != "")
@@ -120,27 +119,26 @@ namespace EVLEVAN.DataBoss.Import
                 }
                 if (criteria.Length > 2)
                 {
-                    if (criteriaColumn3 != null && mergeColumns.ContainsKey(mergeData.Alias3))
-                        criteria[2].Value = reader[(string)mergeColumns[mergeData.Alias3]];
+                    if (mergeColumns.ContainsKey(criteria[2].CriteriaColumn.FieldDescriptor.Alias))
+                        criteria[2].Value = reader[(string)mergeColumns[criteria[2].CriteriaColumn.FieldDescriptor.Alias]];
                     else
                         criteria[2].Value = "";
                     if (criteria[2].Value.ToString() != "")
                         mergeCriteria.Add(criteria[2]);
                 }
-                // The last criterion passed to the lookup must close the chain. The index that
-                // gets End is the count minus one, which may not be the last criterion in the
-                // returned list when an earlier slot was empty. Criteria that were marked End on
-                // an earlier row keep that operator.
+                // The last criterion passed to the lookup must close the chain, and the ones
+                // before it join with And, whatever an earlier row set on them.
+                mergeCriteria.ForEach(c => c.LogicalOperator = LogicalOperator.And);
                 switch (mergeCriteria.Count)
                 {
                     case 1:
-                        criteria[0].LogicalOperator = LogicalOperator.End;
+                        mergeCriteria[0].LogicalOperator = LogicalOperator.End;
                         break;
                     case 2:
-                        criteria[1].LogicalOperator = LogicalOperator.End;
+                        mergeCriteria[1].LogicalOperator = LogicalOperator.End;
                         break;
                     case 3:
-                        criteria[2].LogicalOperator = LogicalOperator.End;
+                        mergeCriteria[2].LogicalOperator = LogicalOperator.End;
                         break;
                 }
                 return mergeCriteria;
@@ -593,9 +591,10 @@ namespace EVLEVAN.DataBoss.Import
                 criteria = new Criteria[criteriaColumns.Count];
                 for (int cnt1 = 0; cnt1 < criteriaColumns.Count; cnt1++)
                 {
-                    // All criteria use MergeType1. The operators for the second and third slots
-                    // are not consulted.
-                    criteria[cnt1] = new Criteria(LogicalOperator.And, 0, 0, criteriaColumns[cnt1], mergeData.MergeType1 == "Contains" ? OperatorEnum.Contains : OperatorEnum.EqualTo, null);
+                    // Each criterion takes the match type chosen in its own row of the merge
+                    // settings.
+                    string mergeType = criteriaColumns[cnt1] == criteriaColumn1 ? mergeData.MergeType1 : criteriaColumns[cnt1] == criteriaColumn2 ? mergeData.MergeType2 : mergeData.MergeType3;
+                    criteria[cnt1] = new Criteria(LogicalOperator.And, 0, 0, criteriaColumns[cnt1], mergeType == "Contains" ? OperatorEnum.Contains : OperatorEnum.EqualTo, null);
                     if (cnt1 == criteriaColumns.Count - 1)
                         criteria[cnt1].LogicalOperator = LogicalOperator.End;
                 }
@@ -691,10 +690,9 @@ namespace EVLEVAN.DataBoss.Import
                                         {
                                             entity = ACTFM.Contacts.CreateContact();
                                             entity.Update();
-                                            // A new user contact is added with the destination ID
-                                            // as key and the source ID as value, which is the
-                                            // reverse of the lookup above.
-                                            htUIDMap_USERS.Add(entity.ID, sourceId);
+                                            // A new user contact is added with the source ID as
+                                            // key, as the lookup above reads it.
+                                            htUIDMap_USERS.Add(sourceId, entity.ID);
                                         }
                                     }
                                     else
