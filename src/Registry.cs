@@ -75,8 +75,15 @@ namespace EVLEVAN.DataBoss
             if (relativeKey == null)
                 {
                 // Opening SOFTWARE in HKLM for writing needs administrator rights; without them
-                // the call fails before any key is created.
-                relativeKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
+                // the call throws before any key is created, and defValue is returned.
+                try
+                    {
+                    relativeKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
+                    }
+                catch (System.Security.SecurityException exc)
+                    {
+                    return defValue;
+                    }
                 relativeKey = relativeKey.CreateSubKey("Act! Data Management");
                 relativeKey = relativeKey.CreateSubKey(AppInfo.RegPathShort);
                 }

@@ -99,12 +99,16 @@ namespace DataBoss.Tests
             Write("ContactDataStandardFields.CSV", "Contact ID,UID", o1 + "," + c1.ID, o2 + "," + c2.ID);
             Write("Group Admin.csv", "ID,Group ID", oG + "," + g.ID);
             Write("Group Export.csv", "GroupName,Contact Name", oG + "," + o1, oG + "," + o2);
-            Write("Group Criteria.csv", "GroupName");
+            // A criteria row (its columns named by hidden strings: their stand-ins' texts) whose
+            // contact field the database lacks sets no criteria on the group.
+            Write("Group Criteria.csv", "GroupName\t#210\t#216\t#192\t#193\t#194\t#197", oG + "\t1\t1\tContact\t#198\t#195_X\tNo Such Field");
 
             Run("ImportDataGroupMembership");
 
+            Group stored = act.Groups.GetGroupsByID(null, new[] { g.ID })[0];
             Assert.Equal(new[] { c1.ID, c2.ID }.OrderBy(x => x),
-                act.Contacts.GetContactsOfGroup(act.Groups.GetGroupsByID(null, new[] { g.ID })[0]).ToArray().Select(c => c.ID).OrderBy(x => x));
+                act.Contacts.GetContactsOfGroup(stored).ToArray().Select(c => c.ID).OrderBy(x => x));
+            Assert.Null(stored.Criteria);
         }
 
         [Fact]

@@ -222,9 +222,8 @@ namespace EVLEVAN.DataBoss.ACT
                 progressForm.UpdateProgressBar(progress, false);
             }
 
-            // listNewAddressFields and listNewPhoneFields are used without a null check here,
-            // although the constructor accepts either as null.
-            for (int i = 0; i < listNewAddressFields.Count; i++)
+            // The constructor accepts either list as null, so a null list adds nothing here.
+            for (int i = 0; listNewAddressFields != null && i < listNewAddressFields.Count; i++)
             {
                 progressForm.UpdateStatusText(string.Format("Adding addressgroup: {0}", listNewAddressFields[i]));
                 try
@@ -328,7 +327,7 @@ namespace EVLEVAN.DataBoss.ACT
 
             // Each phone group appends a Number entry of length "15" and an Extension entry of
             // type Int32; as with addresses, failures are swallowed per group.
-            for (int i = 0; i < listNewPhoneFields.Count; i++)
+            for (int i = 0; listNewPhoneFields != null && i < listNewPhoneFields.Count; i++)
             {
                 progressForm.UpdateStatusText(string.Format("Adding phonegroup: {0}", listNewPhoneFields[i]));
 

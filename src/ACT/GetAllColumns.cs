@@ -35,9 +35,15 @@ namespace EVLEVAN.DataBoss.ACT
             string mapfile1 = (importPackage.CSVFileLocation + mapfile);
             CsvReader reader = new CsvReader(mapfile1);
 
-            DataTable resultsTable = reader.ReadToEnd();
-
-            reader.Close();
+            DataTable resultsTable;
+            try
+            {
+                resultsTable = reader.ReadToEnd();
+            }
+            finally
+            {
+                reader.Close();
+            }
 
             fields = new Hashtable();
 
@@ -82,9 +88,15 @@ namespace EVLEVAN.DataBoss.ACT
                 string mapfile = "SharedLib\\iWinBackup\\TemplateFiles\\SSA_AllColumns.csv";
                     CsvReader reader = new CsvReader(importPackage.CSVFileLocation + mapfile);
 
-                DataTable resultsTable = reader.ReadToEnd();
-
-                reader.Close();
+                DataTable resultsTable;
+                try
+                {
+                    resultsTable = reader.ReadToEnd();
+                }
+                finally
+                {
+                    reader.Close();
+                }
 
                 fields = new Hashtable();
 

@@ -395,6 +395,13 @@ namespace EVLEVAN.DataBoss.Import
                     }
 
                     List<Query> queries = (List<Query>)queryENUM.Value;
+                    // A row whose field was not found gives no query; the company then gets no
+                    // query rather than one without that row.
+                    if (queries.Contains(null))
+                    {
+                        logger.WriteLogger("Could Not Set Query On COMPANY; Name = {" + originalCompany[0].Name + "}; Error = {A criteria field was not found}");
+                        continue;
+                    }
                     // Sorting uses Query's own comparison. The criteria order matters because the
                     // logical operators and parentheses join each criterion to the one before it.
                     queries.Sort();

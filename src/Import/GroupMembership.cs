@@ -263,6 +263,13 @@ namespace EVLEVAN.DataBoss.Import
             while (htEnumerator.MoveNext())
             {
                 Guid ndGroup = (Guid)htEnumerator.Key;
+                // A row whose field was not found gives no query; the group then gets no criteria
+                // rather than criteria without that row.
+                if (((List<Query>)htEnumerator.Value).Contains(null))
+                {
+                    logger.WriteLogger("Problem adding Criteria to group " + ndGroup + " A criteria field was not found");
+                    continue;
+                }
 
                 // Criteria keep the row order in which they were read, so the parentheses and
                 // logical operators in each row still pair up as they did in the file.

@@ -78,6 +78,7 @@ namespace EVLEVAN.DataBoss.Log
             {
                 if (disposing)
                 {
+                    swLog?.Dispose();
                     _safeHandle?.Dispose();
                 }
                 _disposed = true;

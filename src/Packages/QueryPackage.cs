@@ -94,9 +94,9 @@ namespace EVLEVAN.DataBoss.Packages
                 }
                 catch (Exception)
                 {
-                    // Any failure in descriptor lookup returns the query with only the paren
-                    // counts set, so the row yields a partial criterion.
-                    return query;
+                    // Any failure in descriptor lookup returns no query, so the row yields no
+                    // partial criterion.
+                    return null;
                 }
 
             }

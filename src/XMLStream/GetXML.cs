@@ -17,8 +17,7 @@ namespace XMLStream
     class GetXML
     {
         /// <summary>
-        /// Output is decoded as ASCII, so any non-ASCII character in the object's strings comes
-        /// back as '?' and the leading encoding mark bytes of the stream appear as '?' too.
+        /// Output is decoded as UTF-8, the encoding XmlSerializer writes the stream in.
         /// </summary>
         internal static string SerializeClass(Object ClassToSerialize)
         {
@@ -27,7 +26,7 @@ namespace XMLStream
             s.Serialize(ms, ClassToSerialize);
             // ToArray is taken before Close because the buffer is not readable from a closed
             // stream.
-            String serStr = System.Text.Encoding.ASCII.GetString(ms.ToArray());
+            String serStr = System.Text.Encoding.UTF8.GetString(ms.ToArray());
             ms.Close();
             ms.Dispose();
 
