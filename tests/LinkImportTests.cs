@@ -99,7 +99,8 @@ namespace DataBoss.Tests
             Write("ContactDataStandardFields.CSV", "Contact ID,UID", o1 + "," + c1.ID, o2 + "," + c2.ID);
             Write("Group Admin.csv", "ID,Group ID", oG + "," + g.ID);
             Write("Group Export.csv", "GroupName,Contact Name", oG + "," + o1, oG + "," + o2);
-            Write("Group Criteria.csv", "GroupName");
+            // Tab separated; the criteria of a group the import did not bring are passed over.
+            Write("Group Criteria.csv", "GroupName\t#209", G() + "\t1");
 
             Run("ImportDataGroupMembership");
 

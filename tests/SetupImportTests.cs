@@ -249,7 +249,10 @@ namespace DataBoss.Tests
         private ActivityType ImportSiteVisit(Guid typeGuid, Guid historyGuid, bool withIcon)
         {
             using (Bitmap icon = new Bitmap(16, 16))
+            {
+                icon.SetPixel(0, 0, Color.Red);
                 icon.Save(Path.Combine(folder, "SiteVisit.png"), ImageFormat.Png);
+            }
             Write("ActivityTypesIcons.CSV", "IconFileName,IconFileGuid", "SiteVisit.png," + (withIcon ? typeGuid : Guid.NewGuid()));
             Guid urgent = LogOn().Activities.GetActivityPriorities(false)[0].ActivityPriorityGuid;
             Write("ActivityPriorities.CSV", "ActivityPriorityGuid,ActivityPriorityName,ActivityPriorityDescription,ActivityPriorityStatus",
@@ -277,7 +280,8 @@ namespace DataBoss.Tests
             ActivityType siteVisit = ImportSiteVisit(typeGuid, historyGuid, withIcon);
 
             Assert.Equal("Visit a site", siteVisit.Description);
-            Assert.NotNull(siteVisit.Icon);
+            // The type's own icon file, else the default.
+            Assert.Equal(withIcon, ((Bitmap)siteVisit.Icon).GetPixel(0, 0).ToArgb() == Color.Red.ToArgb());
             HistoryType held = LogOn().Histories.GetHistoryType("Site Visit Held");
             Assert.Equal("Visited", held.Description);
             // The maps name their columns.

@@ -269,7 +269,8 @@ namespace EVLEVAN.DataBoss.Import
 				numRecords = CSVData.GetRowCount(dataFile);
 				this.progForm.SetProgressMaximum(numRecords);
 
-				// sqlFunctions is built from the connection that is current at this point.
+				// sqlFunctions is built from the connection that is current at this point, and built
+				// again from the new one after each CycleAct below.
 				string appPass = SQLFunctions.GetKeystrokeApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
 				SQLFunctions sqlFunctions = new SQLFunctions(ACTFM, ACTFM.CurrentDatabase, appPass);
 
@@ -302,7 +303,9 @@ namespace EVLEVAN.DataBoss.Import
 						// row, not cached across rows.
 						if(recordIndex % 1000 == 0)
 						{
+							sqlFunctions.CloseSQLConnection();
 							CycleAct();
+							sqlFunctions = new SQLFunctions(ACTFM, ACTFM.CurrentDatabase, appPass);
 						}
 
 						// Load Basic Properties
@@ -689,10 +692,11 @@ namespace EVLEVAN.DataBoss.Import
 			System.GC.Collect();
 			this.UpdateStatus(this.logger.WriteLogger("Import Complete."));
 			this.logger.CloseLog();
-			// Disposed here so the next run's UpdateStatus creates a fresh form.
+			// Disposed and dropped here so the next run's UpdateStatus creates a fresh form.
 			if(progForm != null)
 			{
 				progForm.Dispose();
+				progForm = null;
 			}
 		}
 

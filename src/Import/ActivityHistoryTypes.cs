@@ -378,6 +378,7 @@ namespace EVLEVAN.DataBoss.Import
             // The progress form is disposed here, so a later call to UpdateStatus creates a new
             // one.
             if (progForm != null) { progForm.Dispose(); }
+            progForm = null;
 
             // Logging off and disposing ends the Act! session this import opened.
             ACTFM.LogOff();

@@ -442,6 +442,7 @@ namespace EVLEVAN.DataBoss.Import
             if (progForm != null)
             {
                 progForm.Dispose();
+                progForm = null;
             }
 
             logger.CloseLog();

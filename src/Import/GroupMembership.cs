@@ -318,6 +318,7 @@ namespace EVLEVAN.DataBoss.Import
             if (progForm != null)
             {
                 progForm.Dispose();
+                progForm = null;
             }
             logger.CloseLog();
             // Logging off and disposing the framework object comes last, after every group update
