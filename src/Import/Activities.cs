@@ -269,8 +269,7 @@ namespace EVLEVAN.DataBoss.Import
 				numRecords = CSVData.GetRowCount(dataFile);
 				this.progForm.SetProgressMaximum(numRecords);
 
-				// sqlFunctions is built from the connection that is current at this point, and built
-				// again from the new one after each CycleAct below.
+				// sqlFunctions is built from the connection that is current at this point.
 				string appPass = SQLFunctions.GetKeystrokeApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
 				SQLFunctions sqlFunctions = new SQLFunctions(ACTFM, ACTFM.CurrentDatabase, appPass);
 
@@ -303,9 +302,7 @@ namespace EVLEVAN.DataBoss.Import
 						// row, not cached across rows.
 						if(recordIndex % 1000 == 0)
 						{
-							sqlFunctions.CloseSQLConnection();
 							CycleAct();
-							sqlFunctions = new SQLFunctions(ACTFM, ACTFM.CurrentDatabase, appPass);
 						}
 
 						// Load Basic Properties
