@@ -126,5 +126,32 @@ namespace DataBoss.Tests
             Assert.True(reader.Settings.HasHeaders);
             Assert.Equal(new[] { "First Name", "E-mail" }, reader.Headers);
         }
+
+        /// <summary>
+        /// A wrong password: each import shows the error, then closes its progress window, and the
+        /// Excel import its log (which the test can then open alone).
+        /// </summary>
+        [Fact]
+        public void ASignInThatFailsClosesTheProgressWindowAndTheLog()
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            string pad = TestPad.Make(folder);
+            TestPad.LogOn(pad);
+            string xlsx = Xlsx(folder, new[] { "First Name" }, new[] { "Ann" }), csv = folder + "contacts.csv";
+            File.WriteAllText(csv, "First Name\r\nAnn\r\n");
+            int open = Application.OpenForms.OfType<ProgressForm>().Count();
+
+            using (var main = new MainForm(folder, pad))
+            using (var dialogs = new Dialogs(MainForm.OK, MainForm.File(csv), MainForm.OK))
+            {
+                main.Text("textDestPassword", "wrong");
+                main.Call("ImportDataExcel", new DataStreams.Xlsx.XlsxReader(xlsx), xlsx);
+                Assert.Equal(open, Application.OpenForms.OfType<ProgressForm>().Count());
+                main.Click("buttonImportFromCSV_Click");
+                Assert.Equal(open, Application.OpenForms.OfType<ProgressForm>().Count());
+                Assert.Equal(3, dialogs.Seen.Count);
+            }
+            using (File.Open(Path.GetDirectoryName(xlsx) + ".xlsx-CONTACT.log", FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
     }
 }

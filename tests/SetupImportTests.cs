@@ -12,6 +12,7 @@ using Act.Framework.ActivityResources;
 using Act.Framework.Contacts;
 using Act.Framework.Histories;
 using Act.Framework.CustomEntities;
+using Act.Framework.Database;
 using Act.Framework.MutableEntities;
 using Act.Framework.Opportunities;
 using Act.Framework.PickLists;
@@ -151,15 +152,17 @@ namespace DataBoss.Tests
             ActFramework actfm = LogOn();
             PickList colours = actfm.PickLists.CreatePickList(PickListType.Database, "Colours", "");
             actfm.PickLists.UpdatePickList(colours);
-            Guid field = Guid.NewGuid(), list = Guid.NewGuid();
-            Write("PickListSyscolumns.csv", "PICKLISTSFIELDSUID,PICKLISTSFIELDSDESTUID", field + "," + list);
+            // Read into a Hashtable, these two IDs come out the unknown field first.
+            Guid field = new Guid("00000000-0000-0000-0000-000000000001"), unknown = new Guid("00000000-0000-0000-0000-000000000002"), list = Guid.NewGuid();
+            Write("PickListSyscolumns.csv", "PICKLISTSFIELDSUID,PICKLISTSFIELDSDESTUID", field + "," + list, unknown + "," + list);
             Write("PickListsDefinitions.csv", "PICKLISTSUID,PICKLISTSDESTUID", list + "," + colours.ID);
             foreach (string file in files)
-                Write(file.Split(':')[0], "PICKLISTSFIELDSUID,FIELD", field + "," + file.Split(':')[1]);
+                Write(file.Split(':')[0], "PICKLISTSFIELDSUID,FIELD", field + "," + file.Split(':')[1], unknown + ",No Such Field");
             Run("ImportFieldPicklists");
             return colours;
         }
 
+        /// <summary>Each file also names a field the database lacks, ahead of the one it has: that one is still bound.</summary>
         [Fact]
         public void FieldsAreBoundToTheirPickListCompanyAndGroupFieldsReadFromTheColumnsTheirFilesShare()
         {
@@ -169,6 +172,19 @@ namespace DataBoss.Tests
             Assert.Equal("Colours", actfm.PickLists.GetPickList(actfm.Contacts.GetMutableEntityFieldDescriptor("ID/Status", FieldNameType.UniqueName)).Name);
             Assert.Equal("Colours", actfm.PickLists.GetPickList(actfm.Companies.GetMutableEntityFieldDescriptor("Industry", FieldNameType.UniqueName))?.Name);
             Assert.Equal("Colours", actfm.PickLists.GetPickList(actfm.Groups.GetMutableEntityFieldDescriptor("Description", FieldNameType.UniqueName))?.Name);
+        }
+
+        [Fact]
+        public void AMapFileWithOtherColumnsStopsTheBindingAndReleasesTheDatabase()
+        {
+            ActFramework actfm = LogOn();
+            Write("PickListSyscolumns.csv", "FIELD_ID,LIST_ID", Guid.NewGuid() + "," + Guid.NewGuid());
+            int open = Application.OpenForms.OfType<EVLEVAN.DataBoss.Forms.ProgressForm>().Count();
+
+            Assert.IsType<ArgumentException>(Record.Exception(() => Run("ImportFieldPicklists")));
+
+            Assert.Equal(DatabaseLockType.None, actfm.Database.RetrieveDatabaseLockInfo().LockType);
+            Assert.Equal(open, Application.OpenForms.OfType<EVLEVAN.DataBoss.Forms.ProgressForm>().Count());
         }
 
         // Resources

@@ -19,6 +19,7 @@ using EVLEVAN.DataBoss.CSVUtils;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Log;
 using EVLEVAN.DataBoss.Packages;
+using ActMutableEntity = Act.Framework.MutableEntities.MutableEntity;
 
 namespace EVLEVAN.DataBoss.Import {
 	class CSV {
@@ -94,6 +95,10 @@ namespace EVLEVAN.DataBoss.Import {
 					MessageBox.Show("Error logging into ACT!\n" + exc.Message, "Error",
 					   MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
+				logger.CloseLog();
+				if (progForm != null) {
+					progForm.Dispose();
+				}
 				return;
 			}
 
@@ -119,7 +124,7 @@ namespace EVLEVAN.DataBoss.Import {
 
 			if (!isAuto) {
 				// The progress window is hidden while the modal mapping dialog is shown. On cancel
-				// it is disposed and the method returns before logging off.
+				// it is disposed and the session logged off before the method returns.
 				if (progForm != null) {
 					progForm.Hide();
 				}
@@ -132,6 +137,9 @@ namespace EVLEVAN.DataBoss.Import {
 						if (progForm != null) {
 							progForm.Dispose();
 						}
+						ACTFM.LogOff();
+						ACTFM.Dispose();
+						ACTFM = null;
 						return;
 					}
 
@@ -234,11 +242,28 @@ namespace EVLEVAN.DataBoss.Import {
 				progForm.SetProgressMaximum(totalRecords);
 			}
 
-			// Every data row becomes a new Contact, whatever EntityType is, and each one is saved
+			// Every data row becomes a new record of the package's EntityType, and each one is saved
 			// with Update() before the next row is read. The reader already consumed the header
 			// row at the top of Import, so this loop sees only data rows.
 			while (importPackage.CSVReader.ReadRecord()) {
-				Contact dbEntity = ACTFM.Contacts.CreateContact();
+				ActMutableEntity dbEntity;
+				switch (importPackage.EntityType) {
+					case RecordType.Company:
+						dbEntity = ACTFM.Companies.CreateCompany();
+						break;
+					case RecordType.Group:
+						dbEntity = ACTFM.Groups.CreateGroup();
+						break;
+					case RecordType.Opportunity:
+						dbEntity = ACTFM.Opportunities.CreateOpportunity();
+						break;
+					case RecordType.Product:
+						dbEntity = ACTFM.Products.OpportunityProductManager.CreateCustomEntity();
+						break;
+					default:
+						dbEntity = ACTFM.Contacts.CreateContact();
+						break;
+				}
 				// The Hashtable gives no fixed order, so fields are assigned in an arbitrary order
 				// within each record.
 				IDictionaryEnumerator iDictEnum = fieldTable.GetEnumerator();

@@ -15,6 +15,7 @@ using Act.Framework.Opportunities;
 using DataStreams.Common;
 using DataStreams.Csv;
 using Keystroke.SQLFunctions;
+using ActMutableEntity = Act.Framework.MutableEntities.MutableEntity;
 using EVLEVAN.DataBoss.ACT;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Log;
@@ -24,8 +25,9 @@ using EVLEVAN.DataBoss.CSVUtils;
 namespace EVLEVAN.DataBoss.Import
 {
     /// <summary>
-    /// Imports spreadsheet rows as new contacts: signs in, maps source columns to fields, converts
-    /// each value by the field's type and saves one contact per row.
+    /// Imports spreadsheet rows as new records of the package's entity type (contacts from the Main
+    /// form): signs in, maps source columns to fields, converts each value by the field's type and
+    /// saves one record per row.
     /// </summary>
     class Excel
     {
@@ -111,6 +113,11 @@ namespace EVLEVAN.DataBoss.Import
                 // present.
                 if (!isAuto)
                     MessageBox.Show("Unknown Error: " + ex.Message, "Unknown Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                logger.CloseLog();
+                if (progForm != null)
+                {
+                    progForm.Dispose();
+                }
                 return;
             }
 
@@ -155,12 +162,15 @@ namespace EVLEVAN.DataBoss.Import
                         UpdateStatus(logger.WriteLogger("IMPORT Canceled..."));
                         logger.CloseLog();
 
-                        // On cancel, the log is closed and the progress form disposed before
-                        // returning, so no rows are read.
+                        // On cancel, the log is closed, the progress form disposed and the
+                        // session logged off before returning, so no rows are read.
                         if (progForm != null)
                         {
                             progForm.Dispose();
                         }
+                        ACTFM.LogOff();
+                        ACTFM.Dispose();
+                        ACTFM = null;
                         return;
                     }
                     frmMaps.Close();
@@ -280,11 +290,29 @@ namespace EVLEVAN.DataBoss.Import
 
             #region crazy Act! Magic
 
-            // Every spreadsheet row becomes a new contact; no existing contacts are matched or
-            // updated.
+            // Every spreadsheet row becomes a new record of the package's entity type; no existing
+            // records are matched or updated.
             while (importPackage.SpreadsheetReader.ReadRecord())
             {
-                Contact aContact = ACTFM.Contacts.CreateContact();
+                ActMutableEntity aContact;
+                switch (importPackage.EntityType)
+                {
+                    case RecordType.Company:
+                        aContact = ACTFM.Companies.CreateCompany();
+                        break;
+                    case RecordType.Group:
+                        aContact = ACTFM.Groups.CreateGroup();
+                        break;
+                    case RecordType.Opportunity:
+                        aContact = ACTFM.Opportunities.CreateOpportunity();
+                        break;
+                    case RecordType.Product:
+                        aContact = ACTFM.Products.OpportunityProductManager.CreateCustomEntity();
+                        break;
+                    default:
+                        aContact = ACTFM.Contacts.CreateContact();
+                        break;
+                }
                 // Hashtable order is unspecified, so fields are written in no fixed order; each
                 // assignment depends only on its own column.
                 IDictionaryEnumerator myEnumerator = aMap.GetEnumerator();
@@ -341,7 +369,7 @@ namespace EVLEVAN.DataBoss.Import
                     }
                 }//While End...
 
-                // Each contact is saved on its own, so rows saved before a failure stay in the
+                // Each record is saved on its own, so rows saved before a failure stay in the
                 // database.
                 aContact.Update();
             }

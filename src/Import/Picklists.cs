@@ -50,6 +50,11 @@ namespace EVLEVAN.DataBoss.Import
 				UpdateStatus(logger.WriteLogger("Connection failed!"));
 				if (!isAuto)
 					MessageBox.Show("Error: " + ex.Message, "Failure", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				logger.CloseLog();
+				if (progForm != null)
+				{
+					progForm.Dispose();
+				}
 				return;
 			}
 

@@ -47,15 +47,20 @@ namespace EVLEVAN.DataBoss.Import
                 if (!isAuto)
                     MessageBox.Show
                         (string.Concat("Unable to connect to MS Packages. ", ex.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                logger.CloseLog();
+                if (progForm != null)
+                {
+                    progForm.Dispose();
+                }
                 return;
             }
 
             // Keyed by resource name so each CSV row's SKU can be checked against existing
-            // resources; Hashtable.Add throws if two existing resources share a name.
+            // resources; two existing resources that share a name take one entry.
             Hashtable hash = new Hashtable(); //for ms resources 
             foreach (ActivityResource ar in ACTFM.ActivityResources.GetResources())
             {
-                hash.Add(ar.Name, ar);
+                hash[ar.Name] = ar;
             }
 
             string path = importPackage.CSVFileLocation + "\\out.csv";

@@ -55,6 +55,10 @@ namespace EVLEVAN.DataBoss.Import {
                     MessageBox.Show("Unable to login with the supplied Database, Pin and Password.\n\n" +
                         "Error: " + e1.Message, "Invalid Login", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
+                logger.CloseLog();
+                if (progForm != null) {
+                    progForm.Dispose();
+                }
                 return;
             }
 
@@ -132,15 +136,17 @@ namespace EVLEVAN.DataBoss.Import {
                             }
                             if (myRole != null) {
                                 try {
-                                    // If user creation throws, no mapping row is written, so this
-                                    // user's team memberships are skipped later because its old ID
-                                    // is missing from htUIDMap_USERS. The contact saved above
-                                    // stays in place.
+                                    // If user creation throws, the failure is logged and no mapping
+                                    // row is written, so this user's team memberships are skipped
+                                    // later because its old ID is missing from htUIDMap_USERS. The
+                                    // contact saved above stays in place.
                                     User myUser = ACTFM.Users.CreateUser(csvReaderT["Logon"], string.Empty, myRole, con, Status.Active, false,
                                         false);
                                     csvTempWriter.WriteRecord(csvReaderT["UserID"], myUser.ID.ToString());
                                     htUsers[csvReaderT["Logon"].ToLower()] = myUser;
-                                } catch (Exception) { }
+                                } catch (Exception eu) {
+                                    logger.WriteLogger("User FAILED with Logon: " + csvReaderT["Logon"] + " Message: " + eu.Message);
+                                }
                             }
                         }
                     }
