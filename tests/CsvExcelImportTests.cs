@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
@@ -79,6 +80,44 @@ namespace DataBoss.Tests
                 map = reader.ReadToEnd();
             Assert.Equal(new[] { "First Name|First Name|First Name", "E-mail|E-mail|email", "Shoe size||" },
                 map.Rows.Cast<DataRow>().Select(r => r["$ColumnName"] + "|" + r["$DestinationField"] + "|" + r["$ActField"]));
+        }
+
+        [Fact]
+        public void ExcelMappingDialogWithoutAMapCreatesAndClearsTheFieldsOfTheRowsItShows()
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            string pad = TestPad.Make(folder);
+            string file = Xlsx(folder, new[] { "First Name", "Shoe size", "Hat size" }, new[] { "Ann", "7", "3" });
+            ActFramework act = TestPad.LogOn(pad);
+            ImportPackage package = ExcelPackage(folder, pad, file);
+            package.SpreadsheetReader.Settings.HasHeaders = true;
+            package.SpreadsheetReader.CurrentSheet = 0;
+
+            using (FieldMappingExcel mapping = new FieldMappingExcel(act, package))
+            using (Dialogs dialogs = new Dialogs(Enumerable.Repeat(Dialogs.Result(DialogResult.Yes), 4).ToArray()))
+            {
+                mapping.Show();
+                // No map is saved yet: Load Map says so and keeps the grid.
+                Dialogs.Click("Load Map")(mapping);
+                // Sorted Z to A, the grid shows "Shoe size", "Hat size", then "First Name" (mapped).
+                DataGridView grid = Dialogs.AllControls(mapping).OfType<DataGridView>().Single();
+                grid.Sort(grid.Columns["$ColumnName"], ListSortDirection.Descending);
+                grid.CurrentCell = grid["$ColumnName", 1];
+                grid.CurrentCell = grid["$ColumnName", 0];
+                Dialogs.Click("Create Selected Field")(mapping);
+                Assert.Equal(new[] { "Shoe size" }, act.Contacts.GetContactFieldDescriptors().Select(d => d.DisplayName).Where(n => n.EndsWith(" size")));
+                Dialogs.Click("Create ACT!  Fields")(mapping);
+                grid.CurrentCell = grid["$ColumnName", 2];
+                Dialogs.Click("Clear Mapped Field")(mapping);
+                Dialogs.Click("Save Map")(mapping);
+                Assert.Equal(4, dialogs.Seen.Count);
+            }
+
+            DataTable map;
+            using (CsvReader reader = new CsvReader(folder + ".xlsx"))
+                map = reader.ReadToEnd();
+            Assert.Equal(new[] { "First Name|", "Shoe size|Shoe size", "Hat size|Hat size" },
+                map.Rows.Cast<DataRow>().Select(r => r["$ColumnName"] + "|" + r["$DestinationField"]));
         }
 
         /// <summary>

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +10,7 @@ using Act.Framework.Contacts;
 using Act.Framework.MutableEntities;
 using DevExpress.XtraEditors;
 using Act.Framework.Database;
+using DataStreams.Csv;
 using EVLEVAN.DataBoss;
 using EVLEVAN.DataBoss.Forms;
 using EVLEVAN.DataBoss.Packages;
@@ -217,6 +220,41 @@ namespace DataBoss.Tests
 
             Assert.Contains(act.Contacts.GetContactFieldDescriptors(), d => d.DisplayName == "imp_Shoe size");
             Assert.Contains("Shoe size,Shoe size,,,,,,imp_Shoe size,", File.ReadAllText(folder + "ContactsMap.map"));
+        }
+
+        [Fact]
+        public void MappingDialogSortedByNameCreatesAndErasesTheFocusedRow()
+        {
+            string folder = TestFolder.Make() + Path.DirectorySeparatorChar;
+            File.WriteAllText(folder + "CONTACTS.csv", "E-mail,Shoe size\r\nann@example.com,7\r\n");
+            string pad = TestPad.Make(folder);
+            ActFramework act = TestPad.LogOn(pad);
+            ImportPackage package = Package(folder, pad);
+            package.MapFile = "ContactsMap.map";
+
+            using (FieldMapping mapping = new FieldMapping(act, package))
+            using (Dialogs dialogs = new Dialogs(Dialogs.Result(DialogResult.OK), Dialogs.Result(DialogResult.Yes), Dialogs.Result(DialogResult.Yes)))
+            {
+                mapping.Show();
+                // No map is saved yet: Load saved Map says so and keeps the grid.
+                Dialogs.Click("Load saved Map")(mapping);
+                // Sorted Z to A, the grid shows "Shoe size" (unmapped) above "E-mail" (mapped).
+                DataGridView grid = Dialogs.AllControls(mapping).OfType<DataGridView>().Single();
+                grid.Sort(grid.Columns["DisplayName"], ListSortDirection.Descending);
+                grid.CurrentCell = grid["DisplayName", 1];
+                grid.CurrentCell = grid["DisplayName", 0];
+                Dialogs.Click("Create Field")(mapping);
+                grid.CurrentCell = grid["DisplayName", 1];
+                Dialogs.Click("Erase Field")(mapping);
+                Dialogs.Click("Save Current Map")(mapping);
+                Assert.Equal(3, dialogs.Seen.Count);
+            }
+
+            Assert.Contains(act.Contacts.GetContactFieldDescriptors(), d => d.DisplayName == "Shoe size");
+            DataTable map;
+            using (CsvReader reader = new CsvReader(folder + "ContactsMap.map"))
+                map = reader.ReadToEnd();
+            Assert.Equal(new[] { "E-mail|", "Shoe size|Shoe size" }, map.Rows.Cast<DataRow>().Select(r => r["DisplayName"] + "|" + r["Destination"]));
         }
 
         [Fact]

@@ -328,11 +328,10 @@ namespace EVLEVAN.DataBoss.Forms
 						Application.DoEvents();
 					}
 
-					// The e-mail is trimmed and lower-cased before the checks below, so the "NULL"
-					// comparison only catches a value that is upper case after lowering, which
-					// ToLower never produces; blank cells are still skipped by the empty check.
+					// The e-mail is trimmed and lower-cased before the checks below, so a "NULL"
+					// placeholder in any case is skipped as "null", and blank cells by the empty check.
 					string email = csvFile["Email"].Trim().ToLower();
-					if (email == "NULL")
+					if (email == "null")
 						continue;
 					if (email == "")
 						continue;

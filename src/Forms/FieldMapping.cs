@@ -930,11 +930,10 @@ namespace EVLEVAN.DataBoss.Forms
             if(e.Column != colConvertCase)
             {
                 // A First Field Data value may appear on one row only. Setting it clears the same
-                // value from every other row. The row handle is compared with the DataTable index,
-                // so this holds only while grid order equals table order.
+                // value from every other row, found by the DataTable index of the handle's row.
                 if(e.Column == colInsertField)
                 {
-                    int val = e.RowHandle;
+                    int val = dtMappings.Rows.IndexOf(gridView_Mapping.GetDataRow(e.RowHandle));
 
                     string data = e.Value.ToString();
 
@@ -1088,7 +1087,7 @@ namespace EVLEVAN.DataBoss.Forms
             if(bCreateSingleField == true) 
             {
                 // creates only the mapped field
-                field = this.CreateNewACTField(gridView_Mapping.FocusedRowHandle, true);
+                field = this.CreateNewACTField(dtMappings.Rows.IndexOf(gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)), true);
 
                 if(field.IsCreated == false)
                 {
@@ -1262,7 +1261,7 @@ namespace EVLEVAN.DataBoss.Forms
         {
             string sDisplayName;
 
-            sDisplayName = dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["DisplayName"].ToString();
+            sDisplayName = gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)["DisplayName"].ToString();
 
             // This check uses the source name without the prefix and is case-sensitive.
             if(listDestinationFields.Contains(sDisplayName) == true)
@@ -1295,7 +1294,7 @@ namespace EVLEVAN.DataBoss.Forms
             }
 
             // Create Field is enabled only for rows without a destination.
-            if(dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["Destination"].ToString() == String.Empty)
+            if(gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)["Destination"].ToString() == String.Empty)
             {
                 buttonCreateNewField.Enabled = true;
             }
@@ -1321,7 +1320,7 @@ namespace EVLEVAN.DataBoss.Forms
             if(bDeleteSingleField == true)
             {
                 // Only the focused row is cleared. The map file changes only on the next save.
-                dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["Destination"] = string.Empty;
+                gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)["Destination"] = string.Empty;
                 return;
             }
 
@@ -1341,7 +1340,7 @@ namespace EVLEVAN.DataBoss.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void buttonRemoveMappedField_Click(object sender, EventArgs e)
         {
-            string messageText = string.Format("Erase database field mapping for `{0}`", dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["Destination"].ToString());
+            string messageText = string.Format("Erase database field mapping for `{0}`", gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)["Destination"].ToString());
             RemoveField(true, messageText);
         }
 
@@ -1358,6 +1357,12 @@ namespace EVLEVAN.DataBoss.Forms
 
         private void buttonLoadMap_Click(object sender, EventArgs e)
         {
+            if(File.Exists(importPackage.CSVFileLocation + importPackage.MapFile) == false)
+            {
+                MessageBox.Show("No field mapping has been loaded.", "Field Mapping", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return;
+            }
+
             // Replaces dtMappings from the file, discarding unsaved grid edits.
             LoadMapFile();
         }

@@ -29,8 +29,8 @@ namespace EVLEVAN.DataBoss.Forms
 {
     /// <summary>
     /// Dialog that pairs each import column with a destination field. dtMappings is the grid's data
-    /// source, and the code indexes dtMappings.Rows with grid row handles, which match only while
-    /// the view is neither sorted nor filtered.
+    /// source, and the code reaches the row of a grid row handle through the view's GetDataRow, so a
+    /// sorted view still edits the row it shows.
     /// </summary>
     public class FieldMappingCSV : DevExpress.XtraEditors.XtraForm
     {
@@ -743,14 +743,13 @@ namespace EVLEVAN.DataBoss.Forms
 
 
             string sFieldname = e.Value.ToString();
-            int clickRowHandle = e.RowHandle;
+            int clickRowHandle = this.dtMappings.Rows.IndexOf(this.gridView_Mapping.GetDataRow(e.RowHandle));
 
             for (int i = 0; i < this.dtMappings.Rows.Count; i++)
             {
                 if (this.dtMappings.Rows[i][e.Column.FieldName].ToString() == sFieldname)
                 {
-                    // Compares a table index with a grid row handle, which are the same only while
-                    // the view is unsorted and unfiltered.
+                    // Compares table indexes, the edited row's taken from its grid row handle.
                     if (i != clickRowHandle)
                     {
                         this.dtMappings.Rows[i][e.Column.FieldName] = string.Empty;
@@ -876,7 +875,7 @@ namespace EVLEVAN.DataBoss.Forms
                 if (bCreateSingleField)
                 {
                     // Only the selected row
-                    EVLEVAN.DataBoss.ACT.ACTField newField = this.CreateNewACTField(this.gridView_Mapping.FocusedRowHandle, true);
+                    EVLEVAN.DataBoss.ACT.ACTField newField = this.CreateNewACTField(this.dtMappings.Rows.IndexOf(this.gridView_Mapping.GetDataRow(this.gridView_Mapping.FocusedRowHandle)), true);
                     // The row was mapped to an existing address or phone field, so nothing is
                     // created and the map is not saved.
                     if (newField.IsCreated)
@@ -1030,7 +1029,7 @@ namespace EVLEVAN.DataBoss.Forms
             int iRowHandle = this.gridView_Mapping.FocusedRowHandle;
             // Refuses to create a field whose name in this column is already a destination name.
             // List.Contains compares case-sensitively, unlike the lowered test in SaveMapFile.
-            string s = this.dtMappings.Rows[iRowHandle][Module.v<string>(-2120294774)].ToString();
+            string s = this.gridView_Mapping.GetDataRow(iRowHandle)[Module.v<string>(-2120294774)].ToString();
 
             if (listDestinationFields.Contains(s))
             {
@@ -1063,7 +1062,7 @@ namespace EVLEVAN.DataBoss.Forms
                 return;
             }
             // Creating a single field is offered only while the row's third column is empty.
-            if (this.dtMappings.Rows[gridView_Mapping.FocusedRowHandle][Module.w<string>(-621933566)].ToString() == string.Empty)
+            if (this.gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)[Module.w<string>(-621933566)].ToString() == string.Empty)
             {
                 this.buttonCreateNewField.Enabled = true;
             }
@@ -1087,7 +1086,7 @@ namespace EVLEVAN.DataBoss.Forms
             {
                 if (bDeleteSingleField)
                 {
-                    (this.dtMappings.Rows[this.gridView_Mapping.FocusedRowHandle])[Module.u<string>(332784236)] = string.Empty;
+                    (this.gridView_Mapping.GetDataRow(this.gridView_Mapping.FocusedRowHandle))[Module.u<string>(332784236)] = string.Empty;
                     return;
                 }
                 else
@@ -1107,7 +1106,7 @@ namespace EVLEVAN.DataBoss.Forms
         {
 
 
-            string s = this.dtMappings.Rows[this.gridView_Mapping.FocusedRowHandle][Module.u<string>(332784236)].ToString();
+            string s = this.gridView_Mapping.GetDataRow(this.gridView_Mapping.FocusedRowHandle)[Module.u<string>(332784236)].ToString();
             RemoveField(true, String.Format(Module.t<string>(-1820482353), s));
             return;
 
@@ -1126,6 +1125,14 @@ namespace EVLEVAN.DataBoss.Forms
 
         private void buttonLoadMap_Click(object sender, EventArgs e)
         {
+            if (!System.IO.File.Exists(this.importPackage.CSVFileLocation + this.importPackage.MapFile))
+            {
+                MessageBox.Show(
+                    Module.v<string>(1821443858),
+                    Module.u<string>(-1271477679),
+                    MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                return;
+            }
             LoadMapFile();
         }
 

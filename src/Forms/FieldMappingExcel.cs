@@ -29,9 +29,8 @@ namespace EVLEVAN.DataBoss.Forms
 {
 	/// <summary>
 	/// Dialog that pairs each spreadsheet column with a destination field. dtMappings holds one row
-	/// per source column, and the grid is bound straight to it. Several handlers use grid row
-	/// handles as indexes into dtMappings.Rows, which holds only while the view shows rows in table
-	/// order.
+	/// per source column, and the grid is bound straight to it. Handlers reach the focused row
+	/// through the view's GetDataRow, so a sorted grid still edits the row it shows.
 	/// </summary>
 	public class FieldMappingExcel : XtraForm
 	{
@@ -621,10 +620,10 @@ namespace EVLEVAN.DataBoss.Forms
 
 		private void gridView_ContactMap_CellValueChanged(object sender, CellValueChangedEventArgs e)
 		{
-			// The row handle is used directly as the table index, and uniqueness is enforced only
+			// The row handle is turned into its table index, and uniqueness is enforced only
 			// within the edited column. Picking a value that another row holds clears that row, so
 			// the last edit wins.
-			int changedRow = e.RowHandle;
+			int changedRow = dtMappings.Rows.IndexOf(gridView_Mapping.GetDataRow(e.RowHandle));
 			string val = e.Value.ToString();
 
 			//The same value may only be mapped once: clear it from every other row
@@ -760,7 +759,7 @@ namespace EVLEVAN.DataBoss.Forms
 			for (i = 0; i < dtMappings.Rows.Count; i++)
 			{
 				//Only unmapped rows get new fields; a single field is the focused row only
-				if (dtMappings.Rows[i]["$DestinationField"].ToString() != string.Empty || (bCreateSingleField && i != gridView_Mapping.FocusedRowHandle))
+				if (dtMappings.Rows[i]["$DestinationField"].ToString() != string.Empty || (bCreateSingleField && dtMappings.Rows[i] != gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)))
 					continue;
 
 				af = CreateNewACTField(i, bCreateSingleField);
@@ -861,8 +860,8 @@ namespace EVLEVAN.DataBoss.Forms
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void buttonCreateNewField_Click(object sender, EventArgs e)
 		{
-			// Needs a focused row, because a negative handle is not a valid index into Rows.
-			string s = dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["$ColumnName"].ToString();
+			// Needs a focused row, because a negative handle has no data row.
+			string s = gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)["$ColumnName"].ToString();
 			if (listDestinationFields.Contains(s))
 			{
 				MessageBox.Show(string.Format("\"{0}\"", s), AppInfo.ShortAppName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -892,7 +891,7 @@ namespace EVLEVAN.DataBoss.Forms
 		{
 			//If a row is focused, we only want the create new field button enabled if the row is a non mapped column (its value will be empty)
 			if (e.FocusedRowHandle >= 0)
-				if (dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["$DestinationField"].ToString() == string.Empty)
+				if (gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)["$DestinationField"].ToString() == string.Empty)
 					buttonCreateNewField.Enabled = true;
 				else
 					buttonCreateNewField.Enabled = false;
@@ -913,7 +912,7 @@ namespace EVLEVAN.DataBoss.Forms
 			{
 				// Only the destination is cleared. The saved alias in $ActField stays until the
 				// next save overwrites that row.
-				dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["$DestinationField"] = string.Empty;
+				gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)["$DestinationField"] = string.Empty;
 			}
 			else
 			{
@@ -933,7 +932,7 @@ namespace EVLEVAN.DataBoss.Forms
 
 		private void buttonRemoveMappedField_Click(object sender, EventArgs e)
 		{
-			string s = dtMappings.Rows[gridView_Mapping.FocusedRowHandle]["$ColumnName"].ToString();
+			string s = gridView_Mapping.GetDataRow(gridView_Mapping.FocusedRowHandle)["$ColumnName"].ToString();
 			RemoveField(true, string.Format("Remove this mapping for \"{0}\"?", s));
 		}
 
@@ -967,6 +966,12 @@ namespace EVLEVAN.DataBoss.Forms
 
 		private void buttonLoadMap_Click(object sender, EventArgs e)
 		{
+			if (!File.Exists(importPackage.CSVFileLocation + importPackage.MapFile))
+			{
+				MessageBox.Show("Sorry, no mappings have been created", AppInfo.ShortAppName + " Field Mapper Saving", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
+
 			LoadMapFile();
 		}
 

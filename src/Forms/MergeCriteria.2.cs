@@ -32,7 +32,7 @@ namespace EVLEVAN.DataBoss.Forms
                 // a field the database lacks is simply never added.
                 if (fieldName == "CPF/CNPJ" || fieldName == "RFC" || fieldName == "CNPJ" || fieldName == "Phone 1" ||
                     fieldName == "Phone 2" || fieldName == "Phone 3" || fieldName == "Reference Number" || fieldName == "Category Code" ||
-                    fieldName == "Category Code 3" || fieldName == "Category Code 4" || fieldName == "Category Code 5" || fieldName == "Category Code 6" ||
+                    fieldName == "Category Code 2" || fieldName == "Category Code 3" || fieldName == "Category Code 4" || fieldName == "Category Code 5" || fieldName == "Category Code 6" ||
                     fieldName == "Category Code 7" || fieldName == "Category Code 8" || fieldName == "Category Code 9" || fieldName == "Category Code 10" ||
                     fieldName == "Category Code 11" || fieldName == "Contact Channel Code" || fieldName == "Salesrep Code" || fieldName == "Customer Type" ||
                     fieldName == "Customer Sub Type" || fieldName == "Credit Manager" || fieldName == "Credit Limit" || fieldName == "CreatedUserName" || fieldName == "Credit History" ||

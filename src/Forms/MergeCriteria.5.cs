@@ -62,12 +62,12 @@ namespace EVLEVAN.DataBoss.Forms
 				return;
 			}
 
-			// Choosing a first field unlocks both later rows at once. The third row is not gated
-			// on the second here; only comboMatch2's own handler locks it again.
+			// Choosing a first field unlocks the second row, and the third only while the second
+			// has a field, as comboMatch2's own handler does.
 			comboMatch2.Enabled = true;
 			comboMatchType2.Enabled = true;
-			comboMatch3.Enabled = true;
-			comboMatchType3.Enabled = true;
+			comboMatch3.Enabled = comboMatch2.SelectedIndex != -1;
+			comboMatchType3.Enabled = comboMatch2.SelectedIndex != -1;
 		}
 
 		private void comboMatch2_SelectedIndexChanged(object sender, EventArgs e)
