@@ -80,7 +80,7 @@ namespace EVLEVAN.DataBoss
                     {
                     relativeKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE", true);
                     }
-                catch (System.Security.SecurityException exc)
+                catch (System.Security.SecurityException)
                     {
                     return defValue;
                     }
