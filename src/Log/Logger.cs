@@ -23,11 +23,11 @@ namespace EVLEVAN.DataBoss.Log
         {
             logPath = pathIn;
         }
-        internal void OpenLog(bool bAlwaysFlush, bool isOverwriteExistingLog)
+        internal void OpenLog(bool bAlwaysFlush, bool isAppend)
         {
             // The second argument is StreamWriter's append flag, so true appends to an existing
             // file and false replaces it.
-            swLog = new StreamWriter(logPath, isOverwriteExistingLog);
+            swLog = new StreamWriter(logPath, isAppend);
             swLog.AutoFlush = bAlwaysFlush;
             isAlwaysFlush = bAlwaysFlush;
         }
