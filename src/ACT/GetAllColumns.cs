@@ -32,8 +32,7 @@ namespace EVLEVAN.DataBoss.ACT
 
             // The file name is appended as is, so CSVFileLocation must already end with a path
             // separator.
-            string mapfile1 = (importPackage.CSVFileLocation + mapfile);
-            CsvReader reader = new CsvReader(mapfile1);
+            CsvReader reader = new CsvReader(importPackage.CSVFileLocation + mapfile);
 
             DataTable resultsTable;
             try
@@ -206,11 +205,9 @@ namespace EVLEVAN.DataBoss.ACT
                     fieldInformation.Ref_TypeColumn = parser.GetCorrectedString(row[Constants.Ref_TypeColumnColumn]);
                     fieldInformation.Ref_RealColumn = parser.GetCorrectedString(row[Constants.Ref_RealColumnColumn]);
 
-                    string refTypeColunm = fieldInformation.Ref_TypeColumn;
-
                     // Same address grouping as in the template branch, and it has the same
                     // exact-text rule.
-                    if (refTypeColunm == "= ADDRESS")
+                    if (fieldInformation.Ref_TypeColumn == "= ADDRESS")
                     {
                         AddressFields addressField = new AddressFields();
 

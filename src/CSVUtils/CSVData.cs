@@ -41,7 +41,7 @@ namespace EVLEVAN.DataBoss.CSVUtils
             }
 
             // One is added to the records read, so a file with 3 records read gives 4.
-            return Convert.ToInt32(rowCount) + 1;
+            return rowCount + 1;
         }
 
 
