@@ -68,11 +68,11 @@ namespace EVLEVAN.DataBoss.ACT
             listDestinationFieldnames = new List<string>();
             // The existing names are listed as they are; the new fields' display names already
             // carry the prefix, so AddField compares the stripped display name against this list.
-            IDictionaryEnumerator id1 = htDestinationFields.GetEnumerator();
-            id1.Reset();
-            while (id1.MoveNext())
+            IDictionaryEnumerator destinationField = htDestinationFields.GetEnumerator();
+            destinationField.Reset();
+            while (destinationField.MoveNext())
             {
-                ACTField af = (ACTField)id1.Value;
+                ACTField af = (ACTField)destinationField.Value;
                 listDestinationFieldnames.Add(af.DisplayName);
             }
         }

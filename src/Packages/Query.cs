@@ -58,8 +58,8 @@ namespace EVLEVAN.DataBoss.Packages
         /// </summary>
         public int CompareTo(object obj)
             {
-            Query temp = (Query)obj;
-            return this.ORDINAL.CompareTo(temp.ORDINAL);
+            Query other = (Query)obj;
+            return this.ORDINAL.CompareTo(other.ORDINAL);
             }
 
         /// <summary>

@@ -32,11 +32,11 @@ namespace XMLStream
             {
                 // The empty default namespace pairs with StripNamespace so documents written with
                 // or without a namespace bind to the same type.
-                var s = new XmlSerializer(ClassToDeserialize.GetType(), "");
+                var serializer = new XmlSerializer(ClassToDeserialize.GetType(), "");
 
-                var x = new StripNamespace(new StringReader(XMLToSerialize));
+                var reader = new StripNamespace(new StringReader(XMLToSerialize));
 
-                dsObj.SerializedXML = s.Deserialize(x);
+                dsObj.SerializedXML = serializer.Deserialize(reader);
             }
             catch (Exception ex)
             {

@@ -21,9 +21,9 @@ namespace XMLStream
         /// </summary>
         internal static string SerializeClass(Object ClassToSerialize)
         {
-            XmlSerializer s = new XmlSerializer(ClassToSerialize.GetType());
+            XmlSerializer serializer = new XmlSerializer(ClassToSerialize.GetType());
             MemoryStream ms = new MemoryStream();
-            s.Serialize(ms, ClassToSerialize);
+            serializer.Serialize(ms, ClassToSerialize);
             // ToArray is taken before Close because the buffer is not readable from a closed
             // stream.
             String serStr = System.Text.Encoding.UTF8.GetString(ms.ToArray());
