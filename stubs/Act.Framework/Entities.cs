@@ -63,7 +63,7 @@ namespace Act.Framework.MutableEntities
             if (table == null) throw new InvalidOperationException("The record belongs to no database.");
             if (!values.ContainsKey("__Created")) values["__Created"] = DateTime.Now;
             if (!values.ContainsKey("__Edited") || IsNew) values["__Edited"] = DateTime.Now;
-            table.Store_(ID, values);
+            table.StoreRow(ID, values);
         }
 
         internal object Get(string canonical) => values.TryGetValue(canonical, out object v) ? v : null;

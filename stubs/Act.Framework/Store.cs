@@ -106,7 +106,7 @@ namespace Act.Framework
             return null;
         }
 
-        internal void Store_(Guid id, Dictionary<string, object> values)
+        internal void StoreRow(Guid id, Dictionary<string, object> values)
         {
             lock (Store.Sync)
             {
