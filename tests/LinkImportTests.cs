@@ -55,7 +55,7 @@ namespace DataBoss.Tests
             return o;
         }
 
-        private static string G() => Guid.NewGuid().ToString();
+        private static string NewId() => Guid.NewGuid().ToString();
 
         [Fact]
         public void CompanyMembershipAddsTheMembersAndLinksTheContacts()
@@ -64,7 +64,7 @@ namespace DataBoss.Tests
             Company co = act.Companies.CreateCompany();
             co.Name = "Acme";
             co.Update();
-            string o1 = G(), o2 = G(), o3 = G(), oCo = G();
+            string o1 = NewId(), o2 = NewId(), o3 = NewId(), oCo = NewId();
             Write("CONTACTS.xml", "CONTACT_ID,DB_UID", o1 + "," + c1.ID, o2 + "," + c2.ID, o3 + "," + c3.ID);
             Write("COMPANIES.xml", "COMPANY_ID,DB_UID", oCo + "," + co.ID);
             Write("ProjectMember_CompanyContact.xml", "COMPANY_ID,CONTACT_ID", oCo + "," + o1, oCo + "," + o2);
@@ -95,7 +95,7 @@ namespace DataBoss.Tests
             Group g = act.Groups.CreateGroup();
             g.Name = "Club";
             g.Update();
-            string o1 = G(), o2 = G(), oG = G();
+            string o1 = NewId(), o2 = NewId(), oG = NewId();
             Write("ContactDataStandardFields.CSV", "Contact ID,UID", o1 + "," + c1.ID, o2 + "," + c2.ID);
             Write("Group Admin.csv", "ID,Group ID", oG + "," + g.ID);
             Write("Group Export.csv", "GroupName,Contact Name", oG + "," + o1, oG + "," + o2);
@@ -120,7 +120,7 @@ namespace DataBoss.Tests
             Group g = act.Groups.CreateGroup();
             g.Update();
             Opportunity opp = NewOpportunity("Deal");
-            string oC = G(), oCo = G(), oG = G(), oOpp = G();
+            string oC = NewId(), oCo = NewId(), oG = NewId(), oOpp = NewId();
             // The contacts map's value column is CONTACTID, as its siblings name theirs.
             Write("ContactsExport.CSV", "ACT!UID,CONTACTID", oC + "," + c.ID);
             Write("CompaniesExport.CSV", "ACT!UID,COMPANYID", oCo + "," + co.ID);
@@ -148,7 +148,7 @@ namespace DataBoss.Tests
             act.StageManager.CreateProcess("Sales", "", ProcessStatus.Active,
                 new[] { new StageInfo { Name = "Lead", Ordinal = 1 }, new StageInfo { Name = "Proposal", Ordinal = 2 } });
             Opportunity opp = NewOpportunity("Deal");
-            string oOpp = G(), oStage = G();
+            string oOpp = NewId(), oStage = NewId();
             Write("Opportunity Status.csv", StatusHeader,
                 oOpp + "," + opp.ID + ",Lost (Closed),2026-01-05,2026-02-01,2026-03-01," + oStage);
             Write("OppStages.csv", "Stage ID,Stage Full Name", oStage + ",Proposal");
@@ -167,7 +167,7 @@ namespace DataBoss.Tests
         private Contact SecondaryFiles(params string[] rows)
         {
             Contact primary = NewContact("Pat Primary");
-            string oP = G();
+            string oP = NewId();
             Write("userTranslationFile.csv", "oldId,newId");
             Write("contactsTranslationFile.csv", "oldId,newId", oP + "," + primary.ID);
             Write("secondaryContactsLinks.csv", new[] { "secondary_id,contact_id" }.Concat(rows.Select(r => r.Split(',')[0] + "," + oP)).ToArray());
@@ -181,7 +181,7 @@ namespace DataBoss.Tests
         [Fact]
         public void SecondaryContactsAreCreatedUnderTheirPrimary()
         {
-            SecondaryFiles(G() + ",{P},Sam Second,,,,,,Buyer,,,555-0100,,,sam@example.com,,,Springfield,,");
+            SecondaryFiles(NewId() + ",{P},Sam Second,,,,,,Buyer,,,555-0100,,,sam@example.com,,,Springfield,,");
 
             Run("ImportDataSecondaryContacts");
 
@@ -195,8 +195,8 @@ namespace DataBoss.Tests
         public void ASecondaryContactsFieldThatFailsSkipsOnlyItsRow()
         {
             string longTitle = new string('T', 100);
-            SecondaryFiles(G() + ",{P},Too Long,,,,,," + longTitle + ",,,,,,,,,,,",
-                G() + ",{P},Sam Second,,,,,,Buyer,,,,,,,,,,,");
+            SecondaryFiles(NewId() + ",{P},Too Long,,,,,," + longTitle + ",,,,,,,,,,,",
+                NewId() + ",{P},Sam Second,,,,,,Buyer,,,,,,,,,,,");
 
             Run("ImportDataSecondaryContacts");
 
@@ -207,7 +207,7 @@ namespace DataBoss.Tests
         public void RelationshipsAssociateTheTwoContacts()
         {
             Contact c1 = NewContact("Ann"), c2 = NewContact("Bob");
-            string o1 = G(), o2 = G();
+            string o1 = NewId(), o2 = NewId();
             Write("contacts.BACKUP.csv", "UID_CONTACTS,ID", o1 + "," + c1.ID, o2 + "," + c2.ID);
             Write("relationships.csv", "ID,ID2,Role,ID_ROLEGROUP,Details", o1 + "," + o2 + ",Partner,Business,Since 2020");
 
@@ -227,10 +227,10 @@ namespace DataBoss.Tests
                 "UFIELD_ISCUSTOM,UFIELD_DATATYPE,UFIELD_PHYSICALNAME,UFIELD_FIELDNAME,UFIELD_DEFAULT,UFIELD_ISMULTILINE,UFIELD_PREDECIMAL,UFIELD_POSTDECIMAL",
                 "TRUE,STRING,PET_NAME,Pet Name,,FALSE,40,0",
                 "TRUE,INTEGER,PET_AGE,Pet Age,,FALSE,0,0");
-            string rex = G(), tom = G();
+            string rex = NewId(), tom = NewId();
             Write("TBL_USER_PETS.csv", "PET_ID,PET_NAME,PET_AGE", rex + ",Rex,3", tom + ",Tom,5");
             // Linking a row to its contact goes through SQL, which reaches no server here.
-            string oC = G();
+            string oC = NewId();
             Write("Contact.csv", "UID_ENTITY,UID_MASTER", oC + "," + NewContact("Ann").ID);
             Write("CONTACT_TBL_USER_PETS.csv", "UID_MASTER,UID_PETS", oC + "," + rex);
 
@@ -254,7 +254,7 @@ namespace DataBoss.Tests
                 "UFIELD_ISCUSTOM,UFIELD_DATATYPE,UFIELD_PHYSICALNAME,UFIELD_FIELDNAME,UFIELD_DEFAULT,UFIELD_ISMULTILINE,UFIELD_PREDECIMAL,UFIELD_POSTDECIMAL",
                 "TRUE,STRING,PET_NAME,Pet Name,,FALSE,40,0",
                 "TRUE,STRING,PET_NAME,Name,,FALSE,40,0");
-            Write("TBL_USER_PETS.csv", "PET_ID,PET_NAME", G() + ",Rex");
+            Write("TBL_USER_PETS.csv", "PET_ID,PET_NAME", NewId() + ",Rex");
 
             Assert.Throws<ArgumentException>(() => Run("ImportDataCustomTables"));
 
