@@ -14,7 +14,7 @@ namespace EVLEVAN.DataBoss
         /// Reads a value under the app key in HKCU, creating the key path under SOFTWARE when it is
         /// missing, and falls back to defValue when the value cannot be read.
         /// </summary>
-        internal static string GetRegistry(string defString, string defValue)
+        internal static string GetRegistry(string valueName, string defValue)
             {
             // The key is opened writable so that the same handle could take new values, which
             // needs write access to the HKCU branch.
@@ -29,7 +29,7 @@ namespace EVLEVAN.DataBoss
                 {
                 // GetValue returns null for a missing value, so ToString throws here and the catch
                 // turns that into defValue.
-                return relativeKey.GetValue(defString).ToString();
+                return relativeKey.GetValue(valueName).ToString();
                 }
             catch (Exception exc)
                 {
@@ -41,7 +41,7 @@ namespace EVLEVAN.DataBoss
         /// Reads a value from any HKCU path; unlike the overload above it never creates keys and
         /// returns an empty string, not defValue, when the key is absent.
         /// </summary>
-        internal static string GetRegistry(string regPath, string defString, string defValue)
+        internal static string GetRegistry(string regPath, string valueName, string defValue)
             {
             string returnStr = "";
             Microsoft.Win32.RegistryKey relativeKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regPath, true);
@@ -53,7 +53,7 @@ namespace EVLEVAN.DataBoss
                 }
             try
                 {
-                returnStr = relativeKey.GetValue(defString).ToString();
+                returnStr = relativeKey.GetValue(valueName).ToString();
                 }
             catch (Exception exc)
                 {
@@ -69,7 +69,7 @@ namespace EVLEVAN.DataBoss
         /// Reads a value under the app key in HKLM; a missing value shows the exception text in a
         /// message box before falling back to defValue.
         /// </summary>
-        internal static string GetRegistryHKLM(string defString, string defValue)
+        internal static string GetRegistryHKLM(string valueName, string defValue)
             {
             Microsoft.Win32.RegistryKey relativeKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(AppInfo.RegPath, false);
             if (relativeKey == null)
@@ -89,7 +89,7 @@ namespace EVLEVAN.DataBoss
                 }
             try
                 {
-                return relativeKey.GetValue(defString).ToString();
+                return relativeKey.GetValue(valueName).ToString();
                 }
             catch (Exception exc)
                 {
@@ -134,12 +134,12 @@ namespace EVLEVAN.DataBoss
         /// Writes a string value under the app key in HKCU; if the key has not been created yet,
         /// relativeKey is null and the write is silently dropped.
         /// </summary>
-        internal static void SetRegistry(string defString, string defValue)
+        internal static void SetRegistry(string valueName, string value)
             {
             Microsoft.Win32.RegistryKey relativeKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(AppInfo.RegPath, true);
             try
                 {
-                relativeKey.SetValue(defString, defValue.ToString());
+                relativeKey.SetValue(valueName, value.ToString());
                 }
             catch (Exception exc)
                 {
@@ -153,12 +153,12 @@ namespace EVLEVAN.DataBoss
         /// Writes a string value under any HKCU path; a missing key or a write failure is
         /// swallowed, so the caller gets no signal.
         /// </summary>
-        internal static void SetRegistry(string regPath, string defString, string defValue)
+        internal static void SetRegistry(string regPath, string valueName, string value)
             {
             Microsoft.Win32.RegistryKey relativeKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(regPath, true);
             try
                 {
-                relativeKey.SetValue(defString, defValue.ToString());
+                relativeKey.SetValue(valueName, value.ToString());
                 }
             catch (Exception exc)
                 {
