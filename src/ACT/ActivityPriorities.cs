@@ -15,14 +15,14 @@ namespace EVLEVAN.DataBoss.ACT
             // tables cover the same set of priorities.
             ActivityPriority[] actPriorities = actManager.GetActivityPriorities(false);
 
-            Hashtable actPriortiesIDDN = new Hashtable();
+            Hashtable prioritiesByGuid = new Hashtable();
             foreach (ActivityPriority actPriority in actPriorities)
             {
-                if (actPriortiesIDDN.ContainsKey(actPriority.ActivityPriorityGuid) == false)
-                    actPriortiesIDDN.Add(actPriority.ActivityPriorityGuid, actPriority);
+                if (prioritiesByGuid.ContainsKey(actPriority.ActivityPriorityGuid) == false)
+                    prioritiesByGuid.Add(actPriority.ActivityPriorityGuid, actPriority);
             }
 
-            return actPriortiesIDDN;
+            return prioritiesByGuid;
         }
 
         /// <summary>
@@ -33,14 +33,14 @@ namespace EVLEVAN.DataBoss.ACT
             ActivityManager actManager = ACTFM.Activities;
             ActivityPriority[] actPriorities = actManager.GetActivityPriorities(false);
 
-            Hashtable actPriortiesIDDN = new Hashtable();
+            Hashtable prioritiesById = new Hashtable();
             foreach (ActivityPriority actPriority in actPriorities)
             {
-                if (actPriortiesIDDN.ContainsKey(actPriority.Id) == false)
-                    actPriortiesIDDN.Add(actPriority.Id, actPriority);
+                if (prioritiesById.ContainsKey(actPriority.Id) == false)
+                    prioritiesById.Add(actPriority.Id, actPriority);
             }
 
-            return actPriortiesIDDN;
+            return prioritiesById;
         }
 
     }
