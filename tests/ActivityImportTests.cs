@@ -14,7 +14,7 @@ namespace DataBoss.Tests
 {
     /// <summary>
     /// Activities, cleared activities, histories and notes imported through the Main form's
-    /// buttons (Main.2.cs, and their builders in Main.3.cs), on files made here, into a CRM stand-in
+    /// buttons (Main.ImportButtons.cs, and their builders in Main.EntityImports.cs), on files made here, into a CRM stand-in
     /// database that already holds the contact, company, group and opportunity they link to.
     /// </summary>
     public class ActivityImportTests

@@ -7,7 +7,7 @@ namespace EVLEVAN.DataBoss.Import
 {
     /// <summary>
     /// Helpers of the entity import (MutableEntity). Each one forwards exactly one call, in the
-    /// style of the wrappers of Forms/Main.9.cs, so library exceptions reach the caller unchanged.
+    /// style of the wrappers of Forms/Main.Wrappers.cs, so library exceptions reach the caller unchanged.
     /// </summary>
     internal static partial class Module
     {

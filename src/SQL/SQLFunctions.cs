@@ -41,7 +41,7 @@ namespace Keystroke.SQLFunctions
 
         /// <summary>
         /// Reads the SQL connection string of the database the framework is logged on to from the
-        /// CRM's encrypted settings, as Forms/Main.5.cs does for the activity viewer.
+        /// CRM's encrypted settings, as Forms/Main.RecurrenceDates.cs does for the activity viewer.
         /// </summary>
         public static string GetKeystrokeApplicationPass(ActFramework actFramework, string seed, string shared)
         {
