@@ -15,8 +15,8 @@ namespace EVLEVAN.DataBoss.Forms
     public partial class MergeCriteria : XtraForm
     {
         /// <summary>
-        /// Collects the company fields offered as merge criteria into list1, sorted by display
-        /// label, then fills list2 and list3 as separate copies so each list can be bound and
+        /// Collects the company fields offered as merge criteria into match1Fields, sorted by display
+        /// label, then fills match2Fields and match3Fields as separate copies so each list can be bound and
         /// selected on its own.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -38,19 +38,19 @@ namespace EVLEVAN.DataBoss.Forms
                     fieldName == "Customer Sub Type" || fieldName == "Credit Manager" || fieldName == "Credit Limit" || fieldName == "CreatedUserName" || fieldName == "Credit History" ||
                     fieldName == "UpdatedUserID")
                 {
-                    this.list1.Add(new FieldDescriptorEx { AliasName = field.Alias, DisplayName = field.DisplayName });
+                    this.match1Fields.Add(new FieldDescriptorEx { AliasName = field.Alias, DisplayName = field.DisplayName });
                 }
             }
 
-            // OrderBy returns a new list, so list1 is reassigned; entries with equal labels keep
+            // OrderBy returns a new list, so match1Fields is reassigned; entries with equal labels keep
             // their read order.
-            list1 = list1.OrderBy(x => x.DisplayName).ToList();
+            match1Fields = match1Fields.OrderBy(x => x.DisplayName).ToList();
             var config = new MapperConfiguration(cfg => cfg.CreateMap<FieldDescriptorEx, FieldDescriptorEx>());
             var mapper = config.CreateMapper();
-            // AutoMapper builds new list instances here, so reordering list2 or list3 does not
-            // change list1.
-            list2 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(list1);
-            list3 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(list1);
+            // AutoMapper builds new list instances here, so reordering match2Fields or match3Fields does not
+            // change match1Fields.
+            match2Fields = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(match1Fields);
+            match3Fields = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(match1Fields);
 
         }
     }

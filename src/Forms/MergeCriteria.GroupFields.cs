@@ -10,9 +10,9 @@ namespace EVLEVAN.DataBoss.Forms
 	public partial class MergeCriteria : XtraForm
 	{
 		/// <summary>
-		/// Fills list1 with the group fields the merge form offers, sorted by display name, then
-		/// gives list2 and list3 their own copies so the other selection lists can change without
-		/// touching list1.
+		/// Fills match1Fields with the group fields the merge form offers, sorted by display name, then
+		/// gives match2Fields and match3Fields their own copies so the other selection lists can change without
+		/// touching match1Fields.
 		/// </summary>
 		private void GetGroupFields()
 		{
@@ -42,14 +42,14 @@ namespace EVLEVAN.DataBoss.Forms
 				{
 					continue;
 				}
-				this.list1.Add(new FieldDescriptorEx
+				this.match1Fields.Add(new FieldDescriptorEx
 				{
 					AliasName = groupFieldDescriptor.Alias,
 					DisplayName = groupFieldDescriptor.DisplayName
 				});
 			}
-			// Sorting happens after filtering, so list2 and list3 come out in the same order.
-			this.list1 = (from x in this.list1
+			// Sorting happens after filtering, so match2Fields and match3Fields come out in the same order.
+			this.match1Fields = (from x in this.match1Fields
 			orderby x.DisplayName
 			select x).ToList<FieldDescriptorEx>();
 			IMapper mapper = new MapperConfiguration(delegate(IMapperConfigurationExpression cfg)
@@ -57,9 +57,9 @@ namespace EVLEVAN.DataBoss.Forms
 				cfg.CreateMap<FieldDescriptorEx, FieldDescriptorEx>();
 			}).CreateMapper();
 			// Each Map call builds a new list of new FieldDescriptorEx objects rather than sharing
-			// list1's items.
-			this.list2 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(this.list1);
-			this.list3 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(this.list1);
+			// match1Fields's items.
+			this.match2Fields = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(this.match1Fields);
+			this.match3Fields = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(this.match1Fields);
 		}
 	}
 }

@@ -16,9 +16,9 @@ namespace EVLEVAN.DataBoss.Forms
 	{
 		private ActFramework ACTFM;
 		private ImportPackage importPackage;
-		private List<FieldDescriptorEx> list1 = new List<FieldDescriptorEx>();
-		private List<FieldDescriptorEx> list2 = new List<FieldDescriptorEx>();
-		private List<FieldDescriptorEx> list3 = new List<FieldDescriptorEx>();
+		private List<FieldDescriptorEx> match1Fields = new List<FieldDescriptorEx>();
+		private List<FieldDescriptorEx> match2Fields = new List<FieldDescriptorEx>();
+		private List<FieldDescriptorEx> match3Fields = new List<FieldDescriptorEx>();
 		private MergeData mergeData;
 
 		private System.ComponentModel.IContainer components = null;
@@ -75,9 +75,9 @@ namespace EVLEVAN.DataBoss.Forms
 					break;
 			}
 
-			FillMatchRow(comboMatch1, list1, mergeData.Alias1, comboMatchType1, mergeData.MergeType1);
-			FillMatchRow(comboMatch2, list2, mergeData.Alias2, comboMatchType2, mergeData.MergeType2);
-			FillMatchRow(comboMatch3, list3, mergeData.Alias3, comboMatchType3, mergeData.MergeType3);
+			FillMatchRow(comboMatch1, match1Fields, mergeData.Alias1, comboMatchType1, mergeData.MergeType1);
+			FillMatchRow(comboMatch2, match2Fields, mergeData.Alias2, comboMatchType2, mergeData.MergeType2);
+			FillMatchRow(comboMatch3, match3Fields, mergeData.Alias3, comboMatchType3, mergeData.MergeType3);
 			// The row handlers lock the later rows while an earlier one is empty.
 			comboMatch1_SelectedIndexChanged(comboMatch1, EventArgs.Empty);
 			comboMatch2_SelectedIndexChanged(comboMatch2, EventArgs.Empty);

@@ -49,7 +49,7 @@ namespace EVLEVAN.DataBoss.Forms
                 // once the criteria are chosen.
                 if (alias != null)
                 {
-                    list1.Add(
+                    match1Fields.Add(
                         new FieldDescriptorEx
                         {
                             AliasName = fieldDefinition.Alias,
@@ -61,18 +61,18 @@ namespace EVLEVAN.DataBoss.Forms
 
 
             // Sorted before copying, so all three lists share the same display-name order.
-            list1 =
-                list1
+            match1Fields =
+                match1Fields
                 .OrderBy(x => x.DisplayName)
                 .ToList();
 
-            // Maps the type onto itself, so each of list2 and list3 gets its own FieldDescriptorEx
+            // Maps the type onto itself, so each of match2Fields and match3Fields gets its own FieldDescriptorEx
             // objects rather than shared references, and a choice made in one list does not show
             // in the others.
             mapper = new MapperConfiguration(cfg => cfg.CreateMap<FieldDescriptorEx, FieldDescriptorEx>()).CreateMapper();
 
-            list2 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(list1);
-            list3 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(list1);
+            match2Fields = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(match1Fields);
+            match3Fields = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(match1Fields);
 
             #endregion function body
         }

@@ -12,8 +12,8 @@ namespace EVLEVAN.DataBoss.Forms
     public partial class MergeCriteria : DevExpress.XtraEditors.XtraForm
     {
         /// <summary>
-        /// Builds list1 from the contact field descriptors, skipping unnamed and excluded fields,
-        /// then sorts it by display name and fills list2 and list3 as separate mapped copies of the
+        /// Builds match1Fields from the contact field descriptors, skipping unnamed and excluded fields,
+        /// then sorts it by display name and fills match2Fields and match3Fields as separate mapped copies of the
         /// sorted result.
         /// </summary>
         private void GetContactFields()
@@ -150,9 +150,9 @@ namespace EVLEVAN.DataBoss.Forms
                     continue;
                 }
 
-                // Items are appended to whatever list1 already holds, so calling this method twice
-                // without clearing list1 yields duplicate entries.
-                list1.Add(new FieldDescriptorEx()
+                // Items are appended to whatever match1Fields already holds, so calling this method twice
+                // without clearing match1Fields yields duplicate entries.
+                match1Fields.Add(new FieldDescriptorEx()
                 {
                     AliasName = f.Alias,
                     DisplayName = f.DisplayName
@@ -160,15 +160,15 @@ namespace EVLEVAN.DataBoss.Forms
             }
             // OrderBy is a stable sort, so fields sharing a display name keep the order in which
             // the descriptors were returned.
-            list1 = list1.OrderBy(x => x.DisplayName).ToList();
+            match1Fields = match1Fields.OrderBy(x => x.DisplayName).ToList();
             // A self-map of FieldDescriptorEx lets AutoMapper build new lists of new objects
-            // rather than sharing the instances in list1, so editing an item in list2 or list3
+            // rather than sharing the instances in match1Fields, so editing an item in match2Fields or match3Fields
             // leaves the other lists untouched.
             IMapper mapper = new MapperConfiguration(cfg => cfg.CreateMap<FieldDescriptorEx, FieldDescriptorEx>()).CreateMapper();
-            // Both copies are made after sorting, so list2 and list3 start in the same
-            // display-name order as list1.
-            list2 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(list1);
-            list3 = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(list1);
+            // Both copies are made after sorting, so match2Fields and match3Fields start in the same
+            // display-name order as match1Fields.
+            match2Fields = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(match1Fields);
+            match3Fields = mapper.Map<List<FieldDescriptorEx>, List<FieldDescriptorEx>>(match1Fields);
         }
     }
 }
