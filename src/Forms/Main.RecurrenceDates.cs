@@ -23,17 +23,17 @@ namespace EVLEVAN.DataBoss.Forms
         /// first occurrence on or after startRange and endRange, inclusive. Returns null after
         /// logging when the pattern is unusable; pos1 and pos2 only appear in the log line.
         /// </summary>
-        private DateTime[] YMNamedDayExtrusion(Act.Framework.Activities.ActivityRecurSpec recurSpec, DateTime activityStartTime,
+        private DateTime[] YMNamedDayOccurrenceDates(Act.Framework.Activities.ActivityRecurSpec recurSpec, DateTime activityStartTime,
             DateTime startRange, DateTime endRange, Guid guidActivityID, int pos1, int pos2)
         {
             Act.Framework.Activities.ActivityRecurModifier activityRecurModifier;
-            int num;
+            int periodMonths;
             DayOfWeek dayOfWeek;
-            ArrayList arrayList;
-            DateTime dateTime;
+            ArrayList dates;
+            DateTime occurrence;
             Act.Framework.Activities.ActivityRecurNamedDay recurNamedDay = (Act.Framework.Activities.ActivityRecurNamedDay)recurSpec.Day.DayAsInt;
             activityRecurModifier = recurSpec.Modifier;
-            num = 0;
+            periodMonths = 0;
             // Rejects undefined weekday values and patterns with no modifier (first, second, ...,
             // last); these are logged and produce no dates.
             if (!Enum.IsDefined(typeof(Act.Framework.Activities.ActivityRecurNamedDay), recurNamedDay)
@@ -43,11 +43,11 @@ namespace EVLEVAN.DataBoss.Forms
                 return null;
             }
             dayOfWeek = TransRecurDayToDOW(recurNamedDay);
-            arrayList = new ArrayList();
-            dateTime = this.YMNamedDayFirstOccurrence(dayOfWeek, recurSpec, activityStartTime, startRange);
+            dates = new ArrayList();
+            occurrence = this.YMNamedDayFirstOccurrence(dayOfWeek, recurSpec, activityStartTime, startRange);
             // Year 1, December 31 is the sentinel YMNamedDayFirstOccurrence returns for a yearly
             // pattern with no month set.
-            if (dateTime == new DateTime(1, 12, 31))
+            if (occurrence == new DateTime(1, 12, 31))
             {
                 sw.WriteLine(string.Format("GUID:{0} on pos1({1}), pos2({2}) TYPE=3 OTHER=No-First-Occurrence Month({3}) Pattern({4})",
                     new object[] { guidActivityID, pos1, pos2, recurSpec.Month, recurSpec.Day.DayAsInt }));
@@ -57,43 +57,43 @@ namespace EVLEVAN.DataBoss.Forms
             {
                 // Yearly patterns step in months, so the interval is scaled by 12; every 2 years
                 // becomes 24 months.
-                num = recurSpec.Frequency * 12;
+                periodMonths = recurSpec.Frequency * 12;
             }
             else
             {
-                num = recurSpec.Frequency;
+                periodMonths = recurSpec.Frequency;
             }
             // A zero or negative interval would never advance the loop below, so it falls back to
             // one period: 1 month or 12.
-            if (num <= 0)
+            if (periodMonths <= 0)
             {
                 if (recurSpec.Period == Act.Framework.Activities.ActivityRecurPeriod.Monthly)
                 {
-                    num = 1;
+                    periodMonths = 1;
                 }
                 else
                 {
-                    num = 12;
+                    periodMonths = 12;
                 }
             }
-            while (dateTime <= endRange)
+            while (occurrence <= endRange)
             {
-                arrayList.Add(dateTime.Date);
+                dates.Add(occurrence.Date);
                 // Stops before AddMonths can pass DateTime.MaxValue and throw; the date has
                 // already been added, but the whole result is discarded.
-                if (dateTime.Year == 9999)
+                if (occurrence.Year == 9999)
                 {
                     sw.WriteLine(string.Format("GUID:{0} on pos1({1}), pos2({2}) TYPE=3 OTHER=Date-Out-Of-Range", guidActivityID, pos1, pos2));
                     return null;
                 }
                 // Advance from the current occurrence, then re-find the named weekday, because the
                 // same day number falls on a different weekday in the next month.
-                dateTime = dateTime.AddMonths(num);
+                occurrence = occurrence.AddMonths(periodMonths);
                 // minDate is startRange, so a shifted occurrence that lands before it moves
                 // forward another period.
-                dateTime = this.YMNamedDayOccurrence(dayOfWeek, recurSpec, activityStartTime, dateTime, startRange);
+                occurrence = this.YMNamedDayOccurrence(dayOfWeek, recurSpec, activityStartTime, occurrence, startRange);
             }
-            return (DateTime[])arrayList.ToArray(typeof(DateTime));
+            return (DateTime[])dates.ToArray(typeof(DateTime));
         }
 
         /// <summary>
@@ -102,10 +102,10 @@ namespace EVLEVAN.DataBoss.Forms
         /// </summary>
         private DateTime YMNamedDayFirstOccurrence(DayOfWeek namedDOW, Act.Framework.Activities.ActivityRecurSpec aRS, DateTime aST, DateTime startRange)
         {
-            DateTime dateTime;
-            DateTime dateTime2;
-            int num;
-            int recurLimitDaily;
+            DateTime searchStart;
+            DateTime occurrence;
+            int periodMonths;
+            int frequency;
             if (aRS.Period != Act.Framework.Activities.ActivityRecurPeriod.Monthly)
             {
                 if (aRS.Month == 0)
@@ -114,37 +114,37 @@ namespace EVLEVAN.DataBoss.Forms
                     // exact value.
                     return new DateTime(1, 12, 31);
                 }
-                dateTime = new DateTime(aST.Year, aRS.Month, 1);
+                searchStart = new DateTime(aST.Year, aRS.Month, 1);
             }
             else
             {
-                dateTime = aST;
+                searchStart = aST;
             }
-            dateTime2 = dateTime;
+            occurrence = searchStart;
             // The first candidate must not precede the activity start itself.
-            dateTime2 = this.YMNamedDayOccurrence(namedDOW, aRS, aST, dateTime2, aST);
-            num = 0;
-            recurLimitDaily = aRS.Frequency;
+            occurrence = this.YMNamedDayOccurrence(namedDOW, aRS, aST, occurrence, aST);
+            periodMonths = 0;
+            frequency = aRS.Frequency;
             if (aRS.Period != Act.Framework.Activities.ActivityRecurPeriod.Monthly)
             {
-                num = recurLimitDaily * 12;
+                periodMonths = frequency * 12;
             }
             else
             {
-                num = recurLimitDaily;
+                periodMonths = frequency;
             }
-            if (num <= 0)
+            if (periodMonths <= 0)
             {
-                num = aRS.Period == Act.Framework.Activities.ActivityRecurPeriod.Monthly ? 1 : 12;
+                periodMonths = aRS.Period == Act.Framework.Activities.ActivityRecurPeriod.Monthly ? 1 : 12;
             }
             // Later candidates use DateTime.MinValue as the floor, so only this loop's startRange
             // check moves them forward.
-            while (dateTime2 < startRange)
+            while (occurrence < startRange)
             {
-                dateTime2 = dateTime2.AddMonths(num);
-                dateTime2 = this.YMNamedDayOccurrence(namedDOW, aRS, aST, dateTime2, System.DateTime.MinValue);
+                occurrence = occurrence.AddMonths(periodMonths);
+                occurrence = this.YMNamedDayOccurrence(namedDOW, aRS, aST, occurrence, System.DateTime.MinValue);
             }
-            return dateTime2;
+            return occurrence;
         }
 
         private DateTime FirstDayOfMonth(DateTime dMonth)
@@ -171,41 +171,41 @@ namespace EVLEVAN.DataBoss.Forms
         private DateTime YMNamedDayOccurrence(DayOfWeek namedDOW, Act.Framework.Activities.ActivityRecurSpec aRS,
             DateTime startDate, DateTime occurDate, DateTime minDate)
         {
-            int num = 0;
-            int num2;
-            int num3;
-            bool flag = false;
+            int weekOffset = 0;
+            int periodMonths;
+            int dayStep;
+            bool found = false;
             if (aRS.Modifier != Act.Framework.Activities.ActivityRecurModifier.Last)
             {
                 occurDate = this.FirstDayOfMonth(occurDate);
-                num3 = 1;
+                dayStep = 1;
                 if (aRS.Modifier != Act.Framework.Activities.ActivityRecurModifier.None)
                 {
-                    num = (int)aRS.Modifier - 1;
+                    weekOffset = (int)aRS.Modifier - 1;
                 }
                 else
                 {
-                    num = 0;
+                    weekOffset = 0;
                 }
             }
             else
             {
                 occurDate = this.LastDayOfMonth(occurDate);
-                num3 = -1;
-                num = 0;
+                dayStep = -1;
+                weekOffset = 0;
             }
-            while (!flag)
+            while (!found)
             {
                 // Steps one day at a time forward (first..Nth) or backward (Last) until the
                 // weekday matches; at most six steps.
                 while (occurDate.DayOfWeek != namedDOW)
                 {
-                    occurDate = occurDate.AddDays((double)num3);
+                    occurDate = occurDate.AddDays((double)dayStep);
                 }
                 // A modifier of N moves N-1 weeks past the first matching weekday, e.g. third
                 // Tuesday = first Tuesday + 14 days. Last always uses 0, walking back from month
                 // end.
-                occurDate = occurDate.AddDays((double)(num * 7));
+                occurDate = occurDate.AddDays((double)(weekOffset * 7));
                 // An occurrence before minDate jumps a whole period (1 month or 12) and restarts
                 // from that month's first or last day, so the weekday search begins again at the
                 // month boundary.
@@ -213,13 +213,13 @@ namespace EVLEVAN.DataBoss.Forms
                 {
                     if (aRS.Period == Act.Framework.Activities.ActivityRecurPeriod.Monthly)
                     {
-                        num2 = 1;
+                        periodMonths = 1;
                     }
                     else
                     {
-                        num2 = 12;
+                        periodMonths = 12;
                     }
-                    occurDate = occurDate.AddMonths(num2);
+                    occurDate = occurDate.AddMonths(periodMonths);
                     DateTime d;
                     if (aRS.Modifier != Act.Framework.Activities.ActivityRecurModifier.Last)
                     {
@@ -233,7 +233,7 @@ namespace EVLEVAN.DataBoss.Forms
                 }
                 else
                 {
-                    flag = true;
+                    found = true;
                 }
             }
             occurDate = CombineDateTime(occurDate, startDate);
