@@ -201,9 +201,9 @@ namespace DataBoss.Tests
             using (var main = new MainForm(folder))
             using (new Dialogs(MainForm.File(csv), MainForm.Pick("Bio"), MainForm.OK, MainForm.File(csv), MainForm.Pick("Code"), MainForm.OK))
             {
-                main.Click("buttonStripRTFHMTLCodes_Click");
+                main.Click("buttonStripRTFHTMLCodes_Click");
                 // A second run, on the next column of the file the first one wrote.
-                main.Click("buttonStripRTFHMTLCodes_Click");
+                main.Click("buttonStripRTFHTMLCodes_Click");
             }
 
             Assert.Contains("Hi there see <b> in C:\\new,x", File.ReadAllText(csv));

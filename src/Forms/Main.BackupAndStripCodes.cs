@@ -183,7 +183,7 @@ namespace EVLEVAN.DataBoss.Forms
 			MessageBox.Show( "Finished exporting original Online InfoCenter IDs.",AppInfo.FullAppName, MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 
-		private void buttonStripRTFHMTLCodes_Click(object sender, EventArgs e)
+		private void buttonStripRTFHTMLCodes_Click(object sender, EventArgs e)
 		{
 			string csvTempFile;
 			string csvOriginalFile;

@@ -111,7 +111,7 @@ namespace EVLEVAN.DataBoss.Forms
 			this.labelTempFileData = new DevExpress.XtraEditors.LabelControl();
 			this.buttonExportOriginalIDs = new DevExpress.XtraEditors.SimpleButton();
 			this.label3 = new System.Windows.Forms.Label();
-			this.buttonStripRTFHMTLCodes = new DevExpress.XtraEditors.SimpleButton();
+			this.buttonStripRTFHTMLCodes = new DevExpress.XtraEditors.SimpleButton();
 			this.label4 = new System.Windows.Forms.Label();
 			this.buttonImages = new DevExpress.XtraEditors.SimpleButton();
 			this.label5 = new System.Windows.Forms.Label();
@@ -273,7 +273,7 @@ namespace EVLEVAN.DataBoss.Forms
 			this.tabPageTools.Controls.Add(this.label5);
 			this.tabPageTools.Controls.Add(this.buttonImages);
 			this.tabPageTools.Controls.Add(this.label4);
-			this.tabPageTools.Controls.Add(this.buttonStripRTFHMTLCodes);
+			this.tabPageTools.Controls.Add(this.buttonStripRTFHTMLCodes);
 			this.tabPageTools.Controls.Add(this.label3);
 			this.tabPageTools.Controls.Add(this.buttonExportOriginalIDs);
 			this.tabPageTools.Controls.Add(this.labelTempFileData);
@@ -1002,14 +1002,14 @@ namespace EVLEVAN.DataBoss.Forms
 			this.label3.TabIndex = 6;
 			this.label3.Text = "Writes the original record IDs of the destination contacts.";
 			// 
-			// buttonStripRTFHMTLCodes
+			// buttonStripRTFHTMLCodes
 			// 
-			this.buttonStripRTFHMTLCodes.Location = new System.Drawing.Point(400, 74);
-			this.buttonStripRTFHMTLCodes.Name = "buttonStripRTFHMTLCodes";
-			this.buttonStripRTFHMTLCodes.Size = new System.Drawing.Size(200, 30);
-			this.buttonStripRTFHMTLCodes.TabIndex = 7;
-			this.buttonStripRTFHMTLCodes.Text = "Strip RTF / HTML Codes";
-			this.buttonStripRTFHMTLCodes.Click += new System.EventHandler(this.buttonStripRTFHMTLCodes_Click);
+			this.buttonStripRTFHTMLCodes.Location = new System.Drawing.Point(400, 74);
+			this.buttonStripRTFHTMLCodes.Name = "buttonStripRTFHTMLCodes";
+			this.buttonStripRTFHTMLCodes.Size = new System.Drawing.Size(200, 30);
+			this.buttonStripRTFHTMLCodes.TabIndex = 7;
+			this.buttonStripRTFHTMLCodes.Text = "Strip RTF / HTML Codes";
+			this.buttonStripRTFHTMLCodes.Click += new System.EventHandler(this.buttonStripRTFHTMLCodes_Click);
 			// 
 			// label4
 			// 

@@ -123,7 +123,7 @@ namespace EVLEVAN.DataBoss.Forms
 		internal CheckEdit checkRemoveExistingUIDLOGFiles;
 		private SimpleButton buttonExportOriginalIDs;
 		private System.Windows.Forms.Label label3;
-		private SimpleButton buttonStripRTFHMTLCodes;
+		private SimpleButton buttonStripRTFHTMLCodes;
 		private System.Windows.Forms.Label label4;
 		private SimpleButton buttonImages;
 		private System.Windows.Forms.Label label5;
