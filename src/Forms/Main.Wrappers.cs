@@ -35,27 +35,27 @@ namespace EVLEVAN.DataBoss.Forms
         /// so null arguments and library exceptions reach the caller unchanged. ToUpperText uses
         /// the current culture, so under a Turkish culture "i" becomes a dotted capital I, not "I".
         /// </summary>
-        internal static string ToUpperText(string e) => e.ToUpper();
+        internal static string ToUpperText(string text) => text.ToUpper();
         /// <summary>
         /// String == is ordinal and case-sensitive, and two nulls compare equal without throwing.
         /// </summary>
-        internal static bool TextEquals(string e, string s) => e == s;
+        internal static bool TextEquals(string text, string other) => text == other;
         internal static DeployLX.Licensing.v5.LicenseValidationRequestInfo GetLicenseRequestInfo(string e, byte[] s) => EVLEVAN.Licensing.Requests.GetLicenseRequestInfo(e, s);
         internal static void SetDontShowForms(DeployLX.Licensing.v5.LicenseValidationRequestInfo e, bool s) => e.DontShowForms = s;
         internal static DeployLX.Licensing.v5.SecureLicense ValidateLicense(object e, Type s, DeployLX.Licensing.v5.LicenseValidationRequestInfo x) => DeployLX.Licensing.v5.SecureLicenseManager.Validate(e, s, x);
-        internal static Type GetTypeFromHandle(RuntimeTypeHandle e) => Type.GetTypeFromHandle(e);
+        internal static Type GetTypeFromHandle(RuntimeTypeHandle handle) => Type.GetTypeFromHandle(handle);
         internal static bool DeactivateLicense(DeployLX.Licensing.v5.SecureLicense e, object s, Type x, DeployLX.Licensing.v5.LicenseValidationRequestInfo @as) => DeployLX.Licensing.v5.SecureLicenseManager.Deactivate(e, s, x, @as);
-        internal static DialogResult ShowMessageBox(string e) => MessageBox.Show(e);
+        internal static DialogResult ShowMessageBox(string text) => MessageBox.Show(text);
         /// <summary>
         /// Throws NullReferenceException on null, unlike the Concat helpers.
         /// </summary>
-        internal static string ObjectToString(object e) => e.ToString();
+        internal static string ObjectToString(object value) => value.ToString();
         /// <summary>
         /// + treats a null operand as empty: ConcatTwo(null, "x") gives "x".
         /// </summary>
-        internal static string ConcatTwo(string e, string s) => e + s;
+        internal static string ConcatTwo(string first, string second) => first + second;
         internal static void ExitApplication() => Application.Exit();
-        internal static DialogResult ShowMessageBox(string e, string s, MessageBoxButtons x, MessageBoxIcon @as) => MessageBox.Show(e, s, x, @as);
+        internal static DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => MessageBox.Show(text, caption, buttons, icon);
         internal static DeployLX.Licensing.v5.LicenseValidationRequestInfo CreateLicenseRequestInfo() => new DeployLX.Licensing.v5.LicenseValidationRequestInfo();
         internal static DeployLX.Licensing.v5.LimitCollection GetLicenseLimits(DeployLX.Licensing.v5.SecureLicense e) => e.Limits;
         internal static DeployLX.Licensing.v5.Limit FindLimitByType(DeployLX.Licensing.v5.LimitCollection e, Type s, bool x) => e.FindLimitByType(s, x);
@@ -71,319 +71,319 @@ namespace EVLEVAN.DataBoss.Forms
         /// <summary>
         /// A null or empty search string makes Replace throw.
         /// </summary>
-        internal static string ReplaceText(string e, string s, string x) => e.Replace(s, x);
-        internal static string TrimText(string e) => e.Trim();
-        internal static void SetControlText(Control e, string s) => e.Text = s;
-        internal static string GetControlText(Control e) => e.Text;
-        internal static bool TextDiffers(string e, string s) => e != s;
-        internal static void SetControlVisible(Control e, bool s) => e.Visible = s;
+        internal static string ReplaceText(string text, string oldValue, string newValue) => text.Replace(oldValue, newValue);
+        internal static string TrimText(string text) => text.Trim();
+        internal static void SetControlText(Control control, string text) => control.Text = text;
+        internal static string GetControlText(Control control) => control.Text;
+        internal static bool TextDiffers(string text, string other) => text != other;
+        internal static void SetControlVisible(Control control, bool visible) => control.Visible = visible;
         internal static OpenFileDialog CreateOpenFileDialog() => new OpenFileDialog();
-        internal static void SetDialogFilter(FileDialog e, string s) => e.Filter = s;
+        internal static void SetDialogFilter(FileDialog dialog, string filter) => dialog.Filter = filter;
         /// <summary>
         /// ShowDialog is modal, and a common dialog stays allocated until DisposeObject is called
         /// on it.
         /// </summary>
-        internal static DialogResult ShowCommonDialog(CommonDialog e) => e.ShowDialog();
-        internal static string GetDialogFileName(FileDialog e) => e.FileName;
-        internal static void DisposeObject(IDisposable e) => e.Dispose();
-        internal static bool DirectoryExists(string e) => Directory.Exists(e);
-        internal static bool IsChecked(DevExpress.XtraEditors.CheckEdit e) => e.Checked;
+        internal static DialogResult ShowCommonDialog(CommonDialog dialog) => dialog.ShowDialog();
+        internal static string GetDialogFileName(FileDialog dialog) => dialog.FileName;
+        internal static void DisposeObject(IDisposable disposable) => disposable.Dispose();
+        internal static bool DirectoryExists(string path) => Directory.Exists(path);
+        internal static bool IsChecked(DevExpress.XtraEditors.CheckEdit checkEdit) => checkEdit.Checked;
         /// <summary>
         /// EnumerateFiles is lazy, so access errors appear during iteration, not here. A
         /// three-letter extension pattern also matches longer extensions: "*.csv" finds "a.csvx"
         /// too.
         /// </summary>
-        internal static System.Collections.Generic.IEnumerable<string> EnumerateFiles(string e, string s) => Directory.EnumerateFiles(e, s);
+        internal static System.Collections.Generic.IEnumerable<string> EnumerateFiles(string path, string searchPattern) => Directory.EnumerateFiles(path, searchPattern);
         /// <summary>
         /// A non-generic enumerator starts before the first item: call MoveNextItem and get true
         /// before GetCurrent.
         /// </summary>
-        internal static IEnumerator GetEnumeratorOf(IEnumerable e) => e.GetEnumerator();
-        internal static object GetCurrent(IEnumerator e) => e.Current;
+        internal static IEnumerator GetEnumeratorOf(IEnumerable enumerable) => enumerable.GetEnumerator();
+        internal static object GetCurrent(IEnumerator enumerator) => enumerator.Current;
         /// <summary>
         /// No exception is thrown when the file is absent, but a missing folder in the path throws
         /// DirectoryNotFoundException.
         /// </summary>
-        internal static void DeleteFile(string e) => File.Delete(e);
-        internal static bool MoveNextItem(IEnumerator e) => e.MoveNext();
+        internal static void DeleteFile(string path) => File.Delete(path);
+        internal static bool MoveNextItem(IEnumerator enumerator) => enumerator.MoveNext();
         /// <summary>
         /// On .NET Framework this starts through the shell, so a document path opens in its
         /// associated program. The result can be null when no new process is started.
         /// </summary>
-        internal static Process StartProcess(string e) => Process.Start(e);
+        internal static Process StartProcess(string fileName) => Process.Start(fileName);
         internal static FolderBrowserDialog CreateFolderBrowserDialog() => new FolderBrowserDialog();
-        internal static string GetSelectedPath(FolderBrowserDialog e) => e.SelectedPath;
+        internal static string GetSelectedPath(FolderBrowserDialog dialog) => dialog.SelectedPath;
         /// <summary>
         /// EndsWith(string) compares by the current culture, not ordinally.
         /// </summary>
-        internal static bool TextEndsWith(string e, string s) => e.EndsWith(s);
-        internal static bool FileExists(string e) => File.Exists(e);
-        internal static CsvReader CreateCsvReader(string e) => new CsvReader(e);
-        internal static bool ReadCsvHeaders(CsvReader e) => e.ReadHeaders();
+        internal static bool TextEndsWith(string text, string value) => text.EndsWith(value);
+        internal static bool FileExists(string path) => File.Exists(path);
+        internal static CsvReader CreateCsvReader(string fileName) => new CsvReader(fileName);
+        internal static bool ReadCsvHeaders(CsvReader reader) => reader.ReadHeaders();
         /// <summary>
         /// Returns false once no record remains.
         /// </summary>
-        internal static bool ReadNextRecord(DataStreams.Common.ReaderBase e) => e.ReadRecord();
-        internal static string GetCsvValue(CsvReader e, string s) => e[s];
-        internal static void CloseReader(DataStreams.Common.ReaderBase e) => e.Close();
+        internal static bool ReadNextRecord(DataStreams.Common.ReaderBase reader) => reader.ReadRecord();
+        internal static string GetCsvValue(CsvReader reader, string field) => reader[field];
+        internal static void CloseReader(DataStreams.Common.ReaderBase reader) => reader.Close();
         /// <summary>
         /// A form shown with ShowDialog is not disposed on close, so it still needs disposing
         /// afterwards.
         /// </summary>
-        internal static DialogResult ShowFormDialog(Form e) => e.ShowDialog();
-        internal static DialogResult ShowMessageBox(string e, string s, MessageBoxButtons x, MessageBoxIcon @as, MessageBoxDefaultButton by) => MessageBox.Show(e, s, x, @as, by);
+        internal static DialogResult ShowFormDialog(Form form) => form.ShowDialog();
+        internal static DialogResult ShowMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton) => MessageBox.Show(text, caption, buttons, icon, defaultButton);
         internal static ActFramework CreateActFramework() => new ActFramework();
-        internal static void LogOnAct(ActFramework e, string s, string x, string @as) => e.LogOn(s, x, @as);
-        internal static string GetCurrentDatabase(ActFramework e) => e.CurrentDatabase;
-        internal static void ShowControl(Control e) => e.Show();
+        internal static void LogOnAct(ActFramework framework, string database, string username, string password) => framework.LogOn(database, username, password);
+        internal static string GetCurrentDatabase(ActFramework framework) => framework.CurrentDatabase;
+        internal static void ShowControl(Control control) => control.Show();
         /// <summary>
         /// DoEvents runs queued window messages, including clicks, so a handler that calls it can
         /// be re-entered before it returns.
         /// </summary>
         internal static void ProcessEvents() => Application.DoEvents();
         internal static string GetApplicationPass(ActFramework e, string s, string x) => Keystroke.SQLFunctions.SQLFunctions.GetKeystrokeApplicationPass(e, s, x);
-        internal static Keystroke.SQLFunctions.SQLFunctions CreateSqlFunctions(ActFramework e, string s, string x) => new Keystroke.SQLFunctions.SQLFunctions(e, s, x);
-        internal static string ReindexDatabase(Keystroke.SQLFunctions.SQLFunctions e, string s) => e.ReindexDatabase(s);
-        internal static void CloseSqlConnection(Keystroke.SQLFunctions.SQLFunctions e) => e.CloseSQLConnection();
-        internal static void LogOffAct(ActFramework e) => e.LogOff();
-        internal static void DisposeActFramework(ActFramework e) => e.Dispose();
-        internal static void CloseForm(Form e) => e.Close();
-        internal static void DisposeComponent(System.ComponentModel.Component e) => e.Dispose();
+        internal static Keystroke.SQLFunctions.SQLFunctions CreateSqlFunctions(ActFramework framework, string databaseName, string applicationPassword) => new Keystroke.SQLFunctions.SQLFunctions(framework, databaseName, applicationPassword);
+        internal static string ReindexDatabase(Keystroke.SQLFunctions.SQLFunctions sqlFunctions, string database) => sqlFunctions.ReindexDatabase(database);
+        internal static void CloseSqlConnection(Keystroke.SQLFunctions.SQLFunctions sqlFunctions) => sqlFunctions.CloseSQLConnection();
+        internal static void LogOffAct(ActFramework framework) => framework.LogOff();
+        internal static void DisposeActFramework(ActFramework framework) => framework.Dispose();
+        internal static void CloseForm(Form form) => form.Close();
+        internal static void DisposeComponent(System.ComponentModel.Component component) => component.Dispose();
         /// <summary>
         /// Forces a full collection on the calling thread, which blocks until it finishes.
         /// </summary>
         internal static void CollectGarbage() => GC.Collect();
-        internal static bool IsActLoggedOn(ActFramework e) => e.IsLoggedOn;
-        internal static string GetExceptionMessage(Exception e) => e.Message;
-        internal static decimal GetSpinValue(DevExpress.XtraEditors.SpinEdit e) => e.Value;
-        internal static Type GetObjectType(object e) => e.GetType();
-        internal static System.Reflection.Assembly GetTypeAssembly(Type e) => e.Assembly;
+        internal static bool IsActLoggedOn(ActFramework framework) => framework.IsLoggedOn;
+        internal static string GetExceptionMessage(Exception exception) => exception.Message;
+        internal static decimal GetSpinValue(DevExpress.XtraEditors.SpinEdit spinEdit) => spinEdit.Value;
+        internal static Type GetObjectType(object value) => value.GetType();
+        internal static System.Reflection.Assembly GetTypeAssembly(Type type) => type.Assembly;
         /// <summary>
         /// Location is empty for an assembly loaded from bytes, and GetFileVersionInfo cannot use
         /// that.
         /// </summary>
-        internal static string GetAssemblyLocation(System.Reflection.Assembly e) => e.Location;
+        internal static string GetAssemblyLocation(System.Reflection.Assembly assembly) => assembly.Location;
         /// <summary>
         /// Throws FileNotFoundException if the path does not exist.
         /// </summary>
-        internal static FileVersionInfo GetFileVersionInfo(string e) => FileVersionInfo.GetVersionInfo(e);
-        internal static string GetProductName(FileVersionInfo e) => e.ProductName;
+        internal static FileVersionInfo GetFileVersionInfo(string fileName) => FileVersionInfo.GetVersionInfo(fileName);
+        internal static string GetProductName(FileVersionInfo info) => info.ProductName;
         internal static string GetNewLine() => Environment.NewLine;
         /// <summary>
         /// Throws FormatException when the format refers to an index beyond the arguments given,
         /// such as "{2}" here.
         /// </summary>
-        internal static string FormatText(string e, object s, object x) => string.Format(e, s, x);
-        internal static string GetComments(FileVersionInfo e) => e.Comments;
-        internal static string GetProductVersion(FileVersionInfo e) => e.ProductVersion;
-        internal static string ConcatThree(string e, string s, string x) => e + s + x;
-        internal static void HideControl(Control e) => e.Hide();
-        internal static void DisplayControl(Control e) => e.Show();
+        internal static string FormatText(string format, object arg0, object arg1) => string.Format(format, arg0, arg1);
+        internal static string GetComments(FileVersionInfo info) => info.Comments;
+        internal static string GetProductVersion(FileVersionInfo info) => info.ProductVersion;
+        internal static string ConcatThree(string first, string second, string third) => first + second + third;
+        internal static void HideControl(Control control) => control.Hide();
+        internal static void DisplayControl(Control control) => control.Show();
         /// <summary>
         /// PageVisible hides the tab page but keeps it in TabPages.
         /// </summary>
-        internal static void SetPageVisible(DevExpress.XtraTab.XtraTabPage e, bool s) => e.PageVisible = s;
-        internal static ContactManager GetContactManager(ActFramework e) => e.Contacts;
-        internal static ContactFieldDescriptor[] GetContactFieldDescriptors(ContactManager e) => e.GetContactFieldDescriptors();
-        internal static string GetFieldAlias(MutableEntityFieldDescriptor e) => e.Alias;
-        internal static void ConcealControl(Control e) => e.Hide();
-        internal static ContactFieldDescriptor GetContactFieldDescriptor(ContactManager e, string s, FieldNameType x) => e.GetContactFieldDescriptor(s, x);
-        internal static StreamWriter CreateStreamWriter(string e) => new StreamWriter(e);
-        internal static void WriteTextLine(TextWriter e, string s) => e.WriteLine(s);
-        internal static string GetFieldTableName(Act.Framework.ComponentModel.DBFieldDescriptor e) => e.TableName;
-        internal static string GetFieldColumnName(Act.Framework.ComponentModel.DBFieldDescriptor e) => e.ColumnName;
-        internal static FieldDataType GetActFieldType(Act.Framework.ComponentModel.DBFieldDescriptor e) => e.ACTFieldType;
+        internal static void SetPageVisible(DevExpress.XtraTab.XtraTabPage page, bool visible) => page.PageVisible = visible;
+        internal static ContactManager GetContactManager(ActFramework framework) => framework.Contacts;
+        internal static ContactFieldDescriptor[] GetContactFieldDescriptors(ContactManager manager) => manager.GetContactFieldDescriptors();
+        internal static string GetFieldAlias(MutableEntityFieldDescriptor descriptor) => descriptor.Alias;
+        internal static void ConcealControl(Control control) => control.Hide();
+        internal static ContactFieldDescriptor GetContactFieldDescriptor(ContactManager manager, string name, FieldNameType nameType) => manager.GetContactFieldDescriptor(name, nameType);
+        internal static StreamWriter CreateStreamWriter(string path) => new StreamWriter(path);
+        internal static void WriteTextLine(TextWriter writer, string text) => writer.WriteLine(text);
+        internal static string GetFieldTableName(Act.Framework.ComponentModel.DBFieldDescriptor descriptor) => descriptor.TableName;
+        internal static string GetFieldColumnName(Act.Framework.ComponentModel.DBFieldDescriptor descriptor) => descriptor.ColumnName;
+        internal static FieldDataType GetActFieldType(Act.Framework.ComponentModel.DBFieldDescriptor descriptor) => descriptor.ACTFieldType;
         /// <summary>
         /// string.Concat treats null elements as empty: { "a", null, "b" } gives "ab".
         /// </summary>
-        internal static string ConcatAll(string[] e) => string.Concat(e);
-        internal static void FlushWriter(TextWriter e) => e.Flush();
-        internal static string FormatText(string e, object s) => string.Format(e, s);
-        internal static DataTable ReadCsvToEnd(CsvReader e, bool s) => e.ReadToEnd(s);
+        internal static string ConcatAll(string[] values) => string.Concat(values);
+        internal static void FlushWriter(TextWriter writer) => writer.Flush();
+        internal static string FormatText(string format, object arg0) => string.Format(format, arg0);
+        internal static DataTable ReadCsvToEnd(CsvReader reader, bool hasHeaders) => reader.ReadToEnd(hasHeaders);
         /// <summary>
         /// The record counter is a ulong, so narrowing it to int needs a range check.
         /// </summary>
-        internal static ulong GetCurrentRecord(DataStreams.Common.ReaderBase e) => e.CurrentRecord;
+        internal static ulong GetCurrentRecord(DataStreams.Common.ReaderBase reader) => reader.CurrentRecord;
         /// <summary>
         /// ToLower uses the current culture, with the same Turkish "I" caveat as ToUpperText.
         /// </summary>
-        internal static string ToLowerText(string e) => e.ToLower();
-        internal static Act.Framework.ComparisonFilterCriteria CreateComparisonCriteria(System.ComponentModel.PropertyDescriptor e, Act.Framework.ComparisonFilterCriteria.Operation s, object x) => new Act.Framework.ComparisonFilterCriteria(e, s, x);
-        internal static ContactList GetFilteredContacts(ContactManager e, Act.Shared.Collections.SortCriteria[] s, IFilterCriteria[] x) => e.GetContacts(s, x);
-        internal static Contact GetContactAt(ContactList e, int s) => e[s];
-        internal static MutableEntity.FieldCollection GetEntityFields(MutableEntity e) => e.Fields;
+        internal static string ToLowerText(string text) => text.ToLower();
+        internal static Act.Framework.ComparisonFilterCriteria CreateComparisonCriteria(System.ComponentModel.PropertyDescriptor property, Act.Framework.ComparisonFilterCriteria.Operation operation, object value) => new Act.Framework.ComparisonFilterCriteria(property, operation, value);
+        internal static ContactList GetFilteredContacts(ContactManager manager, Act.Shared.Collections.SortCriteria[] sorts, IFilterCriteria[] filters) => manager.GetContacts(sorts, filters);
+        internal static Contact GetContactAt(ContactList list, int index) => list[index];
+        internal static MutableEntity.FieldCollection GetEntityFields(MutableEntity entity) => entity.Fields;
         /// <summary>
         /// This only assigns the field through the indexer. UpdateEntity is the separate call that
         /// runs Update on the entity.
         /// </summary>
-        internal static void SetFieldValue(MutableEntity.FieldCollection e, string s, FieldNameType x, object @as) => e[s, x] = @as;
-        internal static void UpdateEntity(MutableEntity e) => e.Update();
-        internal static string ConcatFour(string e, string s, string x, string @as) => e + s + x + @as;
-        internal static void CloseWriter(TextWriter e) => e.Close();
-        internal static EventLog CreateEventLog(string e) => new EventLog(e);
-        internal static void SetEventLogSource(EventLog e, string s) => e.Source = s;
+        internal static void SetFieldValue(MutableEntity.FieldCollection fields, string name, FieldNameType nameType, object value) => fields[name, nameType] = value;
+        internal static void UpdateEntity(MutableEntity entity) => entity.Update();
+        internal static string ConcatFour(string first, string second, string third, string fourth) => first + second + third + fourth;
+        internal static void CloseWriter(TextWriter writer) => writer.Close();
+        internal static EventLog CreateEventLog(string logName) => new EventLog(logName);
+        internal static void SetEventLogSource(EventLog eventLog, string source) => eventLog.Source = source;
         /// <summary>
         /// The event ID must be within 0 to 65535, or ArgumentException is thrown. Writing under a
         /// source that is not registered tries to create it, which needs administrator rights.
         /// </summary>
-        internal static void WriteEventLogEntry(EventLog e, string s, EventLogEntryType x, int @as) => e.WriteEntry(s, x, @as);
-        internal static int GetTextLength(string e) => e.Length;
-        internal static void SetControlEnabled(Control e, bool s) => e.Enabled = s;
+        internal static void WriteEventLogEntry(EventLog eventLog, string message, EventLogEntryType entryType, int eventID) => eventLog.WriteEntry(message, entryType, eventID);
+        internal static int GetTextLength(string text) => text.Length;
+        internal static void SetControlEnabled(Control control, bool enabled) => control.Enabled = enabled;
         /// <summary>
         /// The extension keeps its dot and its case: "Book.XLSX" gives ".XLSX", which
         /// TextEquals(".xlsx") rejects because == is ordinal.
         /// </summary>
-        internal static string GetFileExtension(string e) => Path.GetExtension(e);
-        internal static DataStreams.Xls.XlsReader CreateXlsReader(string e) => new DataStreams.Xls.XlsReader(e);
-        internal static DataStreams.Xlsx.XlsxReader CreateXlsxReader(string e) => new DataStreams.Xlsx.XlsxReader(e);
-        internal static string ExecuteNonQuery(Keystroke.SQLFunctions.SQLFunctions e, string s) => e.ExecuteNonQuerySQLStatement(s);
-        internal static PreferencesManager GetPreferencesManager(ActFramework e) => e.Preferences;
-        internal static UserPreferencesDB GetUserPreferencesDB(PreferencesManager e) => e.UserPreferencesDB;
-        internal static bool SetGlobalPreference(UserPreferencesDB e, string s, string x) => e.SetUpdateGlobalPreferences(s, x);
-        internal static object GetDBPreference(UserPreferencesDB e, string s) => e.GetDBPreference(s);
-        internal static Act.Framework.Activities.ActivityRecurDay GetRecurDay(ActivityRecurSpec e) => e.Day;
-        internal static int GetDayAsInt(Act.Framework.Activities.ActivityRecurDay e) => e.DayAsInt;
-        internal static Act.Framework.Activities.ActivityRecurModifier GetRecurModifier(ActivityRecurSpec e) => e.Modifier;
+        internal static string GetFileExtension(string path) => Path.GetExtension(path);
+        internal static DataStreams.Xls.XlsReader CreateXlsReader(string fileName) => new DataStreams.Xls.XlsReader(fileName);
+        internal static DataStreams.Xlsx.XlsxReader CreateXlsxReader(string fileName) => new DataStreams.Xlsx.XlsxReader(fileName);
+        internal static string ExecuteNonQuery(Keystroke.SQLFunctions.SQLFunctions sqlFunctions, string statement) => sqlFunctions.ExecuteNonQuerySQLStatement(statement);
+        internal static PreferencesManager GetPreferencesManager(ActFramework framework) => framework.Preferences;
+        internal static UserPreferencesDB GetUserPreferencesDB(PreferencesManager preferences) => preferences.UserPreferencesDB;
+        internal static bool SetGlobalPreference(UserPreferencesDB preferencesDB, string name, string value) => preferencesDB.SetUpdateGlobalPreferences(name, value);
+        internal static object GetDBPreference(UserPreferencesDB preferencesDB, string name) => preferencesDB.GetDBPreference(name);
+        internal static Act.Framework.Activities.ActivityRecurDay GetRecurDay(ActivityRecurSpec recurSpec) => recurSpec.Day;
+        internal static int GetDayAsInt(Act.Framework.Activities.ActivityRecurDay recurDay) => recurDay.DayAsInt;
+        internal static Act.Framework.Activities.ActivityRecurModifier GetRecurModifier(ActivityRecurSpec recurSpec) => recurSpec.Modifier;
         internal static ArrayList CreateArrayList() => new ArrayList();
-        internal static int GetRecurMonth(ActivityRecurSpec e) => e.Month;
-        internal static string FormatText(string e, object[] s) => string.Format(e, s);
-        internal static Act.Framework.Activities.ActivityRecurPeriod GetRecurPeriod(ActivityRecurSpec e) => e.Period;
-        internal static int GetRecurFrequency(ActivityRecurSpec e) => e.Frequency;
-        internal static int AddToArrayList(ArrayList e, object s) => e.Add(s);
-        internal static string FormatText(string e, object s, object x, object @as) => string.Format(e, s, x, @as);
+        internal static int GetRecurMonth(ActivityRecurSpec recurSpec) => recurSpec.Month;
+        internal static string FormatText(string format, object[] args) => string.Format(format, args);
+        internal static Act.Framework.Activities.ActivityRecurPeriod GetRecurPeriod(ActivityRecurSpec recurSpec) => recurSpec.Period;
+        internal static int GetRecurFrequency(ActivityRecurSpec recurSpec) => recurSpec.Frequency;
+        internal static int AddToArrayList(ArrayList list, object value) => list.Add(value);
+        internal static string FormatText(string format, object arg0, object arg1, object arg2) => string.Format(format, arg0, arg1, arg2);
         /// <summary>
         /// Throws InvalidCastException if any element is not of the given type.
         /// </summary>
-        internal static Array ArrayListToArray(ArrayList e, Type s) => e.ToArray(s);
+        internal static Array ArrayListToArray(ArrayList list, Type type) => list.ToArray(type);
         /// <summary>
         /// Throws ArgumentException when the value's type differs from the enum's underlying type.
         /// Combined flag values count as not defined.
         /// </summary>
-        internal static bool IsEnumDefined(Type e, object s) => Enum.IsDefined(e, s);
-        internal static DatabaseManager GetDatabaseManager(ActFramework e) => e.Database;
+        internal static bool IsEnumDefined(Type enumType, object value) => Enum.IsDefined(enumType, value);
+        internal static DatabaseManager GetDatabaseManager(ActFramework framework) => framework.Database;
         /// <summary>
         /// Removing a handler that was never attached does nothing.
         /// </summary>
-        internal static void RemoveAfterDatabaseLockHandler(DatabaseManager e, DatabaseLockHandler s) => e.AfterDatabaseLock -= s;
+        internal static void RemoveAfterDatabaseLockHandler(DatabaseManager database, DatabaseLockHandler handler) => database.AfterDatabaseLock -= handler;
         /// <summary>
         /// Returns null for a root path such as @"C:\".
         /// </summary>
-        internal static string GetDirectoryName(string e) => Path.GetDirectoryName(e);
-        internal static CsvReader.UserSettings GetCsvSettings(CsvReader e) => e.Settings;
-        internal static void SetCsvDelimiter(CsvReader.UserSettings e, char s) => e.Delimiter = s;
-        internal static DataReturn GetSqlTable(Keystroke.SQLFunctions.SQLFunctions e, string s) => e.GetTable(s);
-        internal static DataTable GetDataTable(DataReturn e) => e.DataTable;
-        internal static CompanyManager GetCompanyManager(ActFramework e) => e.Companies;
-        internal static CompanyList GetCompaniesByID(CompanyManager e, Act.Shared.Collections.SortCriteria[] s, Guid[] x) => e.GetCompaniesByID(s, x);
-        internal static Company GetCompanyAt(CompanyList e, int s) => e[s];
-        internal static void SetAccessType(MutableEntity e, AccessType s) => e.AccessType = s;
-        internal static ContactList GetContactsByID(ContactManager e, Act.Shared.Collections.SortCriteria[] s, Guid[] x) => e.GetContactsByID(s, x);
-        internal static GroupManager GetGroupManager(ActFramework e) => e.Groups;
-        internal static GroupList GetGroupsByID(GroupManager e, Act.Shared.Collections.SortCriteria[] s, Guid[] x) => e.GetGroupsByID(s, x);
-        internal static Group GetGroupAt(GroupList e, int s) => e[s];
-        internal static OpportunityManager GetOpportunityManager(ActFramework e) => e.Opportunities;
-        internal static OpportunityList GetOpportunitiesByID(OpportunityManager e, Act.Shared.Collections.SortCriteria[] s, Guid[] x) => e.GetOpportunitiesByID(s, x);
-        internal static Opportunity GetOpportunityAt(OpportunityList e, int s) => e[s];
+        internal static string GetDirectoryName(string path) => Path.GetDirectoryName(path);
+        internal static CsvReader.UserSettings GetCsvSettings(CsvReader reader) => reader.Settings;
+        internal static void SetCsvDelimiter(CsvReader.UserSettings settings, char delimiter) => settings.Delimiter = delimiter;
+        internal static DataReturn GetSqlTable(Keystroke.SQLFunctions.SQLFunctions sqlFunctions, string statement) => sqlFunctions.GetTable(statement);
+        internal static DataTable GetDataTable(DataReturn dataReturn) => dataReturn.DataTable;
+        internal static CompanyManager GetCompanyManager(ActFramework framework) => framework.Companies;
+        internal static CompanyList GetCompaniesByID(CompanyManager manager, Act.Shared.Collections.SortCriteria[] sorts, Guid[] ids) => manager.GetCompaniesByID(sorts, ids);
+        internal static Company GetCompanyAt(CompanyList list, int index) => list[index];
+        internal static void SetAccessType(MutableEntity entity, AccessType accessType) => entity.AccessType = accessType;
+        internal static ContactList GetContactsByID(ContactManager manager, Act.Shared.Collections.SortCriteria[] sorts, Guid[] ids) => manager.GetContactsByID(sorts, ids);
+        internal static GroupManager GetGroupManager(ActFramework framework) => framework.Groups;
+        internal static GroupList GetGroupsByID(GroupManager manager, Act.Shared.Collections.SortCriteria[] sorts, Guid[] ids) => manager.GetGroupsByID(sorts, ids);
+        internal static Group GetGroupAt(GroupList list, int index) => list[index];
+        internal static OpportunityManager GetOpportunityManager(ActFramework framework) => framework.Opportunities;
+        internal static OpportunityList GetOpportunitiesByID(OpportunityManager manager, Act.Shared.Collections.SortCriteria[] sorts, Guid[] ids) => manager.GetOpportunitiesByID(sorts, ids);
+        internal static Opportunity GetOpportunityAt(OpportunityList list, int index) => list[index];
         internal static string GetTempPath() => Path.GetTempPath();
         /// <summary>
         /// With AllDirectories, one unreadable subfolder throws UnauthorizedAccessException and no
         /// list is returned for the whole tree.
         /// </summary>
-        internal static string[] GetFilesRecursive(string e, string s, SearchOption x) => Directory.GetFiles(e, s, x);
-        internal static FileInfo CreateFileInfo(string e) => new FileInfo(e);
+        internal static string[] GetFilesRecursive(string path, string searchPattern, SearchOption searchOption) => Directory.GetFiles(path, searchPattern, searchOption);
+        internal static FileInfo CreateFileInfo(string fileName) => new FileInfo(fileName);
         /// <summary>
         /// For a FileInfo, Delete on a file that is not there returns without error.
         /// </summary>
-        internal static void DeleteFileSystemInfo(FileSystemInfo e) => e.Delete();
-        internal static DevExpress.XtraTab.XtraTabPage GetChangedPage(DevExpress.XtraTab.TabPageChangedEventArgs e) => e.Page;
-        internal static string GetControlName(Control e) => e.Name;
+        internal static void DeleteFileSystemInfo(FileSystemInfo info) => info.Delete();
+        internal static DevExpress.XtraTab.XtraTabPage GetChangedPage(DevExpress.XtraTab.TabPageChangedEventArgs args) => args.Page;
+        internal static string GetControlName(Control control) => control.Name;
         internal static SaveFileDialog CreateSaveFileDialog() => new SaveFileDialog();
-        internal static void BackupDatabase(ActFramework e, string s, string x, Act.Framework.SupplementalFiles.CompressionType @as, Act.Framework.SupplementalFiles.SupplementalFileManager.ProgressEventHandler by, DatabaseBackupType @do) => e.BackupDatabase(s, x, @as, by, @do);
-        internal static ContactList GetAllContacts(ContactManager e, Act.Shared.Collections.SortCriteria[] s) => e.GetContacts(s);
-        internal static IEnumerator GetDataListEnumerator(DataList e) => e.GetEnumerator();
-        internal static Guid GetEntityID(Entity e) => e.ID;
-        internal static object GetFieldValue(MutableEntity.FieldCollection e, string s, FieldNameType x) => e[s, x];
-        internal static void SetInitialDirectory(FileDialog e, string s) => e.InitialDirectory = s;
-        internal static void SetCsvSafetySwitch(CsvReader.UserSettings e, bool s) => e.SafetySwitch = s;
-        internal static string[] GetCsvHeaders(CsvReader e) => e.Headers;
-        internal static DataTable ReadCsvToEnd(CsvReader e) => e.ReadToEnd();
+        internal static void BackupDatabase(ActFramework framework, string fileName, string password, Act.Framework.SupplementalFiles.CompressionType compression, Act.Framework.SupplementalFiles.SupplementalFileManager.ProgressEventHandler progress, DatabaseBackupType backupType) => framework.BackupDatabase(fileName, password, compression, progress, backupType);
+        internal static ContactList GetAllContacts(ContactManager manager, Act.Shared.Collections.SortCriteria[] sorts) => manager.GetContacts(sorts);
+        internal static IEnumerator GetDataListEnumerator(DataList list) => list.GetEnumerator();
+        internal static Guid GetEntityID(Entity entity) => entity.ID;
+        internal static object GetFieldValue(MutableEntity.FieldCollection fields, string name, FieldNameType nameType) => fields[name, nameType];
+        internal static void SetInitialDirectory(FileDialog dialog, string directory) => dialog.InitialDirectory = directory;
+        internal static void SetCsvSafetySwitch(CsvReader.UserSettings settings, bool safetySwitch) => settings.SafetySwitch = safetySwitch;
+        internal static string[] GetCsvHeaders(CsvReader reader) => reader.Headers;
+        internal static DataTable ReadCsvToEnd(CsvReader reader) => reader.ReadToEnd();
         internal static RichTextBox CreateRichTextBox() => new RichTextBox();
         /// <summary>
         /// File.Move throws IOException if the destination already exists, and it does not
         /// overwrite.
         /// </summary>
-        internal static void MoveFile(string e, string s) => File.Move(e, s);
-        internal static CsvWriter CreateCsvWriter(string e) => new CsvWriter(e);
-        internal static void WriteCsvRecord(CsvWriter e, string[] s) => e.WriteRecord(s);
-        internal static string[] GetRecordValues(DataStreams.Common.ReaderBase e) => e.Values;
+        internal static void MoveFile(string sourceFileName, string destFileName) => File.Move(sourceFileName, destFileName);
+        internal static CsvWriter CreateCsvWriter(string fileName) => new CsvWriter(fileName);
+        internal static void WriteCsvRecord(CsvWriter writer, string[] values) => writer.WriteRecord(values);
+        internal static string[] GetRecordValues(DataStreams.Common.ReaderBase reader) => reader.Values;
         /// <summary>
         /// StartsWith(string) compares by the current culture, like TextEndsWith.
         /// </summary>
-        internal static bool TextStartsWith(string e, string s) => e.StartsWith(s);
-        internal static void SetRtf(RichTextBox e, string s) => e.Rtf = s;
-        internal static void CloseCsvWriter(DataStreams.Common.WriterBase e) => e.Close();
+        internal static bool TextStartsWith(string text, string value) => text.StartsWith(value);
+        internal static void SetRtf(RichTextBox richTextBox, string rtf) => richTextBox.Rtf = rtf;
+        internal static void CloseCsvWriter(DataStreams.Common.WriterBase writer) => writer.Close();
         /// <summary>
         /// The pattern is a regular expression, so literal characters such as "." or "(" must be
         /// escaped.
         /// </summary>
-        internal static string RegexReplace(string e, string s, string x) => System.Text.RegularExpressions.Regex.Replace(e, s, x);
-        internal static string RegexReplace(string e, string s, string x, System.Text.RegularExpressions.RegexOptions @as) => System.Text.RegularExpressions.Regex.Replace(e, s, x, @as);
-        internal static StringBuilder CreateStringBuilder(string e) => new StringBuilder(e);
+        internal static string RegexReplace(string input, string pattern, string replacement) => System.Text.RegularExpressions.Regex.Replace(input, pattern, replacement);
+        internal static string RegexReplace(string input, string pattern, string replacement, System.Text.RegularExpressions.RegexOptions options) => System.Text.RegularExpressions.Regex.Replace(input, pattern, replacement, options);
+        internal static StringBuilder CreateStringBuilder(string value) => new StringBuilder(value);
         /// <summary>
         /// StringBuilder.Replace changes the builder in place and returns the same instance.
         /// </summary>
-        internal static StringBuilder ReplaceInBuilder(StringBuilder e, string s, string x) => e.Replace(s, x);
+        internal static StringBuilder ReplaceInBuilder(StringBuilder builder, string oldValue, string newValue) => builder.Replace(oldValue, newValue);
         internal static Hashtable CreateHashtable() => new Hashtable();
-        internal static string[] GetFiles(string e, string s) => Directory.GetFiles(e, s);
-        internal static string GetFileName(string e) => Path.GetFileName(e);
+        internal static string[] GetFiles(string path, string searchPattern) => Directory.GetFiles(path, searchPattern);
+        internal static string GetFileName(string path) => Path.GetFileName(path);
         /// <summary>
         /// Empty pieces are kept unless RemoveEmptyEntries is passed: "a,,b" split on "," gives
         /// three items.
         /// </summary>
-        internal static string[] SplitText(string e, string[] s, StringSplitOptions x) => e.Split(s, x);
+        internal static string[] SplitText(string text, string[] separators, StringSplitOptions options) => text.Split(separators, options);
         internal static StringBuilder CreateStringBuilder() => new StringBuilder();
-        internal static StringBuilder AppendText(StringBuilder e, string s) => e.Append(s);
+        internal static StringBuilder AppendText(StringBuilder builder, string text) => builder.Append(text);
         /// <summary>
         /// Throws ArgumentOutOfRangeException when start plus length passes the end:
         /// SubstringOf("abc", 1, 3) throws.
         /// </summary>
-        internal static string SubstringOf(string e, int s, int x) => e.Substring(s, x);
+        internal static string SubstringOf(string text, int startIndex, int length) => text.Substring(startIndex, length);
         /// <summary>
         /// Image.FromFile keeps the file locked until the returned Image is disposed, so the file
         /// cannot be moved or deleted before then.
         /// </summary>
-        internal static Image LoadImage(string e) => Image.FromFile(e);
-        internal static bool HashtableContainsKey(Hashtable e, object s) => e.ContainsKey(s);
+        internal static Image LoadImage(string fileName) => Image.FromFile(fileName);
+        internal static bool HashtableContainsKey(Hashtable table, object key) => table.ContainsKey(key);
         /// <summary>
         /// A Hashtable returns null for a missing key rather than throwing, so null cannot tell
         /// "absent" from "stored null".
         /// </summary>
-        internal static object GetHashtableValue(Hashtable e, object s) => e[s];
+        internal static object GetHashtableValue(Hashtable table, object key) => table[key];
         /// <summary>
         /// Adding or removing entries while this enumerator is in use makes the next MoveNext throw
         /// InvalidOperationException.
         /// </summary>
-        internal static System.Collections.IDictionaryEnumerator GetHashtableEnumerator(Hashtable e) => e.GetEnumerator();
-        internal static void ResetEnumerator(IEnumerator e) => e.Reset();
-        internal static int GetHashtableCount(Hashtable e) => e.Count;
-        internal static object GetEntryKey(System.Collections.IDictionaryEnumerator e) => e.Key;
-        internal static object GetEntryValue(System.Collections.IDictionaryEnumerator e) => e.Value;
+        internal static System.Collections.IDictionaryEnumerator GetHashtableEnumerator(Hashtable table) => table.GetEnumerator();
+        internal static void ResetEnumerator(IEnumerator enumerator) => enumerator.Reset();
+        internal static int GetHashtableCount(Hashtable table) => table.Count;
+        internal static object GetEntryKey(System.Collections.IDictionaryEnumerator enumerator) => enumerator.Key;
+        internal static object GetEntryValue(System.Collections.IDictionaryEnumerator enumerator) => enumerator.Value;
         internal static SqlCommand CreateSqlCommand() => new SqlCommand();
-        internal static void SetCommandText(System.Data.Common.DbCommand e, string s) => e.CommandText = s;
-        internal static SqlParameterCollection GetSqlParameters(SqlCommand e) => e.Parameters;
+        internal static void SetCommandText(System.Data.Common.DbCommand command, string text) => command.CommandText = text;
+        internal static SqlParameterCollection GetSqlParameters(SqlCommand command) => command.Parameters;
         /// <summary>
         /// AddWithValue infers the SQL type from the runtime value. A null value must be passed as
         /// DBNull.Value for the parameter to be sent.
         /// </summary>
-        internal static SqlParameter AddParameterWithValue(SqlParameterCollection e, string s, object x) => e.AddWithValue(s, x);
-        internal static string ExecuteNonQuery(Keystroke.SQLFunctions.SQLFunctions e, SqlCommand s) => e.ExecuteNonQuerySQLStatement(s);
+        internal static SqlParameter AddParameterWithValue(SqlParameterCollection parameters, string name, object value) => parameters.AddWithValue(name, value);
+        internal static string ExecuteNonQuery(Keystroke.SQLFunctions.SQLFunctions sqlFunctions, SqlCommand command) => sqlFunctions.ExecuteNonQuerySQLStatement(command);
         /// <summary>
         /// If the second path is rooted, the first is dropped: CombinePath(@"C:\a", @"D:\b") gives
         /// @"D:\b".
         /// </summary>
-        internal static string CombinePath(string e, string s) => Path.Combine(e, s);
+        internal static string CombinePath(string path1, string path2) => Path.Combine(path1, path2);
         internal static System.ComponentModel.Container CreateContainer() => new System.ComponentModel.Container();
-        internal static System.ComponentModel.ComponentResourceManager CreateResourceManager(Type e) => new System.ComponentModel.ComponentResourceManager(e);
+        internal static System.ComponentModel.ComponentResourceManager CreateResourceManager(Type type) => new System.ComponentModel.ComponentResourceManager(type);
         internal static DevExpress.XtraEditors.PanelControl CreatePanelControl() => new DevExpress.XtraEditors.PanelControl();
         internal static DevExpress.XtraEditors.PictureEdit CreatePictureEdit() => new DevExpress.XtraEditors.PictureEdit();
         internal static DevExpress.XtraEditors.SimpleButton CreateSimpleButton() => new DevExpress.XtraEditors.SimpleButton();
@@ -398,50 +398,50 @@ namespace EVLEVAN.DataBoss.Forms
         internal static DevExpress.XtraEditors.SpinEdit CreateSpinEdit() => new DevExpress.XtraEditors.SpinEdit();
         internal static TextBox CreateTextBox() => new TextBox();
         internal static DevExpress.XtraEditors.HyperlinkLabelControl CreateHyperlinkLabel() => new DevExpress.XtraEditors.HyperlinkLabelControl();
-        internal static DevExpress.LookAndFeel.DefaultLookAndFeel CreateDefaultLookAndFeel(System.ComponentModel.IContainer e) => new DevExpress.LookAndFeel.DefaultLookAndFeel(e);
-        internal static void BeginInitialize(System.ComponentModel.ISupportInitialize e) => e.BeginInit();
+        internal static DevExpress.LookAndFeel.DefaultLookAndFeel CreateDefaultLookAndFeel(System.ComponentModel.IContainer container) => new DevExpress.LookAndFeel.DefaultLookAndFeel(container);
+        internal static void BeginInitialize(System.ComponentModel.ISupportInitialize target) => target.BeginInit();
         /// <summary>
         /// Layout stays suspended until ResumeLayout is called on the same control.
         /// </summary>
-        internal static void SuspendControlLayout(Control e) => e.SuspendLayout();
-        internal static DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit GetPictureEditProperties(DevExpress.XtraEditors.PictureEdit e) => e.Properties;
-        internal static DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit GetCheckEditProperties(DevExpress.XtraEditors.CheckEdit e) => e.Properties;
-        internal static DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit GetButtonEditProperties(DevExpress.XtraEditors.ButtonEdit e) => e.Properties;
-        internal static DevExpress.XtraEditors.Repository.RepositoryItemTextEdit GetTextEditProperties(DevExpress.XtraEditors.TextEdit e) => e.Properties;
-        internal static DevExpress.XtraEditors.Repository.RepositoryItemSpinEdit GetSpinEditProperties(DevExpress.XtraEditors.SpinEdit e) => e.Properties;
-        internal static void SuspendFormLayout(DevExpress.XtraEditors.XtraForm e) => e.SuspendLayout();
-        internal static DevExpress.Utils.AppearanceObject GetAppearance(DevExpress.XtraEditors.XtraScrollableControl e) => e.Appearance;
-        internal static void SetAppearanceBackColor(DevExpress.Utils.AppearanceObject e, Color s) => e.BackColor = s;
-        internal static DevExpress.Utils.AppearanceOptions GetAppearanceOptions(DevExpress.Utils.AppearanceObject e) => e.Options;
+        internal static void SuspendControlLayout(Control control) => control.SuspendLayout();
+        internal static DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit GetPictureEditProperties(DevExpress.XtraEditors.PictureEdit pictureEdit) => pictureEdit.Properties;
+        internal static DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit GetCheckEditProperties(DevExpress.XtraEditors.CheckEdit checkEdit) => checkEdit.Properties;
+        internal static DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit GetButtonEditProperties(DevExpress.XtraEditors.ButtonEdit buttonEdit) => buttonEdit.Properties;
+        internal static DevExpress.XtraEditors.Repository.RepositoryItemTextEdit GetTextEditProperties(DevExpress.XtraEditors.TextEdit textEdit) => textEdit.Properties;
+        internal static DevExpress.XtraEditors.Repository.RepositoryItemSpinEdit GetSpinEditProperties(DevExpress.XtraEditors.SpinEdit spinEdit) => spinEdit.Properties;
+        internal static void SuspendFormLayout(DevExpress.XtraEditors.XtraForm form) => form.SuspendLayout();
+        internal static DevExpress.Utils.AppearanceObject GetAppearance(DevExpress.XtraEditors.XtraScrollableControl control) => control.Appearance;
+        internal static void SetAppearanceBackColor(DevExpress.Utils.AppearanceObject appearance, Color color) => appearance.BackColor = color;
+        internal static DevExpress.Utils.AppearanceOptions GetAppearanceOptions(DevExpress.Utils.AppearanceObject appearance) => appearance.Options;
         /// <summary>
         /// DevExpress applies the appearance BackColor only while UseBackColor is true.
         /// </summary>
-        internal static void SetUseBackColor(DevExpress.Utils.AppearanceOptions e, bool s) => e.UseBackColor = s;
-        internal static void SetPanelBorderStyle(DevExpress.XtraEditors.PanelControl e, DevExpress.XtraEditors.Controls.BorderStyles s) => e.BorderStyle = s;
-        internal static Control.ControlCollection GetControls(Control e) => e.Controls;
-        internal static void AddControl(Control.ControlCollection e, Control s) => e.Add(s);
-        internal static void SetDock(Control e, DockStyle s) => e.Dock = s;
-        internal static void SetLocation(Control e, Point s) => e.Location = s;
-        internal static DevExpress.LookAndFeel.Helpers.ContainerUserLookAndFeel GetLookAndFeel(DevExpress.XtraEditors.XtraScrollableControl e) => e.LookAndFeel;
-        internal static void SetLookAndFeelStyle(DevExpress.LookAndFeel.UserLookAndFeel e, DevExpress.LookAndFeel.LookAndFeelStyle s) => e.Style = s;
+        internal static void SetUseBackColor(DevExpress.Utils.AppearanceOptions options, bool value) => options.UseBackColor = value;
+        internal static void SetPanelBorderStyle(DevExpress.XtraEditors.PanelControl panel, DevExpress.XtraEditors.Controls.BorderStyles borderStyle) => panel.BorderStyle = borderStyle;
+        internal static Control.ControlCollection GetControls(Control control) => control.Controls;
+        internal static void AddControl(Control.ControlCollection controls, Control control) => controls.Add(control);
+        internal static void SetDock(Control control, DockStyle dock) => control.Dock = dock;
+        internal static void SetLocation(Control control, Point location) => control.Location = location;
+        internal static DevExpress.LookAndFeel.Helpers.ContainerUserLookAndFeel GetLookAndFeel(DevExpress.XtraEditors.XtraScrollableControl control) => control.LookAndFeel;
+        internal static void SetLookAndFeelStyle(DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel, DevExpress.LookAndFeel.LookAndFeelStyle style) => lookAndFeel.Style = style;
         /// <summary>
         /// A Style set on the look-and-feel takes effect only while UseDefaultLookAndFeel is false.
         /// </summary>
-        internal static void SetUseDefaultLookAndFeel(DevExpress.LookAndFeel.UserLookAndFeel e, bool s) => e.UseDefaultLookAndFeel = s;
-        internal static void SetControlName(Control e, string s) => e.Name = s;
-        internal static void SetControlSize(Control e, System.Drawing.Size s) => e.Size = s;
-        internal static void SetTabIndex(Control e, int s) => e.TabIndex = s;
-        internal static object GetResourceObject(System.Resources.ResourceManager e, string s) => e.GetObject(s);
-        internal static void SetEditValue(DevExpress.XtraEditors.BaseEdit e, object s) => e.EditValue = s;
-        internal static void SetRepositoryBorderStyle(DevExpress.XtraEditors.Repository.RepositoryItem e, DevExpress.XtraEditors.Controls.BorderStyles s) => e.BorderStyle = s;
-        internal static void SetShowCameraMenuItem(DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit e, DevExpress.XtraEditors.Controls.CameraMenuItemVisibility s) => e.ShowCameraMenuItem = s;
-        internal static void AddClickHandler(Control e, EventHandler s) => e.Click += s;
-        internal static void SetAnchor(Control e, AnchorStyles s) => e.Anchor = s;
-        internal static void SetSelectedTabPage(DevExpress.XtraTab.XtraTabControl e, DevExpress.XtraTab.XtraTabPage s) => e.SelectedTabPage = s;
-        internal static DevExpress.XtraTab.XtraTabPageCollection GetTabPages(DevExpress.XtraTab.XtraTabControl e) => e.TabPages;
-        internal static void AddTabPages(DevExpress.XtraTab.XtraTabPageCollection e, DevExpress.XtraTab.XtraTabPage[] s) => e.AddRange(s);
-        internal static void AddSelectedPageChangedHandler(DevExpress.XtraTab.XtraTabControl e, DevExpress.XtraTab.TabPageChangedEventHandler s) => e.SelectedPageChanged += s;
-        internal static void SetTabPageSize(DevExpress.XtraTab.XtraTabPage e, System.Drawing.Size s) => e.Size = s;
-        internal static void SetCheckCaption(DevExpress.XtraEditors.Repository.BaseRepositoryItemCheckEdit e, string s) => e.Caption = s;
+        internal static void SetUseDefaultLookAndFeel(DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel, bool value) => lookAndFeel.UseDefaultLookAndFeel = value;
+        internal static void SetControlName(Control control, string name) => control.Name = name;
+        internal static void SetControlSize(Control control, System.Drawing.Size size) => control.Size = size;
+        internal static void SetTabIndex(Control control, int tabIndex) => control.TabIndex = tabIndex;
+        internal static object GetResourceObject(System.Resources.ResourceManager resources, string name) => resources.GetObject(name);
+        internal static void SetEditValue(DevExpress.XtraEditors.BaseEdit edit, object value) => edit.EditValue = value;
+        internal static void SetRepositoryBorderStyle(DevExpress.XtraEditors.Repository.RepositoryItem item, DevExpress.XtraEditors.Controls.BorderStyles borderStyle) => item.BorderStyle = borderStyle;
+        internal static void SetShowCameraMenuItem(DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit item, DevExpress.XtraEditors.Controls.CameraMenuItemVisibility visibility) => item.ShowCameraMenuItem = visibility;
+        internal static void AddClickHandler(Control control, EventHandler handler) => control.Click += handler;
+        internal static void SetAnchor(Control control, AnchorStyles anchor) => control.Anchor = anchor;
+        internal static void SetSelectedTabPage(DevExpress.XtraTab.XtraTabControl tabControl, DevExpress.XtraTab.XtraTabPage page) => tabControl.SelectedTabPage = page;
+        internal static DevExpress.XtraTab.XtraTabPageCollection GetTabPages(DevExpress.XtraTab.XtraTabControl tabControl) => tabControl.TabPages;
+        internal static void AddTabPages(DevExpress.XtraTab.XtraTabPageCollection pages, DevExpress.XtraTab.XtraTabPage[] items) => pages.AddRange(items);
+        internal static void AddSelectedPageChangedHandler(DevExpress.XtraTab.XtraTabControl tabControl, DevExpress.XtraTab.TabPageChangedEventHandler handler) => tabControl.SelectedPageChanged += handler;
+        internal static void SetTabPageSize(DevExpress.XtraTab.XtraTabPage page, System.Drawing.Size size) => page.Size = size;
+        internal static void SetCheckCaption(DevExpress.XtraEditors.Repository.BaseRepositoryItemCheckEdit item, string caption) => item.Caption = caption;
     }
 }
