@@ -209,7 +209,7 @@ namespace EVLEVAN.DataBoss.Forms
 
 				// The sorted list is only for display in the picker. headers keeps file order,
 				// because the column index is found in it.
-				var sortedhheaders = headers
+				var sortedHeaders = headers
 						.OrderBy(x => x)
 						.ToList();
 
@@ -220,7 +220,7 @@ namespace EVLEVAN.DataBoss.Forms
 				ulong recordCount = csvData.CurrentRecord;
 				csvData.Close();
 
-				FieldPicker fpicker = new FieldPicker(sortedhheaders, "Select Bio/Code(X) fields that may have RTF or HTML codes");
+				FieldPicker fpicker = new FieldPicker(sortedHeaders, "Select Bio/Code(X) fields that may have RTF or HTML codes");
 				if (fpicker.ShowDialog() == DialogResult.Cancel)
 				{
 					fpicker.Dispose();
@@ -230,9 +230,9 @@ namespace EVLEVAN.DataBoss.Forms
 				string selectedAlias = fpicker.SelectedAlias;
 				fpicker.Dispose();
 
-				// count ends as the index of the selected column, or stays -1 if no header
+				// columnIndex ends as the index of the selected column, or stays -1 if no header
 				// matches. j always equals i here.
-				int count = -1;
+				int columnIndex = -1;
 				int j = 0;
 				int i;
 
@@ -244,12 +244,12 @@ namespace EVLEVAN.DataBoss.Forms
 				{
 					if (headers[i] == selectedAlias)
 					{
-						count = j;
+						columnIndex = j;
 						break;
 					}
 					j += 1;
 				}
-				if (count >= 0)
+				if (columnIndex >= 0)
 				{
 					RichTextBox richTextBox = new RichTextBox();
 					ProgressForm progform = new ProgressForm();
@@ -279,17 +279,17 @@ namespace EVLEVAN.DataBoss.Forms
                             progform.UpdateProgressBar(i, false);
 						}
 						outLine = csvData.Values;
-						string originalText = outLine[count];
+						string originalText = outLine[columnIndex];
 						// RTF is tested first, so a value holding both RTF and markup goes through
 						// the RichTextBox, whose Text gives the plain text.
 						if( originalText.Contains("\\rtf1") )
 						{
 							richTextBox.Rtf = originalText;
-							outLine[count] = richTextBox.Text;
+							outLine[columnIndex] = richTextBox.Text;
 						}
 						else if( originalText.Contains("<") || originalText.Contains("&nbsp;") || originalText.Contains("&amp;") )
 						{
-							outLine[count] = HTMLToText( originalText );
+							outLine[columnIndex] = HTMLToText( originalText );
 						}
 						csvWriter.WriteRecord(outLine);
 					}
