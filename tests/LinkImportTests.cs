@@ -238,7 +238,7 @@ namespace DataBoss.Tests
 
             CustomEntityDescriptor table = act.CustomEntities.GetCustomEntityDescriptor("TBL_USER_PETS");
             Assert.NotNull(table);
-            CSE_Class[] rows = act.CustomEntities.GetSubEntityManager<CSE_Class>(table).GetCustomEntities(null).ToArray();
+            CustomTableRecord[] rows = act.CustomEntities.GetSubEntityManager<CustomTableRecord>(table).GetCustomEntities(null).ToArray();
             Assert.Equal(new[] { "Rex", "Tom" }, rows.Select(r => r.CustomSubEntityFields["Pet Name", FieldNameType.Logical]).OrderBy(n => n));
             Assert.Equal(8, rows.Sum(r => Convert.ToInt32(r.CustomSubEntityFields["Pet Age", FieldNameType.Logical])));
             string[] map = File.ReadAllLines(Path.Combine(folder, "ExceptionFiles", "ContentData", "TBL_USER_PETS.csv"));

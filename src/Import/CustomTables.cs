@@ -189,7 +189,7 @@ namespace EVLEVAN.DataBoss.Import
 					// read from the data file "TBL_USER_X.csv".
 					CustomEntityDescriptor		tableDescriptor = ACTFM.CustomEntities.GetCustomEntityDescriptor(custCaption);
 
-					Act.Framework.CustomEntities.CustomEntityManager<CSE_Class> cEM = null;
+					Act.Framework.CustomEntities.CustomEntityManager<CustomTableRecord> cEM = null;
 
 					if (tableDescriptor == null)
 					{
@@ -216,7 +216,7 @@ namespace EVLEVAN.DataBoss.Import
 						try
 						{
 							tableDescriptor								= ACTFM.CustomEntities.CreateCustomSubEntity(custCaption, custCaption, ParentEntity.CustomNote, false);
-							cEM											= ACTFM.CustomEntities.GetSubEntityManager<CSE_Class>(tableDescriptor);
+							cEM											= ACTFM.CustomEntities.GetSubEntityManager<CustomTableRecord>(tableDescriptor);
 
 							this.UpdateStatus(logger.WriteLogger("Create Custom Table - " + custCaption));
 
@@ -305,7 +305,7 @@ namespace EVLEVAN.DataBoss.Import
 								fieldAssociations.Add(ufield_PhysicalName, tempFieldSetup);
 						}
 
-						cEM = ACTFM.CustomEntities.GetSubEntityManager<CSE_Class>(tableDescriptor);
+						cEM = ACTFM.CustomEntities.GetSubEntityManager<CustomTableRecord>(tableDescriptor);
 					}
 
 					// With no sub-entity manager, no rows can be created, so this table's data and
@@ -335,7 +335,7 @@ namespace EVLEVAN.DataBoss.Import
 								// becomes UID_ENTITY in the exception file.
 								Guid		ownerReferenceID = parser.GetGuidFromObject(csvr[0]);
 
-								CSE_Class	csEntity = cEM.CreateCustomEntity();
+								CustomTableRecord	csEntity = cEM.CreateCustomEntity();
 
 								Guid		pk = parser.GetGuidFromObject(csvr[0]);
 								DateTime	dt = parser.GetDateValue(csvr[0]).DateTimeValue;

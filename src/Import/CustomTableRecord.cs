@@ -5,8 +5,8 @@ namespace EVLEVAN.DataBoss.Import
     /// <summary>
     /// Sealed sub-entity type that is passed straight to the framework's base constructor.
     /// </summary>
-    public sealed class CSE_Class : CustomSubEntity
+    public sealed class CustomTableRecord : CustomSubEntity
     {
-        public CSE_Class(CustomSubEntityInitializationState state) : base(state) { }
+        public CustomTableRecord(CustomSubEntityInitializationState state) : base(state) { }
     }
 }
