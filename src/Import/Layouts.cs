@@ -374,9 +374,9 @@ namespace EVLEVAN.DataBoss.Import
                     // finds the "<Binary>" name that the destination fields are keyed by. A
                     // repeated key makes Add throw.
                     if (bReverse)
-                        ht.Add(csv["MNTTABLE"] + "." + csv["COLUMNNAME"], csv[MY_Constants.s_CSVSTATEMENT_FIELDNAME] + "<Binary>" + csv["FIELDNAME"]);
+                        ht.Add(csv["MNTTABLE"] + "." + csv["COLUMNNAME"], csv[LayoutFieldListColumns.Statement] + "<Binary>" + csv["FIELDNAME"]);
                     else
-                        ht.Add(csv[MY_Constants.s_CSVSTATEMENT_FIELDNAME] + "<Binary>" + csv["FIELDNAME"], csv["MNTTABLE"] + "." + csv["COLUMNNAME"]);
+                        ht.Add(csv[LayoutFieldListColumns.Statement] + "<Binary>" + csv["FIELDNAME"], csv["MNTTABLE"] + "." + csv["COLUMNNAME"]);
                 }
             }
             csv.Close();
