@@ -29,8 +29,8 @@ namespace EVLEVAN.DataBoss.Import
       string limitFieldType)
     {
       string key = null;
-      string str1 = null;
-      string str2 = null;
+      string destAlias = null;
+      string fieldType = null;
       Dictionary<string, string> aliasREALDestALIAS = new Dictionary<string, string>();
       if (!RecordedData.FileExists(CSVFile))
         return aliasREALDestALIAS;
@@ -41,19 +41,19 @@ namespace EVLEVAN.DataBoss.Import
         while (RecordedData.ReadRecord(e))
         {
           key = RecordedData.GetField(e, sourceColumn);
-          str1 = RecordedData.GetField(e, destColumn);
-          str2 = RecordedData.GetField(e, Module.w<string>(-395543432));
+          destAlias = RecordedData.GetField(e, destColumn);
+          fieldType = RecordedData.GetField(e, Module.w<string>(-395543432));
           // An empty limitFieldType means no filter, so every row is taken. Otherwise, only rows
           // whose type column equals it exactly are taken, and the comparison is case-sensitive.
           if (!RecordedData.AreEqual(limitFieldType, ""))
           {
             // A later row with the same source value is ignored, so a duplicate never throws and
             // never overwrites.
-            if (RecordedData.AreEqual(str2, limitFieldType) && !aliasREALDestALIAS.ContainsKey(key))
-              aliasREALDestALIAS.Add(key, str1);
+            if (RecordedData.AreEqual(fieldType, limitFieldType) && !aliasREALDestALIAS.ContainsKey(key))
+              aliasREALDestALIAS.Add(key, destAlias);
           }
           else if (!aliasREALDestALIAS.ContainsKey(key))
-            aliasREALDestALIAS.Add(key, str1);
+            aliasREALDestALIAS.Add(key, destAlias);
         }
         RecordedData.CloseReader(e);
       }
