@@ -14,30 +14,30 @@ namespace EVLEVAN.DataBoss.Import
         /// <summary>
         /// Opens the CSV file for appending, so records written by an earlier run stay in front.
         /// </summary>
-        internal static CsvWriter fileOpenerAppend(string e) => new CsvWriter(e, true);
+        internal static CsvWriter fileOpenerAppend(string path) => new CsvWriter(path, true);
         /// <summary>
-        /// Names the log file in the import folder s after the entity x and the step e, for
+        /// Names the log file in the import folder after the entity and the step, for
         /// example "CONTACTS - Before Starting the Import.log". The folder must end with a
         /// separator.
         /// </summary>
-        internal static string logFile(string e, string s, string x) => string.Format("{1}{2} - {0}.log", e, s, x);
+        internal static string logFile(string step, string folder, string entity) => string.Format("{1}{2} - {0}.log", step, folder, entity);
         internal static ActFramework principalDesignation() => new ActFramework();
-        internal static void sourceEnvironment(ActFramework e, string s, string x, string @as) => e.LogOn(s, x, @as);
+        internal static void sourceEnvironment(ActFramework framework, string database, string userName, string password) => framework.LogOn(database, userName, password);
         /// <summary>
         /// Gives what the SQL helper connects with, as SQLFunctions.GetKeystrokeApplicationPass
         /// does elsewhere.
         /// </summary>
         internal static string ConSeed(ActFramework e, string s, string x) => SQLFunctions.GetKeystrokeApplicationPass(e, s, x);
-        internal static DatabaseManager getSeedDatabase(ActFramework e) => e.Database;
-        internal static void afterDatabaseLock(DatabaseManager e, DatabaseLockHandler s) => e.AfterDatabaseLock += s;
-        internal static void readOnlyMode(DatabaseManager e, DatabaseLockReason s) => e.LockDatabase(s);
+        internal static DatabaseManager getSeedDatabase(ActFramework framework) => framework.Database;
+        internal static void afterDatabaseLock(DatabaseManager database, DatabaseLockHandler handler) => database.AfterDatabaseLock += handler;
+        internal static void readOnlyMode(DatabaseManager database, DatabaseLockReason reason) => database.LockDatabase(reason);
         /// <summary>
         /// Unlocking a database that is not locked does nothing.
         /// </summary>
-        internal static void releaseData(DatabaseManager e) => e.UnlockDatabase();
-        internal static FieldDescriptor getField(string e, string s, RecordType x, FieldDataType @as) => new FieldDescriptor(e, s, x, @as);
-        internal static void setFieldProperty(FieldDescriptor e, FieldProperty s, int x) => e.Attributes[s] = new LengthAttribute(x);
-        internal static FieldManager getFields(ActFramework e) => e.Fields;
-        internal static void addFieldToDatabase(FieldManager e, FieldDescriptor s) => e.Save(s);
+        internal static void releaseData(DatabaseManager database) => database.UnlockDatabase();
+        internal static FieldDescriptor getField(string name, string displayName, RecordType recordType, FieldDataType dataType) => new FieldDescriptor(name, displayName, recordType, dataType);
+        internal static void setFieldProperty(FieldDescriptor field, FieldProperty property, int length) => field.Attributes[property] = new LengthAttribute(length);
+        internal static FieldManager getFields(ActFramework framework) => framework.Fields;
+        internal static void addFieldToDatabase(FieldManager fields, FieldDescriptor field) => fields.Save(field);
     }
 }
