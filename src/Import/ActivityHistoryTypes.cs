@@ -201,13 +201,13 @@ namespace EVLEVAN.DataBoss.Import
             // existing priority is sent back, changed or not.
             ActivityPriority[] priorities = new ActivityPriority[importedActivityPriorities.Count];
 
-            int a = 0;
+            int priorityIndex = 0;
             IDictionaryEnumerator priorityEnumerator = importedActivityPriorities.GetEnumerator();
             priorityEnumerator.Reset();
             while (priorityEnumerator.MoveNext())
             {
-                priorities[a] = (ActivityPriority)priorityEnumerator.Value;
-                a = a + 1;
+                priorities[priorityIndex] = (ActivityPriority)priorityEnumerator.Value;
+                priorityIndex = priorityIndex + 1;
             }
 
             try

@@ -129,17 +129,16 @@ namespace EVLEVAN.DataBoss.Import
             htACTUsersFullname = ACTUsersTeams.GetACTUsersWithFullname(ACTFM);
 
             importPackage.SourceColumns = new Hashtable();
-            int y = 0;
-            string[] z = headers;
+            int headerIndex = 0;
             string aSourceColumn = null;
 
             // Hashtable.Add throws on a duplicate key, so two identical header names stop the
             // import here with an exception.
-            while (y < z.Length)
+            while (headerIndex < headers.Length)
             {
-                aSourceColumn = z[y];
+                aSourceColumn = headers[headerIndex];
                 importPackage.SourceColumns.Add(aSourceColumn, aSourceColumn);
-                y++;
+                headerIndex++;
             }
 
             // The progress window, created by the first UpdateStatus call, is hidden so the modal

@@ -32,8 +32,8 @@ namespace EVLEVAN.DataBoss.Import
         Act.Framework.ActFramework ACTFM;
         ProgressForm progForm;
         Log.Logger logger;
-        const string delim1 = "<Binary>";
-        const string delim2 = "</Binary>";
+        const string binaryStart = "<Binary>";
+        const string binaryEnd = "</Binary>";
         const string delimHash = ">";
         Hashtable htSource;
         Hashtable htDest;
@@ -136,14 +136,14 @@ namespace EVLEVAN.DataBoss.Import
             //  Rewrite the field references of each copied layout
             foreach (var srcFileName in ls)
             {
-                var srcFileName1 = Path.GetFileNameWithoutExtension(srcFileName);
+                var srcFileBaseName = Path.GetFileNameWithoutExtension(srcFileName);
                 var srcFileExtn = Path.GetExtension(srcFileName);
                 var srcFilePath = Path.GetDirectoryName(srcFileName);
                 if (!srcFilePath.EndsWith("\\"))
                     srcFilePath = srcFilePath + "\\";
 
                 // Example: "C:\\WG\\AttyM\\Main.cly" becomes "C:\\WG\\AttyM\\Main_old.cly".
-                string newPath = String.Format("{0}{1}_old{2}", srcFilePath, srcFileName1, srcFileExtn);
+                string newPath = String.Format("{0}{1}_old{2}", srcFilePath, srcFileBaseName, srcFileExtn);
                 try
                 { 
 
@@ -169,25 +169,25 @@ namespace EVLEVAN.DataBoss.Import
                         string originalLine = string.Empty;
                         while ((newLine = srcLayout.ReadLine()) != null)
                         {
-                            if (newLine.IndexOf(delim1) > -1)
+                            if (newLine.IndexOf(binaryStart) > -1)
                             {
                                 // Lines without "<Binary>" are copied unchanged; lines with it are
                                 // treated as holding exactly one encoded field reference.
                                 originalLine = newLine;
                                 // Strips both tags and every space, leaving the bare Base64 text
                                 // that Decode expects.
-                                string newLine1 = newLine.Replace(delim1, string.Empty).Replace(delim2, string.Empty).Replace(
+                                string encodedName = newLine.Replace(binaryStart, string.Empty).Replace(binaryEnd, string.Empty).Replace(
                                     " ", string.Empty);
-                                string newLine2 = newLine.Replace(" ", string.Empty);
+                                string lineWithoutSpaces = newLine.Replace(" ", string.Empty);
                                 // Removing the space-stripped line from the original leaves only
                                 // the leading indentation, because a space-free line matches the
                                 // original only where no spaces remain. The rewritten line keeps
                                 // that indentation.
-                                string cur = originalLine.Replace(newLine2, string.Empty);
+                                string cur = originalLine.Replace(lineWithoutSpaces, string.Empty);
                                 // The decoded name is looked up directly as a key in htSource.
                                 // Keys there are the source "Table.Column" (read reversed), and
                                 // each value is the "<Binary>" name that htDest is keyed by.
-                                string name = Decode(newLine1);
+                                string name = Decode(encodedName);
 
                                 if (this.htSource.ContainsKey(name))
                                 {
@@ -198,7 +198,7 @@ namespace EVLEVAN.DataBoss.Import
                                         // found in htDest for the mapped source field. When either
                                         // lookup fails, the line is written back unchanged.
                                         string destField = Encode(this.htDest[sourceField].ToString());
-                                        var updatedLine = cur + delim1 + destField + delim2;
+                                        var updatedLine = cur + binaryStart + destField + binaryEnd;
                                         destLayout.WriteLine(updatedLine);
                                     }
                                     else

@@ -66,19 +66,18 @@ namespace EVLEVAN.DataBoss.Import
             // A fresh table is made on every call, so ids from an earlier call never leak into
             // this result.
             htTemp = new Hashtable();
-            var e = accessors;
-            Accessor eobj;
-            for (int p = 0; p < e.Length; p++)
+            Accessor accessor;
+            for (int p = 0; p < accessors.Length; p++)
             {
-                eobj = e[p];
+                accessor = accessors[p];
                 // Get id of accessor
-                FieldInfo _id = eobj.GetType().GetField("groupId", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                var accessorID = (Guid?)_id.GetValue(eobj);
+                FieldInfo groupIdField = accessor.GetType().GetField("groupId", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                var accessorID = (Guid?)groupIdField.GetValue(accessor);
                 // Accessors with no group id are skipped, but a duplicate id makes Hashtable.Add
                 // throw ArgumentException.
                 if (accessorID != null)
                 {
-                    htTemp.Add(accessorID, eobj);
+                    htTemp.Add(accessorID, accessor);
                 }
             }
             return htTemp;

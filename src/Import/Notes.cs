@@ -115,7 +115,7 @@ namespace EVLEVAN.DataBoss.Import
 
             int intCounter;
             int intTotalCount;
-            string[] k;
+            string[] schemaVersionParts;
 
             //Pull unique ID's
 
@@ -147,20 +147,20 @@ namespace EVLEVAN.DataBoss.Import
 
             //Populate Notes
             UpdateStatus(logger.WriteLogger("Populating Notes from CSV file ..."));
-            string s = string.Format("{0}{1}", importPackage.CSVFileLocation, "ACT_NOTES.TXT");
+            string notesFile = string.Format("{0}{1}", importPackage.CSVFileLocation, "ACT_NOTES.TXT");
             intCounter = 0;
             progForm.SetProgressMinimum(intCounter);
             // The row count of ACT_NOTES.TXT sets the progress bar maximum.
-            intTotalCount = CSVData.GetRowCount(s);
+            intTotalCount = CSVData.GetRowCount(notesFile);
             progForm.SetProgressMaximum(intTotalCount);
 
             bool blnEmbeddedKeywords = false;
 
-            // Only the major part of the schema version is compared. For "22.1.0", k[0] is "22",
-            // so note text comes from PLAIN_TEXT_BUFF instead of DOCUMENT.
-            k = ACTFM.ActDatabase.SchemaVersion.Split(new string[] { "." }, StringSplitOptions.RemoveEmptyEntries);
+            // Only the major part of the schema version is compared. For "22.1.0", the first part is
+            // "22", so note text comes from PLAIN_TEXT_BUFF instead of DOCUMENT.
+            schemaVersionParts = ACTFM.ActDatabase.SchemaVersion.Split(new string[] { "." }, StringSplitOptions.RemoveEmptyEntries);
 
-            if (parser.GetIntValue(k[0]) >= 22)
+            if (parser.GetIntValue(schemaVersionParts[0]) >= 22)
             {
                 //Client is version 22 or greater
                 blnEmbeddedKeywords = true;
@@ -178,7 +178,7 @@ namespace EVLEVAN.DataBoss.Import
             {
                 csvNotes.WriteRecord(new[] { "OLD_ID", "NEW_ID" });
 
-                using (CsvReader csv = new CsvReader(s))
+                using (CsvReader csv = new CsvReader(notesFile))
                 {
                     csv.Settings.Delimiter = Delimiter.GetDelimiter("Comma");
 

@@ -355,11 +355,11 @@ namespace EVLEVAN.DataBoss.Import
           if (RecordedData.HasKey(htEntity, guidList[index]))
             guids.Add((Guid) RecordedData.GetEntry(htEntity, guidList[index]));
         }
-        Guid[] guids1 = new Guid[guids.Count];
-        guids.CopyTo(guids1);
+        Guid[] guidArray = new Guid[guids.Count];
+        guids.CopyTo(guidArray);
         guidList = null;
         guids = null;
-        return guids1;
+        return guidArray;
       }
       // An unknown GUID yields an empty array, never null, so callers can iterate without a check.
       return new Guid[0];
