@@ -273,7 +273,7 @@ namespace EVLEVAN.DataBoss.Import {
 					ACTField iDFV = (ACTField)iDictEnum.Value;
 
 					// The key is the map file's alias; the value is read from the mapped source header.
-					string csvImportInformation = (string)importPackage.CSVReader[iDFV.SourceColumn];
+					string csvImportInformation = importPackage.CSVReader[iDFV.SourceColumn];
 
 					string dataType = iDFV.FieldType;
 					switch (dataType) {
