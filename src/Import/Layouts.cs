@@ -114,7 +114,7 @@ namespace EVLEVAN.DataBoss.Import
             // Every file in the CSV folder whose name matches "*Nb*" is treated as a layout. The
             // same pattern also matches "Atty Nb.csv", so that file is copied too.
             string[] files = System.IO.Directory.GetFiles(importPackage.CSVFileLocation, "*Nb*");
-            List<string> ls = new List<string>();
+            List<string> copiedLayouts = new List<string>();
             for (int i = 0; i < files.Length; i++)
             {
                 var srcFile = files[i];
@@ -125,7 +125,7 @@ namespace EVLEVAN.DataBoss.Import
                     // Overwrites any layout of the same name already in the workgroup. Only files
                     // that copy successfully are rewritten below; failures are logged and skipped.
                     System.IO.File.Copy(srcFile, destFile, true);
-                    ls.Add(destFile);
+                    copiedLayouts.Add(destFile);
                 }
                 catch (Exception ex)
                 {
@@ -134,7 +134,7 @@ namespace EVLEVAN.DataBoss.Import
 
             }
             //  Rewrite the field references of each copied layout
-            foreach (var srcFileName in ls)
+            foreach (var srcFileName in copiedLayouts)
             {
                 var srcFileBaseName = Path.GetFileNameWithoutExtension(srcFileName);
                 var srcFileExtn = Path.GetExtension(srcFileName);

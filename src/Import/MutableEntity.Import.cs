@@ -589,14 +589,14 @@ namespace EVLEVAN.DataBoss.Import
                 // When merging is off, criteria stays null. Every use of it is guarded by
                 // mergeData.IsMerge being checked first.
                 criteria = new Criteria[criteriaColumns.Count];
-                for (int cnt1 = 0; cnt1 < criteriaColumns.Count; cnt1++)
+                for (int criterionIndex = 0; criterionIndex < criteriaColumns.Count; criterionIndex++)
                 {
                     // Each criterion takes the match type chosen in its own row of the merge
                     // settings.
-                    string mergeType = criteriaColumns[cnt1] == criteriaColumn1 ? mergeData.MergeType1 : criteriaColumns[cnt1] == criteriaColumn2 ? mergeData.MergeType2 : mergeData.MergeType3;
-                    criteria[cnt1] = new Criteria(LogicalOperator.And, 0, 0, criteriaColumns[cnt1], mergeType == "Contains" ? OperatorEnum.Contains : OperatorEnum.EqualTo, null);
-                    if (cnt1 == criteriaColumns.Count - 1)
-                        criteria[cnt1].LogicalOperator = LogicalOperator.End;
+                    string mergeType = criteriaColumns[criterionIndex] == criteriaColumn1 ? mergeData.MergeType1 : criteriaColumns[criterionIndex] == criteriaColumn2 ? mergeData.MergeType2 : mergeData.MergeType3;
+                    criteria[criterionIndex] = new Criteria(LogicalOperator.And, 0, 0, criteriaColumns[criterionIndex], mergeType == "Contains" ? OperatorEnum.Contains : OperatorEnum.EqualTo, null);
+                    if (criterionIndex == criteriaColumns.Count - 1)
+                        criteria[criterionIndex].LogicalOperator = LogicalOperator.End;
                 }
             }
 
