@@ -14,18 +14,18 @@ namespace EVLEVAN.DataBoss.Import
             /// <summary>Processes (sales channels): ProcessID, Name, Description.</summary>
             internal const string CSV_FILE_SALESCHAN = "Processes.csv";
             /// <summary>Map of source process IDs to destination process IDs.</summary>
-            internal const string CSV_FILE_STAGE_AB = "OpprotunityProcessIDsSourceUIDs.csv";
+            internal const string CSV_FILE_PROCESS_MAP = "OpprotunityProcessIDsSourceUIDs.csv";
             /// <summary>Map of source stage IDs to destination stage IDs.</summary>
-            internal const string CSV_FILE_STAGE_AC = "OpprotunitySatgeIDsSource.csv";
+            internal const string CSV_FILE_STAGE_MAP = "OpprotunitySatgeIDsSource.csv";
         }
 
         internal static class Columns
         {
-            internal const string STAGE_AB_ID = "MappingKey";
-            internal const string STAGE_AB_DESTGUID = "DestIDValue";
-            internal const string STAGE_AC_ID = "MappingKey";
-            internal const string STAGE_AC_DESTGUID = "DestIDValue";
-            internal const string IMPORT_SALESAHN_GUID = "ProcessID";
+            internal const string PROCESS_MAP_ID = "MappingKey";
+            internal const string PROCESS_MAP_DESTGUID = "DestIDValue";
+            internal const string STAGE_MAP_ID = "MappingKey";
+            internal const string STAGE_MAP_DESTGUID = "DestIDValue";
+            internal const string IMPORT_SALESCHAN_GUID = "ProcessID";
             internal const string IMPORT_SALESCHAN_NAME = "Name";
             internal const string IMPORT_SALESCHAN_DESC = "Description";
         }

@@ -199,20 +199,20 @@ namespace EVLEVAN.DataBoss.Import
             CsvWriter swAB, swAC;
 
             swAB = new CsvWriter(importPackage.CSVFileLocation +
-                Definitions.Files.CSV_FILE_STAGE_AB);
+                Definitions.Files.CSV_FILE_PROCESS_MAP);
 
             swAB.WriteRecord(
-                new string[] { Definitions.Columns.STAGE_AB_ID,
-                Definitions.Columns.STAGE_AB_DESTGUID });
+                new string[] { Definitions.Columns.PROCESS_MAP_ID,
+                Definitions.Columns.PROCESS_MAP_DESTGUID });
 
             swAC = new CsvWriter(importPackage.CSVFileLocation +
-                Definitions.Files.CSV_FILE_STAGE_AC);
+                Definitions.Files.CSV_FILE_STAGE_MAP);
 
             Hashtable remappedGuids = new Hashtable();
 
             swAC.WriteRecord(
-                new string[] { Definitions.Columns.STAGE_AC_ID,
-                Definitions.Columns.STAGE_AC_DESTGUID});
+                new string[] { Definitions.Columns.STAGE_MAP_ID,
+                Definitions.Columns.STAGE_MAP_DESTGUID});
 
             using (CsvReader reader = new CsvReader(fullFilepath))
             {
@@ -241,7 +241,7 @@ namespace EVLEVAN.DataBoss.Import
                     }
 
                     string externalId =
-                        reader[Definitions.Columns.IMPORT_SALESAHN_GUID];
+                        reader[Definitions.Columns.IMPORT_SALESCHAN_GUID];
 
                     string processName =
                         reader[Definitions.Columns.IMPORT_SALESCHAN_NAME];
