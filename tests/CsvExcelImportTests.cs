@@ -148,6 +148,10 @@ namespace DataBoss.Tests
                 e = Record.Exception(() => main.Click("buttonImportFromCSV_Click"));
 
             AssertEndsAtTheColumnListing(e, "CSV");
+            // The import leaves its log open where the listing throws, and every CSV import logs to
+            // one file: the abandoned log is collected, so the next CSV import can open it.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
 
         [Fact]
