@@ -21,20 +21,20 @@ namespace EVLEVAN.DataBoss.Import
         /// separator.
         /// </summary>
         internal static string logFile(string step, string folder, string entity) => string.Format("{1}{2} - {0}.log", step, folder, entity);
-        internal static ActFramework principalDesignation() => new ActFramework();
-        internal static void sourceEnvironment(ActFramework framework, string database, string userName, string password) => framework.LogOn(database, userName, password);
+        internal static ActFramework newFramework() => new ActFramework();
+        internal static void logOn(ActFramework framework, string database, string userName, string password) => framework.LogOn(database, userName, password);
         /// <summary>
         /// Gives what the SQL helper connects with, as SQLFunctions.GetKeystrokeApplicationPass
         /// does elsewhere.
         /// </summary>
         internal static string ConSeed(ActFramework e, string s, string x) => SQLFunctions.GetKeystrokeApplicationPass(e, s, x);
-        internal static DatabaseManager getSeedDatabase(ActFramework framework) => framework.Database;
+        internal static DatabaseManager getDatabase(ActFramework framework) => framework.Database;
         internal static void afterDatabaseLock(DatabaseManager database, DatabaseLockHandler handler) => database.AfterDatabaseLock += handler;
-        internal static void readOnlyMode(DatabaseManager database, DatabaseLockReason reason) => database.LockDatabase(reason);
+        internal static void lockDatabase(DatabaseManager database, DatabaseLockReason reason) => database.LockDatabase(reason);
         /// <summary>
         /// Unlocking a database that is not locked does nothing.
         /// </summary>
-        internal static void releaseData(DatabaseManager database) => database.UnlockDatabase();
+        internal static void unlockDatabase(DatabaseManager database) => database.UnlockDatabase();
         internal static FieldDescriptor getField(string name, string displayName, RecordType recordType, FieldDataType dataType) => new FieldDescriptor(name, displayName, recordType, dataType);
         internal static void setFieldProperty(FieldDescriptor field, FieldProperty property, int length) => field.Attributes[property] = new LengthAttribute(length);
         internal static FieldManager getFields(ActFramework framework) => framework.Fields;

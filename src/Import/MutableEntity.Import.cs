@@ -251,8 +251,8 @@ namespace EVLEVAN.DataBoss.Import
             try
             {
                 UpdateStatus(this.logger.WriteLogger("Before ACTFM Designation: " + EntitySimpleName));
-                ACTFM = principalDesignation();
-                sourceEnvironment(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
+                ACTFM = newFramework();
+                logOn(ACTFM, importPackage.DestDatabase, importPackage.DestUsername, importPackage.DestPassword);
             }
             catch (Exception ex)
             {
@@ -353,8 +353,8 @@ namespace EVLEVAN.DataBoss.Import
                 // The flag is set by the lock handler. The method busy-waits until the database is
                 // locked for import, because schema changes need that lock.
                 isDatabaseLocked = false;
-                afterDatabaseLock(getSeedDatabase(ACTFM), new DatabaseLockHandler(Database_AfterDatabaseLock));
-                readOnlyMode(getSeedDatabase(ACTFM), DatabaseLockReason.Import);
+                afterDatabaseLock(getDatabase(ACTFM), new DatabaseLockHandler(Database_AfterDatabaseLock));
+                lockDatabase(getDatabase(ACTFM), DatabaseLockReason.Import);
                 // Sleep(0) only yields the thread. There is no timeout, so a lock that never
                 // arrives hangs the import.
                 while (!isDatabaseLocked)
@@ -405,7 +405,7 @@ namespace EVLEVAN.DataBoss.Import
                 }
                 // The read-only lock is released even when adding the field failed, because the
                 // outer catch swallows the error.
-                releaseData(getSeedDatabase(ACTFM));
+                unlockDatabase(getDatabase(ACTFM));
             }
 
             // Let the user map the columns
