@@ -302,10 +302,10 @@ namespace EVLEVAN.DataBoss.Forms
             ACTFM = new ActFramework();
             ACTFM.LogOn(textSourceDatabase.Text, textSourceUsername.Text, textSourcePassword.Text);
 
-            // The seed is built from the logged-on framework, so it can only be created after
+            // The application pass is read from the logged-on framework, so it can only be read after
             // LogOn succeeds.
-            string seed = GetApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
-            SQLFunctions save = new SQLFunctions(ACTFM, GetCurrentDatabase(ACTFM), seed);
+            string applicationPass = GetApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
+            SQLFunctions save = new SQLFunctions(ACTFM, GetCurrentDatabase(ACTFM), applicationPass);
 
             string GUID = Guid.NewGuid().ToString();
             string contactType = "Person";

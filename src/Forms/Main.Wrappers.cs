@@ -141,7 +141,7 @@ namespace EVLEVAN.DataBoss.Forms
         /// be re-entered before it returns.
         /// </summary>
         internal static void ProcessEvents() => Application.DoEvents();
-        internal static string GetApplicationPass(ActFramework e, string s, string x) => Keystroke.SQLFunctions.SQLFunctions.GetKeystrokeApplicationPass(e, s, x);
+        internal static string GetApplicationPass(ActFramework framework, string seed, string shared) => Keystroke.SQLFunctions.SQLFunctions.GetKeystrokeApplicationPass(framework, seed, shared);
         internal static Keystroke.SQLFunctions.SQLFunctions CreateSqlFunctions(ActFramework framework, string databaseName, string applicationPassword) => new Keystroke.SQLFunctions.SQLFunctions(framework, databaseName, applicationPassword);
         internal static string ReindexDatabase(Keystroke.SQLFunctions.SQLFunctions sqlFunctions, string database) => sqlFunctions.ReindexDatabase(database);
         internal static void CloseSqlConnection(Keystroke.SQLFunctions.SQLFunctions sqlFunctions) => sqlFunctions.CloseSQLConnection();

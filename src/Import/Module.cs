@@ -27,7 +27,7 @@ namespace EVLEVAN.DataBoss.Import
         /// Gives what the SQL helper connects with, as SQLFunctions.GetKeystrokeApplicationPass
         /// does elsewhere.
         /// </summary>
-        internal static string ConSeed(ActFramework e, string s, string x) => SQLFunctions.GetKeystrokeApplicationPass(e, s, x);
+        internal static string getApplicationPass(ActFramework framework, string seed, string shared) => SQLFunctions.GetKeystrokeApplicationPass(framework, seed, shared);
         internal static DatabaseManager getDatabase(ActFramework framework) => framework.Database;
         internal static void afterDatabaseLock(DatabaseManager database, DatabaseLockHandler handler) => database.AfterDatabaseLock += handler;
         internal static void lockDatabase(DatabaseManager database, DatabaseLockReason reason) => database.LockDatabase(reason);

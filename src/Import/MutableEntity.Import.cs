@@ -264,8 +264,8 @@ namespace EVLEVAN.DataBoss.Import
                 return;
             }
 
-            string seed = ConSeed(ACTFM, AppInfo.Seed, AppInfo.Shared);
-            sqlFunctions = new SQLFunctions(ACTFM, ACTFM.Database.DatabaseName, seed);
+            string applicationPass = getApplicationPass(ACTFM, AppInfo.Seed, AppInfo.Shared);
+            sqlFunctions = new SQLFunctions(ACTFM, ACTFM.Database.DatabaseName, applicationPass);
             htACTUsersGuid = ACTUsersTeams.GetACTUsersWithGUID(ACTFM);
             htACTUsersFullname = ACTUsersTeams.GetACTUsersWithFullname(ACTFM);
 
